@@ -1,0 +1,95 @@
+using Data;
+using DG.Tweening;
+using Framework;
+using Framework.Services;
+using Events;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using UnityEngine;
+using Components;
+using Leopotam.EcsLite;
+using Tyler.UI;
+using Service.EntityManager;
+using Gamestate.transitions;
+using Helper;
+using RopePhysics;
+using Steamworks;
+using Data.Saveables;
+using Data.Serialized;
+using Components._new;
+using Components._new.InitWorld;
+using Components._new.Settings;
+using Cysharp.Threading.Tasks;
+using Gamestate_EncounterGS_Internal.EncounterTaskData;
+using System;
+using System.Diagnostics;
+using Network;
+using Services;
+using Network.CustomMessageData;
+using Network.Messages;
+using Debug = UnityEngine.Debug;
+using Random = UnityEngine.Random;
+
+namespace Gamestate
+{
+    /// <summary>
+    /// Benchmark state that builds a real session from a map seed by driving an inner
+    /// CreateSessionGS, with tree and scrub spawning turned off.
+    /// </summary>
+    public class BenchmarkGS : EZ2GameState<BenchmarkGS.Context>
+    {
+        public struct Context
+        {
+            public int mapSeed;
+        }
+
+        private CreateSessionGS createSessionGS;
+        [InjectService]
+        private IEntityManagerService entityManagerService;
+
+        private List<EcsSystems> systems;
+
+        public override async Task OnEnterAsync()
+        {
+            await base.OnEnterAsync();
+            // The inner state is created fresh on each entry, so its lifecycle calls here
+            // (PreEnter, OnEnterAsync, PostEnter, OnExitAsync) are made by this class in the order
+            // a state switch would make them.
+            createSessionGS = new();
+            createSessionGS.SetContext(new SessionOptions(context.mapSeed));
+            // Must be set before OnEnterAsync runs, since that is when the session is built.
+            createSessionGS.dontSpawnTreesAndScrub = true;
+            createSessionGS.PreEnter();
+            await createSessionGS.OnEnterAsync();
+            
+            
+            
+            Logger.Log($"Entering {ToString()}");
+            await Task.Yield();
+        }
+
+        public override void PreEnter()
+        {
+            base.PreEnter();
+        }
+
+        public override void PostEnter()
+        {
+            // The inner session finishes entering before this state's own PostEnter runs.
+            createSessionGS.PostEnter();
+            base.PostEnter();
+        }
+
+        public override async Task OnExitAsync()
+        {
+            // Only the inner session is exited; base.OnExitAsync is not awaited here.
+            await createSessionGS.OnExitAsync();
+        }
+
+        protected override void OnTick(float unscaledDeltaTime)
+        {
+            uiService.Tick(unscaledDeltaTime);
+        }
+        
+    }
+}

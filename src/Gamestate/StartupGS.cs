@@ -1,0 +1,59 @@
+using System;
+using UnityEngine;
+using System.Threading.Tasks;
+using UnityEngine.UI;
+using UnityEngine.Rendering;
+using FeedbackService.Data;
+using Framework;
+using Service.Config;
+using Service.Audio;
+using Service.ECS;
+using Service.Renderer;
+using Service.Map;
+using Service.Misc;
+using Service.Editor;
+using Service.MainMenu;
+using Service.SaveLoad;
+using Service.Feedback.DebugFeedback;
+using GentlyUI.Input;
+using GentlyUI;
+using Framework.Services;
+using Service.Feedback;
+
+namespace Gamestate
+{
+    //Context is a DTO between gamestates
+    public class StartupGS : EZ2GameState<StartupGS.Context>
+    {
+        [InjectService]
+        private MainMenu.IMainMenuService mainMenuService;
+
+        public override void PreEnter()
+        {
+            base.PreEnter();
+        }
+
+        public async override Task OnEnterAsync()
+        {
+            await base.OnEnterAsync();
+
+            // The placeholder menu is removed only after the base enter work has been awaited, so
+            // it stays visible until the state is ready.
+            mainMenuService.RemoveFakeMenu();
+            mainMenuService.FadeBlurredBackgound(false, true);
+        }
+        protected override void OnTick(float unscaledDeltaTime)
+        {
+            base.OnTick(unscaledDeltaTime);
+        }
+
+        public override void PostEnter()
+        {
+            base.PostEnter();
+
+            // Switching to the main menu from PostEnter makes this state pass straight through
+            // once its enter steps have run.
+            gamestateService.SwitchTo<MainMenuGS>(new MainMenuGS.Context { }, false);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GarreTo.Runtime
+{
+    public partial class LocalizationKeys
+    {
+    }
+}

@@ -1,0 +1,4 @@
+//Used to separate _With mods
+public class Separator {
+
+}

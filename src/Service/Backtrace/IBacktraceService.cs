@@ -1,0 +1,21 @@
+using System;
+using Framework.Services;
+
+
+namespace Service.Backtrace
+{
+    /// <summary>
+    /// Contract for sending free text or exceptions as reports.
+    /// </summary>
+    [Generator.EZService]
+    public interface IBacktraceService : IService
+    {
+        [Generator.EZServiceData]
+        public class BacktraceData
+        {
+        }
+
+        void ReportData(string data);
+        void ReportException(Exception ex);
+    }
+}

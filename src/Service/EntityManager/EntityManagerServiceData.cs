@@ -1,0 +1,29 @@
+using Game.Entity;
+using Game.Entity.Baker;
+using Game.Entity.Component;
+using Game.Entity.System;
+using Leopotam.EcsLite;
+using Generator.Equtable;
+using Unity.Mathematics;
+using UnityEngine;
+
+using Components;
+using Service.Zone;
+using System.Collections.Generic;
+using static Game.Entity.Component.VegetationSystem;
+using static Service.EntityManager.EntityManagerService;
+
+namespace Service.EntityManager
+{
+    public class EntityManagerServiceData
+    {
+        /// <summary>
+        /// The counter is kept separately from the list counts.
+        /// </summary>
+        public int zoneAmount = 0;
+        public List<EZEcsWorld> zoneWorlds = new List<EZEcsWorld>();
+        public List<EZVegetationWorld> vegetationWorlds = new List<EZVegetationWorld>();
+
+        public EcsWorld[] __allworlds;
+    }
+}

@@ -1,0 +1,25 @@
+using Components;
+using GameFramework.LocalizationModule;
+using GentlyUI;
+using GentlyUI.ModularUI;
+using Leopotam.EcsLite;
+using Service.BaseData;
+using Service.IngameUI;
+using UnityEngine;
+using UserInterface.UIData;
+
+namespace UserInterface
+{
+    /// <summary>
+    /// Data for UIDef_EfficiencyTooltip; entity must be non-zero or parsing fails.
+    /// </summary>
+    public class UIDef_EfficiencyTooltipData : UITooltipDataBase
+    {
+        public int entity;
+
+        /// <summary>
+        /// Shown as given; UpdateRPM formats it with convert set to false.
+        /// </summary>
+        public float rpm;
+    }
+}
