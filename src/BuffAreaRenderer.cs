@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SharedData.Service.Config.ConfigElements;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -3,7 +3,7 @@ using GentlyUI.Core;
 using GentlyUI.UIElements;
 using UnityEngine;
 using UnityEngine.Events;
-using UserInterface.UIData;
+using static UserInterface.UIData;
 using GMButton = GentlyUI.UIElements.GMButton;
 
 public class UIOptionsButton : UIOptionsInteractableBase<GMButton>

@@ -1,5 +1,4 @@
 using GentlyUI;
-using GentlyUI.Markers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

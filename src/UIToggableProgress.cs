@@ -16,7 +16,7 @@ using Service.BuildingProduction;
 using UnityEngine.EventSystems;
 using Game.UnityBridge.InputSystem;
 using Service.UIData;
-using UIData;
+using static UserInterface.UIData;
 
 /// <summary>
 /// A toggle with a progress bar, where the toggle icon spins like a gear while active.

@@ -14,8 +14,6 @@ using Gamestate.transitions;
 using Helper;
 using RopePhysics;
 using Steamworks;
-using Data.Saveables;
-using Data.Serialized;
 using Components._new;
 using Components._new.InitWorld;
 using Components._new.Settings;

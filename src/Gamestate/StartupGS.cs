@@ -15,7 +15,6 @@ using Service.Editor;
 using Service.MainMenu;
 using Service.SaveLoad;
 using Service.Feedback.DebugFeedback;
-using GentlyUI.Input;
 using GentlyUI;
 using Framework.Services;
 using Service.Feedback;

@@ -1,7 +1,6 @@
 using Leopotam.EcsLite;
 using Components;
 using Data;
-using Model;
 using Service.EntityManager;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -1,8 +1,6 @@
 using Leopotam.EcsLite;
 using Components;
 using Data;
-using Data.Building;
-using Model;
 using Service.EntityManager;
 using UnityEngine;
 using Random = UnityEngine.Random;

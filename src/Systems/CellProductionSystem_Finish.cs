@@ -1,5 +1,4 @@
 using Leopotam.EcsLite;
-using Model;
 using Components;
 using Data;
 using Service.EntityManager;

@@ -1,6 +1,5 @@
 using System;
 using Leopotam.EcsLite;
-using Model;
 using Components;
 using Data;
 using Data.Technology;

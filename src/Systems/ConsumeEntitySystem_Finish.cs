@@ -1,10 +1,8 @@
 using Components;
 using Data;
 using Leopotam.EcsLite;
-using Model;
 using Recipes;
 using Service.EntityManager;
-using Model.Save_and_Loading;
 using ModApi.Common;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using Components;
-using Data.Building;
 using Data;
 using Leopotam.EcsLite;
-using Model;
 using Recipes;
 using Service.EntityManager;
 

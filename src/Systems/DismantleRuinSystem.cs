@@ -4,7 +4,7 @@ using Service.EntityManager;
 using UnityEngine;
 using Utils;
 using System.Collections.Generic;
-using SharedData.Data.RuinSets.RuinVisual;
+using static SharedData.Data.RuinSets.RuinVisual;
 
 namespace Systems
 {

@@ -1,7 +1,7 @@
 using Components;
-using GentlyUI.Core.Interactables;
 using Service.Asset;
 using Service.UIHighlighting;
+using Framework.Services;
 using UnityEngine;
 
 namespace UserInterface

@@ -1,5 +1,4 @@
 using Components;
-using GentlyUI.Core.Interactables;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using Leopotam.EcsLite;
@@ -8,6 +7,7 @@ using Service.Data;
 using Service.Text;
 using Service.ZoneInventory;
 using System.Collections.Generic;
+using Framework.Services;
 using UnityEngine;
 
 namespace UserInterface

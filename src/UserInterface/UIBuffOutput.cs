@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Service.Localization;
 using Service.IngameUI;
 
+using Framework.Services;
 using UnityEngine;
 
 using Components;

@@ -1,5 +1,6 @@
 using GentlyUI.UIElements;
 using Service.IngameUI;
+using Framework.Services;
 using UnityEngine;
 
 namespace UserInterface

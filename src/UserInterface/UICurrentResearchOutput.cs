@@ -1,7 +1,6 @@
 using Data.Technology;
 using Framework.Core;
 using GentlyUI.UIElements;
-using GentlyUI.UIElements.Notifications;
 
 namespace UserInterface
 {

@@ -1,5 +1,4 @@
 using Data;
-using Data.EventGraph;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using Graph.EventGraph.Goals;

@@ -9,6 +9,25 @@ namespace UserInterface
     {
         public static class UIIcons
         {
+            // Icon names of the default sprite asset, e.g. GetIconSprite(nameof(shift)).
+            public const string leftButton = nameof(leftButton);
+            public const string middleButton = nameof(middleButton);
+            public const string rightButton = nameof(rightButton);
+            public const string shift = nameof(shift);
+            public const string space = nameof(space);
+            public const string zoneView = nameof(zoneView);
+
+            public static class CommonIconNames
+            {
+                public const string techPoint = nameof(techPoint);
+            }
+
+            public static class UIIconIdentifier
+            {
+                public const string pauseTradeRoute = nameof(pauseTradeRoute);
+                public const string startTradeRoute = nameof(startTradeRoute);
+            }
+
             /// <summary>
             /// Builds a TextMesh Pro sprite tag for the DefaultIcons asset; tint=1 colours the icon
             /// with the text colour.

@@ -14,6 +14,7 @@ using GentlyUI;
 using Service.UIBuildingAreaQuery;
 using UserInterface.UIElements;
 using Utils;
+using static UserInterface.UIData;
 
 namespace UserInterface
 {

@@ -4,7 +4,7 @@ using Modsettings.Roads;
 using Service.Asset;
 using Service.Roads;
 using Service.Zone;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using static Service.Roads.RoadsServiceImpl;
 using RT = Modsettings.Roads.RoadType;

@@ -6,7 +6,7 @@ using Service.Asset;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UserInterface.UIData;
+using static UserInterface.UIData;
 
 namespace UserInterface
 {

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Framework.Services;
 using GentlyUI.ModularUI;
 using UnityEngine;
+using Data;
 
 namespace UserInterface {
     /// <summary>

@@ -2,6 +2,7 @@ using Framework.Services;
 using GentlyUI.ModularUI;
 using UnityEngine;
 using UnityEngine.UI;
+using Data;
 
 namespace UserInterface {
     /// <summary>

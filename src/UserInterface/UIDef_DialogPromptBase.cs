@@ -1,5 +1,6 @@
 using Framework.Services;
 using GentlyUI.ModularUI;
+using Data;
 
 namespace UserInterface {
     /// <summary>

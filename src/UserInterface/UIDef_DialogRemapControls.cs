@@ -1,4 +1,5 @@
 using GentlyUI.ModularUI;
+using Data;
 
 namespace UserInterface {
     /// <summary>

@@ -12,7 +12,7 @@ using Service.Data;
 using Leopotam.EcsLite;
 using GameFramework.LocalizationModule;
 using TMPro;
-using UserInterface.UIData;
+using static UserInterface.UIData;
 
 namespace UserInterface
 {

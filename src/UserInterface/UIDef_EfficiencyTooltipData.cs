@@ -6,7 +6,7 @@ using Leopotam.EcsLite;
 using Service.BaseData;
 using Service.IngameUI;
 using UnityEngine;
-using UserInterface.UIData;
+using static UserInterface.UIData;
 
 namespace UserInterface
 {

@@ -15,11 +15,10 @@ using Service.TradeRoute;
 using Service.UIData;
 using Service.ZoneQuery;
 using TMPro;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using UnityEngine.UI;
 using IAssetService = Service.Asset.IAssetService;
-using Outline = GentlyUI.UIElements.Outline;
 
 namespace UserInterface
 {

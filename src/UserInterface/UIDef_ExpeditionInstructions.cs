@@ -5,7 +5,7 @@ using Service.Expedition;
 using Service.Input;
 using Service.UIData;
 using Service.ZoneOccupation;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 
 namespace UserInterface

@@ -9,7 +9,7 @@ using Service.Asset;
 using Service.Expedition;
 using Service.Localization;
 using TMPro;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 
 namespace UserInterface

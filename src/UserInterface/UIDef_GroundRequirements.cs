@@ -3,11 +3,10 @@ using Framework.Services;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using Service.UIData;
-using Modsettings.UISettings;
+using static Modsettings.UISettings;
 using UnityEngine;
 using Data;
 using System.Collections.Generic;
-using Data.Biology;
 
 namespace UserInterface
 {

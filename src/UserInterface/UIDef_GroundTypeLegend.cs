@@ -3,7 +3,7 @@ using GentlyUI.ModularUI;
 using Data;
 using Framework.Services;
 using Service.UIData;
-using Modsettings.UISettings;
+using static Modsettings.UISettings;
 using UnityEngine;
 
 namespace UserInterface

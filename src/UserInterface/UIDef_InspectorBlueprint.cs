@@ -4,6 +4,8 @@ using GentlyUI;
 using GentlyUI.UIElements;
 
 using UnityEngine;
+using GentlyUI.ModularUI;
+using static UserInterface.UIData;
 
 namespace UserInterface
 {

@@ -3,7 +3,7 @@ using Data;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using Graph.POIGraph.Events;
-using Modsettings.Radiation;
+using static Modsettings.Radiation;
 using Service;
 using Service.CoarseGrid;
 using Service.Data;

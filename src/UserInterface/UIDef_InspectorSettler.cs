@@ -1,8 +1,8 @@
-using Assets.Scripts;
 using Components;
 using GentlyUI.UIElements;
 using System.Collections.Generic;
 using UnityEngine;
+using Data;
 
 namespace UserInterface
 {

@@ -1,4 +1,3 @@
-using Assets.Scripts;
 using Components;
 using Data;
 using UnityEngine;

@@ -201,7 +201,7 @@ namespace UserInterface
             {
                 titleIcon = occupationIcon,
                 titleLocaHash = -170833744,
-                entries = new List<GentlyUI.UIElements.UITooltipEntryData>()
+                entries = new List<UITooltipEntryData>()
                 {
                     new UITooltipEntryDataLocalized(){ text = -1708324213, icon = null, addBorderBelow = false }
                 },

@@ -14,11 +14,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using TooltipSystem;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using static GentlyUI.UITools.UIValueCurve;
+using GentlyUI;
+using SharedData.Data.POIs;
 
 namespace UserInterface
 {
@@ -33,7 +34,7 @@ namespace UserInterface
         // ui functionality
         private UIFooterAttached footerContent;
         private bool initializeActionButton = true;
-        private GMWindowLocalizedButton actionButton;
+        private UIButton actionButton;
         private Sprite occupationIcon, tradeIcon, expeditionIcon, lootIcon;
         private ActionButtonType currentActionButtontype = ActionButtonType.None;
         private TransferButtonType currentTransferButtonType = TransferButtonType.None;

@@ -4,7 +4,7 @@ using Service.Audio;
 using Service.Input;
 using Service.Zone;
 using Service.ZoneOccupation;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 
 namespace UserInterface

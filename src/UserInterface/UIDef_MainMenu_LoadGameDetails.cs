@@ -28,6 +28,7 @@ using Service.UI;
 using SharedData.Data.POIs;
 using SharedData.Data.RuinSets;
 using Framework.Services;
+using static UserInterface.UIData;
 
 namespace UserInterface
 {

@@ -1,5 +1,4 @@
 using Framework.Services;
-using GentlyUI.Interaction;
 using GentlyUI.ModularUI;
 using Service.Options;
 using Service.UI;

@@ -1,8 +1,7 @@
 using Framework.Extensions;
 using Framework.Services;
-using GentlyUI.Interaction;
 using GentlyUI.ModularUI;
-using GentlyUI.UIElements.GMDropdown;
+using static GentlyUI.UIElements.GMDropdown;
 using Service.Feedback;
 using Service.Options;
 using Service.UI;

@@ -6,7 +6,7 @@ using Service.UI;
 using DisplayHelper;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using GentlyUI.UIElements.GMDropdown;
+using static GentlyUI.UIElements.GMDropdown;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

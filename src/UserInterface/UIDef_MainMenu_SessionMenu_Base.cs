@@ -1,7 +1,7 @@
 using Service.SessionOptions;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using GentlyUI.UIElements.GMDropdown;
+using static GentlyUI.UIElements.GMDropdown;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

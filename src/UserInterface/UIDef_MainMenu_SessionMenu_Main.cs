@@ -8,6 +8,7 @@ using Service.UI;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
+using GentlyUI.ModularUI;
 
 namespace UserInterface
 {

@@ -10,7 +10,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Service.POI;
 using Service.Asset;
-using Data.SharedZone;
 using UnityEngine.Events;
 using System.IO;
 

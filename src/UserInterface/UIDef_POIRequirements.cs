@@ -2,6 +2,7 @@ using Service.Asset;
 using Service.POI;
 using System.Collections.Generic;
 using TMPro;
+using GentlyUI.ModularUI;
 
 namespace UserInterface
 {

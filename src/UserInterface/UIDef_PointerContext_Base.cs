@@ -12,7 +12,7 @@ using Service.EntityManager;
 using Service.FieldOfInfluence;
 using Service.IngameUI;
 using Service.Zone;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 
 namespace UserInterface

@@ -9,7 +9,7 @@ using Leopotam.EcsLite;
 using Service.Asset;
 using Service.UIBuildingAreaQuery;
 using System.IO;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using UnityEngine.UI;
 using static Service.UIBuildingAreaQuery.IUIBuildingAreaQueryService.BuildingAreaQueryServiceData;

@@ -5,7 +5,7 @@ using GentlyUI.ModularUI;
 using Service.CoarseGrid;
 using Service.Data;
 using System.Collections.Generic;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 
 namespace UserInterface

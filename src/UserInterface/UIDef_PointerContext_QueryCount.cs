@@ -11,7 +11,7 @@ using Service.IngameUI;
 using Service.UIBuildingAreaQuery;
 using Service.UIData;
 using System.Collections.Generic;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using UnityEngine.UI;
 using static Service.UIBuildingAreaQuery.IUIBuildingAreaQueryService.BuildingAreaQueryServiceData;

@@ -6,7 +6,7 @@ using Leopotam.EcsLite;
 using Service.Building;
 using Service.UIBuildingAreaQuery;
 using System.IO;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using UnityEngine.UI;
 using static Service.UIBuildingAreaQuery.IUIBuildingAreaQueryService.BuildingAreaQueryServiceData;

@@ -8,7 +8,6 @@ using Contexts.UI;
 using Components;
 using static Components.BuildingComponent;
 using static Components.ResourceProductionComponent;
-using static Data.TransportMemoryData;
 using static Lang.StringKeys;
 using Framework;
 using Framework.Services;

@@ -1,6 +1,7 @@
 using GentlyUI.ModularUI;
 using System;
 using UnityEngine;
+using Data;
 
 namespace UserInterface
 {

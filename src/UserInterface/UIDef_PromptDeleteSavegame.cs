@@ -4,6 +4,7 @@ using UnityEngine;
 using static UserInterface.UIDef_MainMenu_LoadGameDetails;
 using Service.Data;
 using System;
+using Data;
 
 namespace UserInterface
 {

@@ -3,6 +3,7 @@ using GentlyUI.ModularUI;
 using System;
 using UnityEngine;
 using static UserInterface.UIDef_MainMenu_LoadGameDetails;
+using Data;
 
 namespace UserInterface {
     /// <summary>

@@ -1,6 +1,7 @@
 using Framework.Services;
 using GentlyUI.ModularUI;
 using UnityEngine;
+using Data;
 
 namespace UserInterface
 {

@@ -2,6 +2,7 @@ using Framework.Services;
 using GentlyUI.ModularUI;
 using System;
 using UnityEngine;
+using Data;
 
 namespace UserInterface {
     /// <summary>

@@ -8,7 +8,6 @@ using GentlyUI.UIElements;
 using Framework;
 using Framework.Services;
 using Data;
-using SharedData.Data.Asset;
 using SharedData.Data.POIs;
 using Components;
 using Service.ZoneInventory;

@@ -2,7 +2,7 @@ using Framework.Services;
 using GentlyUI.ModularUI;
 using Service.Input;
 using Service.Zone;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 
 namespace UserInterface

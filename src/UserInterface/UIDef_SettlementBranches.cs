@@ -8,7 +8,7 @@ namespace UserInterface
     using Service.UIData;
     using Service.ZoneSpecialization;
     using Modsettings;
-    using UIData;
+    using static UserInterface.UIData;
     using Data;
 
     public class UIDef_SettlementBranchesTooltipData : UITooltipDataBase

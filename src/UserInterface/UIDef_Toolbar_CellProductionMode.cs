@@ -3,7 +3,7 @@ using GameFramework2.UserInterface;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using Service.Building;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -6,7 +6,7 @@ using GentlyUI.ModularUI;
 using Service.Asset;
 using Service.Building;
 using Service.Technology;
-using UIData;
+using static UserInterface.UIData;
 
 namespace UserInterface
 {

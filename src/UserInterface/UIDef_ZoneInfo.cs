@@ -13,6 +13,7 @@ using Service.UIData;
 using Service.Zone;
 using UnityEngine;
 using UnityEngine.Events;
+using GentlyUI.ModularUI;
 
 namespace UserInterface
 {

@@ -14,6 +14,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Pool;
 using UnityEngine.UI;
+using GentlyUI.ModularUI;
+using GentlyUI.UIElements;
 
 namespace UserInterface
 {

@@ -1,4 +1,4 @@
-using Framework.Core;
+using Framework;
 using Framework.Services;
 using GentlyUI.Core;
 using GentlyUI.ModularUI;

@@ -12,6 +12,7 @@ using Service.IngameUI;
 using Service.GameplayCamera;
 using UnityEngine;
 using Service.Input;
+using GentlyUI;
 
 namespace UserInterface
 {

@@ -1,6 +1,5 @@
 using Data;
-using Data.ExpeditionSimulation;
-using Framework.Core;
+using Framework;
 using Framework.Services;
 using GentlyUI.Core;
 using GentlyUI.ModularUI;

@@ -9,7 +9,7 @@ using Framework.Services;
 using Service.Asset;
 using Components;
 using Uween;
-using UIData;
+using static UserInterface.UIData;
 
 namespace UserInterface
 {

@@ -7,7 +7,7 @@ using GentlyUI.Core;
 using GentlyUI.UIElements;
 using Service.Asset;
 using Service.EntityManager;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 
 namespace UserInterface

@@ -4,6 +4,7 @@ using GentlyUI;
 using GentlyUI.Core;
 using UnityEngine;
 using UnityEngine.UI;
+using GentlyUI.ModularUI;
 
 namespace UserInterface
 {

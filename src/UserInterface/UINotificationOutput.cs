@@ -5,7 +5,7 @@ using Service.Asset;
 using Service.UIData;
 using Service.ZoneNotifications;
 using Service.EventService.Events;
-using UIData;
+using static UserInterface.UIData;
 using Service.Audio;
 
 namespace UserInterface

@@ -3,6 +3,7 @@ using Framework.Services;
 using Service.Input;
 using UnityEngine;
 using UnityEngine.UI;
+using GentlyUI;
 
 namespace UserInterface
 {

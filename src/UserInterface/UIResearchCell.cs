@@ -1,10 +1,8 @@
-using Data.GenericUIHighlight;
 using Data.Technology;
 using Framework.Services;
 using GentlyUI.Core;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using GentlyUI.UIManager;
 using Service.Asset;
 using Service.Data;
 using Service.Technology;

@@ -1,9 +1,7 @@
 using Data;
-using Data.Constants.IngameUI;
 using Framework.Services;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using GentlyUI.UIManager;
 using Service.Asset;
 using Service.Input;
 using Service.IngameUI;

@@ -4,7 +4,6 @@ using Framework.Services;
 using GentlyUI;
 using GentlyUI.Core;
 using GentlyUI.UIElements;
-using Model.XNML;
 using Service.Asset;
 using Service.Audio;
 using Service.IngameUI;

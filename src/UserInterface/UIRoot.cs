@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using GentlyUI.Core;
-using GMCachedUnityObjects;
 using Service.UI;
 using UnityEngine.Pool;
 using Framework.Services;

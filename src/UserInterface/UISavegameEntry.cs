@@ -1,7 +1,7 @@
-using GentlyUI.Core.Interactables;
 using GentlyUI.Core;
 using Service.Localization;
 using System;
+using Framework.Services;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

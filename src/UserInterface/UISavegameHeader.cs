@@ -1,5 +1,3 @@
-using GentlyUI.Core.Interactables;
-using GentlyUI.Routines;
 using GentlyUI.UIElements;
 using UnityEngine;
 using UnityEngine.Events;

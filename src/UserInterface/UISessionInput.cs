@@ -1,5 +1,4 @@
 using GentlyUI.Core;
-using GentlyUI.Core.Interactables;
 using GentlyUI.UIElements;
 using UnityEngine.Events;
 

@@ -1,5 +1,4 @@
 using GentlyUI.Core;
-using GentlyUI.Core.Interactables;
 using System;
 using UnityEngine;
 

@@ -14,7 +14,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using UnityEngine.Events;
 using static Service.IngameUI.IngameUIService;

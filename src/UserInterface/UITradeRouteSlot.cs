@@ -5,7 +5,7 @@ using GentlyUI.UIElements;
 using Service.Asset;
 using Service.IngameUI;
 using Service.UI;
-using UIData;
+using static UserInterface.UIData;
 using UIDefinitions;
 using UnityEngine;
 using UnityEngine.Events;

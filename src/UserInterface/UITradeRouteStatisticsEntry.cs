@@ -3,7 +3,7 @@ using Framework;
 using Framework.Services;
 using GentlyUI.UIElements;
 using static Service.Statistics.IStatisticsService;
-using static UIData.UIIcons;
+using static UserInterface.UIData.UIIcons;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Service.GameTime;

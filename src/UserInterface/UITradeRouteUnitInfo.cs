@@ -10,7 +10,7 @@ using Service.Input;
 using Service.TradeRoute;
 using Service.UI;
 using Service.Unit;
-using UIData;
+using static UserInterface.UIData;
 using UIDefinitions;
 using UnityEngine;
 using UnityEngine.UI;

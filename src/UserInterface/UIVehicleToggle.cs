@@ -7,7 +7,7 @@ using Service.GameplayCamera;
 using Service.Input;
 using Service.Localization;
 using Service.SelectEntity;
-using UIData;
+using static UserInterface.UIData;
 using UIDefinitions;
 using UnityEngine;
 using UnityEngine.EventSystems;

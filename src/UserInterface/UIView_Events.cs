@@ -11,11 +11,9 @@ namespace UserInterface
     using GentlyUI.ModularUI;
 
 
-    using Random = Data.Random;
 
     using HammerAndChisel.CharacterGenerator;
     using System;
-    using Assets.Scripts.HammerAndChisel.CharacterGenerator;
     using GentlyUI.Core;
 
     /// <summary>

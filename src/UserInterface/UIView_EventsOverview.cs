@@ -11,7 +11,6 @@ namespace UserInterface
     using GentlyUI.ModularUI;
     using GentlyUI.UIElements;
 
-    using Random = Data.Random;
 
     using HammerAndChisel.CharacterGenerator;
     using System.Collections.Generic;

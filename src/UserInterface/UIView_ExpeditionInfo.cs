@@ -17,7 +17,6 @@ using UnityEngine.EventSystems;
 using GraphLogic;
 using SharedData;
 using Service.GameplayCamera;
-using Data.UnlockData;
 using EntitiesOO;
 using Framework;
 using GentlyUI;

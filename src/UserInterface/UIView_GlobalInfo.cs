@@ -13,7 +13,7 @@ using Service.GameDirector;
 using Service.GlobalNotifications;
 using Service.IngameUI;
 using Service.Notifications;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 
 namespace UserInterface

@@ -10,6 +10,7 @@ using Service.Notifications;
 using Service.Resource;
 using Service.SelectEntity;
 using UnityEngine;
+using GentlyUI.ModularUI;
 
 namespace UserInterface
 {

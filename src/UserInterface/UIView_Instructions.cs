@@ -5,6 +5,7 @@ using Service.ZoneOccupation;
 using Service.Roads;
 using UnityEngine;
 using UnityEngine.UI;
+using GentlyUI.ModularUI;
 using Roads = Service.Roads.RoadsServiceImpl;
 
 namespace UserInterface

@@ -1,6 +1,5 @@
 using GentlyUI;
 using GentlyUI.ModularUI;
-using GentlyUI.ModularUI.Definitions.Runtime;
 using Service;
 using Service.GameTime;
 using Service.Input;

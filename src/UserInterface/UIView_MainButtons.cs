@@ -3,6 +3,7 @@ using Service.Event;
 using Service.Input;
 using Service.Minimap;
 using UnityEngine;
+using GentlyUI;
 
 namespace UserInterface
 {

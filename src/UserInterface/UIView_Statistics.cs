@@ -10,7 +10,7 @@ using GentlyUI.Core;
 using GentlyUI.ModularUI;
 using GentlyUI.Settings;
 using GentlyUI.UIElements;
-using Modsettings.UISettings;
+using static Modsettings.UISettings;
 using Service.Asset;
 using Service.EntityManager;
 using Service.IngameUI;

@@ -9,7 +9,7 @@ using GentlyUI.UIElements;
 using Service.AutoSave;
 using Service.GameTime;
 using TMPro;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using GentlyUI;
-using GentlyUI.Core.ServiceLocator;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using Service;

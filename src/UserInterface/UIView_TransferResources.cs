@@ -12,7 +12,7 @@ using SharedData.Data.POIs;
 using ModLogistik;
 using Service.Data;
 using Data;
-using UIData;
+using static UserInterface.UIData;
 using Service.Building;
 using static ResourceBuilding;
 

@@ -14,6 +14,7 @@ namespace UserInterface
     using UnityEngine;
     using UnityEngine.UI;
     using GentlyUI;
+    using GentlyUI.UIElements;
     using Service.Data;
 
     /// <summary>

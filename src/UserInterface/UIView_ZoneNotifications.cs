@@ -17,7 +17,7 @@ using Components;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using UIData;
+using static UserInterface.UIData;
 using Uween;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -5,12 +5,10 @@ using Service.Zone;
 using ModLogistik;
 using UnityEngine;
 using UnityEngine.Events;
-using SharedData.Data.Unit;
 using Service.EntityManager;
 using Service.Asset;
 using Service.WorkUnit;
 using Service.UnitData;
-using SharedData.Data.Units;
 
 namespace UserInterface
 {

@@ -3,7 +3,6 @@ using Components;
 using Framework.Services;
 using GentlyUI;
 using GentlyUI.Core;
-using GentlyUI.Extensions;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using Leopotam.EcsLite;

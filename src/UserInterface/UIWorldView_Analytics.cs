@@ -15,7 +15,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Systems;
-using UIData;
+using static UserInterface.UIData;
 using UIFramework;
 using Uween;
 

@@ -15,7 +15,7 @@ using Service.Zone;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using UIData;
+using static UserInterface.UIData;
 using UIFramework;
 
 namespace UserInterface

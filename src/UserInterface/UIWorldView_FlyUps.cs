@@ -3,7 +3,7 @@ using GentlyUI.ModularUI;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using UIData;
+using static UserInterface.UIData;
 using UIFramework;
 using Unity.Mathematics;
 using UnityEngine;

@@ -18,7 +18,7 @@ using Service.Input;
 using Service.IngameUI;
 using Service.ZoneOccupation;
 using Systems;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using Utils.Tools;
 using Uween;

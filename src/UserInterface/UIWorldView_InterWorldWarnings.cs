@@ -9,7 +9,7 @@ using Leopotam.EcsLite;
 using Service.ECSFilter;
 using Service.EntityManager;
 using Systems;
-using UIData;
+using static UserInterface.UIData;
 using Uween;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using Service.UI;
-using Model;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using Uween;

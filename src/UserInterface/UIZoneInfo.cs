@@ -17,7 +17,7 @@ using Service.Zone;
 using Service.ZoneConsumption;
 using Service.ZoneHappiness;
 using Service.ZoneHealth;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -3,6 +3,7 @@ using GentlyUI;
 using Service.Data;
 using Service.Zone;
 using UnityEngine;
+using GentlyUI.UIElements;
 
 namespace UserInterface
 {

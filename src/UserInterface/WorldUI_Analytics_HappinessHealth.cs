@@ -1,7 +1,6 @@
 using System.Dynamic;
 using Components;
 using GentlyUI.UIElements;
-using GentlyUI.UIManager;
 using Service.Data;
 using UnityEngine;
 using UnityEngine.UI;

@@ -6,7 +6,7 @@ using Leopotam.EcsLite;
 using Service.Asset;
 using Service.IngameUI;
 using Service.Data;
-using UIData;
+using static UserInterface.UIData;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,7 +7,6 @@ using Service.EntityManager;
 using Service.IngameUI;
 using Service.PlayerResources;
 using Service.UIData;
-using SharedData.Data.Assets;
 using UnityEngine;
 
 namespace UserInterface

@@ -2,7 +2,6 @@ using Framework;
 using GentlyUI.UIElements;
 using Renderer.Rendering.Icons;
 using Service.Data;
-using SharedData.Data.UnitProximity;
 using Unity.Mathematics;
 using UnityEngine;
 using UserInterface.Objects.Ingame.Ecs;
@@ -16,7 +15,6 @@ using Service.Expedition;
 using Service.UIData;
 using Data;
 using Services.Events;
-using SharedData.Data.Assets;
 using UnityEngine.Events;
 
 using Zone.Data.Pickups;

@@ -4,6 +4,7 @@ using Data;
 using GentlyUI.ModularUI;
 using UnityEngine;
 using UnityEngine.Pool;
+using GentlyUI.UIElements;
 
 namespace UserInterface
 {

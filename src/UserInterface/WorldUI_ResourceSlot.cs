@@ -4,7 +4,6 @@ using Framework.Services;
 using Service.Asset;
 using Service.Data;
 using SharedData.Data;
-using SharedData.Data.Assets;
 using Zone.Data.ZoneEntities;
 
 using Utils.Data;

@@ -19,11 +19,11 @@ using Services.Resources;
 using Service.Inventory;
 using UIManager = GentlyUI.UIManager;
 using Service.UIData;
-using SharedData.Data.UnitProximity;
 using UserInterface.Landingstage;
 using Service.EventService;
 using Unity.Mathematics;
 using Service.EventService.Events;
+using SharedData.Data.POIs;
 
 namespace UserInterface
 {

@@ -5,6 +5,7 @@ using GentlyUI.ModularUI;
 using Service.IngameUI;
 using UnityEngine;
 using UnityEngine.Pool;
+using GentlyUI.UIElements;
 
 namespace UserInterface
 {

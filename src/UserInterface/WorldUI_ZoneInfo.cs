@@ -20,8 +20,6 @@ using UserInterface;
 
 using UIManager = GentlyUI.UIManager;
 using Service.Data;
-using SharedData.Data.Assets;
-using SharedData.Data.Global;
 using UnityEngine.Pool;
 
 using CameraView = Services.CameraView.CameraView;
@@ -46,7 +44,6 @@ using Service_Zone = Service.Zone.IZoneService;
 using Services.Events.Builder;
 using SharedData;
 using SharedData.Data;
-using SharedData.Data.ScriptEvents;
 using Utils;
 using Utils.Data;
 

@@ -12,7 +12,6 @@ namespace Service.Achievement
     using Data;
     using Diagnostics;
     using EntityManager;
-    using SharedData.Data.Achievements;
 	using Asset;
 	using Service.Zone;
 	using Service.ZoneInventory;

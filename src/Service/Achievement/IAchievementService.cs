@@ -5,7 +5,6 @@ using Framework.Services;
 using Service.Asset;
 using Service.Backend;
 using Service.Data;
-using SharedData.EventTracker;
 using UnityEngine;
 
 namespace Service.Achievement

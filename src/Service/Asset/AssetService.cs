@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Assets;
-using Assets.ZoneAsset.MetaData;
+using static Assets.ZoneAsset.MetaData;
 using Core;
 using Data;
 using Data.Technology;
@@ -17,6 +17,7 @@ using SharedData.Data.RuinSets;
 using UnityEngine;
 using Graph.EventGraph;
 using Object = UnityEngine.Object;
+using ModSettings = Data.ModSettings;
 
 #endregion
 

@@ -15,7 +15,7 @@ namespace Service.AutoSave
 	public class AutoSaveServiceImpl : IAutoSaveService
 	{
         [InjectService]
-        GamestateService.IGamestateService gamestateService;
+        Framework.Services.GamestateService.IGamestateService gamestateService;
         [InjectService]
         IOptionsService optionsService;
         [InjectService]

@@ -14,7 +14,7 @@ namespace Service.Backend
 	class SteamworksNETBackendService : BackendServiceImpl
 	{
         [InjectService]
-        private GamestateService.IGamestateService gameStateService;
+        private Framework.Services.GamestateService.IGamestateService gameStateService;
         [InjectService]
         private IGameTimeService gameTimeService; //Used so RichPresence can get game time info.
 

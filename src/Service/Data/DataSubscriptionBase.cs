@@ -26,6 +26,7 @@ public abstract partial class DataSubscriptionBase : IDataSubscription, IUnsubsc
     {
         // Returns early when already inactive or destroyed, so a second Unsubscribe does nothing.
         if(!IsActive || IsDestroyed || IsMarkedForDestruction) return;
+        _SetStateBits(STATE_MARKEDFORDESTRUCTION);
         
         IObservableData.dataservice._RemoveSubscriptionFromOwner(Owner, this);
 

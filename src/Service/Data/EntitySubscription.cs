@@ -48,6 +48,7 @@ public class EntitySubscription : DataSubscriptionBase
 	}
 
 	public override string ToString() { return $"watched entity: {watchedEntity}"; }
+	public override void registerInterest(ref Leopotam.EcsLite.EcsWorld.EntityData.EntityDataBitmask interest) { interest.tagBitMask |= 16ul; }
 
 	public override bool _CheckForChangesAndTrigger(ref DirtyComponent dirtyComponent)
 	{

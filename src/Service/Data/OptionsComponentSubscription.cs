@@ -8,6 +8,7 @@ namespace Service.Data;
 [Flags]
 public enum OptionsComponentSubscription
 {
+    NONE = 0,
     unsubscribeOnRemoval = 1 << 0,
     fireCreationIfAlreadyPresent = 1 << 1
 }

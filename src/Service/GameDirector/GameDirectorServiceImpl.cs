@@ -24,8 +24,6 @@ using Modsettings;
 using System.CodeDom;
 using System.Security.Policy;
 using System.Threading.Tasks;
-using Data.Modding.Curves;
-using Data.Modding.EventGraph;
 using Graph.EventGraph.Consequences;
 using Graph.EventGraph.Conditions;
 using Graph.EventGraph.Data;

@@ -13,6 +13,7 @@ using Task = System.Threading.Tasks.Task;
 
 namespace Service.MainMenu
 {
+    using SessionOptions = global::Data.SessionOptions;
     [global::Generator.EZService]
     public interface IMainMenuService : IService
     {

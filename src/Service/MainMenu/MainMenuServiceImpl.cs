@@ -16,6 +16,7 @@ using Task = System.Threading.Tasks.Task;
 
 namespace Service.MainMenu
 {
+    using SessionOptions = global::Data.SessionOptions;
     public partial class MainMenuServiceImpl : IMainMenuService
     {
         [InjectService]

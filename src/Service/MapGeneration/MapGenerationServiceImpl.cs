@@ -15,7 +15,6 @@ using UnityEngine.Splines;
 using System;
 using Service.Data;
 using Service.SessionOptions;
-using Data.Blueprint;
 using static Service.MapGeneration.IMapGenerationService;
 
 namespace Service.MapGeneration

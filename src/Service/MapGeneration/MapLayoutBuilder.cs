@@ -11,12 +11,13 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using Utils;
 using Utils.DCEL;
-using Assets.ZoneAsset.MetaData;
+using static Assets.ZoneAsset.MetaData;
 using Object = UnityEngine.Object;
 
 namespace Service.MapGeneration
 {
     using Zone = Service.Terrain.Zone;
+    using SessionOptions = global::Data.SessionOptions;
 
     public static partial class MapLayoutBuilder
     {
@@ -353,15 +354,15 @@ namespace Service.MapGeneration
             {
                 if (k < largeZoneThreshold)
                 {
-                    zoneSizes[k] = ZoneSize.large;
+                    zoneSizes[k] = ZoneSize.Large;
                 }
                 else if (k < mediumZoneThreshold)
                 {
-                    zoneSizes[k] = ZoneSize.med;
+                    zoneSizes[k] = ZoneSize.Medium;
                 }
                 else
                 {
-                    zoneSizes[k] = ZoneSize.small;
+                    zoneSizes[k] = ZoneSize.Small;
                 }
             }
 
@@ -373,13 +374,13 @@ namespace Service.MapGeneration
             int largeZoneTargetPos = 0;
             for (int k = 0; k < numberOfZones; k++)
             {
-                if (zoneSizes[k] == ZoneSize.large)
+                if (zoneSizes[k] == ZoneSize.Large)
                 {
                     // push the found large zone at position k to the target position
                     if (k != largeZoneTargetPos)
                     {
                         zoneSizes[k] = zoneSizes[largeZoneTargetPos];
-                        zoneSizes[largeZoneTargetPos] = ZoneSize.large;
+                        zoneSizes[largeZoneTargetPos] = ZoneSize.Large;
                     }
 
                     ++largeZoneTargetPos;

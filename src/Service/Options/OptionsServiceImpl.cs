@@ -445,11 +445,11 @@ namespace Service.Options
             {
                 if (confineCursor)
                 {
-                    Cursor.lockState = CursorLockMode.Confined;
+                    UnityEngine.Cursor.lockState = CursorLockMode.Confined;
                 }
                 else
                 {
-                    Cursor.lockState = CursorLockMode.None;
+                    UnityEngine.Cursor.lockState = CursorLockMode.None;
                 }
             }, true);
             await Task.Yield();

@@ -16,7 +16,6 @@ namespace Service.POI
     using Framework.Services;
     using SharedData.Data.Expeditions;
     using SharedData.Data.POIs;
-    using SharedData.SharedData;
     using UnityEngine;
     using UnityEngine.Serialization;
     using Random = UnityEngine.Random;
@@ -25,6 +24,7 @@ namespace Service.POI
     using Service.Expedition;
     using Components;
     using DataHelpers;
+    using ResourceAmount = global::Data.ResourceAmount;
 
     /// <summary>
     /// Per-location expedition state. Serialized fields persist; fields marked NonSerialized are

@@ -151,7 +151,7 @@ namespace Service.Sector
         {
             var zones = GetZonesForSector(sectorID);
             // since all the zones in the sector will be in the same state theres no need to check them all
-            return zoneStateService.GetZoneStateData(zones[0]).GetValue(ZoneState.ZoneState.DROUGHT);
+            return zoneStateService.GetZoneStateData(zones[0]).GetValue(ZoneState.ZoneState.Drought);
         }
 
         public SetActiveResult EnableRain(int sectorID, bool enable, float startDelay, float duration = -1.0f)
@@ -179,7 +179,7 @@ namespace Service.Sector
             var zones = GetZonesForSector(sectorID);
             
             // since all the zones in the sector will be in the same state theres no need to check them all
-            return zoneStateService.GetZoneStateData(zones[0]).GetValue(ZoneState.ZoneState.WATER);
+            return zoneStateService.GetZoneStateData(zones[0]).GetValue(ZoneState.ZoneState.Raining);
         }
 
         public int GetSectorAtPosition(Vector3 position)

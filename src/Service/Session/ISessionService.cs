@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Data;
-using Data.Client;
 using Framework.Services;
 using Generator;
 using Service.Data;

@@ -1,9 +1,6 @@
 using System.Threading.Tasks;
 using Data;
-using Data.Client;
 using Helper;
-using DisplayHelper.Event.Zone;
-using DisplayHelper.ResourceEntity;
 using Framework.Audio;
 using Framework.Services;
 using Framework.State;
@@ -353,7 +350,7 @@ namespace Service.Settler
             float currentRadiation = radiationService.GetSettlerRadiation(zoneId);
             float radiationFactor = settings.settlers.radiationDeathSpeedup.Evaluate(currentRadiation);
             
-            float illness = this.zoneStateService.GetZoneStateData(zoneId).GetValue(ZoneState.ZoneState.Illness);
+            float illness = this.zoneStateService.GetZoneStateData(zoneId).GetValue(ZoneState.ZoneState.Sickness);
             float curveFactor = Mathf.Lerp(1, this.settings.settlers.sicknessDeathMultiplier, illness);
 
             return amountFactor * radiationFactor * curveFactor;
@@ -376,7 +373,7 @@ namespace Service.Settler
             
             float radiationFactor = settings.settlers.radiationChildDeathSpeedup.Evaluate(currentRadiation);
             
-            float illness = this.zoneStateService.GetZoneStateData(zoneId).GetValue(ZoneState.ZoneState.Illness);
+            float illness = this.zoneStateService.GetZoneStateData(zoneId).GetValue(ZoneState.ZoneState.Sickness);
             float curveFactor = Mathf.Lerp(1, this.settings.settlers.sicknessDeathMultiplier, illness);
 
             return amountFactor * radiationFactor * curveFactor;

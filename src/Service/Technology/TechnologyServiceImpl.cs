@@ -16,7 +16,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityEngine;
 using UserInterface;
-using UserInterface.UIData;
+using static UserInterface.UIData;
+using Data;
 
 namespace Service.Technology
 {

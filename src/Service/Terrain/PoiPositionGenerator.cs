@@ -16,6 +16,7 @@ using System.Threading.Tasks;
 
 namespace Service.Terrain
 {
+    using SessionOptions = global::Data.SessionOptions;
     public static class PoiPositionGenerator
     {
         /// <summary>

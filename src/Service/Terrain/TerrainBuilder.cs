@@ -26,6 +26,7 @@ using System.Runtime.InteropServices.ComTypes;
 
 namespace Service.Terrain
 {
+    using SessionOptions = global::Data.SessionOptions;
     //Handles the generation and masking of terrains
     public static class TerrainBuilder
     {

@@ -7,6 +7,7 @@ namespace Service.Terrain
 
     using Service.Grid;
     using Data;
+    using ZoneSize = global::Data.ZoneSize;
     /// <summary>
     /// Ground type values per block, stored as bytes, so each ID stays within 0 to 255. The dirty
     /// set is not serialized, so it is null after loading until something assigns it.

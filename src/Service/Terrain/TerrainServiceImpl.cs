@@ -671,9 +671,9 @@ namespace Service.Terrain
                 // Large is the default. Only currency and collectable zones are given the medium
                 // and small sizes.
                 td.size = mapGenerationService.GetSettings().largeZoneSize;
-                if (z.zoneSize == ZoneSize.currency)
+                if (z.zoneSize == ZoneSize.Medium)
                     td.size = mapGenerationService.GetSettings().mediumZoneSize;
-                else if (z.zoneSize == ZoneSize.collectable)
+                else if (z.zoneSize == ZoneSize.Small)
                     td.size = mapGenerationService.GetSettings().smallZoneSize;
 
 

@@ -1,10 +1,8 @@
 using Data;
-using Data.SectorProperties;
-using Data.Serializer;
-using Data.World;
+using static Data.SectorProperties;
 using Service.Asset;
 using Service.MapGeneration;
-using Service.MapGeneration.MapGeneratorSettings;
+using static Service.MapGeneration.MapGeneratorSettings;
 using Service.MapGeneration.OutlineGeneration;
 using Service.POI;
 using Service.Zone;
@@ -37,7 +35,7 @@ namespace Service.Terrain {
 		/// </summary>
 		private static float _heightAspect;
 
-		public ZoneSize zoneSize = ZoneSize.LARGE;
+		public ZoneSize zoneSize = ZoneSize.Large;
 
 		private List<Vector2> scrapLocations;
 		private List<Vector2> treeLocations;
@@ -62,13 +60,13 @@ namespace Service.Terrain {
 			// Returns 0 for an unknown enum value after logging, so UV conversions would divide by
 			// zero.
 			switch (size) {
-			case ZoneSize.SMALL:
+			case ZoneSize.Small:
 				return _sizeValueSmall;
 
-			case ZoneSize.MEDIUM:
+			case ZoneSize.Medium:
 				return _sizeValueMedium;
 
-			case ZoneSize.LARGE:
+			case ZoneSize.Large:
 				return _sizeValueLarge;
 
 			default:

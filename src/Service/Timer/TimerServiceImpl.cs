@@ -32,7 +32,7 @@ using Service.Data;
 
 namespace Service.Timer
 {
-    public class TimerServiceImpl : Components.DORLAREXEcsWorld, ITimerService, IService
+    public partial class TimerServiceImpl : Components.DORLAREXEcsWorld, ITimerService, IService
     {
 		/// <summary>
 		/// Tag bit that marks a timer as paused. Pause and resume only set or clear this bit and do

@@ -21,7 +21,6 @@ using UserInterface;
 using UserInterface.Data;
 
 using Data;
-using Data.LocalizedString;
 
 using Utils;
 

@@ -17,7 +17,6 @@ using Framework.ExtComponents;
 using UserInterface;
 
 using Data;
-using Data.LocalizedString;
 
 using Utils;
 

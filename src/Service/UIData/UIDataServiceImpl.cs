@@ -23,7 +23,7 @@ using Service.Technology;
 using Service.ZoneSpecialization;
 using Service.ZoneState;
 using UnityEngine;
-using UserInterface.UIData;
+using static UserInterface.UIData;
 
 namespace Service.UIData
 {
@@ -32,7 +32,7 @@ namespace Service.UIData
     /// getters only read these tables, and most throw on unknown keys instead of returning
     /// defaults.
     /// </summary>
-    public class UIDataServiceImpl : IUIDataService, IService
+    public partial class UIDataServiceImpl : IUIDataService, IService
     {
         public float LargestFieldOfInfluence => largestFieldOfInfluence;
         public float MaxRadiationProtectionValue => maxRadiationProtectionValue;
@@ -108,7 +108,7 @@ namespace Service.UIData
             await AddUIDataToLUT<SoilType>();
             await AddUIDataToLUT<QueryType>();
 
-            await AddUIDataToBitmaskLUT<ZoneState>();
+            await AddUIDataToBitmaskLUT<ZoneState.ZoneState>();
 
             await SetupSortedBuildingsByCategory();
             await SetupSortedResourcesByCategory();

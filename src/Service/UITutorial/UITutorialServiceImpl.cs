@@ -14,7 +14,7 @@ namespace Service.UITutorial
     /// Queues one-time tutorial hints and shows them one at a time, only while a gameplay HUD or
     /// hub view is open and no voice over plays.
     /// </summary>
-    public class UITutorialServiceImpl : IUITutorialService
+    public partial class UITutorialServiceImpl : IUITutorialService
     {
         /*
          * Service for the given tutorial solution. Allows external systems to push tutorial data through.

@@ -207,7 +207,7 @@ namespace Service.VisualEffects
 			for ( int i = 0; i < zoneCount; i++ )
 			{
 				var data = zoneStateService.GetZoneStateData(i);
-				float sandstormValue = data.GetValue(ZoneState.ZoneState.SANDSTORM);
+				float sandstormValue = data.GetValue(ZoneState.ZoneState.Sandstorm);
 				// Exact float comparison: any change at all, however small, triggers a GPU
 				// rebuild.
 				if ( sandstormValues[i + 1] != sandstormValue ) // add one as index 0 is always empty
@@ -215,13 +215,13 @@ namespace Service.VisualEffects
 					dataTextureNeedsUpdate = true;
 				}
 				sandstormValues[i+1] = sandstormValue; 
-				float sandedValue = data.GetValue(ZoneState.ZoneState.SANDED);
+				float sandedValue = data.GetValue(ZoneState.ZoneState.Sanded);
 				if ( sandedValues[i + 1] != sandedValue )
 				{
 					dataTextureNeedsUpdate = true;
 				}
 				sandedValues[i+1] = sandedValue;
-				float rainValue = data.GetValue(ZoneState.ZoneState.RAIN);
+				float rainValue = data.GetValue(ZoneState.ZoneState.Raining);
 				if ( zoneRainValues[i + 1] != rainValue )
 				{
 					dataTextureNeedsUpdate = true;

@@ -93,17 +93,17 @@ namespace Service.ZoneNotifications
             {
                 switch (state)
                 {
-                    case Service.ZoneState.ZoneState.IN_SANDSTORM:
+                    case Service.ZoneState.ZoneState.Sandstorm:
                         return TYPE_SANDSTORMACTIVE;
-                    case Service.ZoneState.ZoneState.IS_SANDED:
+                    case Service.ZoneState.ZoneState.Sanded:
                         return TYPE_SANDED;
-                    case Service.ZoneState.ZoneState.IN_DROUGHT:
+                    case Service.ZoneState.ZoneState.Drought:
                         return TYPE_DROUGHTACTIVE;
-                    case Service.ZoneState.ZoneState.IS_RAINING:
+                    case Service.ZoneState.ZoneState.Raining:
                         return TYPE_RAINING;
-                    case Service.ZoneState.ZoneState.HAS_SICKNESS:
+                    case Service.ZoneState.ZoneState.Sickness:
                         return TYPE_SICKNESSACTIVE;
-                    case Service.ZoneState.ZoneState.IS_RADIATIONSTORM_ACTIVE:
+                    case Service.ZoneState.ZoneState.RadiationStorm:
                         return TYPE_RADIATIONSTORMACTIVE;
                     default:
                         return -1;

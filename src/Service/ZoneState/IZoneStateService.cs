@@ -10,6 +10,7 @@ using Service.Asset;
 using Service.Radiation;
 using Service.Statistics;
 using Service.ZoneNotifications;
+using ModSettings = global::Data.ModSettings;
 
 /// <summary>
 /// Holds the state values for each zone

@@ -6,6 +6,7 @@ using Framework.Services;
 using Service.Asset;
 using Service.Zone;
 using Service.Zone.Data;
+using ModSettings = global::Data.ModSettings;
 
 public class ZoneStateServiceImpl : IZoneStateService
 {

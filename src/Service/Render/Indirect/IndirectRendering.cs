@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Assets.MeshAsset;
+using static Assets.MeshAsset;
 using Components;
 using Framework;
 using Framework.Services;

@@ -3,7 +3,6 @@ using Data;
 using Framework;
 using Framework.Services;
 using GeneratorAttributes;
-using SharedData.UI;
 using System.Collections.Generic;
 using UnityEngine;
 using UserInterface;

@@ -1,4 +1,3 @@
-using Data.Resources;
 using Framework.Logging;
 using Framework.Services;
 using Graph.EventGraph.Goals;
@@ -30,6 +29,7 @@ using Service.UIHighlighting;
 using Random = System.Random;
 using UserInterface;
 using System;
+using Data;
 
 
 namespace Service.GraphLogic.EventGraph.Goals

@@ -1,4 +1,3 @@
-using Data.Resources;
 using Framework.Services;
 using GentlyUI;
 using Graph.EventGraph.Goals;
@@ -17,7 +16,7 @@ using Service.ZoneInventory;
 using System.Collections.Generic;
 using Systems;
 using UnityEngine;
-using UserInterface.UIData;
+using static UserInterface.UIData;
 using static System.Collections.Specialized.BitVector32;
 
 namespace Service.GraphLogic.EventGraph.Goals

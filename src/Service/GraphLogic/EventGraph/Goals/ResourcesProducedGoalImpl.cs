@@ -1,4 +1,3 @@
-using Data.Resources;
 using Framework.Services;
 using Graph.EventGraph.Goals;
 using Service.Asset;

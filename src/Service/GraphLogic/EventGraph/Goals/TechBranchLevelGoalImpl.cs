@@ -7,7 +7,7 @@ using Service.Technology;
 using Service.UI;
 using Service.UIData;
 using System.Collections.Generic;
-using UserInterface.UIData;
+using static UserInterface.UIData;
 
 namespace Service.GraphLogic.EventGraph.Goals
 {

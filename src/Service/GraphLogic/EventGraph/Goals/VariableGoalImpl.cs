@@ -1,4 +1,3 @@
-using Data.Resources;
 using Framework.Logging;
 using Framework.Services;
 using Graph.EventGraph.Goals;

@@ -5,7 +5,6 @@ using Framework.Services;
 using Graph.POIGraph.Events;
 using Service.CoarseGrid;
 using Service.Expedition;
-using Data.Customisation;
 using Service.FogOfWar;
 using Service.GraphLogic.POIGraph;
 using Service.POI;

@@ -3,7 +3,7 @@ using Components;
 using Data;
 using Framework;
 using Framework.Services;
-using GraphLogicServiceImpl;
+using static Service.GraphLogic.GraphLogicServiceImpl;
 using Service.Asset;
 using Service.EntityManager;
 using Service.Expedition;

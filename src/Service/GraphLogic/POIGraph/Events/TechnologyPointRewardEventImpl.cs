@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Framework;
 using Framework.Services;
-using GraphLogicServiceImpl;
+using static Service.GraphLogic.GraphLogicServiceImpl;
 using Service.EntityManager;
 using Service.Expedition;
 using Service.Technology;
@@ -50,7 +50,7 @@ namespace Service.GraphLogic.POIGraph.Events
             UnityEngine.Vector3 worldPosition = entityManagerService.GetInterWorld().GetTransformComponent(explorerEntity)._position;
             uiService.BroadcastDataToView(CanvasType.IngameWorld, IngameWorldUIManager.VIEW_NAME_FLY_UPS, new UIFlyUpData_Values()
             {
-                values = new Dictionary<UnityEngine.Sprite, float>() { { UIData.UIIcons.GetIconSprite(UIData.UIIcons.CommonIconNames.techPoint), data.changeAmount } },
+                values = new Dictionary<UnityEngine.Sprite, float>() { { UserInterface.UIData.UIIcons.GetIconSprite(UserInterface.UIData.UIIcons.CommonIconNames.techPoint), data.changeAmount } },
                 worldPosition = worldPosition,
                 isExpeditionFlyUp = true
             });

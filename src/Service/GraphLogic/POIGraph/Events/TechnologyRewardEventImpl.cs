@@ -1,6 +1,6 @@
 using Framework;
 using Framework.Services;
-using GraphLogicServiceImpl;
+using static Service.GraphLogic.GraphLogicServiceImpl;
 using Service.Asset;
 using Service.EntityManager;
 using Service.Expedition;

@@ -1,7 +1,7 @@
 using Framework;
 using Framework.Services;
 using Graph.POIGraph.Events;
-using GraphLogicServiceImpl;
+using static Service.GraphLogic.GraphLogicServiceImpl;
 using Service.Expedition;
 using Service.UI;
 using Service.UI.UIManager;

@@ -1,0 +1,78 @@
+// World glue of EZInterWorld: its component pools, the entity manager that marks components dirty and
+// the WorldInfo it was built for. The constructor fills the pools and injects the services.
+using Framework.Services;
+using Leopotam.EcsLite;
+using Service.EntityManager;
+
+namespace Components
+{
+    public partial class EZInterWorld
+    {
+        [InjectService] private IEntityManagerService em;
+
+        private Data.WorldInfo worldInfo;
+
+        public EcsPool<TransformComponent> pTransformComponent;
+        public EcsPool<RenderComponent> pRenderComponent;
+        public EcsPool<DirtyComponent> pDirtyComponent;
+        public EcsPool<DataWatchComponent> pDataWatchComponent;
+        public EcsPool<TimerComponent> pTimerComponent;
+        public EcsPool<VisualsComponent> pVisualsComponent;
+        public EcsPool<EntityGroupComponent> pEntityGroupComponent;
+        public EcsPool<TimerSetFlagAfterFinishComponent> pTimerSetFlagAfterFinishComponent;
+        public EcsPool<DeBuffComponent> pDeBuffComponent;
+        public EcsPool<TransformChangedComponent> pTransformChangedComponent;
+        public EcsPool<ColliderComponent> pColliderComponent;
+        public EcsPool<IterationsComponent> pIterationsComponent;
+        public EcsPool<EntityDefinitionComponent> pEntityDefinitionComponent;
+        public EcsPool<PathComponent> pPathComponent;
+        public EcsPool<PathfinderComponent> pPathfinderComponent;
+        public EcsPool<RequestPathComponent> pRequestPathComponent;
+        public EcsPool<OnPathReadyComponent> pOnPathReadyComponent;
+        public EcsPool<CoarseGridComponent> pCoarseGridComponent;
+        public EcsPool<StopPathfinderComponent> pStopPathfinderComponent;
+        public EcsPool<PatrolComponent> pPatrolComponent;
+        public EcsPool<EntityInfoComponent> pEntityInfoComponent;
+        public EcsPool<AudioAmbientComponent> pAudioAmbientComponent;
+        public EcsPool<AudioOnClickComponent> pAudioOnClickComponent;
+        public EcsPool<ChildrenComponent> pChildrenComponent;
+        public EcsPool<ChangeGroundTypeComponent> pChangeGroundTypeComponent;
+        public EcsPool<HighlightingComponent> pHighlightingComponent;
+        public EcsPool<ChangedComponent> pChangedComponent;
+        public EcsPool<LockedEntityComponent> pLockedEntityComponent;
+        public EcsPool<ChangeAnimationComponent> pChangeAnimationComponent;
+        public EcsPool<AnimationPathfinderComponent> pAnimationPathfinderComponent;
+        public EcsPool<UnitRelevantComponent> pUnitRelevantComponent;
+        public EcsPool<ParentComponent> pParentComponent;
+        public EcsPool<NavGraphCutComponent> pNavGraphCutComponent;
+        public EcsPool<LightsComponent> pLightsComponent;
+        public EcsPool<AudioVehicleComponent> pAudioVehicleComponent;
+        public EcsPool<EffectComponent> pEffectComponent;
+        public EcsPool<TimeoutComponent> pTimeoutComponent;
+        public EcsPool<CustomNameComponent> pCustomNameComponent;
+        public EcsPool<RuinSetComponent> pRuinSetComponent;
+        public EcsPool<ExpeditionFloatingUIComponent> pExpeditionFloatingUIComponent;
+        public EcsPool<VehiclePhysicsComponent> pVehiclePhysicsComponent;
+        public EcsPool<RuinVisualParentComponent> pRuinVisualParentComponent;
+        public EcsPool<POIInventoryComponent> pPOIInventoryComponent;
+        public EcsPool<UnitProximityComponent> pUnitProximityComponent;
+        public EcsPool<POIResourceProductionComponent> pPOIResourceProductionComponent;
+        public EcsPool<PathPreviewComponent> pPathPreviewComponent;
+        public EcsPool<CharacterComponent> pCharacterComponent;
+        public EcsPool<RuinSetEntityComponent> pRuinSetEntityComponent;
+        public EcsPool<POITriggerAreaComponent> pPOITriggerAreaComponent;
+        public EcsPool<MovingPOIInteractableComponent> pMovingPOIInteractableComponent;
+        public EcsPool<POIComponent> pPOIComponent;
+        public EcsPool<SettlerInventoryConsumptionComponent> pSettlerInventoryConsumptionComponent;
+        public EcsPool<MovingToPOIInteractionComponent> pMovingToPOIInteractionComponent;
+        public EcsPool<RuinVisualComponent> pRuinVisualComponent;
+        public EcsPool<TradeComponent> pTradeComponent;
+        public EcsPool<POIInteractableComponent> pPOIInteractableComponent;
+        public EcsPool<TradingPostComponent> pTradingPostComponent;
+        public EcsPool<TradeRouteComponent> pTradeRouteComponent;
+        public EcsPool<WeaponComponent> pWeaponComponent;
+        public EcsPool<HealthComponent> pHealthComponent;
+        public EcsPool<SlotBasedInventoryComponent> pSlotBasedInventoryComponent;
+        public EcsPool<UnitComponent> pUnitComponent;
+    }
+}

@@ -1,0 +1,164 @@
+namespace Data
+{
+    /// <summary>
+    /// The three zone sizes. Values run 0..n-1; zone files of a size live in Zones/&lt;name&gt;.
+    /// </summary>
+    public enum ZoneSize
+    {
+        Small = 0,
+        Medium = 1,
+        Large = 2,
+    }
+
+    /// <summary>
+    /// Radiation level of a zone or sector, from clean to high.
+    /// </summary>
+    public enum RadiationStrength
+    {
+        None = 0,
+        NONE = None,
+        none = None,
+        Clean = None,
+        Low = 1,
+        LOW = Low,
+        low = Low,
+        Medium = 2,
+        MEDIUM = Medium,
+        medium = Medium,
+        High = 3,
+        HIGH = High,
+        high = High,
+    }
+
+    /// <summary>
+    /// The ground of a terrain cell or detail mesh. Soil grounds of the zones come first, then the
+    /// player's camp grounds, then the grounds outside the zones (from Bio on) and water (from
+    /// Water on); count is the number of values, not a ground. Values stay below 255, as the
+    /// ground is stored in a byte.
+    /// </summary>
+    public enum GroundType
+    {
+        None = 0,
+        NONE = None,
+        Unknown = None,
+        undefined = None,
+        Standard = 1,
+        Contamination = 2,
+        Pollution = 3,
+        TILLABLE = 4,
+        Grass = 5,
+        OpenGrass = 6,
+        RockyGround = 7,
+        Sand = 8,
+        PackedSand = 9,
+        Forest = 10,
+        forest = Forest,
+        Cliffs = 11,
+        PlayerStartingZoneDirt = 12,
+        PlayerCamp_StoneBrick = 13,
+        PlayerCamp_Stonebrick = 14,
+        PlayerCamp_Dirt = 15,
+        PlayerCamp_Rugs = 16,
+        PlayerCamp_Parquet = 17,
+        PlayerCamp_StoneFloorwork = 18,
+        PlayerCamp_Paving = 19,
+        Bio = 20,
+        Water = 21,
+        ShallowWater = 22,
+        River = 23,
+        LAKE = 24,
+        BEACH = 25,
+        BEACH_MOUNTAIN = 26,
+        MOUNTAIN = 27,
+        interArea = 28,
+        Desert = 29,
+
+        /// <summary>
+        /// Ground requirement that accepts every ground a building can be placed on.
+        /// </summary>
+        AllValid = 30,
+        count = 31,
+    }
+
+    /// <summary>
+    /// Notifications a zone shows; each can carry a happiness buff.
+    /// </summary>
+    public enum ZoneNotificationType
+    {
+        corpse,
+        setllers,
+        lowWater,
+        lowFood,
+        sickness,
+    }
+
+    /// <summary>
+    /// The states a zone can be in; MAX is the number of states.
+    /// </summary>
+    public enum ZoneState
+    {
+        SAND_STORM,
+        SANDED,
+        DROUGHT,
+        RAIN,
+        SICKNESS,
+        MAX,
+    }
+
+    /// <summary>
+    /// Session difficulty; the values are the dropdown indices.
+    /// </summary>
+    public enum Difficulty
+    {
+        Easy = 0,
+        Medium = 1,
+        Hard = 2,
+    }
+
+    /// <summary>
+    /// Session difficulty of an event kind that can be switched off; the values are the dropdown
+    /// indices (off first).
+    /// </summary>
+    public enum DifficultyOrOff
+    {
+        Off = 0,
+        Easy = 1,
+        Medium = 2,
+        Hard = 3,
+    }
+
+    /// <summary>
+    /// Session density or frequency setting; the values are the dropdown indices.
+    /// </summary>
+    public enum Amount
+    {
+        Low = 0,
+        Medium = 1,
+        High = 2,
+    }
+
+    /// <summary>
+    /// The mixer effect a sound is played with.
+    /// </summary>
+    public enum AudioEffect
+    {
+        Off = 0,
+        None = Off,
+        MasterBus = Off,
+        clickSource = Off,
+        AddDistort = 1,
+        Radio = AddDistort,
+    }
+
+    /// <summary>
+    /// Named colours of the UI settings.
+    /// </summary>
+    public static class Colors
+    {
+        public enum ColorName
+        {
+            positive,
+            negative,
+        }
+    }
+}

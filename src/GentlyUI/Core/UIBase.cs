@@ -1,0 +1,112 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace GentlyUI.Core
+{
+    /// <summary>
+    /// Base of every GentlyUI component. Initializes once (OnInitialize on Awake or on the first
+    /// explicit Initialize call, AfterInitialize on Start) and registers itself with the UIManager
+    /// while enabled when it is an IUITickable.
+    /// </summary>
+    public class UIBase : UIBehaviour
+    {
+        RectTransform rectTransform;
+        bool initialized;
+        bool afterInitialized;
+        bool registeredTickable;
+
+        public RectTransform RectTransform
+        {
+            get
+            {
+                if (rectTransform == null)
+                {
+                    rectTransform = transform as RectTransform;
+                }
+                return rectTransform;
+            }
+        }
+
+        public bool IsInitialized => initialized;
+
+        protected override void Awake()
+        {
+            base.Awake();
+            if (!initialized)
+            {
+                Initialize();
+            }
+        }
+
+        protected override void Start()
+        {
+            base.Start();
+            if (!initialized)
+            {
+                Initialize();
+            }
+            if (!afterInitialized)
+            {
+                afterInitialized = true;
+                AfterInitialize();
+            }
+        }
+
+        /// <summary>
+        /// Runs OnInitialize the first time it is called.
+        /// </summary>
+        public virtual void Initialize()
+        {
+            if (initialized)
+                return;
+
+            initialized = true;
+            OnInitialize();
+        }
+
+        protected virtual void OnInitialize() { }
+
+        protected virtual void AfterInitialize() { }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (this is IUITickable tickable && UIManager.Instance != null)
+            {
+                UIManager.Instance.RegisterUITickable(tickable);
+                registeredTickable = true;
+            }
+        }
+
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+            if (registeredTickable)
+            {
+                registeredTickable = false;
+                if (UIManager.Instance != null)
+                {
+                    UIManager.Instance.UnregisterUITickable((IUITickable)this);
+                }
+            }
+        }
+
+        public virtual void ToggleUI(bool show)
+        {
+            if (gameObject.activeSelf != show)
+            {
+                gameObject.SetActive(show);
+            }
+        }
+
+        public void Enable()
+        {
+            ToggleUI(true);
+        }
+
+        public void Disable()
+        {
+            ToggleUI(false);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Graph.EventGraph.Consequences
+{
+    /// <summary>
+    /// Plays a UI sound.
+    /// </summary>
+    [System.Serializable]
+    public class UISoundConsequence : Consequence
+    {
+        public int sound;
+    }
+}

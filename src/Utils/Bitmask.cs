@@ -1,0 +1,30 @@
+/// <summary>
+/// A set of up to 64 flags kept in one ulong, e.g. the tags of an entity or the states of a zone.
+/// </summary>
+public struct Bitmask
+{
+    public ulong currentBitmask;
+
+    public void SetBits(ulong bits)
+    {
+        currentBitmask |= bits;
+    }
+
+    public void UnsetBits(ulong bits)
+    {
+        currentBitmask &= ~bits;
+    }
+
+    /// <summary>
+    /// Whether every bit of the mask is set; an empty mask is always contained.
+    /// </summary>
+    public bool HasBitsAll(ulong bits)
+    {
+        return (currentBitmask & bits) == bits;
+    }
+
+    public void Clear()
+    {
+        currentBitmask = 0ul;
+    }
+}

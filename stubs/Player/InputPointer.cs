@@ -1,0 +1,140 @@
+// Stand-in for a person's mouse on the UI: the Player's input module of the event system. A click command finds
+// the UI object by name or shown text, moves the pointer onto it and sends the events that Unity's input modules
+// send for a left click: exit and enter as the pointer moves, then down, up and click, to the handlers on the
+// object and up its parents (ExecuteEvents). The object stays under the pointer until the next click, so the
+// event system reports the pointer over UI while it is active.
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
+using UnityEngine.UIElements;
+
+namespace Player {
+   // the module that the Player's clicks go through
+   public class InputPointer : BaseInputModule {
+      PointerEventData m_Pointer;
+
+      PointerEventData Pointer => m_Pointer ??= new PointerEventData( eventSystem ){ pointerId = -1 };
+
+      // the pointer is over the UI object it last clicked, while that is still active
+      public override bool IsPointerOverGameObject( int pointerId ){
+         GameObject over = m_Pointer?.pointerEnter;
+         return over != null && over.activeInHierarchy;
+      }
+
+      // each frame: a hovered object that went away (or was switched off) is no longer under the pointer
+      public override void Process(){
+         if( m_Pointer == null ) return;
+         if( m_Pointer.pointerEnter == null || !m_Pointer.pointerEnter.activeInHierarchy ){
+            m_Pointer.pointerEnter = null;
+            m_Pointer.hovered.RemoveAll( go => go == null || !go.activeInHierarchy );
+         }
+      }
+
+      // ---------------- the click command ----------------
+
+      public static bool Click( string text, out string problem ){
+         if( string.IsNullOrEmpty( text ) ){
+            problem = "nothing to click";
+            return false;
+         }
+         GameObject target = InputScreen.FindClickTarget( text, out problem );
+         if( target != null ){
+            Module().ClickOn( target );
+            return true;
+         }
+         // a UI Toolkit element (of an active UIDocument) takes the click as a ClickEvent
+         if( problem == null ){
+            VisualElement element = InputScreen.FindVisualElement( text );
+            if( element != null ){
+               using( ClickEvent e = ClickEvent.GetPooled() ){
+                  e.target = element;
+                  element.SendEvent( e );
+               }
+               return true;
+            }
+            problem = "no active UI object is named or shows '" + text + "'";
+         }
+         return false;
+      }
+
+      // the selected object holds an input field that takes typing
+      public static bool HasSelectedInputField(){
+         GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
+         if( selected == null ) return false;
+         TMP_InputField tmp = selected.GetComponent<TMP_InputField>();
+         if( tmp != null ) return tmp.isFocused;
+         InputField field = selected.GetComponent<InputField>();
+         return field != null && field.isFocused;
+      }
+
+      // the event system's module of the Player (an event system is made when the game has none)
+      static InputPointer Module(){
+         EventSystem system = EventSystem.current;
+         if( system == null ){
+            GameObject go = new GameObject( "EventSystem" );
+            system = go.AddComponent<EventSystem>();
+         }
+         InputPointer module = system.GetComponent<InputPointer>();
+         if( module == null ) module = system.gameObject.AddComponent<InputPointer>();
+         return module;
+      }
+
+      void ClickOn( GameObject target ){
+         PointerEventData pointer = Pointer;
+         Vector2 position = InputScreen.ScreenCenter( target );
+         pointer.delta = position - pointer.position;
+         pointer.position = position;
+         pointer.button = PointerEventData.InputButton.Left;
+         // the game reads the pointer from the mouse
+         InputSystem.QueueDeltaStateEvent( Mouse.current.position, position );
+
+         MoveOnto( pointer, target );
+
+         // press: the handler up the hierarchy takes it; a press elsewhere drops the selection
+         pointer.eligibleForClick = true;
+         pointer.pressPosition = position;
+         GameObject selectHandler = ExecuteEvents.GetEventHandler<ISelectHandler>( target );
+         if( EventSystem.current != null && selectHandler != EventSystem.current.currentSelectedGameObject ) EventSystem.current.SetSelectedGameObject( null, pointer );
+         GameObject pressed = ExecuteEvents.ExecuteHierarchy( target, pointer, ExecuteEvents.pointerDownHandler );
+         if( pressed == null ) pressed = ExecuteEvents.GetEventHandler<IPointerClickHandler>( target );
+         float time = Time.unscaledTime;
+         pointer.clickCount = pressed == pointer.pointerPress && time - pointer.clickTime < 0.3f ? pointer.clickCount + 1 : 1;
+         pointer.clickTime = time;
+         pointer.pointerPress = pressed;
+
+         // release: up to the pressed object, and a click when it is also the click handler under the pointer
+         ExecuteEvents.Execute( pointer.pointerPress, pointer, ExecuteEvents.pointerUpHandler );
+         GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>( target );
+         if( pointer.pointerPress == clickHandler && pointer.eligibleForClick ) ExecuteEvents.Execute( pointer.pointerPress, pointer, ExecuteEvents.pointerClickHandler );
+         pointer.eligibleForClick = false;
+         pointer.pointerPress = null;
+      }
+
+      // exit for the objects the pointer leaves, enter for the ones it comes over (up to their common parent)
+      static void MoveOnto( PointerEventData pointer, GameObject target ){
+         GameObject old = pointer.pointerEnter;
+         if( old == target ) return;
+         Transform common = null;
+         if( old != null ){
+            for( Transform t = old.transform; t != null && common == null; t = t.parent ){
+               if( target.transform.IsChildOf( t ) ) common = t;
+            }
+            for( Transform t = old.transform; t != null && t != common; t = t.parent ){
+               ExecuteEvents.Execute( t.gameObject, pointer, ExecuteEvents.pointerExitHandler );
+               pointer.hovered.Remove( t.gameObject );
+            }
+         }
+         pointer.pointerEnter = target;
+         List<GameObject> entered = new List<GameObject>();
+         for( Transform t = target.transform; t != null && t != common; t = t.parent ) entered.Add( t.gameObject );
+         foreach( GameObject go in entered ){
+            ExecuteEvents.Execute( go, pointer, ExecuteEvents.pointerEnterHandler );
+            if( !pointer.hovered.Contains( go ) ) pointer.hovered.Add( go );
+         }
+      }
+   }
+}

@@ -1,0 +1,182 @@
+// Stand-in for the Unity engine: 3D colliders (Collider, BoxCollider, MeshCollider, TerrainCollider). Each tests a
+// ray against its shape for real, placed by its transform: a box (center, size), a mesh's triangles (their front
+// faces, as the engine's queries see them by default) or a terrain's height field.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+   public class Collider : Component {
+      // every collider made (the physics queries go through the live ones)
+      static readonly List<Collider> s_All = new List<Collider>();
+
+      public Collider(){
+         lock( s_All ) s_All.Add( this );
+      }
+
+      public bool enabled { get; set; } = true;
+
+      // enabled, on an active object of the scene
+      internal bool IsLive => !m_Destroyed && enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
+
+      internal static List<Collider> Live(){
+         List<Collider> result = new List<Collider>();
+         lock( s_All ){
+            s_All.RemoveAll( c => c.m_Destroyed );
+            foreach( Collider c in s_All ){
+               if( c.IsLive ) result.Add( c );
+            }
+         }
+         return result;
+      }
+
+      public bool Raycast( Ray ray, out RaycastHit hitInfo, float maxDistance ){
+         hitInfo = default;
+         if( !IsLive ) return false;
+         Vector3 direction = ray.direction;
+         if( direction.sqrMagnitude < 1e-12f ) return false;
+         if( !RaycastShape( ray.origin, direction.normalized, maxDistance, out float distance ) ) return false;
+         hitInfo = new RaycastHit( this, ray.origin + direction.normalized * distance, distance );
+         return true;
+      }
+
+      // the distance along the (unit) direction to the shape's surface, within maxDistance
+      internal virtual bool RaycastShape( Vector3 origin, Vector3 direction, float maxDistance, out float distance ){
+         distance = 0f;
+         return false;
+      }
+
+      // a world ray seen in the collider's local space: the same parameter t reaches the same point
+      internal void ToLocal( Vector3 origin, Vector3 direction, out Vector3 localOrigin, out Vector3 localDirection ){
+         Matrix4x4 toLocal = transform.worldToLocalMatrix;
+         localOrigin = toLocal.MultiplyPoint3x4( origin );
+         localDirection = toLocal.MultiplyVector( direction );
+      }
+
+      // the ray's entry into a box (slab test); tMin is 0 when it starts inside
+      internal static bool RayBox( Vector3 origin, Vector3 direction, Vector3 min, Vector3 max, float maxDistance, out float tMin ){
+         tMin = 0f;
+         float tMax = maxDistance;
+         for( int axis = 0; axis < 3; axis++ ){
+            float o = origin[axis], d = direction[axis];
+            if( Mathf.Abs( d ) < 1e-12f ){
+               if( o < min[axis] || o > max[axis] ) return false;
+               continue;
+            }
+            float t1 = ( min[axis] - o ) / d, t2 = ( max[axis] - o ) / d;
+            if( t1 > t2 ){ float s = t1; t1 = t2; t2 = s; }
+            tMin = Mathf.Max( tMin, t1 );
+            tMax = Mathf.Min( tMax, t2 );
+            if( tMin > tMax ) return false;
+         }
+         return true;
+      }
+
+      // the ray's parameter at the front face of triangle (a, b, c), clockwise as the engine winds front faces
+      internal static bool RayTriangle( Vector3 origin, Vector3 direction, Vector3 a, Vector3 b, Vector3 c, out float t ){
+         t = 0f;
+         Vector3 e1 = b - a, e2 = c - a;
+         if( Vector3.Dot( direction, Vector3.Cross( e1, e2 ) ) >= 0f ) return false;
+         Vector3 p = Vector3.Cross( direction, e2 );
+         float det = Vector3.Dot( e1, p );
+         if( Mathf.Abs( det ) < 1e-12f ) return false;
+         float inv = 1f / det;
+         Vector3 s = origin - a;
+         float u = Vector3.Dot( s, p ) * inv;
+         if( u < 0f || u > 1f ) return false;
+         Vector3 q = Vector3.Cross( s, e1 );
+         float v = Vector3.Dot( direction, q ) * inv;
+         if( v < 0f || u + v > 1f ) return false;
+         t = Vector3.Dot( e2, q ) * inv;
+         return t >= 0f;
+      }
+   }
+
+   public class BoxCollider : Collider {
+      public Vector3 center { get; set; } = Vector3.zero;
+      public Vector3 size { get; set; } = Vector3.one;
+
+      internal override bool RaycastShape( Vector3 origin, Vector3 direction, float maxDistance, out float distance ){
+         ToLocal( origin, direction, out Vector3 o, out Vector3 d );
+         Vector3 half = size * 0.5f;
+         Vector3 min = center - Abs( half ), max = center + Abs( half );
+         return RayBox( o, d, min, max, maxDistance, out distance );
+      }
+
+      static Vector3 Abs( Vector3 v ) => new Vector3( Mathf.Abs( v.x ), Mathf.Abs( v.y ), Mathf.Abs( v.z ) );
+   }
+
+   public class MeshCollider : Collider {
+      public Mesh sharedMesh { get; set; }
+
+      internal override bool RaycastShape( Vector3 origin, Vector3 direction, float maxDistance, out float distance ){
+         distance = 0f;
+         Mesh mesh = sharedMesh;
+         if( mesh == null ) return false;
+         ToLocal( origin, direction, out Vector3 o, out Vector3 d );
+         mesh.GetGeometry( out Vector3[] vertices, out int[] triangles, out Bounds bounds );
+         if( !RayBox( o, d, bounds.min, bounds.max, maxDistance, out _ ) ) return false;
+         bool hit = false;
+         float best = maxDistance;
+         for( int i = 0; i + 2 < triangles.Length; i += 3 ){
+            if( RayTriangle( o, d, vertices[triangles[i]], vertices[triangles[i + 1]], vertices[triangles[i + 2]], out float t ) && t <= best ){
+               best = t;
+               hit = true;
+            }
+         }
+         distance = best;
+         return hit;
+      }
+   }
+
+   public class TerrainCollider : Collider {
+      public TerrainData terrainData { get; set; }
+
+      // the height field lies at the transform's position (a terrain is neither rotated nor scaled); each cell is
+      // two triangles, the cells are walked along the ray
+      internal override bool RaycastShape( Vector3 origin, Vector3 direction, float maxDistance, out float distance ){
+         distance = 0f;
+         TerrainData data = terrainData;
+         if( data == null || data.heightmapResolution < 2 ) return false;
+         Vector3 size = data.size, corner = transform.position;
+         Vector3 o = origin - corner;
+         if( !RayBox( o, direction, Vector3.zero, size, maxDistance, out float tEnter ) ) return false;
+         float tExit = ExitDistance( o, direction, size, maxDistance );
+
+         int cells = data.heightmapResolution - 1;
+         float cellX = size.x / cells, cellZ = size.z / cells;
+         Vector3 start = o + direction * tEnter;
+         int x = Mathf.Clamp( (int)( start.x / cellX ), 0, cells - 1 ), z = Mathf.Clamp( (int)( start.z / cellZ ), 0, cells - 1 );
+         int stepX = direction.x > 0f ? 1 : -1, stepZ = direction.z > 0f ? 1 : -1;
+         float nextX = Mathf.Abs( direction.x ) < 1e-12f ? float.PositiveInfinity : ( ( x + ( stepX > 0 ? 1 : 0 ) ) * cellX - o.x ) / direction.x;
+         float nextZ = Mathf.Abs( direction.z ) < 1e-12f ? float.PositiveInfinity : ( ( z + ( stepZ > 0 ? 1 : 0 ) ) * cellZ - o.z ) / direction.z;
+         float deltaX = Mathf.Abs( direction.x ) < 1e-12f ? float.PositiveInfinity : cellX / Mathf.Abs( direction.x );
+         float deltaZ = Mathf.Abs( direction.z ) < 1e-12f ? float.PositiveInfinity : cellZ / Mathf.Abs( direction.z );
+         while( x >= 0 && x < cells && z >= 0 && z < cells ){
+            Vector3 p00 = new Vector3( x * cellX, data.HeightAt( x, z ), z * cellZ );
+            Vector3 p10 = new Vector3( ( x + 1 ) * cellX, data.HeightAt( x + 1, z ), z * cellZ );
+            Vector3 p01 = new Vector3( x * cellX, data.HeightAt( x, z + 1 ), ( z + 1 ) * cellZ );
+            Vector3 p11 = new Vector3( ( x + 1 ) * cellX, data.HeightAt( x + 1, z + 1 ), ( z + 1 ) * cellZ );
+            float best = float.PositiveInfinity;
+            if( RayTriangle( o, direction, p00, p01, p11, out float t1 ) ) best = t1;
+            if( RayTriangle( o, direction, p00, p11, p10, out float t2 ) ) best = Mathf.Min( best, t2 );
+            if( best <= maxDistance ){
+               distance = best;
+               return true;
+            }
+            if( Mathf.Min( nextX, nextZ ) > tExit ) break;
+            if( nextX < nextZ ){ x += stepX; nextX += deltaX; } else { z += stepZ; nextZ += deltaZ; }
+         }
+         return false;
+      }
+
+      static float ExitDistance( Vector3 o, Vector3 d, Vector3 size, float maxDistance ){
+         float tMax = maxDistance;
+         for( int axis = 0; axis < 3; axis++ ){
+            if( Mathf.Abs( d[axis] ) < 1e-12f ) continue;
+            float t1 = ( 0f - o[axis] ) / d[axis], t2 = ( size[axis] - o[axis] ) / d[axis];
+            tMax = Mathf.Min( tMax, Mathf.Max( t1, t2 ) );
+         }
+         return tMax;
+      }
+   }
+}

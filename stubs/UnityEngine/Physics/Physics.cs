@@ -1,0 +1,55 @@
+// Stand-in for the Unity engine: 3D physics queries (Physics.Raycast, RaycastAll) against the colliders the game
+// creates, and RaycastHit. A query sees the enabled colliders on active objects, except those on the
+// "Ignore Raycast" layer, as the engine's default layer mask does.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+   public struct RaycastHit {
+      internal RaycastHit( Collider collider, Vector3 point, float distance ){
+         this.collider = collider;
+         this.point = point;
+         this.distance = distance;
+      }
+
+      public Collider collider { get; }
+      public Vector3 point { get; }
+      public float distance { get; }
+   }
+
+   public static class Physics {
+      const int k_IgnoreRaycastLayer = 2;
+
+      static IEnumerable<(Collider collider, float distance)> Hits( Vector3 origin, Vector3 direction, float maxDistance ){
+         if( direction.sqrMagnitude < 1e-12f ) yield break;
+         direction = direction.normalized;
+         foreach( Collider c in Collider.Live() ){
+            if( c.gameObject.layer == k_IgnoreRaycastLayer ) continue;
+            if( c.RaycastShape( origin, direction, maxDistance, out float distance ) ) yield return (c, distance);
+         }
+      }
+
+      // the nearest hit along the ray
+      public static bool Raycast( Ray ray, out RaycastHit hitInfo ){
+         hitInfo = default;
+         bool hit = false;
+         float best = float.PositiveInfinity;
+         foreach( (Collider collider, float distance) in Hits( ray.origin, ray.direction, float.PositiveInfinity ) ){
+            if( distance >= best ) continue;
+            best = distance;
+            hitInfo = new RaycastHit( collider, ray.GetPoint( distance ), distance );
+            hit = true;
+         }
+         return hit;
+      }
+
+      // every collider the ray passes into, each with its nearest hit
+      public static RaycastHit[] RaycastAll( Vector3 origin, Vector3 direction ){
+         List<RaycastHit> result = new List<RaycastHit>();
+         Vector3 unit = direction.normalized;
+         foreach( (Collider collider, float distance) in Hits( origin, direction, float.PositiveInfinity ) ){
+            result.Add( new RaycastHit( collider, origin + unit * distance, distance ) );
+         }
+         return result.ToArray();
+      }
+   }
+}
