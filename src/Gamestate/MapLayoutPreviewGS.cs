@@ -19,7 +19,7 @@ namespace Gamestate
 	/// Debug game state that regenerates the map layout up to a chosen generation step and checks
 	/// the resulting road graph.
 	/// </summary>
-	public class MapLayoutPreviewGS : EZ2GameState<MapLayoutPreviewGS.Context>
+	public partial class MapLayoutPreviewGS : EZ2GameState<MapLayoutPreviewGS.Context>
 	{
 		public const string LABEL = "Map Layout Preview";
 

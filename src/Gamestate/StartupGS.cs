@@ -22,7 +22,7 @@ using Service.Feedback;
 namespace Gamestate
 {
     //Context is a DTO between gamestates
-    public class StartupGS : EZ2GameState<StartupGS.Context>
+    public partial class StartupGS : EZ2GameState<StartupGS.Context>
     {
         [InjectService]
         private MainMenu.IMainMenuService mainMenuService;

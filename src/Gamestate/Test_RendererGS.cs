@@ -52,7 +52,7 @@ using Service.Review;
 namespace Gamestate
 {
     //Context is a DTO between gamestates
-    public class Test_RendererGS : EZ2GameState<Test_RendererGS.Context>
+    public partial class Test_RendererGS : EZ2GameState<Test_RendererGS.Context>
     {
         [InjectService]
         private IAssetService assetService;

@@ -4,7 +4,7 @@ using Service.Building;
 using Service.EntityManager;
 using Service.Grid;
 using Service.GameplayCamera;
-using Service.Input.InputServiceImpl;
+using static Service.Input.InputServiceImpl;
 using Service.UI.Ingame;
 using UnityEngine;
 using Leopotam.EcsLite.ExtendedSystems;

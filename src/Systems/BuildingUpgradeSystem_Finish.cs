@@ -13,7 +13,7 @@ namespace Systems
     /// Ends an upgrade once its timer entity is marked destroyed with requirements delivered:
     /// finishes the upgrade, or rolls it back and refunds the cost when the upgrade was cancelled.
     /// </summary>
-    public class BuildingUpgradeSystem_Finish : DefaultSystem<EZEcsWorld>
+    public partial class BuildingUpgradeSystem_Finish : DefaultSystem<EZEcsWorld>
     {
         public BuildingUpgradeSystem_Finish(EZEcsWorld world) : base(world)
         {

@@ -13,7 +13,7 @@ namespace Systems
     /// Each frame, drives the upgrade progress visuals for timer entities that are supplied, built
     /// and not paused.
     /// </summary>
-    public class BuildingUpgradeSystem_Process : DefaultSystem<EZEcsWorld>
+    public partial class BuildingUpgradeSystem_Process : DefaultSystem<EZEcsWorld>
     {
         public BuildingUpgradeSystem_Process(EZEcsWorld world) : base(world)
         {

@@ -13,7 +13,7 @@ namespace Systems
     /// requirements, and has no construction underway: it spawns a timer entity that carries the
     /// builders, debuff and visuals.
     /// </summary>
-    public class BuildingUpgradeSystem_Start : DefaultSystem<EZEcsWorld>
+    public partial class BuildingUpgradeSystem_Start : DefaultSystem<EZEcsWorld>
     {
         public BuildingUpgradeSystem_Start(EZEcsWorld world) : base(world)
         {

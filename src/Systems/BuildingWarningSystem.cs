@@ -12,7 +12,7 @@ namespace Systems
     /// Keeps BuildingWarningComponent flags in step with filter membership, using the added and
     /// removed queues so that work is done only on changes.
     /// </summary>
-    public class BuildingWarningSystem : DefaultSystem<EZEcsWorld>
+    public partial class BuildingWarningSystem : DefaultSystem<EZEcsWorld>
     {
         public BuildingWarningSystem(EZEcsWorld world) : base(world)
         {

@@ -4,7 +4,7 @@ using Leopotam.EcsLite.ExtendedSystems;
 using Service.Building;
 using Service.EntityManager;
 using Service.GameplayCamera;
-using Service.Input.InputServiceImpl;
+using static Service.Input.InputServiceImpl;
 using Service.UI.Ingame;
 using System.Collections.Generic;
 using UnityEngine;

@@ -11,7 +11,7 @@ namespace Systems
     /// Restores terrain detail and removes crop meshes for destroyed fields; early finalization is
     /// skipped.
     /// </summary>
-    public class CellProductionSystem_Finish : DefaultSystem<EZEcsWorld>
+    public partial class CellProductionSystem_Finish : DefaultSystem<EZEcsWorld>
     {
         public CellProductionSystem_Finish(EZEcsWorld world) : base(world)
         {

@@ -11,7 +11,7 @@ namespace Systems
     /// Fills defaults for cell production on persistent entities: the seed technology, empty arrays
     /// in place of null, and the initial cell-count debuff.
     /// </summary>
-    public class CellProductionSystem_Init : DefaultSystem<EZEcsWorld>
+    public partial class CellProductionSystem_Init : DefaultSystem<EZEcsWorld>
     {
         public CellProductionSystem_Init(EZEcsWorld world) : base(world)
         {

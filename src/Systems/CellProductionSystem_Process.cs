@@ -16,7 +16,7 @@ namespace Systems
     /// Runs field cells: it keeps the empty-field warning in step, respawns meshes after a load,
     /// applies seed, added-cell and removed-cell changes, and grows ripeness.
     /// </summary>
-    public class CellProductionSystem_Process : DefaultSystem<EZEcsWorld>
+    public partial class CellProductionSystem_Process : DefaultSystem<EZEcsWorld>
     {
         public CellProductionSystem_Process(EZEcsWorld world) : base(world)
         {

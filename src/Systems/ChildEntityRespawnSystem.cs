@@ -11,7 +11,7 @@ namespace Systems
     /// When a persistent, built child in the vegetation world is destroyed, its parent is flagged
     /// to respawn a child, but only if the parent still exists and can spawn children.
     /// </summary>
-    public class ChildEntityRespawnSystem : DefaultSystem<EZVegetationWorld>
+    public partial class ChildEntityRespawnSystem : DefaultSystem<EZVegetationWorld>
     {
         public ChildEntityRespawnSystem(EZVegetationWorld world) : base(world)
         {

@@ -17,7 +17,7 @@ namespace Systems
     /// Shared add/remove logic for the grid service: buildings cover every cell their rotated
     /// footprint touches, other entities only the cell at their position.
     /// </summary>
-    public abstract class CoarseGridSystem2Base : DefaultSystem<EcsWorld>
+    public abstract partial class CoarseGridSystem2Base : DefaultSystem<EcsWorld>
     {
         [InjectService]
         public ICoarseGridService coarseGridService;

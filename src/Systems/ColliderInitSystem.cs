@@ -11,7 +11,7 @@ using Utils.ECS;
 namespace Systems
 {
 	///@entrystart InventorySystems
-	public class ColliderSystem_Cleanup : DefaultSystem<EcsWorld>
+	public partial class ColliderSystem_Cleanup : DefaultSystem<EcsWorld>
 	{
 
 		/// <summary>
@@ -65,7 +65,7 @@ namespace Systems
 	/// Gives each rendered entity without a collider a UnityEntity link and a MeshCollider from its
 	/// first mesh, on a layer chosen by entity type.
 	/// </summary>
-	public class ColliderSystem_Init : DefaultSystem<EcsWorld>
+	public partial class ColliderSystem_Init : DefaultSystem<EcsWorld>
 	{
 		private EcsFilter<NoFilterData> filter_buildings;
 

@@ -11,7 +11,7 @@ namespace Systems
     /// <summary>
     /// Only sets up its filter and the vegetation world; Run does nothing with them.
     /// </summary>
-    public class ConsumeEntitySystem_Finish : DefaultSystem<EZEcsWorld>
+    public partial class ConsumeEntitySystem_Finish : DefaultSystem<EZEcsWorld>
     {
         public ConsumeEntitySystem_Finish(EZEcsWorld world) : base(world)
         {

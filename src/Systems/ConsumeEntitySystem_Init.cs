@@ -10,7 +10,7 @@ namespace Systems
     /// Sets up consumer buildings that have no timer yet: it starts a repeating work timer that
     /// pauses on finish, marks them productive, and creates their production component.
     /// </summary>
-    public class ConsumeEntitySystem_Init : DefaultSystem<EZEcsWorld>
+    public partial class ConsumeEntitySystem_Init : DefaultSystem<EZEcsWorld>
     {
         public ConsumeEntitySystem_Init(EZEcsWorld world) : base(world)
         {

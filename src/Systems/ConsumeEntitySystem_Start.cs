@@ -10,7 +10,7 @@ namespace Systems
     /// Each frame, copies the consumer's outputs and work time into its production component, so
     /// changes to the consumer carry through.
     /// </summary>
-    public class ConsumeEntitySystem_Start : DefaultSystem<EZEcsWorld>
+    public partial class ConsumeEntitySystem_Start : DefaultSystem<EZEcsWorld>
     {
         public ConsumeEntitySystem_Start(EZEcsWorld world) : base(world)
         {

@@ -11,7 +11,7 @@ namespace Systems
     /// Sets up convert buildings the first time they appear: adds tags, a timer, worker or debuff
     /// state, and a production component built from the current recipe.
     /// </summary>
-    public class ConvertResourcesSystem_Init : DefaultSystem<EZEcsWorld>
+    public partial class ConvertResourcesSystem_Init : DefaultSystem<EZEcsWorld>
     {
         private EcsFilter<NoFilterData>
             filter_nonInitializedConvertResourceBuildings;

@@ -9,7 +9,7 @@ namespace Systems
     /// Takes the current recipe's inputs from the zone inventory. When that fails, it adds resource
     /// requirements and pauses the timer. In both cases it refreshes the production data.
     /// </summary>
-    public class ConvertResourcesSystem_PrepareProduction : DefaultSystem<EZEcsWorld>
+    public partial class ConvertResourcesSystem_PrepareProduction : DefaultSystem<EZEcsWorld>
     {
         private EcsFilter<NoFilterData> filter_prepareConvertResources;
 

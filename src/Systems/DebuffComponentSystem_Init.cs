@@ -11,7 +11,7 @@ namespace Systems
     /// Initializes debuffs on persistent entities, and gives a new debuff to persistent entities
     /// that have workers but none yet.
     /// </summary>
-    public class DebuffComponentSystem_Init : DefaultSystem<EZEcsWorld>
+    public partial class DebuffComponentSystem_Init : DefaultSystem<EZEcsWorld>
     {
         public DebuffComponentSystem_Init(EZEcsWorld world) : base(world)
         {

@@ -13,7 +13,7 @@ namespace Systems
     /// cell has a count of ruin entities on it, and the cell goes back to its original ground type
     /// once that count reaches zero.
     /// </summary>
-    public class DismantleRuinSystem : DefaultSystem<EZVegetationWorld>
+    public partial class DismantleRuinSystem : DefaultSystem<EZVegetationWorld>
     {
         private EcsFilter<NoFilterData> filter_destroyedRuins;
 

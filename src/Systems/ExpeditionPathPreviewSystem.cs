@@ -11,7 +11,7 @@ namespace Systems
     /// Previews where selected expedition units would go: to an interactable's destination when one
     /// is hovered, otherwise to the terrain point under the pointer.
     /// </summary>
-    public class ExpeditionPathPreviewSystem : PathPreviewSystem
+    public partial class ExpeditionPathPreviewSystem : PathPreviewSystem
     {
         public ExpeditionPathPreviewSystem(EZInterWorld world) : base(world)
         {

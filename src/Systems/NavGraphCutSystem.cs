@@ -6,7 +6,7 @@ using Framework.Services;
 
 namespace Systems
 {
-    using static Components;
+    using Components;
 
     /// <summary>
     /// Cuts a hole in the zone navigation graph for each entity that gains a NavGraphCutComponent

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Systems
 {
-    using static Components;
+    using Components;
 
     /// <summary>
     /// Gives every pathfinder entity an empty PathComponent once. Excluding PathComponent in the

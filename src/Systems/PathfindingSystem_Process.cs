@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Systems
 {
-    using static Components;
+    using Components;
 
     /// <summary>
     /// Starts units on a ready path, steps them node by node each frame, and handles stop requests.

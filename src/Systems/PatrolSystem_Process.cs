@@ -4,7 +4,7 @@ using Service.EntityManager;
 
 namespace Systems
 {
-    using static Components;
+    using Components;
 
     /// <summary>
     /// Moves patrolling units on to their next waypoint once PATH_TARGET_REACHED is set, and asks

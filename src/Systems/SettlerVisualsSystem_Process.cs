@@ -16,7 +16,7 @@ namespace Systems
     /// Hands free settlers to pending fluff requests of the zone, at most one request per free
     /// settler per tick, and sets up their path, timing and held mesh for the task.
     /// </summary>
-    public class SettlerVisualsSystem_Process : DefaultSystem<EZEcsWorld>
+    public partial class SettlerVisualsSystem_Process : DefaultSystem<EZEcsWorld>
     {
         public SettlerVisualsSystem_Process(EZEcsWorld world) : base(world)
         {

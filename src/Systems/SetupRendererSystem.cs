@@ -5,7 +5,7 @@ using Framework.Services;
 
 namespace Systems
 {
-    using static Components;
+    using Components;
     using static Extensions;
 
     /// <summary>

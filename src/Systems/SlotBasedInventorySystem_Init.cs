@@ -8,7 +8,7 @@ namespace Systems
     /// Calls Init on every slot inventory that carries the slot-inventory init tag. This system
     /// does not clear the tag, so Init runs again on every tick while the tag is set.
     /// </summary>
-    public class SlotBasedInventorySystem_Init : DefaultSystem<EZInterWorld>
+    public partial class SlotBasedInventorySystem_Init : DefaultSystem<EZInterWorld>
     {
         public SlotBasedInventorySystem_Init(EZInterWorld world) : base(world)
         {

@@ -11,7 +11,7 @@ namespace Systems
     /// units to their spawn position, and sets the building back to the init stage with the
     /// finished flag.
     /// </summary>
-    public class SpawnEntitySystem_Finish : DefaultSystem<EZEcsWorld>
+    public partial class SpawnEntitySystem_Finish : DefaultSystem<EZEcsWorld>
     {
         public SpawnEntitySystem_Finish(EZEcsWorld world) : base(world)
         { }

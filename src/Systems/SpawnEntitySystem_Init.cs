@@ -9,7 +9,7 @@ namespace Systems
     /// Runs once for each spawner that does not yet have a timer. It creates the production timer,
     /// and that timer also takes the spawner out of this filter.
     /// </summary>
-    public class SpawnEntitySystem_Init : DefaultSystem<EZEcsWorld>
+    public partial class SpawnEntitySystem_Init : DefaultSystem<EZEcsWorld>
     {
         public SpawnEntitySystem_Init(EZEcsWorld world) : base(world)
         {

@@ -12,7 +12,7 @@ namespace Systems
     /// First spawn stage. It creates the next entity from the spawn list, places it, and restarts
     /// the production timer with that entity's work time.
     /// </summary>
-    public class SpawnEntitySystem_Start : DefaultSystem<EZEcsWorld>
+    public partial class SpawnEntitySystem_Start : DefaultSystem<EZEcsWorld>
     {
         public SpawnEntitySystem_Start(EZEcsWorld world) : base(world)
         {

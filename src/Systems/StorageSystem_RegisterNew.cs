@@ -9,7 +9,7 @@ namespace Systems
     /// Adds a new storage building's capacity to the zone's category limits, then recomputes the
     /// construction malus of buildings under construction.
     /// </summary>
-    public class StorageSystem_RegisterNew : DefaultSystem<EZEcsWorld>
+    public partial class StorageSystem_RegisterNew : DefaultSystem<EZEcsWorld>
     {
         public StorageSystem_RegisterNew(EZEcsWorld world) : base(world)
         {

@@ -9,7 +9,7 @@ namespace Systems
     /// Takes a deleted storage building's capacity away from the zone's category limits, mirroring
     /// the register step, then recomputes the construction malus.
     /// </summary>
-    public class StorageSystem_UnregisterRemoved : DefaultSystem<EZEcsWorld>
+    public partial class StorageSystem_UnregisterRemoved : DefaultSystem<EZEcsWorld>
     {
         public StorageSystem_UnregisterRemoved(EZEcsWorld world) : base(world)
         {

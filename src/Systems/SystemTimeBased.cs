@@ -11,7 +11,7 @@ namespace Systems
     /// components an entity must have.
     /// </summary>
     [EZFilterData("Global")]
-    public struct TimeFilterData
+    public partial struct TimeFilterData
     {
         private PtrRef<TimerComponent> timercomponent;
     }
@@ -21,14 +21,14 @@ namespace Systems
     /// not matched.
     /// </summary>
     [EZFilterData("EZEcsWorld")]
-    public struct BuffedTimeFilterData
+    public partial struct BuffedTimeFilterData
     {
         private PtrRef<TimerComponent> timercomponent;
         private PtrRef<DeBuffComponent> debuffcomponent;
     }
 
     [EZFilterData("EZEcsWorld")]
-    public struct FilterConstructionProcess
+    public partial struct FilterConstructionProcess
     {
         private PtrRef<BuildingConstructionComponent> buildingconstructioncomponent;
 
@@ -40,7 +40,7 @@ namespace Systems
     /// uses them.
     /// </summary>
     [EZFilterData("EZEcsWorld")]
-    public struct FilterDestructionProcess
+    public partial struct FilterDestructionProcess
     {
         private PtrRef<BuildingConstructionComponent> buildingconstructioncomponent;
 
@@ -48,7 +48,7 @@ namespace Systems
     }
 
     [EZFilterData("Global")]
-    public struct FilterTransformComponent
+    public partial struct FilterTransformComponent
     {
         private PtrRef<TransformComponent> transformcomponent;
     }
@@ -57,7 +57,7 @@ namespace Systems
     /// Matches only entities that have all three components at once.
     /// </summary>
     [EZFilterData("EZEcsWorld")]
-    public struct FilterEntityRequirements
+    public partial struct FilterEntityRequirements
     {
         private PtrRef<EntityRequirementsComponent> entityrequirementscomponent;
         private PtrRef<TransformComponent> transformcomponent;
@@ -65,13 +65,13 @@ namespace Systems
     }
 
     [EZFilterData("Global")]
-    public struct FilterIterationComponent
+    public partial struct FilterIterationComponent
     {
         private PtrRef<IterationsComponent> iterationscomponent;
     }
 
     [EZFilterData("EZEcsWorld")]
-    public struct FilterDataZoneStateInfluence
+    public partial struct FilterDataZoneStateInfluence
     {
         private PtrRef<EntityDefinitionComponent> entitydefinitioncomponent;
         private PtrRef<ZoneStateInfluenceComponent> zonestateinfluencecomponent;
@@ -82,7 +82,7 @@ namespace Systems
     /// Unlike the other filters here, this one is generated for EZInterWorld.
     /// </summary>
     [EZFilterData("EZInterWorld")]
-    public struct FilterHealthSystemComponents
+    public partial struct FilterHealthSystemComponents
     {
         private PtrRef<HealthComponent> healthcomponent;
     }
@@ -91,7 +91,7 @@ namespace Systems
     /// Filters for CoarseGridSystem
     /// </summary>
     [EZFilterData("Global")]
-    public struct FilterCoarseGridComponents
+    public partial struct FilterCoarseGridComponents
     {
         private PtrRef<TransformComponent> transformcomponent;
         private PtrRef<CoarseGridComponent> coarsegridcomponent;
@@ -102,19 +102,19 @@ namespace Systems
     /// the coarse grid cell it is supposed to be at, note that this is for initialization.
     /// </summary>
     [EZFilterData("Global")]
-    public struct FilterTransformSystem_InitComponents
+    public partial struct FilterTransformSystem_InitComponents
     {
         private PtrRef<TransformComponent> transformcomponent;
     }
 
     [EZFilterData("EZEcsWorld")]
-    public struct FilterWorkersComponent
+    public partial struct FilterWorkersComponent
     {
         private PtrRef<WorkersComponent> workerscomponent;
     }
 
     [EZFilterData("Global")]
-    public struct FilterTimeoutComponent
+    public partial struct FilterTimeoutComponent
     {
         private PtrRef<TimeoutComponent> timeoutcomponent;
     }

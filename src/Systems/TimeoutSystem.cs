@@ -8,7 +8,7 @@ using Service.GameTime;
 
 namespace Systems
 {
-    using static Components;
+    using Components;
 
     /// <summary>
     /// Removes a TimeoutComponent once game time reaches its lockUntilGameTime.

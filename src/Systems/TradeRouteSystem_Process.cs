@@ -13,7 +13,7 @@ namespace Systems
     /// and then loads the input resource. The net amounts of zone waypoints go into the trade route
     /// statistics.
     /// </summary>
-    public class TradeRouteSystem_Process : DefaultSystem<EZInterWorld>
+    public partial class TradeRouteSystem_Process : DefaultSystem<EZInterWorld>
     {
         public TradeRouteSystem_Process(EZInterWorld world) : base(world)
         {

@@ -9,7 +9,7 @@ namespace Systems
 	/// <summary>
 	/// Turns a unit-order input into a move for all selected units plus one voice line.
 	/// </summary>
-	public class UnitOrderSystem : DefaultSystem<EZInterWorld>
+	public partial class UnitOrderSystem : DefaultSystem<EZInterWorld>
 	{
 		public UnitOrderSystem(EZInterWorld world) : base(world)
 		{

@@ -13,7 +13,7 @@ namespace Systems
 	/// Every half second, finds the sites near each unit, discovers unknown ones and keeps a
 	/// per-unit list of nearby entities, marking it dirty only when that list changes.
 	/// </summary>
-	public class UnitProximitySystem : DefaultSystem<EZInterWorld>
+	public partial class UnitProximitySystem : DefaultSystem<EZInterWorld>
 	{
 		public UnitProximitySystem(EZInterWorld world) : base(world)
 		{

@@ -11,7 +11,7 @@ namespace Systems
 	/// Per-frame vehicle motion: speed ramp, wheels following ground, steering, rolling and body
 	/// tilt, plus nudging idle vehicles that sit on the destination.
 	/// </summary>
-	public class VehiclePhysicsSystem : DefaultSystem<EZInterWorld>
+	public partial class VehiclePhysicsSystem : DefaultSystem<EZInterWorld>
 	{
 		public VehiclePhysicsSystem(EZInterWorld world) : base(world)
 		{

@@ -25,7 +25,7 @@ namespace UserInterface
         public bool canBeClosed;
     }
 
-    public class UICharacterDialog_Event : UICharacterDialog
+    public partial class UICharacterDialog_Event : UICharacterDialog
     {
         [InjectService] IEventService eventService = null;
         [InjectService] IZoneService zoneService = null;

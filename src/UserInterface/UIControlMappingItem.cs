@@ -1,6 +1,5 @@
 using GentlyUI.Core;
 using GentlyUI.UIElements;
-using Framework.Core;
 using Framework.Services;
 using Service.ControlMapping;
 using System.Text.RegularExpressions;

@@ -1,5 +1,4 @@
 using Data.Technology;
-using Framework.Core;
 using GentlyUI.UIElements;
 
 namespace UserInterface

@@ -20,7 +20,7 @@ namespace UserInterface
 	/// Menu that lists the buildings of one category for the current zone and shows a count of each
 	/// building that already exists there.
 	/// </summary>
-	public class UIDef_ActionMenu_Buildings : UIDefinitionZone
+	public partial class UIDef_ActionMenu_Buildings : UIDefinitionZone
 	{
 		[InjectService]
 		private IUIDataService uiDataService;

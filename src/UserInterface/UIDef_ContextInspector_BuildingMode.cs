@@ -19,7 +19,7 @@ using static UserInterface.UIData;
 namespace UserInterface
 {
 	// Building mode context zone UI (building costs, prerequsiites, specializations proximity, nexus,etc)
-	public class UIDef_ContextInspector_BuildingMode : UIDef_Inspector<EZMiscWorld>, IUITickable
+	public partial class UIDef_ContextInspector_BuildingMode : UIDef_Inspector<EZMiscWorld>, IUITickable
 	{
 		public UIDef_ContextInspector_BuildingMode(UIDefinitionContainer container, object data = null) : base(container, data) { }
 
@@ -29,7 +29,7 @@ namespace UserInterface
 		/// </summary>
 		private bool _initialUpdate = true;
 
-		protected UIData_BuildingAreaQuery currentQueries;
+		protected IUIBuildingAreaQueryService.BuildingAreaQueryServiceData currentQueries;
 		protected Dictionary<int, UIBuffOutput> resourceBuffOutputs;
 		protected Dictionary<int, UIBuffOutput> buffTriggerOutputs;
 		protected UIBuffOutput storageBuffOutput;
@@ -429,14 +429,14 @@ namespace UserInterface
 		private void OnZoneIDUpdate(int newZoneID)
 		{
 			CancelUIUpdate();
-			aca.SetSubTitle(zoneService.GetZoneMetaData(currentZoneID.Value).ZoneName);
+			headerContent.SetSubTitle(zoneService.GetZoneMetaData(currentZoneID.Value).ZoneName);
 		}
 
 		protected override UIHeaderInspectorZone SetupHeader()
 		{
 			base.SetupHeader();
 			
-			aca.SetupUI(currentZoneID.Value, 0, localizationService.GetLocalization(buildingInfo.nameLocaHash), zoneService.GetZoneMetaData(currentZoneID.Value).ZoneName,
+			headerContent.SetupUI(currentZoneID.Value, 0, localizationService.GetLocalization(buildingInfo.nameLocaHash), zoneService.GetZoneMetaData(currentZoneID.Value).ZoneName,
 				() =>
 				{
 					// Closing the header ends building mode; the true argument is passed to
@@ -444,7 +444,7 @@ namespace UserInterface
 					buildingService.StopBuildingMode(true);
 				});
 
-			return aca;
+			return headerContent;
 		}
 
 		public void Tick(float unscaledDeltaTime)

@@ -16,7 +16,7 @@ using static UserInterface.UIData;
 
 namespace UserInterface
 {
-    public class UIDef_EfficiencyTooltip : UIDef_TooltipBase
+    public partial class UIDef_EfficiencyTooltip : UIDef_TooltipBase
     {
         [InjectService]
         IIngameUIService ingameUIService;

@@ -20,7 +20,7 @@ namespace UserInterface {
     /// Row of explorer portraits with number key shortcuts 1 to 5, whose selection marks follow the
     /// interzone selection filter.
     /// </summary>
-    public class UIDef_ExplorerOutput : UIDefinitionEZ2, IUITickable {
+    public partial class UIDef_ExplorerOutput : UIDefinitionEZ2, IUITickable {
         [InjectService] private Service.ECSFilter.IECSFilterService filterService;
         [InjectService] private IEntityManagerService entityManagerService;
         [InjectService] private Service.Input.IInputService inputService;

@@ -230,11 +230,11 @@ namespace UserInterface
             SetupHeaderInfo();
 
 
-            return this.headerInspectorZone;
+            return this.headerContent;
         }
         private void SetupHeaderInfo()
         {
-            this.headerInspectorZone.SetupUI(-1, this.entity, localizationService.GetLocalization(-1656063959,
+            this.headerContent.SetupUI(-1, this.entity, localizationService.GetLocalization(-1656063959,
                                                             null), localizationService.GetLocalization(1313491465,
                                                             null));
         }

@@ -77,14 +77,14 @@ namespace UserInterface
             base.SetupHeader();
 
             SetupHeaderInfo();
-            return uiHeaderInspectorZone;
+            return headerContent;
         }
 
         private void SetupHeaderInfo()
         {
             IngameResource resource = assetService.GetResourceByRandomID(resourceSlotComponent.resource);
             var resourceIcon = assetService.GetSprite(resource.resourceID);
-            uiHeaderInspectorZone.SetupUI(world.ZoneID, this.entity, localizationService.GetLocalization(resource.ui.nameLocaHash),
+            headerContent.SetupUI(world.ZoneID, this.entity, localizationService.GetLocalization(resource.ui.nameLocaHash),
                                           localizationService.GetLocalization(891629676), null);
         }
 

@@ -27,7 +27,7 @@ namespace UserInterface
             base.SetupHeader();
 
             SetupHeaderInfo();
-            return uiHeaderInspectorZone;
+            return headerContent;
         }
 
         private void SetupHeaderInfo()
@@ -35,8 +35,8 @@ namespace UserInterface
             string cityName = zoneService.GetZoneMetaData(world.ZoneID).ZoneName;
             string title = localizationService.GetLocalization(-1473524156);
 
-            uiHeaderInspectorZone.SetupUI(world.ZoneID, this.entity, title, cityName, null);
-            uiHeaderInspectorZone.SetAvatar(characterComponent.CharacterId);
+            headerContent.SetupUI(world.ZoneID, this.entity, title, cityName, null);
+            headerContent.SetAvatar(characterComponent.CharacterId);
         }
 
         public override void CreateUI(object data = null)

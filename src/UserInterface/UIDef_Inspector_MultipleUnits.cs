@@ -27,7 +27,7 @@ namespace UserInterface
     /// Inspector for a group of selected units. It keeps one count tile per entity definition and
     /// offers a button to start zone occupation when a unit stands where settling is allowed.
     /// </summary>
-    public class UIDef_Inspector_MultipleUnits : UIDefinitionEZ2, IUITickable
+    public partial class UIDef_Inspector_MultipleUnits : UIDefinitionEZ2, IUITickable
     {
         [InjectService] IECSFilterService ecsFilterService;
         [InjectService] IIngameUIService ingameUIService;

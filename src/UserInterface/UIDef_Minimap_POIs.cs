@@ -22,7 +22,7 @@ namespace UserInterface
     /// Large map that lists visible POIs, vehicles and player town centres, with pings drawn by the
     /// base class.
     /// </summary>
-    public class UIDef_Minimap_POIs : UIDef_Minimap_Base
+    public partial class UIDef_Minimap_POIs : UIDef_Minimap_Base
     {
         [InjectService] private IECSFilterService ecsFilterService;
         [InjectService] private IEntityManagerService entityManagerService;

@@ -21,7 +21,7 @@ namespace UserInterface
     /// Pointer hint shown while a building is placed: a single value output with either the extra
     /// construction time or, in field-of-influence move mode, the malus factor.
     /// </summary>
-    public class UIDef_PointerContext_Base : UIDefinitionEZ2
+    public partial class UIDef_PointerContext_Base : UIDefinitionEZ2
     {
         private UIDef_PointerContextData_Base pointerContextData;
 

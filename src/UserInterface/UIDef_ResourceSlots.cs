@@ -28,7 +28,7 @@ namespace UserInterface
     /// One button per resource type found in the zone's resource slots. The label shows the number
     /// of deposits, and clicking the button steps the camera through them.
     /// </summary>
-    public class UIDef_ResourceSlots : UIDefinitionZone
+    public partial class UIDef_ResourceSlots : UIDefinitionZone
     {
         [InjectService] private ISelectEntityService selectEntityService;
         [InjectService] private IECSFilterService ecsFilterService;

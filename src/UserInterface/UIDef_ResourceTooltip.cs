@@ -21,7 +21,7 @@ namespace UserInterface
 	/// Tooltip for a resource, shown either as zone inventory stock, as a work-area query amount,
 	/// or as plain name and description, depending on resourceDataType in the data.
 	/// </summary>
-	public class UIDef_ResourceTooltip : UIDef_TooltipBase
+	public partial class UIDef_ResourceTooltip : UIDef_TooltipBase
 	{
 		[InjectService]
 		private IAssetService assetService;

@@ -4,7 +4,6 @@ using UnityEngine;
 using Framework.Services.DataManagement.Data;
 using Data;
 using Framework.Services;
-using Framework.Core;
 using UnityEngine.Events;
 
 namespace UserInterface

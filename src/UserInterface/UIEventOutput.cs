@@ -1,7 +1,6 @@
 using GentlyUI.Core;
 using GentlyUI.UIElements;
 using Framework.Services;
-using Framework.Core;
 using Service.EventService.Events;
 using GentlyUI.ModularUI;
 using Service.Zone;

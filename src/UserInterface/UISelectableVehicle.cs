@@ -10,7 +10,7 @@ namespace UserInterface
     /// <summary>
     /// Toggle for picking a vehicle, showing its slot count and a movement or trade state icon.
     /// </summary>
-    public class UISelectableVehicle : UIToggle
+    public partial class UISelectableVehicle : UIToggle
     {
         [InjectService] private IEntityManagerService entityManagerService;
         [InjectService] private IAssetService assetService;

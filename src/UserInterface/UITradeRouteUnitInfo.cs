@@ -20,7 +20,7 @@ namespace UserInterface {
     /// Shows a vehicle's route name, a validity warning and a pause/resume button. Pooled, so
     /// ResetPooledUI must restore the hover icon.
     /// </summary>
-    public class UITradeRouteUnitInfo : UIBaseEZ2, IUITickable, IPooledUIResetter {
+    public partial class UITradeRouteUnitInfo : UIBaseEZ2, IUITickable, IPooledUIResetter {
         /// <summary>
         /// These are bit values, but Setup only handles the single values Active and Paused. Any
         /// other value hides the panel.

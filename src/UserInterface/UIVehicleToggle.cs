@@ -18,7 +18,7 @@ namespace UserInterface
     /// Action menu toggle for a vehicle. It shows a state icon and follows tag changes to keep that
     /// icon current.
     /// </summary>
-    public class UIVehicleToggle : UIActionMenuToggle
+    public partial class UIVehicleToggle : UIActionMenuToggle
     {
         [InjectService]  IEntityManagerService entityManagerService;
         [InjectService]  ILocalizationService localizationService;

@@ -18,7 +18,7 @@ namespace UserInterface
 	/// Base view for all screen panels. Tracks open state, keeps an optional toggle in sync, spawns
 	/// a UI definition into its container on open and despawns it after closing.
 	/// </summary>
-	public class UIView : UIBaseEZ2, IUIView
+	public partial class UIView : UIBaseEZ2, IUIView
 	{
 		[InjectService] protected IUIService uiService;
 		[InjectService] protected IDataService dataService;

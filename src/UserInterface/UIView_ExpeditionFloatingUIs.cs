@@ -19,7 +19,7 @@ namespace UserInterface
    /// <summary>
    /// Keeps one clickable marker for each entity that has a floating UI component and a transform.
    /// </summary>
-   public class UIView_ExpeditionFloatingUIs : UIView, IUITickable
+   public partial class UIView_ExpeditionFloatingUIs : UIView, IUITickable
    {
       /*******************************  SERVICES  ********************************/
       [InjectService]

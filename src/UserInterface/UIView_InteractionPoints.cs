@@ -20,7 +20,7 @@ namespace UserInterface {
 /// <summary>
 /// Display all available interaction points with indicator on screen
 /// </summary>
-public class UIView_InteractionPoints : UIView, IUITickable {
+public partial class UIView_InteractionPoints : UIView, IUITickable {
 	[SerializeField]
 	private RectTransform interactionPointContainer; 
 	

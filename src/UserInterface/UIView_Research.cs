@@ -14,7 +14,7 @@ namespace UserInterface
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
-    using Service.Technology.ServiceData;
+    using static Service.Technology.ServiceData;
     using UnityEngine;
     using UnityEngine.Events;
     using UnityEngine.UI;

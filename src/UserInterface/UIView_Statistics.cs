@@ -34,7 +34,7 @@ namespace UserInterface
   /// the last days, and a tab with either trade route history or producing/consuming buildings for
   /// the selected resource.
   /// </summary>
-  public class UIView_Statistics : UIView, IUITickable
+  public partial class UIView_Statistics : UIView, IUITickable
   {
     [InjectService] private IStatisticsService statisticsService;
     [InjectService] private IIngameUIService ingameUIService;

@@ -14,7 +14,7 @@ using UnityEngine;
 
 namespace UserInterface
 {
-    public class UIView_TooltipShort : UIView, IUITickable
+    public partial class UIView_TooltipShort : UIView, IUITickable
     {
         public override string ViewType => "tooltip_short";
 

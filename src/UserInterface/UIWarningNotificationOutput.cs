@@ -9,7 +9,7 @@ using Service.EventService.Events;
 using Service.IngameUI;
 using Service.Sector;
 using Service.UIData;
-using Service.UIData.UIDataServiceImpl;
+using static Service.UIData.UIDataServiceImpl;
 using Service.Zone;
 using System.Collections.Generic;
 using UnityEngine;

@@ -26,7 +26,7 @@ namespace UserInterface
     /// Zone-wide control for one profession: buttons change the worker target, right-click pins or
     /// unpins, left-click cycles through buildings for that profession.
     /// </summary>
-    public class UIWorkerAmountSliderGlobal : UIButton
+    public partial class UIWorkerAmountSliderGlobal : UIButton
     {
         //------------
         //---FIELDS---

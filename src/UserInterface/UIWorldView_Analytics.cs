@@ -25,7 +25,7 @@ namespace UserInterface
 	/// Per-building markers for the active analytics view. Only the cache matching currentView is
 	/// filled, and in-out filters drive spawning and hiding.
 	/// </summary>
-	public class UIWorldView_Analytics : UIViewZone, IUITickable
+	public partial class UIWorldView_Analytics : UIViewZone, IUITickable
 	{
 
 		[InjectService] private IECSFilterService ecsFilterService;

@@ -22,7 +22,7 @@ namespace UserInterface
 	/// Marks blueprint buildings in the current zone with an eye icon, driven by the zone's
 	/// blueprint filter.
 	/// </summary>
-	public class UIWorldView_Blueprints : UIViewZone, IUITickable
+	public partial class UIWorldView_Blueprints : UIViewZone, IUITickable
 	{
 		[InjectService] private IECSFilterService ecsFilterService;
 		[InjectService] private IEntityManagerService entityManagerService;

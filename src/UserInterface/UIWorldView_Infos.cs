@@ -32,7 +32,7 @@ namespace UserInterface
     /// without fog of war, nearby units, and the claim-area button shown while a landing stage
     /// preview exists.
     /// </summary>
-    public class UIWorldView_Infos : UIViewZone, IUITickable
+    public partial class UIWorldView_Infos : UIViewZone, IUITickable
     {
         [SerializeField] private RectTransform worldInfoContainer;
         [SerializeField] private WorldUI       zoneOccupationButton;

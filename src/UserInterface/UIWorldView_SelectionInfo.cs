@@ -20,7 +20,7 @@ namespace UserInterface
     /// Marks selected interzone units and, through component and tag subscriptions, their
     /// destination, path preview and remaining patrol waypoints.
     /// </summary>
-    public class UIWorldView_SelectionInfo : UIView, IUITickable
+    public partial class UIWorldView_SelectionInfo : UIView, IUITickable
     {
         [SerializeField] private RectTransform worldInfoContainer;
         

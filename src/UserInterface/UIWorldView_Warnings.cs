@@ -19,7 +19,7 @@ namespace UserInterface
     /// buildings with problems (built or under construction) and a separate paused marker for
     /// paused buildings.
     /// </summary>
-    public class UIWorldView_Warnings : UIViewZone, IUITickable
+    public partial class UIWorldView_Warnings : UIViewZone, IUITickable
     {
         [UnityEngine.SerializeField] private UnityEngine.RectTransform worldWarningsContainer;
 

@@ -15,7 +15,7 @@ namespace UserInterface
     /// Marker for a building's warning state. It tracks BuildingWarningComponent and shows only the
     /// most important warning, or hides itself when there is none.
     /// </summary>
-    public class WorldUI_BuildingWarning : WorldUI
+    public partial class WorldUI_BuildingWarning : WorldUI
     {
         [InjectService]
         IAssetService assetService;

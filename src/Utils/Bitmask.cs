@@ -3,6 +3,13 @@
 /// </summary>
 public struct Bitmask
 {
+    /// <summary>
+    /// Tag bits of a manual production building while it works on an order.
+    /// </summary>
+    public const ulong ProductionActive = Components.EntityTagBits.ACTIVE;
+
+    public const ulong NeedsEnergyProduction = Components.EntityTagBits.PRODUCING;
+
     public ulong currentBitmask;
 
     public void SetBits(ulong bits)

@@ -243,10 +243,31 @@ namespace Components
         /// </summary>
         public const ulong FLAG_HIGHLIGHT = 2ul;
 
+        /// <summary>
+        /// The change flags: what changed on the entity this frame.
+        /// </summary>
         public static class ChangedFlags
         {
+            /// <summary>
+            /// Visuals or the recipe output changed, e.g. cells of a field were added.
+            /// </summary>
             public const ulong Visuals = 1ul;
+
             public const ulong Highlight = FLAG_HIGHLIGHT;
+
+            /// <summary>
+            /// A buff from buildings nearby changed.
+            /// </summary>
+            public const ulong Proximity = 4ul;
+
+            public const ulong BaseProximity = 8ul;
+
+            /// <summary>
+            /// The entity was moved or placed, e.g. a spawned vehicle.
+            /// </summary>
+            public const ulong Transform = 16ul;
+
+            public const ulong MaxProximityState = 32ul;
         }
 
         public ulong flags;

@@ -42,6 +42,11 @@ namespace Components
 
         public float speed;
         public float turnSpeed;
+
+        /// <summary>
+        /// Turn only around the vertical axis, e.g. for units that stay upright on slopes.
+        /// </summary>
+        public bool rotate2DOnly;
         public int currentNodeIndex;
         public Vector3 currentNode;
         public Vector3 currentDirection;

@@ -234,9 +234,10 @@ namespace Components
 
     /// <summary>
     /// A field of grid cells a building tends. Added and removed cells are kept aside until the
-    /// cell production system has applied them to the terrain and the meshes.
+    /// cell production system has applied them to the terrain and the meshes. An upgraded building
+    /// keeps the cells of the old one.
     /// </summary>
-    public struct CellProductionComponent
+    public struct CellProductionComponent : IKeepOnUpgradeComponent
     {
         /// <summary>
         /// Detail mesh ids the terrain keeps per grid cell: one per world unit of a 4 by 4 cell.
@@ -469,6 +470,11 @@ namespace Components
             public int resourceID;
             public float amountPerSecondAdult;
             public float amountPerSecondChild;
+
+            /// <summary>
+            /// Demand built up but not yet taken, below one unit.
+            /// </summary>
+            public float _currentAmount;
         }
 
         public Consumption[] consumption;
@@ -480,9 +486,11 @@ namespace Components
     }
 
     /// <summary>
-    /// An inventory of slots: slotCount resource slots followed by itemSlotCount item slots.
+    /// An inventory of slots: slotCount resource slots followed by itemSlotCount item slots. On an
+    /// upgrade, and after loading when the definition's slot counts changed, the slots take the new
+    /// counts and keep the old contents that fit.
     /// </summary>
-    public struct SlotBasedInventoryComponent
+    public struct SlotBasedInventoryComponent : IUpgradeableComponent, IAfterLoad
     {
         public int slotCount;
         public int itemSlotCount;
@@ -640,6 +648,54 @@ namespace Components
             var clone = this;
             clone.slots = slots == null ? null : (ResourceAmount[])slots.Clone();
             return clone;
+        }
+
+        /// <summary>
+        /// This is the new building's inventory; the old building's contents move into it.
+        /// </summary>
+        public void Upgrade(IUpgradeableComponent oldComponent)
+        {
+            Init();
+            CopySlotsFrom((SlotBasedInventoryComponent)oldComponent);
+        }
+
+        /// <summary>
+        /// This is the loaded inventory; it takes the slot counts of the current definition.
+        /// </summary>
+        public void AfterLoad(object definitionComponent)
+        {
+            var definition = (SlotBasedInventoryComponent)definitionComponent;
+            if (slots != null && definition.slotCount == slotCount && definition.itemSlotCount == itemSlotCount)
+            {
+                return;
+            }
+
+            SlotBasedInventoryComponent loaded = this;
+            UpgradeInventory(definition.slotCount, definition.itemSlotCount);
+            CopySlotsFrom(loaded);
+        }
+
+        /// <summary>
+        /// Copies resource slots to resource slots and item slots to item slots, as many as fit.
+        /// </summary>
+        private void CopySlotsFrom(SlotBasedInventoryComponent from)
+        {
+            if (from.slots == null)
+            {
+                return;
+            }
+
+            int resources = Mathf.Min(slotCount, Mathf.Min(from.slotCount, from.slots.Length));
+            for (int i = 0; i < resources; i++)
+            {
+                slots[i] = from.slots[i];
+            }
+
+            int items = Mathf.Min(itemSlotCount, Mathf.Min(from.itemSlotCount, from.slots.Length - from.slotCount));
+            for (int i = 0; i < items; i++)
+            {
+                slots[slotCount + i] = from.slots[from.slotCount + i];
+            }
         }
     }
 

@@ -69,6 +69,14 @@ namespace Components
             pauseOnFinish = value;
         }
 
+        /// <summary>
+        /// A repeatable timer starts over when the time is up.
+        /// </summary>
+        public void SetRepeatable(bool value)
+        {
+            repeatable = value;
+        }
+
         public void DecreaseTimer(float deltaTime)
         {
             if (stopped)

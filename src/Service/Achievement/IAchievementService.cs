@@ -25,7 +25,7 @@ namespace Service.Achievement
 
         long GetGlobalStat(string statIdentifier);
 
-        void Unlock(Data.Achievement achievement);
+        void Unlock(Achievement achievement);
 
         void UnlockByIdentifier(string identifier);
 
@@ -35,7 +35,7 @@ namespace Service.Achievement
         /// Progress defaults to 1, so a call with no count advances the achievement by a single
         /// step.
         /// </summary>
-        void Progress(Data.Achievement achievement, int progress = 1);
+        void Progress(Achievement achievement, int progress = 1);
 
         void ProgressByIdentifier(string identifier, int progress = 1);
 
@@ -48,7 +48,7 @@ namespace Service.Achievement
         /// </summary>
         void ActiveSessionTick(float deltaTime);
 
-        List<Data.Achievement> GetAllAchievements();
+        List<Achievement> GetAllAchievements();
 
         bool IsSynced();
 

@@ -7,10 +7,10 @@ namespace Service.Backtrace
     /// <summary>
     /// Contract for sending free text or exceptions as reports.
     /// </summary>
-    [Generator.EZService]
+    [global::Generator.EZService]
     public interface IBacktraceService : IService
     {
-        [Generator.EZServiceData]
+        [global::Generator.EZServiceData]
         public class BacktraceData
         {
         }

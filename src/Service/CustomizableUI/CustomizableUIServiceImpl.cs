@@ -6,10 +6,10 @@ using Data;
 
 namespace Service.CustomizableUI
 {
-	[Generator.EZService]
+	[global::Generator.EZService]
 	public interface ICustomizableUIService : Framework.Services.IService
 	{
-		[Generator.EZServiceData]
+		[global::Generator.EZServiceData]
 		public class CustomizedUIData : Service.Data.ObservableData<bool>
 		{
 			public ZoneUIData[] zoneUIData;

@@ -23,7 +23,7 @@ namespace Service.Data
 		[InjectService] private Service.Session.ISessionService sessionService;
 		[InjectService] private Service.GameTime.IGameTimeService gameTimeService;
 
-		[Generator.EZServiceData]
+		[global::Generator.EZServiceData]
 		public class DataServiceData
 		{
 			/// <summary>

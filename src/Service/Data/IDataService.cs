@@ -9,7 +9,7 @@ using Components;
 
 namespace Service.Data;
 
-using Generator;
+using global::Generator;
 using Gamestate;
 using Service.FileSystem;
 

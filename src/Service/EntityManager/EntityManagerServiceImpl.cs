@@ -79,7 +79,7 @@ namespace Service.EntityManager
 		{
 			// A new session starts from a fresh data cache and stores the current static world
 			// table in it.
-			serviceData = dataService.Get<EntityManagerServiceData>(createNewCache:true);
+			serviceData = dataService.Get<EntityManagerServiceData>(createIfNotPresent:true);
 			serviceData.__allworlds = EcsWorld.worlds;
 		}
 
@@ -95,7 +95,7 @@ namespace Service.EntityManager
 		{
 			// Loading reuses the cached data and puts its world table back as the global one, so
 			// world indices resolve to the loaded worlds.
-			serviceData = dataService.Get<EntityManagerServiceData>(createNewCache:false);
+			serviceData = dataService.Get<EntityManagerServiceData>(createIfNotPresent:false);
 			EcsWorld.worlds = serviceData.__allworlds;
 		}
 

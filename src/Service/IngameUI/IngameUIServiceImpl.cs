@@ -47,7 +47,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UserInterface;
-using UserInterface.UIResourceDrag;
+using static UserInterface.UIResourceDrag;
 
 namespace Service.IngameUI
 {

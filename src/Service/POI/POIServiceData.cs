@@ -4,7 +4,7 @@ namespace Service.POI
     using Components;
     using Controller;
     using EntityManager;
-    using Generator;
+    using global::Generator;
     using SharedData.Data.RuinSets;
     using UnityEngine;
     using Utils;

@@ -5,9 +5,9 @@ using UnityEngine;
 namespace Service.ResourceShortage
 {
   /// <summary>
-  /// One kind of shortage consequence of a zone, set up in the settings. The bucket fills at the
-  /// rate its fill value gives per consumption tick; each time it holds a full bucket size, the
-  /// next of its consequences is due. The size is the value of the size input (what the settlers
+  /// One kind of shortage consequence of a zone, set up in the settings. Update runs once per
+  /// consumption tick and adds the fill value of that tick; each time the bucket holds a full
+  /// bucket size, the next of its consequences is due. The size is the value of the size input (what the settlers
   /// consume per tick) times the size curve at the curve input (the number of settlers).
   /// A struct, so every zone gets its own copy of the settings' buckets.
   /// </summary>
@@ -100,8 +100,8 @@ namespace Service.ResourceShortage
     }
 
     /// <summary>
-    /// Fills the bucket by the time of this frame and returns how many consequences are due.
-    /// An empty size (no settlers, nothing consumed) empties the bucket.
+    /// Fills the bucket by one consumption tick and returns how many consequences are due. An
+    /// empty size (no settlers, nothing consumed) or no consumption tick empties the bucket.
     /// </summary>
     public int Update()
     {
@@ -128,7 +128,7 @@ namespace Service.ResourceShortage
         return 0;
       }
 
-      fillLevel += bucketFillValueProvider.GetValue() * Time.deltaTime / consumptionTick;
+      fillLevel += bucketFillValueProvider.GetValue();
       if (fillLevel < bucketSize)
       {
         return 0;

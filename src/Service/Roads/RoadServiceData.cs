@@ -7,7 +7,7 @@ using Service.Grid;
 
 namespace Service.Roads
 {
-    [Generator.EZServiceData]
+    [global::Generator.EZServiceData]
     public class RoadServiceData
     {
         [SerializeField]

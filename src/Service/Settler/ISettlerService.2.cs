@@ -5,8 +5,7 @@ using UnityEngine.Serialization;
 
 namespace Service.Settler
 {
-    [EZService]
-    public interface ISettlerService: IService
+    public partial interface ISettlerService: IService
     {
         /// <summary>
         /// Counts are 1 by default.
@@ -21,20 +20,6 @@ namespace Service.Settler
         int TryToKillAdult(int zoneId, int amount = 1);
         void KillAdult(int zoneId, int amountAdults = 1);
         void RemoveCorpse(int zoneId, int amount = 1);
-        void InitSettlerLifeCycleTimers(int zoneAmount);
-        /// <summary>
-        /// Returns by ref, so writes through the result change the stored data directly.
-        /// </summary>
-        ref SettlerZoneData GetSettlerZoneData(int zoneId);
-        float CalculateAdultDeathRate(int zoneId);
-        float CalculateChildDeathRateOnConditions(int zoneId);
-        /// <summary>
-        /// areNewSettlers marks whether the settlers are newly added.
-        /// </summary>
-        void DistributeSettlersToInhabitableBuildings(int zoneID, int addAdultsAmount, int addChildAmount, bool areNewSettlers);
-        void RemoveSettlersFromInhabitableBuildings(int zoneID, int removeAdultsAmount, int removeChildAmount);
-        void RedistributeHomelessSettlers(int zoneID);
-        void MakeSettlersHomelessAndRedistribute(int zoneID, int adults, int children);
         /// <summary>
         /// Substracts one adult/child from the current distributedAdults/distributedChildren, depending on where the value is greater from zero. Adults will be removed prior to children.
         /// </summary>

@@ -8,7 +8,7 @@ using Systems;
 namespace Service.Settler
 {
     [EZService]
-    public interface ISettlerService: IService
+    public partial interface ISettlerService: IService
     {
         /// <summary>
         /// With the default false, settlers are treated as already homeless and the homeless counts

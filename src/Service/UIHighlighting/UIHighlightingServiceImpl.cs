@@ -7,7 +7,7 @@ using GentlyUI.ModularUI;
 using Service.EventService;
 using Service.EventService.Events;
 using GentlyUI.UIElements;
-using Service.UIHighlighting.UserInterface;
+using UserInterface;
 using UnityEngine;
 
 namespace Service.UIHighlighting

@@ -20,7 +20,7 @@ using UnityEngine;
 using Debug = UnityEngine.Debug;
 
 namespace Service.ZoneProfession{
-	public class ZoneProfessionServiceImpl : IZoneProfessionService{
+	public partial class ZoneProfessionServiceImpl : IZoneProfessionService{
 		[InjectService] private IDataService dataService;
 		[InjectService] private IAssetService assetService;
 		[InjectService] private Zone.IZoneService zoneService;

@@ -3,7 +3,7 @@ namespace Service.ZoneQuery;
 using System.Collections.Generic;
 using Data;
 using Framework.Services;
-using Generator;
+using global::Generator;
 using Leopotam.EcsLite;
 using Systems;
 using UnityEngine;

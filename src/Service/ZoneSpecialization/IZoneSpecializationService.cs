@@ -1,7 +1,7 @@
 namespace Service.ZoneSpecialization;
 
 using Framework.Services;
-using Generator;
+using global::Generator;
 using Service.Data;
 
 /// <summary>

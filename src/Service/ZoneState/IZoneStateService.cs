@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Data;
 using Framework.Services;
-using Generator;
+using global::Generator;
 using OdinSerializer;
 using Service.Asset;
 using Service.Radiation;

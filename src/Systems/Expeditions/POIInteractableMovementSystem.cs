@@ -12,7 +12,7 @@ namespace Systems.Expeditions {
     /// frame and carries its child objects along; advances, wraps or stops once both position and
     /// rotation reach the node.
     /// </summary>
-    public class POIInteractableMovementSystem : DefaultSystem<EZInterWorld> {
+    public partial class POIInteractableMovementSystem : DefaultSystem<EZInterWorld> {
         public POIInteractableMovementSystem(EZInterWorld world) : base(world) { }
 
         public override void Destroy(EcsSystems systems) { }

@@ -8,7 +8,7 @@ namespace Systems.Expeditions {
     /// For each group moving to an interactable, checks once whether it is close enough to the
     /// target and then always removes the moving marker.
     /// </summary>
-    public class POIInteractableSystem : DefaultSystem<EZInterWorld> {
+    public partial class POIInteractableSystem : DefaultSystem<EZInterWorld> {
         #region Constructors
         public POIInteractableSystem(EZInterWorld world) : base(world) { }
         #endregion

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Components;
 using Leopotam.EcsLite;
+using Service.EntityManager;
 using SharedData;
 using UnityEngine;
 using Utils;
@@ -10,7 +11,7 @@ namespace Systems.Expeditions {
     /// Tracks which explorers or drones are inside each POI trigger area and runs enter and exit
     /// graph events when that changes.
     /// </summary>
-    public class POITriggerAreaSystem : DefaultSystem<EZInterWorld> {
+    public partial class POITriggerAreaSystem : DefaultSystem<EZInterWorld> {
         #region Fields
         private int activeExpedition;
         #endregion

@@ -111,6 +111,18 @@ namespace Utils.DCEL
             return null;
         }
 
+        /// <summary>
+        /// The squared distance from the point to the edge.
+        /// </summary>
+        public float SqrDistanceToPoint(ref Vector2 point)
+        {
+            Vector2 a = vertex.position;
+            Vector2 ab = EndVertex.position - a;
+            float sqrLength = ab.sqrMagnitude;
+            float t = sqrLength > 0f ? Mathf.Clamp01(Vector2.Dot(point - a, ab) / sqrLength) : 0f;
+            return (a + ab * t - point).sqrMagnitude;
+        }
+
         public float CalculateLoopLength()
         {
             float length = 0f;

@@ -47,6 +47,38 @@ namespace Utils.DCEL
         }
 
         /// <summary>
+        /// The bounding box of the polygon: x and y hold the minimum, z and w the maximum corner.
+        /// </summary>
+        public Vector4 CalculateBounds()
+        {
+            var bounds = new Vector4(float.MaxValue, float.MaxValue, float.MinValue, float.MinValue);
+            ForEachEdge(e =>
+            {
+                Vector2 p = e.vertex.position;
+                bounds.x = Mathf.Min(bounds.x, p.x);
+                bounds.y = Mathf.Min(bounds.y, p.y);
+                bounds.z = Mathf.Max(bounds.z, p.x);
+                bounds.w = Mathf.Max(bounds.w, p.y);
+                return true;
+            });
+            return bounds;
+        }
+
+        /// <summary>
+        /// The distance from the point to the closest edge of the polygon.
+        /// </summary>
+        public float DistanceToNearestEdge(Vector2 point)
+        {
+            float best = float.MaxValue;
+            ForEachEdge(e =>
+            {
+                best = Mathf.Min(best, e.SqrDistanceToPoint(ref point));
+                return true;
+            });
+            return best == float.MaxValue ? float.MaxValue : Mathf.Sqrt(best);
+        }
+
+        /// <summary>
         /// Adds the polygons that share an edge with this one to the list (each once).
         /// </summary>
         public void GetAdjacentPolygons(List<Polygon> adjacentPolygons)

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class BoneAttachmentSystem_Init
+    {
+        [InjectService] private Service.Render.IRenderService renderService;
+        [InjectService] private Service.Asset.IAssetService assetService;
+
+        private EcsFilter<NoFilterData> reinit;
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class BuildingWarningSystem
+    {
+        private EcsFilter<NoFilterData> constructionSitesWithoutBuilders;
+        private EcsFilter<NoFilterData> buildingsWithoutWorkers;
+        private EcsFilter<NoFilterData> buildingsWithMissingRequirements;
+        private EcsFilter<NoFilterData> buildingsWithLimitReached;
+        private FilterInOutData buildingsWithMissingRequirementsInOut;
+        private FilterInOutData buildingsWithoutWorkersInOut;
+        private FilterInOutData buildingsWithLimitReachedInOut;
+        private FilterInOutData constructionSitesWithoutBuildersInOut;
+    }
+}

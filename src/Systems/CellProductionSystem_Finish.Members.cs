@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class CellProductionSystem_Finish
+    {
+        [InjectService] private Service.Terrain.ITerrainService terrainService;
+        [InjectService] private Service.Render.IRenderService renderService;
+
+        private EcsFilter<NoFilterData> filter_destroyCellProduction;
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class CellProductionSystem_Init
+    {
+        private EcsFilter<NoFilterData> filter_newCellProduction;
+    }
+}

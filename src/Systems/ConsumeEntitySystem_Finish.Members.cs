@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class ConsumeEntitySystem_Finish
+    {
+        [InjectService] private Service.EntityManager.IEntityManagerService entityManager;
+
+        private EcsFilter<NoFilterData> filterConsumeEntityBuildings;
+        private EZVegetationWorld vegetationWorld;
+    }
+}

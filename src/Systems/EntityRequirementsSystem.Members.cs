@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class EntityRequirementsSystem
+    {
+        [InjectService] private Service.EntityManager.IEntityManagerService entityManagerService;
+        [InjectService] private Service.Building.IBuildingService buildingService;
+        [InjectService] private Service.CoarseGrid.ICoarseGridService coarseGridService;
+
+        private EcsFilter<Systems.FilterEntityRequirements> filterEntityRequirementsWithDestination;
+        private EcsFilter<Systems.FilterEntityRequirements> filterEntityRequirementsWithoutDestination;
+        private Service.CoarseGrid.CoarseQuery[] query2requirementType;
+        private Service.CoarseGrid.CoarseQuery queryTreeGrowing;
+        private EZVegetationWorld vegWorld;
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class ProductionQueueSystem
+    {
+        [InjectService] private Service.Building.IBuildingService buildingService;
+
+        private EcsFilter<NoFilterData> filterTagPrepareResources;
+        private EcsFilter<NoFilterData> filterManualProductionWithQueue;
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class ResourceRequirementsSystem
+    {
+        [InjectService] private Service.ZoneInventory.IZoneInventoryService zoneInvService;
+
+        private EcsFilter<NoFilterData> filterResourceRequirements;
+        private int zoneId;
+    }
+}

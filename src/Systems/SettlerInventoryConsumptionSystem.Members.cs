@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class SettlerInventoryConsumptionSystem
+    {
+        [InjectService] private Service.Asset.IAssetService assetService;
+
+        private EcsFilter<NoFilterData> filter;
+        private int adultResourceID;
+        private int childResourceID;
+        private float currentDeltaTime;
+    }
+}

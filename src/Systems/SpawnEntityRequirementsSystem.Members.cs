@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class SpawnEntityRequirementsSystem
+    {
+        [InjectService] private Service.Terrain.ITerrainService terrainService;
+        [InjectService] private Service.EntityManager.IEntityManagerService entityManager;
+
+        private EcsFilter<NoFilterData> filterSpawnEntityRequirements;
+        private int zoneId;
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class SpawnEntitySystem_Finish
+    {
+        [InjectService] private Service.Unit.IUnitService unitService;
+        [InjectService] private Service.EntityManager.IEntityManagerService entityManager;
+
+        private EcsFilter<NoFilterData> filterSpawnEntityComponents;
+    }
+}

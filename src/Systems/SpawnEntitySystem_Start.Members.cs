@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class SpawnEntitySystem_Start
+    {
+        [InjectService] private Service.Asset.IAssetService assetService;
+        [InjectService] private Service.EntityManager.IEntityManagerService entityManager;
+
+        private EcsFilter<NoFilterData> filterSpawnEntityComponents;
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace Systems
+{
+    public partial class ZoneSpecializationSystem_Init
+    {
+        [InjectService] private Service.ZoneSpecialization.IZoneSpecializationService zoneSpecializationService;
+
+        private EcsFilter<NoFilterData> filter;
+        private FilterInOutData inOutData;
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace UserInterface
+{
+    public partial class UIDef_EfficiencyTooltip
+    {
+        private Components.EZEcsWorld zoneWorld;
+    }
+}

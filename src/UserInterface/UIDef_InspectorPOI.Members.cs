@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace UserInterface
+{
+    public partial class UIDef_InspectorPOI
+    {
+        [InjectService] private Service.Technology.ITechnologyService technologyService;
+        [InjectService] private Service.POI.IPOIService poiService;
+
+        private string resourceOutputPath;
+        private List<UserInterface.UIResourceOutput> inventoryOutputs;
+        private GentlyUI.UIElements.GMContent requirementsContent;
+        private Components.POIResourceProductionComponent poiResourceProductionComponent;
+        private UserInterface.UIProductionProgressOutput productionProgress;
+        private Components.POIInventoryComponent poiInventory;
+        private GentlyUI.UIElements.GMContent inventoryContent;
+        private UnityEngine.RectTransform inventoryContainer;
+        private Service.POI.ExpeditionMetaData expeditionMetaData;
+    }
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace UserInterface
+{
+    public partial class UIDef_InspectorProduction
+    {
+        [InjectService] private Service.ZoneInventory.IZoneInventoryService zoneInventory;
+
+        private UserInterface.UIProductionProgressOutput_RemoveResource productionProgress;
+        private List<int> buffedResources;
+        private Components.ConvertResourcesComponent convertResourcesComponent;
+        private Components.CellProductionComponent cellProductionComponent;
+        private bool isCellProduction;
+        private Components.BuildingProximityComponent buildingProximityComponent;
+        private Service.UIBuildingAreaQuery.IUIBuildingAreaQueryService.BuildingAreaQueryServiceData currentQueries;
+        private Service.Data.ObservableDictionary<int, int> zoneCategoryLimits;
+        private Service.Data.ObservableDictionary<int, float> zoneRPM;
+        // TODO TODO OnProximityBuffQueryChanged :: arg0->[] of .AddListener
+    }
+}

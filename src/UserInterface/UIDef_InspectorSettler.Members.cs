@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace UserInterface
+{
+    public partial class UIDef_InspectorSettler
+    {
+        [InjectService] private Service.Zone.IZoneService zoneService;
+        [InjectService] private Service.ZoneHealth.IZoneHealthService zoneHealthService;
+        [InjectService] private Service.ZoneHappiness.IZoneHappinessService zoneHappinessService;
+        [InjectService] private Service.Radiation.IRadiationService radiationService;
+
+        private Dictionary<string, string> replacements;
+        private Components.CharacterComponent characterComponent;
+        private UserInterface.UITextComponent fluffOutput;
+        private UserInterface.UIBuffValueOutput healthOutput;
+        private UserInterface.UIBuffValueOutput happinessOutput;
+        private UserInterface.UIBuffValueOutput settlerRadiationOutput;
+        private Components.ProcessingFluffComponent fluffComp;
+        // TODO TODO MEDIUM_VALUE :: arg0->[float] of TryGetBarkForValue ; binary>= with float
+        // TODO TODO LOW_VALUE :: arg0->[float] of TryGetBarkForValue ; binary>= with float
+    }
+}

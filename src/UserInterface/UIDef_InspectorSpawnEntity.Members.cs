@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace UserInterface
+{
+    public partial class UIDef_InspectorSpawnEntity
+    {
+        private Components.SpawnEntityComponent spawnEntityComponent;
+        private UserInterface.UIProductionProgressOutput spawnProgress;
+    }
+}

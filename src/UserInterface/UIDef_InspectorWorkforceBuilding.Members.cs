@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using Components;
+using Framework.Services;
+using Leopotam.EcsLite;
+using UnityEngine;
+
+namespace UserInterface
+{
+    public partial class UIDef_InspectorWorkforceBuilding
+    {
+        [InjectService] private Service.Worker.IWorkerService workerService;
+        [InjectService] private Service.ZoneProfession.IZoneProfessionService zoneProfessionService;
+
+        private WorkersComponent workersComponent;
+        private UserInterface.UIWorkerAmountSlider workforceSlider;
+        protected Components.DeBuffComponent debuffComponent;
+        private bool hasHousingBuff;
+    }
+}
