@@ -1,4 +1,3 @@
-using Service.BuffArea;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using Leopotam.EcsLite;
 using Components;
 
-using static GameLogic.Operation.POIResourceUpdate.POIResourceUpdate;
 using EcsTag.Building;
 
 using Unity.Collections.LowLevel.Unsafe;

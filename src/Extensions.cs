@@ -5,15 +5,8 @@ using System.Runtime.CompilerServices;
 
 using EcsTag.Building;
 using UnityEngine.Assertions;
-using DemolishHelper;
-using GameLogic.Operation.HarvesterBuilding;
 using UnityEngine;
-using OdinSerializer.Utilities;
-using static GameLogic.Operation.POIResourceUpdate.POIResourceUpdate;
 using static Gamestate.LoadSessionGS;
-using static GameLogic.Operation.MilestoneUpdate.MilestoneNotifications;
-using static GameLogic.Operation.Fluff.FluffDropped;
-using static GameLogic.Operation.Inventory.ProduceFillAndEmptyUpdate;
 
 public static class Extensions {
    /// Call this when you changed one of the "mayor car" components.

@@ -2,8 +2,6 @@ using GentlyUI;
 using GentlyUI.Core;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UserInterface.Service;
-using GlobalEvents = UserInterface.GlobalEvents;
 
 /// <summary>
 /// An options row wrapping one GentlyUI element of type T, assigned in the inspector.

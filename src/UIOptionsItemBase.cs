@@ -6,7 +6,6 @@ using Framework.Services;
 using Framework;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using GlobalEvents = UserInterface.GlobalEvents;
 
 public abstract class UIOptionsItemBase : GMSelectableStyled, IOptionsItem
 {

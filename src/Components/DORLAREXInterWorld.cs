@@ -1,30 +1,4 @@
-using Global.Character;
-using Global.AnimationPathfinder;
-using SystemInput.Runtime.Events;
-using Global.Unit;
-using Global.ExpeditionClient.FleetManagement;
-using Global.Highlighting;
-using Models.Generated;
-using UnityEngine.AI;
-using HUD;
-using Vehicles.Runtime.FourWheelDrive.Audio.Sound;
-using Global.Lighting;
-using Global.Ruins;
-using Global.Vehicles;
-using Global.DeBuffs;
-using Highlighters.Runtime;
-using Global.Inventory;
-using Global.IslandTerrain.Pedestal;
-using UI;
-using Global.Highlighting.Data;
-using Global.Outline;
-using Global.POI;
-using Global.POI.Interactions;
-using Global.Effect;
-using WorldObjects;
-using Global.Trade;
 using Pathfinding;
-using Global.Weapon;
 
 namespace Components
 {

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Types;
 using Leopotam.EcsLite;
 
 namespace Components

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using Leopotam.EcsLite;
 using Utils;
-using ComponentsArrays;
 
 namespace Components {
   public partial class EZInterWorld : EcsWorld, IGlobalEcsWorld {

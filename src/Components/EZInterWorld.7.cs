@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using BitmaskDefinitions;
 using Leopotam.EcsLite;
 
 namespace Components

@@ -1,9 +1,7 @@
-using MEC;
 using UnityEngine;
 using UnityEngine.Events;
 using System.Runtime.CompilerServices;
 using Leopotam.EcsLite;
-using static EntityDefinitions;
 using Data;
 using Components;
 

@@ -1,9 +1,6 @@
-using Components._new;
-using Components._new.SandBox;
 using Data;
 using Framework;
 using Framework.Services;
-using Gamestate_EncounterGS_Internal.EncounterTaskData;
 using Leopotam.EcsLite;
 using System;
 using System.Diagnostics;

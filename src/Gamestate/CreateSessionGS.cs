@@ -6,27 +6,18 @@ using Service.Asset;
 using SharedData.Data.RuinSets;
 using Leopotam.EcsLite;
 using Service.Terrain;
-using Service.HealthSystem;
-using Service.DamageModifierHandler;
-using Service.ReceiveHealing;
 using Service.GameDirector;
 using Service.Worker;
-using Service.SettlerGuidelines;
 using Service.UITutorial;
 using Service.Settler;
 using Service.Expedition;
 using Service.Technology;
-using Service.PartyUI;
 using Utils;
 using Service.MapGeneration;
 using Service.GameplayCamera;
 
-using StartResources = Service.Data.DataServiceData.StartResources;
-using SleepComponent = Components.SleepComponent;
-using UnitTransform = Components.UnitTransformComponent;
 using Service.POI;
 using Components;
-using static Service.MapGeneration.POIPlacementService;
 using static Service.POI.POIServiceData;
 using Service.ZoneState;
 using Service.GraphLogic;
@@ -41,7 +32,7 @@ using UnityEngine.InputSystem;
 /// </summary>
 namespace Gamestate
 {
-    public class CreateSessionGS : EZ2GameState<Data.SessionOptions>
+    public partial class CreateSessionGS : EZ2GameState<Data.SessionOptions>
     {
         // Services
         [InjectService]

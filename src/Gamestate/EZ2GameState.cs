@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using UnityEngine;
 using UserInterface;
-using Utils.PixelComponent;
 using Logger = Framework.Logger;
 
 namespace Gamestate

@@ -316,7 +316,7 @@ namespace Gamestate
     /// Test state that builds a dummy terrain and a fresh inter world, spawns one ruin at a random
     /// spot and places a vehicle beside it.
     /// </summary>
-    public class ExpeditionSandboxGS : EZ2GameState<ExpeditionSandboxGS.Context>
+    public partial class ExpeditionSandboxGS : EZ2GameState<ExpeditionSandboxGS.Context>
     {
         public struct Context
         {

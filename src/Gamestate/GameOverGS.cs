@@ -7,13 +7,11 @@ using Service.Cursor;
 using Service.Input;
 using Service.Render;
 using Service.Settler;
-using Service.Transition;
 using Service.UI;
 using System;
 using System.Threading.Tasks;
 using UnityEngine;
 using UserInterface;
-using static Service.GameCamera.IGameCameraService;
 using Logger = Framework.Logger;
 
 namespace Gamestate

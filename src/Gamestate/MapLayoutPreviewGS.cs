@@ -11,7 +11,6 @@ using Service.SessionOptions;
 using Service.Audio;
 using UserInterface;
 using Service.Data;
-using Core.System;
 
 namespace Gamestate
 {

@@ -8,12 +8,9 @@ using Service.Audio;
 using Service.Options;
 using Service.MainMenu;
 using Service.Data;
-using Service.ChoreographerPhysics;
-using Service.View;
 using Service.GameplayCamera;
 using Service.FileSystem;
 using Service.Roadmap;
-using Service.Gameplay.Data;
 
 namespace Gamestate
 {

@@ -3,18 +3,9 @@ using UnityEngine;
 using System.Threading.Tasks;
 using UnityEngine.UI;
 using UnityEngine.Rendering;
-using FeedbackService.Data;
 using Framework;
-using Service.Config;
 using Service.Audio;
-using Service.ECS;
-using Service.Renderer;
-using Service.Map;
-using Service.Misc;
-using Service.Editor;
 using Service.MainMenu;
-using Service.SaveLoad;
-using Service.Feedback.DebugFeedback;
 using GentlyUI;
 using Framework.Services;
 using Service.Feedback;
@@ -25,7 +16,7 @@ namespace Gamestate
     public partial class StartupGS : EZ2GameState<StartupGS.Context>
     {
         [InjectService]
-        private MainMenu.IMainMenuService mainMenuService;
+        private IMainMenuService mainMenuService;
 
         public override void PreEnter()
         {

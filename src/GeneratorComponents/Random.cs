@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GeneratorAttributes;
 using Leopotam.EcsLite;
 using OdinSerializer;
 

@@ -1,5 +1,4 @@
 using Components;
-using Enums;
 using Framework.Services;
 using Leopotam.EcsLite;
 using Service.EntityManager;
@@ -7,10 +6,7 @@ using Service.GameplayCamera;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Unity.Profiling;
-using UniCaster;
 using UnityEngine;
-using Utils.Collections;
 using Utils.ECS;
 using static UnityEngine.ParticleSystem;
 

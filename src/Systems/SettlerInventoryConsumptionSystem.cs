@@ -2,7 +2,6 @@ using System;
 using Components;
 using Leopotam.EcsLite;
 using Service;
-using Types;
 using UnityEngine;
 using UnityEngine.Scripting;
 

@@ -1,5 +1,4 @@
 using Components;
-using Helpers;
 using Leopotam.EcsLite;
 using Service;
 using Service.EntityManager;

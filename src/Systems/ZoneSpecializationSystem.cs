@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Components;
-using Game;
 using Leopotam.EcsLite;
 using Service;
 using Service.EntityManager;

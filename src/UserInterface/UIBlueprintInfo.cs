@@ -4,7 +4,6 @@ using GentlyUI.UIElements;
 using Leopotam.EcsLite;
 using Service.Building;
 using Service.Data;
-using Service.Text;
 using Service.ZoneInventory;
 using System.Collections.Generic;
 using Framework.Services;

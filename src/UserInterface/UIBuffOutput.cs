@@ -9,7 +9,6 @@ using UnityEngine;
 
 using Components;
 
-using Service.Tooltip;
 
 using TMPro;
 

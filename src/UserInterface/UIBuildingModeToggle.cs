@@ -11,7 +11,6 @@ using Service.UIData;
 using UnityEngine;
 using GentlyUI;
 using GentlyUI.UIElements;
-using UI.Definitions;
 
 namespace UserInterface
 {

@@ -7,7 +7,7 @@ namespace UserInterface
     /// <summary>
     /// Button that carries tooltip data and gets services injected at construction.
     /// </summary>
-    public class UIButton : GMButton, ITooltip
+    public partial class UIButton : GMButton, ITooltip
     {
         private UITextComponent localizableLabelOutput;
         public UITextComponent LabelOutput

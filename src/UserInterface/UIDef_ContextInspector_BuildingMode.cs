@@ -2,17 +2,14 @@ using System;
 using System.Collections.Generic;
 using Data;
 using Components;
-using EcsAddon;
 using Service.CoarseGrid;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using Unity.Jobs;
 using UnityEngine;
 using Service;
 using Leopotam.EcsLite;
 using GentlyUI;
 using Service.UIBuildingAreaQuery;
-using UserInterface.UIElements;
 using Utils;
 using static UserInterface.UIData;
 

@@ -1,5 +1,3 @@
-using GameFramework.LocalizationModule;
-using GameFramework.UI;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using Service.Asset;

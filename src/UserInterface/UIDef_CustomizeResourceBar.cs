@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using Components;
 using Service.UIData;
 using Data;
-using Service.Economy;
 
 namespace UserInterface
 {

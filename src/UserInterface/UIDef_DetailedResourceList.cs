@@ -9,7 +9,6 @@ using Service.TradeRoute;
 using Service.ZoneInventory;
 using System.Collections.Generic;
 using System.Linq;
-using Service.UndergroundStorage;
 using UnityEngine;
 using UnityEngine.Pool;
 using System;
@@ -340,7 +339,7 @@ namespace UserInterface
 		}
     }
 
-    public class UIDetailedResourceListData
+    public partial class UIDetailedResourceListData
     {
         public List<int> resourceCategoriesToShow;
         public List<int> ignoreResources;

@@ -4,13 +4,9 @@ using UnityEngine;
 using Framework.Services;
 using Service.IngameUI;
 using GentlyUI;
-using FeedbackService;
 using Components;
-using EledOutline;
-using GameFramework;
 using Service.Data;
 using Leopotam.EcsLite;
-using GameFramework.LocalizationModule;
 using TMPro;
 using static UserInterface.UIData;
 

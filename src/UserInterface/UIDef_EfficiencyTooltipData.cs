@@ -1,9 +1,7 @@
 using Components;
-using GameFramework.LocalizationModule;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using Leopotam.EcsLite;
-using Service.BaseData;
 using Service.IngameUI;
 using UnityEngine;
 using static UserInterface.UIData;

@@ -2,7 +2,6 @@ using GentlyUI;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using Graph.EventGraph.Consequences;
-using Panik;
 using Service.Asset;
 using Service.IngameUI;
 using System.Collections.Generic;
@@ -10,7 +9,6 @@ using System.IO;
 using Data;
 using Data.Technology;
 using UnityEngine;
-using UserInterface.HUD;
 
 namespace UserInterface
 {

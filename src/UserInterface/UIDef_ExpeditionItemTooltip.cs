@@ -1,4 +1,3 @@
-using Framework.Definition;
 using Framework.Services;
 using GentlyUI;
 using GentlyUI.ModularUI;

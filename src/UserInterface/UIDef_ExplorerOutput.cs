@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Definitions;
 using Framework.Services;
 using GentlyUI;
 using GentlyUI.ModularUI;
@@ -11,7 +10,6 @@ using Service.Expedition;
 using Service.ExpeditionInput;
 using Service.GameplayCamera;
 using Service.Input;
-using Service.Interworld;
 using Systems;
 using UnityEngine.InputSystem;
 

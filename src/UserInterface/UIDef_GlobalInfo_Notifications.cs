@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Framework.EZ2;
 using Framework.Services;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;

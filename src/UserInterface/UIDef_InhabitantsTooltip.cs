@@ -8,7 +8,6 @@ using Leopotam.EcsLite;
 using Service.Asset;
 using Service.Data;
 using Service.EntityManager;
-using Service.InstantBehaviour;
 using System.IO;
 using UnityEngine;
 

@@ -5,8 +5,6 @@ using Components;
 using GentlyUI.UIElements;
 using Service.Data;
 using Service.UIData;
-using Service.UIWorkArea.Query;
-using Service.WorldArea;
 using UnityEngine;
 using UnityEngine.Events;
 using Utils;

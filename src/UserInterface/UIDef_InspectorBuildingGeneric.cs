@@ -3,7 +3,6 @@ namespace UserInterface
     using GentlyUI.ModularUI;
     using GentlyUI.UIElements;
     using Service.UIData;
-    using Service.UIWorkArea.Query;
     using UnityEngine;
     using UnityEngine.UI;
 

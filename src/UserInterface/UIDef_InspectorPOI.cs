@@ -1,6 +1,5 @@
 using Components;
 using Data;
-using Enums;
 using GentlyUI.ModularUI;
 using Graph.POIGraph.Events;
 using Service;

@@ -19,6 +19,12 @@ namespace UserInterface
         private Service.UIBuildingAreaQuery.IUIBuildingAreaQueryService.BuildingAreaQueryServiceData currentQueries;
         private Service.Data.ObservableDictionary<int, int> zoneCategoryLimits;
         private Service.Data.ObservableDictionary<int, float> zoneRPM;
-        // TODO TODO OnProximityBuffQueryChanged :: arg0->[] of .AddListener
+        /// <summary>
+        /// The buffs from nearby buildings change the production rate, so the readouts are refreshed.
+        /// </summary>
+        private void OnProximityBuffQueryChanged()
+        {
+            StartUpdateUI();
+        }
     }
 }

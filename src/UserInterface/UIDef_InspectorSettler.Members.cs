@@ -20,7 +20,8 @@ namespace UserInterface
         private UserInterface.UIBuffValueOutput happinessOutput;
         private UserInterface.UIBuffValueOutput settlerRadiationOutput;
         private Components.ProcessingFluffComponent fluffComp;
-        // TODO TODO MEDIUM_VALUE :: arg0->[float] of TryGetBarkForValue ; binary>= with float
-        // TODO TODO LOW_VALUE :: arg0->[float] of TryGetBarkForValue ; binary>= with float
+        // Bands of the 0..1 values (radiation, health, happiness) the settler's click barks are picked by.
+        private const float LOW_VALUE = 0.33f;
+        private const float MEDIUM_VALUE = 0.66f;
     }
 }

@@ -3,7 +3,6 @@ using Data;
 using UnityEngine.Events;
 using GentlyUI.UIElements;
 using System.Collections.Generic;
-using Services;
 using UnityEngine;
 using GentlyUI.ModularUI;
 

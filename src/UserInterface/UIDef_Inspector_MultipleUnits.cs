@@ -18,7 +18,6 @@ using System.IO;
 using Systems;
 using UnityEngine;
 using UnityEngine.UI;
-using ZoneGeneration;
 using Debug = UnityEngine.Debug;
 
 namespace UserInterface

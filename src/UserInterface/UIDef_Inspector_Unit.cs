@@ -29,7 +29,7 @@ namespace UserInterface
         private UIHeaderInspector header;
         private UIDef_SlotBasedInventory inventoryDefinition;
         private UITradeRouteUnitInfo tradeRouteInfo;
-        private PackedEntityWithWorld? tradeRouteActiveSubscription;
+        private Service.Data.IUnsubscribable tradeRouteActiveSubscription;
 
         // ui functionality
         private UIFooterAttached footerContent;

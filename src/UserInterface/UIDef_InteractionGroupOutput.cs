@@ -12,9 +12,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Backtrace.Unity.Common;
 using Service.UI;
-using UserInterface.Tooltip;
 using static UserInterface.UIDef_InteractionGroupOutput;
 using Random = UnityEngine.Random;
 

@@ -1,4 +1,3 @@
-using Framework.Localization;
 using Framework.Services;
 using Framework.Services.GamestateService;
 using Graph.POIGraph;

@@ -1,5 +1,3 @@
-using Framework.Extensions;
-using Framework.ID;
 using Framework.Services;
 using GentlyUI.ModularUI;
 using Service.ControlMapping;

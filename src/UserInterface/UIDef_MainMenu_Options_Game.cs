@@ -1,11 +1,9 @@
-using Framework.Extensions;
 using Framework.Services;
 using GentlyUI.ModularUI;
 using static GentlyUI.UIElements.GMDropdown;
 using Service.Feedback;
 using Service.Options;
 using Service.UI;
-using Shared;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

@@ -15,6 +15,7 @@ using UnityEngine.Rendering;
 using UnityEngine.UI;
 using static Service.Options.IOptionsService.GraphicsOptions;
 using Debug = UnityEngine.Debug;
+using GarreTo.Runtime;
 
 namespace UserInterface
 {

@@ -1,6 +1,7 @@
 using Service.SessionOptions;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
+using GarreTo.Runtime;
 
 namespace UserInterface
 {

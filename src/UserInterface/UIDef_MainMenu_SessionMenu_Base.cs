@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Framework.Services;
 using Service.UI;
+using GarreTo.Runtime;
 
 namespace UserInterface
 {

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
+using Systems;
 
 namespace UserInterface
 {

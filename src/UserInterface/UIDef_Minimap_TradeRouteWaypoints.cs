@@ -1,11 +1,8 @@
 using Backtrace.Unity.Model;
-using EditorFlags;
-using Febucci.UI.Core;
 using Framework.Services;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using OdinSerializer;
-using Renderer.FullscreenEffects.PostProcessing;
 using Service.Asset;
 using Service.Data;
 using Service.ECSFilter;

@@ -11,23 +11,11 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Service.Asset.WalletStructs;
 using Backtrace.Unity.Model;
-using Febucci.UI.Core.Parsing;
-using SteamworksWrapper;
-using Renderer.FullscreenEffects.PostProcessing;
 using SharedData.Data.POIs;
 using Systems;
-using UserInterface.UIComponents;
-using Service.GolemBehaviour;
-using Service.Common;
 using Service.POI;
 using Service.Zone;
-using Generated;
-using Service.UINotification;
-using UserInterface.Loca;
-using UserInterface.UIElements;
-using Service.Waypoint;
 
 namespace UserInterface
 {

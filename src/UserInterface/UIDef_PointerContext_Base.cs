@@ -1,7 +1,6 @@
 using Components;
 using Data;
 using Framework.Services;
-using GameFramework2.UserInterface;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using Leopotam.EcsLite;

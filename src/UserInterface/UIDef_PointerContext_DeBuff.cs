@@ -1,6 +1,5 @@
 using Components;
 using Data;
-using GameFramework2.UserInterface;
 using GentlyUI.ModularUI;
 using Service.CoarseGrid;
 using Service.Data;

@@ -1,6 +1,5 @@
 using Components;
 using Framework.Services;
-using GameFramework2.UserInterface;
 using GentlyUI.ModularUI;
 using Leopotam.EcsLite;
 using Service.Building;

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using Components;
-using Shared;
 using Framework;
 using Framework.Services;
 

@@ -4,11 +4,7 @@ using UnityEngine.UI;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using SharedData.Data;
-using Contexts.UI;
 using Components;
-using static Components.BuildingComponent;
-using static Components.ResourceProductionComponent;
-using static Lang.StringKeys;
 using Framework;
 using Framework.Services;
 

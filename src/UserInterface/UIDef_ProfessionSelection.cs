@@ -8,7 +8,6 @@ using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using Framework;
 using Framework.Services;
-using Lang;
 using Modsettings;
 using Service.CustomizableUI;
 using Data;

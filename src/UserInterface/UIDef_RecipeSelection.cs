@@ -3,9 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using Contexts.UI;
 using Components;
-using static Components.BuildingComponent;
 using Framework;
 using Framework.Services;
 

@@ -1,20 +1,18 @@
-using BlackboardFramework.Core;
 using Data;
 using Framework;
-using GameFramework.Logging;
 using GentlyUI;
 using GentlyUI.Core;
 using GentlyUI.ModularUI;
 using SharedData.Data;
 using TMPro;
 using UnityEngine;
-using UserInterface.UIZones;
 using GentlyUI.UIElements;
 using Service.Asset;
 using Service.Technology;
 using Components;
 using Service.IngameUI;
 using Service.ZoneInventory;
+using System.Collections.Generic;
 
 
 namespace UserInterface

@@ -19,8 +19,6 @@ using Service.Sector;
 using Service.ZoneState;
 using Service.GameplayCamera;
 
-using DataValues;
-using UserInterface.Tooltip;
 
 namespace UserInterface
 {

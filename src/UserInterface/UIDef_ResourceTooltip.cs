@@ -4,7 +4,6 @@ namespace UserInterface
 	using GentlyUI.UIElements;
 	using Framework.Services;
 	using Leopotam.EcsLite;
-	using OdinSerializer.Utilities;
 	using Service.Asset;
 	using Service.Data;
 	using Service.EntityManager;

@@ -4,11 +4,9 @@ using Data;
 using Framework.Services;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using Inspectors;
 using Modsettings;
 using Service.Asset;
 using Service.IngameUI;
-using Service.UI.Base;
 using UnityEngine;
 
 namespace UserInterface

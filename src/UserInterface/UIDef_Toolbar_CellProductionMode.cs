@@ -1,5 +1,4 @@
 using Framework.Services;
-using GameFramework2.UserInterface;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using Service.Building;

@@ -1,6 +1,5 @@
 using Components;
 using Framework.Services;
-using GameFramework2.UserInterface;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using Service.Asset;

@@ -1,5 +1,4 @@
 using Data;
-using Framework.Utils;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using Framework.Services;

@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.Pool;
 using Components;
-using Framework.EC;
 using GentlyUI.ModularUI;
 using Framework.Services;
 using GentlyUI.UIElements;

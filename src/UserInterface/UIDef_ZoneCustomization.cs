@@ -1,9 +1,7 @@
 using Leopotam.EcsLite;
 using System;
 using System.Collections.Generic;
-using Framework.Views;
 using Framework.Services;
-using Framework.ModularUI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Service.Zone;

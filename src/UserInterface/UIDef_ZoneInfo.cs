@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using Framework;
-using Framework.EventSystem;
-using Framework.Observable;
 using Framework.Services;
 using GentlyUI.Core;
 using GentlyUI.UIElements;

@@ -10,7 +10,6 @@ using Service.EventService;
 using Service.ZoneNotifications;
 using Service.UIData;
 using Graph.EventGraph.Goals;
-using Service.ZoneExpansion;
 
 namespace UserInterface
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Framework.EventSystem;
-using Framework.Observable;
 using Framework.Services;
 using Service;
 using Service.Asset;

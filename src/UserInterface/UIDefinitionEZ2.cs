@@ -19,11 +19,10 @@ using static UserInterface.UIResourceOutput;
 using Data;
 using Framework;
 using Framework.Services;
-using UIElements;
 using Object = UnityEngine.Object;
 
 namespace UserInterface {
-    public abstract class UIDefinitionEZ2 : UIDefinition {
+    public abstract partial class UIDefinitionEZ2 : UIDefinition {
         const string DefaultImage = "image";
         const string DefaultHeader = "header";
         const string DefaultLocalizedText = "text";

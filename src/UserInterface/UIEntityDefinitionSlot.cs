@@ -1,7 +1,6 @@
 using GentlyUI.Core;
 using GentlyUI.UIElements;
 using UnityEngine;
-using Framework.Services.DataManagement.Data;
 using Data;
 using Framework.Services;
 using UnityEngine.Events;

@@ -1,6 +1,5 @@
 using Framework.Services;
 using Service.Feedback;
-using Service.MusicManager;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -8,6 +8,16 @@ namespace UserInterface
 {
     public partial class UIGroundTypesView
     {
-        // TODO TODO OnZoneMetaChanged :: arg1->[System.Action<bool>] of zoneMetaData.SubscribeTo
+        /// <summary>
+        /// The zone's data changed; the terrain data map is bound again so the view shows the ground the
+        /// zone has now.
+        /// </summary>
+        private void OnZoneMetaChanged(bool _)
+        {
+            if (subCellInfo.materialForRendering != null)
+            {
+                subCellInfo.materialForRendering.SetTexture("_TerrainDataTex", terrainService.GetTerrainData().Datamap);
+            }
+        }
     }
 }

@@ -1,4 +1,3 @@
-using EasyDataService;
 using Framework.Services;
 using GentlyUI;
 using GentlyUI.UIElements;

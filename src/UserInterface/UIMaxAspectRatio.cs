@@ -1,6 +1,5 @@
 using Framework;
 using Framework.Services;
-using Handler.Decal;
 using Service.Data;
 using Service.Options;
 using Service.UI;

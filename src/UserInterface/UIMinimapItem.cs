@@ -3,7 +3,6 @@ using GentlyUI.UIElements;
 using Service.IngameUI;
 using Service.Input;
 using UnityEngine;
-using UnityEngine.RectTransformExtension;
 using UnityEngine.EventSystems;
 using Framework;
 using Framework.Services;

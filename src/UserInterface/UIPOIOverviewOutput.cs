@@ -6,7 +6,6 @@ using Service.Input;
 using Service.POI;
 using Service.IngameUI;
 using UnityEngine;
-using UnityEngine.RectTransformExtension;
 using Service.Localization;
 
 namespace UserInterface

@@ -19,7 +19,7 @@ namespace UserInterface
     /// Resource slot widget: shows an amount with an optional capacity bar, trend arrows, a
     /// decrease highlight and a tooltip chosen by data type.
     /// </summary>
-    public class UIResourceOutput : UIButton, ITooltip, ITooltipShort
+    public partial class UIResourceOutput : UIButton, ITooltip, ITooltipShort
     {
         [InjectService] protected IAssetService assetService;
         [InjectService] protected IIngameUIService ingameUIService;

@@ -1,11 +1,9 @@
 using Data;
 using Framework;
 using Framework.Services;
-using HashUtility;
 using Modsettings.Roads;
 using Service.Asset;
 using Service.TradeRoute;
-using Service.Tutorial;
 
 namespace UserInterface
 {

@@ -6,7 +6,6 @@ using Service.Technology;
 using UnityEngine.UI;
 using Service.Localization;
 using Data;
-using Service.LocalEffect;
 using UnityEngine.Events;
 using Service.UI;
 using Service.SelectEntity;

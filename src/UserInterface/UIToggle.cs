@@ -12,7 +12,7 @@ namespace UserInterface
     /// The toggle base for rows in these views, with a localizable label, a single replaceable
     /// callback and optional tooltip data.
     /// </summary>
-    public class UIToggle : GMToggle, ITooltip
+    public partial class UIToggle : GMToggle, ITooltip
     {
         private UnityAction<bool> currentToggleCallback = null;
 

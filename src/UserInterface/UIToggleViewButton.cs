@@ -3,7 +3,6 @@ using Framework.Services;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using Service.UI;
-using Services;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

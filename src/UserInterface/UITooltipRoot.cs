@@ -1,4 +1,3 @@
-using Service.Tooltip;
 using Service.UI;
 using UnityEngine;
 

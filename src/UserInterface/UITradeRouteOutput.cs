@@ -2,14 +2,10 @@ using Framework;
 using Framework.Services;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using Service.AudioService;
 using Service.Input;
-using Service.Serialization;
 using Service.TradeRoute;
 using Service.UI;
 using Service.Unit;
-using Services;
-using Shapes;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,7 +13,6 @@ using System.Linq;
 using static UserInterface.UIData;
 using UnityEngine;
 using UnityEngine.Events;
-using static Service.IngameUI.IngameUIService;
 
 namespace UserInterface
 {

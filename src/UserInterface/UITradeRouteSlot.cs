@@ -6,7 +6,6 @@ using Service.Asset;
 using Service.IngameUI;
 using Service.UI;
 using static UserInterface.UIData;
-using UIDefinitions;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -13,7 +13,6 @@ using static Service.Zone.IZoneService;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using UIDefinitions;
 using Service.Data;
 
 namespace UserInterface

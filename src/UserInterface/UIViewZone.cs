@@ -7,7 +7,6 @@ using Service.IngameUI;
 using Service.Localization;
 using Service.Zone;
 using UnityEngine;
-using UserInterface.ControlMapping;
 using UnityEngine.UI;
 
 

@@ -4,9 +4,7 @@ namespace UserInterface
     using Service.Building;
     using GentlyUI.ModularUI;
 
-    using Service.TemplateEntityBuilder;
     using Service.EntityManager;
-    using Service.Camera;
 
     using UnityEngine;
     using UnityEngine.UI;

@@ -3,7 +3,6 @@ using GentlyUI;
 using GentlyUI.ModularUI;
 using Service.Data;
 using Service.GameTime;
-using Service.GameTime.Extensions;
 using Service.Input;
 using UnityEngine;
 

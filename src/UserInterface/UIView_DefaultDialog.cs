@@ -4,7 +4,6 @@ using GentlyUI.ModularUI;
 using Service.ControlMapping;
 using Service.Input;
 using UnityEngine;
-using UserInterface.ControlMapping;
 
 namespace UserInterface
 {

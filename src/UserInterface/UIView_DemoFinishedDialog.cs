@@ -5,15 +5,12 @@ using Gamestate;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using Service.Backend;
-using Service.ControlGroupRules;
 using Service.ControlMapping;
 using Service.Input;
 using Service.IngameUI;
 using Service.Localization;
-using Service.Localization.Extensions;
 using Service.GameTime;
 using UnityEngine;
-using UserInterface.ControlMapping;
 using UnityEngine.UI;
 
 namespace UserInterface

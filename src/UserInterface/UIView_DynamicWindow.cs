@@ -4,7 +4,6 @@ using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using Service.IngameUI;
 using Service.Zone;
-using UserInterface.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -12,7 +12,6 @@ namespace UserInterface
 
 
 
-    using HammerAndChisel.CharacterGenerator;
     using System;
     using GentlyUI.Core;
 

@@ -12,12 +12,10 @@ namespace UserInterface
     using GentlyUI.UIElements;
 
 
-    using HammerAndChisel.CharacterGenerator;
     using System.Collections.Generic;
     using Service.Zone;
     using Service.Asset;
     using Service.Localization;
-    using UserInterface.Data;
     using Service.IngameUI;
 
     /// <summary>

@@ -1,16 +1,13 @@
-using EntitiesOO;
 using Framework.Services;
 using GentlyUI;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using GraphLogic;
 using SharedData;
 using Service.Asset;
 using Service.Expedition;
 using Service.Input;
 using Service.IngameUI;
 using Service.Localization;
-using Service.ReferenceEntity;
 using Service.UIData;
 using UnityEngine;
 using UnityEngine.EventSystems;

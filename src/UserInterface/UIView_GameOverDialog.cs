@@ -4,15 +4,10 @@ using GentlyUI;
 using GentlyUI.ModularUI;
 using Service.Data;
 using Service.GameTime;
-using Service.GameTime.Extensions;
 using Service.Input;
 using Service.IngameUI;
 using Service.Localization;
-using Service.Save;
-using Service.Save.Meta;
-using Service.Save.Meta.Utility;
 using UnityEngine;
-using UserInterface.ControlMapping;
 using UnityEngine.UI;
 
 namespace UserInterface

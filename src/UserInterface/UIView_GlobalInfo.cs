@@ -5,14 +5,12 @@ using GentlyUI;
 using GentlyUI.Core;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using Service.Event;
 using Service.EventService;
 using Service.EventService.Events;
 using Service.Feedback;
 using Service.GameDirector;
 using Service.GlobalNotifications;
 using Service.IngameUI;
-using Service.Notifications;
 using static UserInterface.UIData;
 using UnityEngine;
 

@@ -1,13 +1,8 @@
-using Code.State;
-using Code.State.Command;
-using EntityPools;
 using Framework.Services;
 using Service.Asset;
 using Service.Building;
 using Service.GameplayCamera;
 using Service.IngameUI;
-using Service.Notifications;
-using Service.Resource;
 using Service.SelectEntity;
 using UnityEngine;
 using GentlyUI.ModularUI;

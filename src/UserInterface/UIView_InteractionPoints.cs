@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using Components;
-using EntitiesOO;
 using Framework.Services;
 using GentlyUI;
 using GentlyUI.ModularUI;
@@ -13,7 +12,6 @@ using Service.Expedition;
 using Service.GraphLogic;
 using Service.Input;
 using Service.Localization;
-using Service.WorldUI;
 using UnityEngine;
 
 namespace UserInterface {

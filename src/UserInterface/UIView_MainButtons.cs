@@ -1,7 +1,5 @@
 using Framework.Services;
-using Service.Event;
 using Service.Input;
-using Service.Minimap;
 using UnityEngine;
 using GentlyUI;
 

@@ -1,4 +1,3 @@
-using Databank;
 using TMPro;
 using UnityEngine;
 using GentlyUI;

@@ -1,4 +1,3 @@
-using Databank;
 using Service.UI;
 using UnityEngine;
 using Service.News;

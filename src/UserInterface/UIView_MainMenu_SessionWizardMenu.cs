@@ -5,7 +5,6 @@ namespace UserInterface
     using UnityEngine;
     using Service.MainMenu;
     using SharedData;
-    using Service.Program;
 
     /// <summary>
     /// Start choice: tutorial builds a fixed session directly, survival opens the session menu for

@@ -1,7 +1,5 @@
 #region
 
-using Datamodel;
-using Datamodel.Terrain;
 using Framework.Services;
 using GentlyUI;
 using GentlyUI.ModularUI;

@@ -1,17 +1,13 @@
 #region
 
 using Data.Technology;
-using Events;
 using Framework;
-using Framework.Data;
-using Framework.Events;
 using Framework.Services;
 using GentlyUI;
 using GentlyUI.Core;
 using GentlyUI.UIElements;
 using UnityEngine;
 using UnityEngine.Events;
-using Service.Analytics;
 using Service.Asset;
 using Service.GameDirector;
 using Service.Localization;

@@ -1,14 +1,10 @@
 #region
 
 using Data.Technology;
-using Events;
 using Framework;
-using Framework.Data;
-using Framework.Events;
 using Framework.Services;
 using GentlyUI;
 using GentlyUI.UIElements;
-using Service.Analytics;
 using Service.Asset;
 using Service.GameTime;
 using Service.Localization;

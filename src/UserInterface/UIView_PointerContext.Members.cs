@@ -8,6 +8,14 @@ namespace UserInterface
 {
     public partial class UIView_PointerContext
     {
-        // TODO TODO UpdatePosition :: ExpressionStatement ; arg1->[System.Action<UnityEngine.Vector3>] of ingameUIService.GetFieldOfInfluencePositionObservable().SubscribeTo
+        /// <summary>
+        /// Keeps the view above the world position (the entity or the field of influence being moved).
+        /// </summary>
+        private void UpdatePosition(Vector3 worldPosition)
+        {
+            Vector2 viewportPosition = GentlyUI.UIManager.UICamera.WorldToViewportPoint(worldPosition);
+            RectTransform.anchorMin = RectTransform.anchorMax = viewportPosition;
+            RectTransform.anchoredPosition = new Vector2(0f, yOffset);
+        }
     }
 }

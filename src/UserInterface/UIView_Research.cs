@@ -19,7 +19,6 @@ namespace UserInterface
     using UnityEngine.Events;
     using UnityEngine.UI;
     using GentlyUI.UIElements;
-    using Types;
     using GentlyUI.ModularUI;
 
     /// <summary>

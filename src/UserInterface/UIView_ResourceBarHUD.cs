@@ -8,7 +8,6 @@ namespace UserInterface
     using System.Collections.Generic;
     using Data;
     using Service.IngameUI;
-    using Service.CustomizableUI.ServiceData;
 
     /// <summary>
     /// HUD resource bar: fixed key indicators, settler amounts and a per-zone customizable resource

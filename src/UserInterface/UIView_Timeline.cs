@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataBaseElements;
 using Framework.Services;
 using GentlyUI;
 using GentlyUI.Core;

@@ -2,14 +2,9 @@ using GentlyUI;
 using GentlyUI.Core;
 using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
-using Project.Simulation.Entities;
-using Sandbox;
 using Service;
 using Service.Input;
 using Service.Localization;
-using Service.Localization.Config;
-using Service.LootTable;
-using Service.RPGItem;
 using UnityEngine;
 
 namespace UserInterface

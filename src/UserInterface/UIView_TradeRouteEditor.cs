@@ -7,7 +7,6 @@ using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using Leopotam.EcsLite;
 using Service.EntityManager;
-using Service.Local;
 using Service.Localization;
 using Service.TradeRoute;
 using Service.Unit;
@@ -314,7 +313,7 @@ namespace UserInterface
         private void Close() {
             // The toggle is compared separately because toggling it does not set hasChanges.
             if (UIView_TradeRouteEditor.hasChanges || this.tempTradeRouteData.destroyBlockingResources != this.destroyResources.IsOn) {
-                this.uiService.OpenView(UIService.CanvasType.Dialog, "DefaultDialog", new UIView_DialogData()
+                this.uiService.OpenView(CanvasType.Dialog, "DefaultDialog", new UIView_DialogData()
                 {
                     uiDefinition = typeof(UIDef_TradeRouteHasChanges),
                     data = new UIDef_TradeRouteHasChangesData()
@@ -330,11 +329,11 @@ namespace UserInterface
         }
 
         private void OpenTradeRouteOverview() {
-            this.uiService.OpenView(UIService.CanvasType.Ingame, "TradeRouteOverview");
+            this.uiService.OpenView(CanvasType.Ingame, "TradeRouteOverview");
         }
 
         private void CloseAndSelect(int tradeRouteToSelectInOverview) {
-            this.uiService.OpenView(UIService.CanvasType.Ingame, "TradeRouteOverview", tradeRouteToSelectInOverview);
+            this.uiService.OpenView(CanvasType.Ingame, "TradeRouteOverview", tradeRouteToSelectInOverview);
         }
 
         private void OnUpdateWaypointItem(UIBehaviour item, int dataIndex)
@@ -363,7 +362,7 @@ namespace UserInterface
 
         private void SelectVehicles()
         {
-            this.uiService.OpenView(UIService.CanvasType.Ingame, "DynamicWindow", new UIView_DynamicWindowData(this.selectVehiclesButton.transform as RectTransform, typeof(UIDef_VehicleSelection), new UIDef_VehicleSelectionData()
+            this.uiService.OpenView(CanvasType.Ingame, "DynamicWindow", new UIView_DynamicWindowData(this.selectVehiclesButton.transform as RectTransform, typeof(UIDef_VehicleSelection), new UIDef_VehicleSelectionData()
             {
                 initialSelectedVehicles = this.TempTradeRouteData.vehicles,
                 onSelect = this.OnVehiclesSelected,

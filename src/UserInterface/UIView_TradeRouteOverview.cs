@@ -82,12 +82,12 @@ namespace UserInterface
 
         private void NewTradeRoute()
         {
-            this.uiService.OpenView(UIService.CanvasType.Ingame, "TradeRouteEditor");
+            this.uiService.OpenView(CanvasType.Ingame, "TradeRouteEditor");
         }
 
         private void EditTradeRoute()
         {
-            this.uiService.OpenView(UIService.CanvasType.Ingame, "TradeRouteEditor", this.tradeRouteOverviewDefinition.GetSelectedTradeRouteData());
+            this.uiService.OpenView(CanvasType.Ingame, "TradeRouteEditor", this.tradeRouteOverviewDefinition.GetSelectedTradeRouteData());
         }
     }
 }

@@ -1,12 +1,10 @@
 using UnityEngine;
 using Components;
-using ModLogistik;
 using Service.EntityManager;
 using Service.Input;
 using Service.InventoryTransfer;
 using Service.Asset;
 using Service.Trade;
-using Service.InventoryTransfer.Data;
 using GentlyUI;
 using GentlyUI.UIElements;
 using GentlyUI.ModularUI;

@@ -9,12 +9,11 @@ using Service.Input;
 using Service.Zone;
 using Service.POI;
 using SharedData.Data.POIs;
-using ModLogistik;
 using Service.Data;
 using Data;
 using static UserInterface.UIData;
 using Service.Building;
-using static ResourceBuilding;
+using Components;
 
 namespace UserInterface
 {

@@ -6,7 +6,6 @@ using Leopotam.EcsLite;
 using Service.Asset;
 using Service.EventService.Events;
 using Service.Localization;
-using Starter;
 using UnityEngine;
 
 namespace UserInterface

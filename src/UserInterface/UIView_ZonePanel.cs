@@ -2,13 +2,10 @@ using GentlyUI.ModularUI;
 using GentlyUI.UIElements;
 using Service.Data;
 using Service.Zone;
-using ModLogistik;
 using UnityEngine;
 using UnityEngine.Events;
 using Service.EntityManager;
 using Service.Asset;
-using Service.WorkUnit;
-using Service.UnitData;
 
 namespace UserInterface
 {

@@ -1,5 +1,4 @@
 using Data;
-using Endzone2.UI;
 using Framework;
 using Framework.Services;
 using GentlyUI.UIElements;

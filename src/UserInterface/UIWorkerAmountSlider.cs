@@ -2,7 +2,6 @@ using Components;
 using Data;
 using Framework;
 using Framework.Services;
-using GameConfig.Gameplay.PlayerBuffs;
 using GentlyUI;
 using GentlyUI.UIElements;
 using Leopotam.EcsLite;

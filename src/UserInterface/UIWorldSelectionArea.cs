@@ -10,10 +10,8 @@ using Service.Asset;
 using Service.ECSFilter;
 using Service.Input;
 using Service.IngameUI;
-using Service.Ready;
 using Service.Roads;
 using Service.SelectEntity;
-using Starter;
 using Systems;
 using UnityEngine;
 

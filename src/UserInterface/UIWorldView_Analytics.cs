@@ -8,7 +8,6 @@ using Service.AnalyticsView;
 using Service.Asset;
 using Service.ECSFilter;
 using Service.EntityManager;
-using Service.System;
 using Service.UIBuildingAreaQuery;
 using System;
 using System.Collections.Generic;
@@ -16,8 +15,8 @@ using System.IO;
 using System.Linq;
 using Systems;
 using static UserInterface.UIData;
-using UIFramework;
 using Uween;
+using UnityEngine;
 
 namespace UserInterface
 {

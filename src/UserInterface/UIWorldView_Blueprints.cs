@@ -11,7 +11,6 @@ using System.IO;
 using System.Linq;
 using Systems;
 using static UserInterface.UIData;
-using UIFramework;
 using Uween;
 using UnityEngine;
 using UnityEngine.UI;

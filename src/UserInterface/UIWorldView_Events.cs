@@ -1,14 +1,10 @@
-using Backtrace.Unity.Json;
 using Components;
 using Framework.Services;
 using GentlyUI.ModularUI;
 using Leopotam.EcsLite;
 using Service.AnalyticsView;
-using Service.Asset.IdentifierTypes;
 using Service.Data;
-using Service.Entity;
 using Service.EntityManager;
-using Service.Environment;
 using Service.EventService;
 using Service.EventService.Events;
 using Service.Zone;
@@ -16,7 +12,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using static UserInterface.UIData;
-using UIFramework;
 
 namespace UserInterface
 {
@@ -75,7 +70,7 @@ namespace UserInterface
 					ZoneEvent zoneEvent = zoneEvents[i];
 					// Only entity events in the Ongoing state get a marker; other events are
 					// skipped.
-					if (zoneEvent is ZoneEntityEvent zoneEntityEvent && zoneEvent.eventState == BaseEnvironmentEvent.State.Ongoing)
+					if (zoneEvent is ZoneEntityEvent zoneEntityEvent && zoneEvent.eventState == EventState.Running)
 					{
 						WorldUI_ZoneEvent worldUI = UISpawner<WorldUI_ZoneEvent>.SpawnUI(zoneEventUIPath, zoneEventsContainer);
 						TransformComponent transformComponent = EcsWorld.GetPackedWorld<EZEcsWorld>(zoneEntityEvent.entity).GetTransformComponent(zoneEntityEvent.entity);

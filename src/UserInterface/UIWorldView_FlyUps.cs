@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using static UserInterface.UIData;
-using UIFramework;
 using Unity.Mathematics;
 using UnityEngine;
 using Utils;

@@ -1,7 +1,6 @@
 using Framework.Services;
 using Service.AnalyticsView;
 using GentlyUI.ModularUI;
-using UIFramework;
 
 namespace UserInterface
 {

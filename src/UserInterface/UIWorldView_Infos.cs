@@ -13,16 +13,13 @@ using Service.Asset;
 using Service.Data;
 using Service.ECSFilter;
 using Service.EntityManager;
-using Service.Events;
 using Service.Input;
 using Service.IngameUI;
 using Service.ZoneOccupation;
 using Systems;
 using static UserInterface.UIData;
 using UnityEngine;
-using Utils.Tools;
 using Uween;
-using static ZoneHelper;
 using Debug = UnityEngine.Debug;
 
 namespace UserInterface
@@ -345,7 +342,7 @@ namespace UserInterface
         {
             // Resource slots are shown only once the zone's fog of war is removed. Otherwise the
             // filter is dropped, so a later reveal rebuilds the markers.
-            ZoneMetaData zoneMetaData = zoneService.GetZoneMetaData(currentZoneID);
+            Service.Zone.IZoneService.ZoneMetaData zoneMetaData = zoneService.GetZoneMetaData(currentZoneID);
             if (zoneMetaData.IsFogOfWarRemoved())
             {
                 InitializeResourceSlots();

@@ -11,7 +11,6 @@ using Service.ECSFilter;
 using Service.EntityManager;
 using Systems;
 using UnityEngine;
-using Utils.Tools;
 using Uween;
 
 namespace UserInterface

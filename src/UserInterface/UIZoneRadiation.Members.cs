@@ -8,6 +8,16 @@ namespace UserInterface
 {
     public partial class UIZoneRadiation
     {
-        // TODO TODO OnSettlerRadiationProtectionUpdated :: arg1->[System.Action<float>] of radiationService._GetZoneRadiationData(zoneID)                                                      .settlerProtection.SubscribeTo
+        [InjectService] private Service.IngameUI.IIngameUIService ingameUIService;
+
+        /// <summary>
+        /// Shows how much of the zone's radiation the settlers' protective goods take away; the
+        /// tooltip reads the same value, so it is refreshed too.
+        /// </summary>
+        private void OnSettlerRadiationProtectionUpdated(float protection)
+        {
+            protectionOutput.SetLabel(ingameUIService.FormatNormalizedValueToPercentage(protection));
+            tooltipData.MarkDirty();
+        }
     }
 }

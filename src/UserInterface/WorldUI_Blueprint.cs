@@ -5,7 +5,6 @@ using Service.Building;
 using Service.ZoneInventory;
 using Service.Data;
 using Service.EntityManager;
-using Service.Service;
 using Service.UI;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using Service.Asset;
 using Service.Data;
 using Service.EntityManager;
 using Service.IngameUI;
-using Service.PlayerResources;
 using Service.UIData;
 using UnityEngine;
 

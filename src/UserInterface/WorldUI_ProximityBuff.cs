@@ -1,10 +1,8 @@
 using Framework;
 using GentlyUI.UIElements;
-using Renderer.Rendering.Icons;
 using Service.Data;
 using Unity.Mathematics;
 using UnityEngine;
-using UserInterface.Objects.Ingame.Ecs;
 using Components;
 using UnityEngine.UI;
 using Leopotam.EcsLite;
@@ -14,13 +12,9 @@ using Service.EntityManager;
 using Service.Expedition;
 using Service.UIData;
 using Data;
-using Services.Events;
 using UnityEngine.Events;
 
-using Zone.Data.Pickups;
-using Zone.Data.ZoneEntities;
 
-using UIManager = Renderer.Rendering.UI.UIManager;
 using GentlyUI;
 
 namespace UserInterface

@@ -4,28 +4,20 @@ using Framework.Services;
 using Service.Asset;
 using Service.Data;
 using SharedData.Data;
-using Zone.Data.ZoneEntities;
 
-using Utils.Data;
 using Service.EntityManager;
 using GentlyUI.UIElements;
 using Leopotam.EcsLite;
 using Leopotam;
 using Data;
 using GentlyUI;
-using Renderer.Rendering.Icons;
-using Renderer.Rendering.UI;
 using Service.Building;
 using Service.Expedition;
 using Service.IngameUI;
-using Service.Inventory;
 using Service.POI;
 using Service.UIData;
-using Services.Events;
-using Services.Resources;
 using UnityEngine;
 using UnityEngine.UI;
-using UserInterface.Objects.Ingame.Ecs;
 
 namespace UserInterface
 {

@@ -1,57 +1,33 @@
-using Services.Events;
 using Service.Asset;
 using Service.Zone;
 using GentlyUI.UIElements;
-using Services.CameraView;
 using GentlyUI;
 using UnityEngine.Events;
 using GentlyUI.ModularUI;
 using Framework;
 using Framework.Services;
 using Leopotam.EcsLite;
-using Service.GraphicsSettings;
-using Services.CameraView.Scriptables;
-using Service.Settings.Display;
-using Service.UserInput;
 using UnityEngine;
 using UnityEngine.Rendering;
-using UnityEngine.Rendering.Universal;
 using UserInterface;
 
 using UIManager = GentlyUI.UIManager;
 using Service.Data;
 using UnityEngine.Pool;
 
-using CameraView = Services.CameraView.CameraView;
 
-using Zone.Data.Weather;
 
-using Renderer.Rendering;
-using Renderer.Rendering.Global;
-using Renderer.Rendering.Postprocessing;
-using Renderer.Rendering.Weather;
 
 using Service.Building;
-using Service.Debug;
 using Service.EntityManager;
-using Service.Inventory;
-using Service.Meteorology;
-using Service.QuestNotes;
-using Service.RuleSet;
 using Service.UIData;
-using Service.UserCommand;
 using Service_Zone = Service.Zone.IZoneService;
-using Services.Events.Builder;
 using SharedData;
 using SharedData.Data;
 using Utils;
-using Utils.Data;
 
-using Utils.Pooling;
 
-using Zone.Data.Events;
 
-using ComponentPerformanceData = Zone.Data.ComponentPerformances.ComponentPerformanceData;
 
 namespace UserInterface
 {

@@ -250,26 +250,81 @@ namespace Components
     }
 
     /// <summary>
-    /// The kinds of entities a building can require in its field of influence.
+    /// The kinds of entities a building can require in its field of influence. The value indexes
+    /// the entity requirement system's queries; 9 to 11 have no query there.
     /// </summary>
     public enum QueryType
     {
-        Tree = 0,
-        Vegetation_Standing_Trees = 1,
-        Bush = 2,
-        BerryBush = 3,
-        NutBush = 4,
-        Hebbush = 5,
-        Storage = 6,
-        QTSlow = 7,
+        BuildingCategory = 0,
+        Production = 1,
+        Vegetation = 2,
+
+        /// <summary>
+        /// Structures without a building category, e.g. fields.
+        /// </summary>
+        Structure = 3,
+        Storage = 4,
+        Vegetation_Standing_Trees = 5,
+        Tree = Vegetation_Standing_Trees,
+        Vegetation_Aggressive = 6,
+        Bush = 7,
+        ResourceNode = 8,
+        BerryBush = 9,
+        NutBush = 10,
+        Hebbush = 11,
+        Harvestables = 12,
+        Ore = 13,
+
+        /// <summary>
+        /// Only names the slow storage category in the UI.
+        /// </summary>
+        QTSlow = 14,
     }
 
     /// <summary>
-    /// The kind of entities a building needs in its field of influence.
+    /// The kind and number of entities a building needs in its field of influence.
     /// </summary>
     public struct EntityRequirementsComponent
     {
+        public enum CheckType
+        {
+            LessThan = 0,
+            MoreThanEqual = 1,
+            Equal = 2,
+        }
+
+        public static class Query
+        {
+            /// <summary>
+            /// Query types whose entities live in the vegetation world.
+            /// </summary>
+            public static readonly HashSet<uint> __QUERYTYPE_VEGETATION_QUERIES = new HashSet<uint>
+            {
+                (uint)QueryType.Vegetation,
+                (uint)QueryType.Vegetation_Standing_Trees,
+                (uint)QueryType.Vegetation_Aggressive,
+                (uint)QueryType.Bush,
+                (uint)QueryType.ResourceNode,
+                (uint)QueryType.BerryBush,
+                (uint)QueryType.NutBush,
+                (uint)QueryType.Hebbush,
+                (uint)QueryType.Harvestables,
+                (uint)QueryType.Ore,
+            };
+        }
+
         public QueryType entityType;
+        public CheckType checkType;
+
+        /// <summary>
+        /// The number the count of found entities is compared with.
+        /// </summary>
+        public int dataValue;
+
+        /// <summary>
+        /// The building takes one of the found entities as its target, to use up its iterations.
+        /// </summary>
+        public bool selectIterationComponent;
     }
 
     /// <summary>
@@ -285,6 +340,11 @@ namespace Components
     public struct ResourceSlotComponent
     {
         public int resource;
+
+        /// <summary>
+        /// The definition of the quarry building that can be built on the slot.
+        /// </summary>
+        public int quarryEntityDefinition;
     }
 
     /// <summary>

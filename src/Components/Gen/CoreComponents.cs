@@ -288,7 +288,28 @@ namespace Components
     /// </summary>
     public struct ColliderComponent
     {
-        public Collider collider;
+        /// <summary>
+        /// The engine collider made from the render mesh, for raycasts.
+        /// </summary>
+        public Collider TEMP_unityCollider;
+
+        /// <summary>
+        /// The link from the collider's GameObject back to the entity.
+        /// </summary>
+        public UnityEntity TEMP_unityEntity;
+    }
+
+    /// <summary>
+    /// Sits on an entity's GameObject so that a raycast hit leads back to the entity.
+    /// </summary>
+    public class UnityEntity : MonoBehaviour
+    {
+        public int entity;
+
+        public int GetEntity()
+        {
+            return entity;
+        }
     }
 
     /// <summary>

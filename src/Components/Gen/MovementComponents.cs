@@ -120,6 +120,11 @@ namespace Components
         public int cellY;
         public int globalCellX;
         public int globalCellY;
+
+        /// <summary>
+        /// One bit per global grid the entity is registered in.
+        /// </summary>
+        public int globalGridMask;
         public AARect? outlineRect;
     }
 

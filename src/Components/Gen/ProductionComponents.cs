@@ -398,7 +398,16 @@ namespace Components
     /// </summary>
     public struct SpawnEntityComponent
     {
-        public EntityDefinitionComponent[] possibleEntitySpawns;
+        /// <summary>
+        /// An entity the building can spawn and the technology that unlocks it.
+        /// </summary>
+        public struct PossibleSpawn
+        {
+            public int entityDefinitionID;
+            public int neededTechnology;
+        }
+
+        public PossibleSpawn[] possibleEntitySpawns;
         public int currentDefintionID;
         public float defaultWorkTime;
         public bool spawnAtBuildingCenter;

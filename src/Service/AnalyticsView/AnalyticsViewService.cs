@@ -3,8 +3,6 @@ using Data;
 using Framework.Services;
 using Generator;
 using Service.Data;
-using Service.GUI;
-using Services;
 using SharedData;
 using UnityEngine;
 

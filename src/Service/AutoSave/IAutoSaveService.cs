@@ -1,7 +1,5 @@
-using Core;
 using Framework.Services;
 using Generator;
-using Service.Config;
 using Service.Data;
 
 namespace Service.AutoSave {

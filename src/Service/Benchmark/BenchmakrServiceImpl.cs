@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Framework;
-using Framework.EntityEvents;
 using UnityEngine;
 
 namespace Service.Benchmark

@@ -2,12 +2,9 @@ using Framework.Services;
 using Generator;
 using UnityEngine;
 
-using Service.WorldResource;
 using Service.Asset;
 using Service.Building;
-using Game.Player;
 using Service.Zone;
-using Services;
 
 namespace Service.Benchmark
 {

@@ -7,21 +7,13 @@ using SharedData;
 using Service.Asset;
 using Service.Cursor;
 using Service.Data;
-using ECSComponents;
 using UserInterface;
 using Framework;
 using Leopotam.EcsLite;
 
-using Utils.DataProcessing;
-using Backtrace.Unity.Extensions;
-using EditorFlags;
 using static UnityEngine.EventSystems.EventTrigger;
-using _UIDefinitions;
 using static UnityEngine.UI.GridLayoutGroup;
-using static Service.Building.BuildingService;
 using static Service.Localization.ILocalizationService;
-using static Service.Localization.LocalizationService;
-using Service.MODValidator;
 
 namespace Service.Building;
 

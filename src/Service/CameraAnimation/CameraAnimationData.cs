@@ -1,10 +1,8 @@
 using System;
-using BITS.CSharpExtensions;
 using Framework;
 using Framework.Services;
 using UnityEngine;
 using UnityEngine.Assertions;
-using UnityEngine.Windows;
 
 namespace Service.CameraAnimation
 {

@@ -1,5 +1,4 @@
 using Service.Terrain;
-using Service.Persistence;
 using Service.CameraAnimation;
 using Framework.Services;
 using Service.GameplayCamera;
@@ -9,7 +8,6 @@ using System;
 using System.Threading.Tasks;
 using Service.Data;
 using Service.IngameUI;
-using Service.Proximity;
 using Service.UI;
 
 namespace Service.CameraView

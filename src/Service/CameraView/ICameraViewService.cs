@@ -1,6 +1,5 @@
 using Framework.Services;
 using UnityEngine;
-using _UIDefinitions;
 using Utils;
 using Generator;
 using Service.Data;

@@ -17,7 +17,6 @@ using Utils.Physics;
 
 namespace Service.CoarseGrid
 {
-	using static Service.Data.ServiceData;
 
 	/// <summary>
 	/// Keeps one layered cell tree per grid ID and answers circle and box lookups against it. Grid

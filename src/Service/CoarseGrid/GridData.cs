@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Utils.Physics;
-using Utils.Variables;
 using UnityEngine;
 using Components;
 

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using BITS.Serialization;
 using UnityEngine;
-using Utils.Variables;
 
 namespace Service.CoarseGrid
 {

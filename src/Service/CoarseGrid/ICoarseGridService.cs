@@ -1,6 +1,5 @@
 using UserInterface;
 using Utils.Physics;
-using ECSComponents;
 using Components;
 using Generator;
 using Framework.Services;

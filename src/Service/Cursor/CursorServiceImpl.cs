@@ -2,7 +2,6 @@ using System;
 using Framework.Services;
 using Framework.Services.GamestateService;
 using Gamestate;
-using GameFramework.SharedEnums;
 using Service.Input;
 using Service.Building;
 using Service.Roads;

@@ -1,17 +1,10 @@
-using Game.Entity;
-using Game.Entity.Baker;
-using Game.Entity.Component;
-using Game.Entity.System;
 using Leopotam.EcsLite;
-using Generator.Equtable;
 using Unity.Mathematics;
 using UnityEngine;
 
 using Components;
 using Service.Zone;
 using System.Collections.Generic;
-using static Game.Entity.Component.VegetationSystem;
-using static Service.EntityManager.EntityManagerService;
 
 namespace Service.EntityManager
 {

@@ -7,16 +7,9 @@ using Service.Asset;
 using SharedData;
 using Service.Pathfinding;
 using UserInterface;
-using UserInterface.Menus;
-using ECSComponents;
 using Framework;
 using static EZ2EnumPool;
-using Utils.Log;
-using Service.Gamestate;
 using Utils;
-using _UIDefinitions;
-using Service.GameMechanic;
-using EditorFlags;
 using Components;
 
 namespace Service.EntityManager;

@@ -4,7 +4,6 @@ using System.Linq;
 using Graph.POIGraph;
 using Graph.POIGraph.Data;
 using Pathfinding;
-using Spline;
 using UnityEngine;
 
 namespace Service.Expedition

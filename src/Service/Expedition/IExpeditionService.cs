@@ -7,8 +7,6 @@ using Graph.POIGraph.Requirements;
 using Service.Data;
 using Service.POI;
 using UnityEngine;
-using static Graph.POIGraph.ParallelDistribution;
-using static Graph.POIGraph.Trigger.TriggerFilter;
 
 namespace Service.Expedition
 {

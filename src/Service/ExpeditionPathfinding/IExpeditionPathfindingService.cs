@@ -1,4 +1,3 @@
-using Exceptions;
 using Framework.Services;
 using Generator;
 using Pathfinding;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Framework;
-using Framework.Attributes;
 using Framework.Services;
 using Graph.EventGraph.Consequences;
 using Graph.EventGraph.Goals;

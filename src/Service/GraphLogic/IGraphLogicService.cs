@@ -1,6 +1,5 @@
 using Framework.Services;
 using Generator;
-using Database;
 using Graph.POIGraph.Events;
 using Service.EventService.Events;
 using Graph.POIGraph.Requirements;

@@ -1,5 +1,4 @@
 using Framework.Services;
-using Service.FootprintService;
 using Service.Terrain;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Framework.Services;
 using Generator;
-using Serializable.Persistence;
 using UnityEngine;
 
 

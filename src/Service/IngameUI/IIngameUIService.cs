@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Data;
-using Database;
 using Framework.Services;
 using Generator;
 using Modsettings;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Building.Catalog.Entities;
-using ProductionFlow;
 using UnityEngine;
 using Utils;
 

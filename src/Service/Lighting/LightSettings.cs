@@ -1,7 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using GameFramework;
-using GameFramework.SaveLoad.UnitySpecific;
 using UnityEngine;
 using UnityEngine.Rendering;
 

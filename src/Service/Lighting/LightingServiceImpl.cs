@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Startup;
 using Service.Data;
 using Service.GameTime;
 using UnityEngine;

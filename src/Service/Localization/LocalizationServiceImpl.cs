@@ -9,7 +9,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Data;
 using Framework.Services;
-using GameFramework;
 using Service.FileSystem;
 using Service.Options;
 using UnityEngine;

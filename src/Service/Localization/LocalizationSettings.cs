@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
-using GameFramework;
-using GameFramework.SaveLoad.UnitySpecific;
 using TMPro;
 using UnityEngine;
 using Debug = System.Diagnostics.Debug;

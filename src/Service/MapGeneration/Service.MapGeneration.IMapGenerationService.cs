@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Utils.DCEL;
-using MyBox;
-using RiverBuilder;
 using Service.Asset;
 using Service.Terrain;
 using Service.Zone;

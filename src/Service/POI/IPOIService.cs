@@ -5,9 +5,7 @@ using Generator;
 using UnityEngine;
 using Service.Sector;
 using System.Threading.Tasks;
-using Framework.EntityComponentSystem;
 using Graph.POIGraph;
-using Redux;
 using SharedData.Data.POIs;
 using Utils;
 

@@ -2,7 +2,6 @@ namespace Service.POI
 {
     using System.Collections.Generic;
     using Components;
-    using Controller;
     using EntityManager;
     using global::Generator;
     using SharedData.Data.RuinSets;

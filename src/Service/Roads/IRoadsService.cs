@@ -1,6 +1,5 @@
 using Service.Data;
 using Service.Grid;
-using Database;
 using Framework.Services;
 using Generator;
 using Modsettings.Roads;

@@ -4,7 +4,6 @@ using Components;
 using Framework;
 using Framework.Services;
 using Leopotam.EcsLite;
-using Help;
 using Service.Audio;
 using Service.EntityManager;
 using Service.GameplayCamera;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Framework.Services;
 using JetBrains.Annotations;
 using OdinSerializer;
-using OdinSerializer.Utilities;
 using Service.Asset;
 using Service.EventService;
 using Service.FileSystem;

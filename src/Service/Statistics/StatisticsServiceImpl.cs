@@ -5,7 +5,6 @@ using Framework.Services;
 using global::Data;
 using Service.Statistics;
 using Service.Timer;
-using Service.Time;
 using Service.Data;
 using Service.GameTime;
 using Service.TradeRoute;

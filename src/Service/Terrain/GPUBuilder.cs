@@ -8,14 +8,12 @@ using UnityEngine.Rendering;
 
 using Framework;
 using Framework.Services;
-using GenericUtils;
 
 using Service.Asset;
 using Service.POI;
 
 using Utils.DCEL;
 
-using Puid = Framework.PUID<int>;
 using Debug = UnityEngine.Debug;
 
 namespace Service.Terrain {

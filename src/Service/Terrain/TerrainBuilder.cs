@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Service.Asset;
 using Service.GameDirector;
 using Service.MapGeneration;
-using Service.Player;
 using Service.Zone;
 using UnityEngine;
 using UnityEngine.Splines;

@@ -6,28 +6,19 @@ using System.Threading.Tasks;
 using Unity.Mathematics;
 using Leopotam.EcsLite;
 
-using FrameworkInternal;
 using Framework;
-using Framework.Commands;
-using Framework.EventBus;
 using Framework.Services;
-using Framework.Systems;
-using Framework.ExtComponents;
 
 using Service.GameTime;
 using Service.EntityManager;
 
-using GameState;
 
 using Components;
 
 using Data;
 using Utils;
 
-using Service.Storage;
-using Service.EMBindings;
 
-using Service.Training;
 using Service.Data;
 
 namespace Service.Timer

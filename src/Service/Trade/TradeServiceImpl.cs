@@ -6,50 +6,30 @@ using System.Threading.Tasks;
 using Leopotam.EcsLite;
 
 using Framework;
-using Framework.Commands;
-using Framework.EventBus;
 using Framework.Services;
-using Framework.Systems;
-using Framework.Utils;
-using Framework.ExtComponents;
-using Framework.ExtUtils;
-using Framework.Pools;
-using Features.Interaction;
-using Features.Pathfinding;
 
 using UserInterface;
-using UserInterface.Data;
 
 using Data;
 
 using Utils;
 
 using Service.GameTime;
-using Service.GameState;
 using Service.UI;
-using Service.SceneManager;
 using Service.Data;
-using Service.Pipeline;
 using Service.EntityManager;
-using Service.Resource;
 using Service.Unit;
-using Service.Accounting;
-using Service.DBEntry;
 using Service.Zone;
 using Service.ZoneQuery;
 using Service.ZoneInventory;
-using Service.InventoryConfiguration;
 using Service.InventoryTransfer;
-using Service.Compound;
 using Service.Building;
-using Service.BuildingQuery;
 using Service.Asset;
 using Service.TradeRoute;
 using Service.Trade;
 
 using Components;
 
-using WAEK;
 
 
 namespace Service.Trade

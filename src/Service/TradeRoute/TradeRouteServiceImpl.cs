@@ -6,13 +6,9 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Leopotam.EcsLite;
 
-using Features.Interaction;
 
 using Framework;
-using Framework.Commands;
-using Framework.EventBus;
 using Framework.Services;
-using Framework.ExtComponents;
 
 using UserInterface;
 
@@ -23,27 +19,15 @@ using Utils;
 using Service.GameTime;
 using Service.EntityManager;
 using Service.Data;
-using Service.SceneManager;
-using Service.DBEntry;
-using Service.Resource;
 using Service.UI;
-using Service.InputService;
-using Service.GameState;
-using Service.ConstructionSite;
-using Service.World;
-using Service.Health;
 using Service.InventoryTransfer;
-using Service.Compound;
 using Service.Unit;
-using Service.Turret;
 using Service.Zone;
 using Service.ZoneQuery;
 using Service.ZoneInventory;
-using Service.Training;
 
 using Components;
 
-using WAEK;
 
 namespace Service.TradeRoute
 {

@@ -12,7 +12,6 @@ using EZ2EnumPool;
 using Framework.Services;
 using SharedData.Data.POIs;
 using Service.Asset;
-using Service.City;
 using Service.Data;
 using Service.EntityManager;
 using Service.FileSystem;

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using UnityEngine;
 using System.Collections.Generic;
-using Shared;
 using Framework.Services;
 using Service.Data;
 using Service.UI;

@@ -2,11 +2,8 @@
  using Service.Building;
  using Service.Data;
  using Service.EntityManager;
- using Service.GameEvent;
  using Service.Terrain;
- using Service.Utils;
  using Service.Zone;
- using Service.Zone.Implementation;
  using SharedData;
  using UnityEngine;
 

@@ -14,7 +14,6 @@ using static Assets.ZoneAsset.MetaData;
 using OdinSerializer;
 using Service.Asset;
 using Service.Data;
-using Service.Entity;
 using Service.EntityManager;
 using Service.IngameUI;
 using Service.POI;

@@ -4,7 +4,6 @@ using Framework.Services;
 using Generator;
 using Service.Data;
 using Service.EventService;
-using Service.GlobalEvent;
 using Service.Statistics;
 
 namespace Service.ZoneInventory

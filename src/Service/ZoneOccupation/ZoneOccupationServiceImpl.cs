@@ -10,7 +10,6 @@ using System;
 using Service.Terrain;
 using Service.IngameUI;
 using Service.Zone;
-using Service.WorldDatabase;
 using Service.InventoryTransfer;
 using Service.EventService;
 using Service.Data;

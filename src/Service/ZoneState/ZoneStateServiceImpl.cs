@@ -5,7 +5,6 @@ using Data;
 using Framework.Services;
 using Service.Asset;
 using Service.Zone;
-using Service.Zone.Data;
 using ModSettings = global::Data.ModSettings;
 
 public class ZoneStateServiceImpl : IZoneStateService

@@ -1,5 +1,4 @@
 using GentlyUI.ModularUI;
-using Timing;
 using UnityEngine;
 
 namespace UserInterface.DebugUI

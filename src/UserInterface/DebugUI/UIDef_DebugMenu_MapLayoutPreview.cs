@@ -8,7 +8,6 @@ using UnityEngine;
 
 
 
-using Activity;
 
 using Framework.Services;
 using Framework.Services.GamestateService;

@@ -1,18 +1,11 @@
 using Graph.EventGraph;
-using Service.Vegetation;
-using Game.Prefabs;
-using Game.ResourceFlow;
 using Graph.EventGraph.Consequences;
 using Graph.EventGraph.Data;
 using Graph.EventGraph.Goals;
-using Service.Entity;
 using Framework.Services;
-using Framework.Utils;
 using Newtonsoft.Json;
-using Service.Console;
 using Service.EventService;
 using Service.EventService.Events;
-using Service.Selection;
 using Service.UI;
 using UnityEngine;
 using Event = Graph.EventGraph.Event;

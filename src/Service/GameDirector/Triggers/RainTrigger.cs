@@ -1,7 +1,6 @@
 using Components;
 using Framework.Services;
 using Service.EntityManager;
-using Service.Fauna;
 using Service.Zone;
 using Service.ZoneState;
 using UnityEngine;

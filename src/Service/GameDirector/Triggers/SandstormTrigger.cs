@@ -4,7 +4,6 @@ using Service.Zone;
 using Service.EntityManager;
 using Service.ZoneState;
 using Components;
-using Service.Fauna;
 
 namespace Service.GameDirector.Triggers
 {

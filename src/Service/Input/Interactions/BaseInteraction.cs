@@ -1,4 +1,3 @@
-using Framework.DebugLog;
 using UnityEngine.InputSystem;
 
 namespace Service.Input.Interactions

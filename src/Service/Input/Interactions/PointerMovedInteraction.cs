@@ -1,5 +1,4 @@
 using Framework;
-using Framework.DebugLog;
 using Framework.Services;
 using Service.UI;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.Rendering;
-using static IndirectRendering;
 
 namespace Service.Render.Indirect
 {

@@ -2,7 +2,6 @@ using Service.EventService.Events;
 using Service.Sector;
 using Service.Zone;
 using Service.ZoneState;
-using Service.ZoneWeather;
 using UnityEngine;
 
 namespace Service.GraphLogic.EventGraph.Consequences

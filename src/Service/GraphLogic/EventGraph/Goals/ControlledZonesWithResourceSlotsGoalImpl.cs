@@ -1,6 +1,5 @@
 namespace Service.GraphLogic.EventGraph.Goals
 {
-    using ECS.ECS.Components;
     using Systems;
     using Framework;
     using Framework.Services;
@@ -13,7 +12,6 @@ namespace Service.GraphLogic.EventGraph.Goals
     using Service.IngameUI;
     using Service.Sector;
     using System.Collections.Generic;
-    using UnityEngine.SocialPlatforms;
 
     public class ControlledZonesWithResourceSlotsGoalImpl : AmountGoalImpl<ControlledZonesWithResourceSlotsGoal, int>
     {

@@ -2,7 +2,6 @@ using Components;
 using Data;
 using Framework;
 using Framework.Services;
-using GeneratorAttributes;
 using System.Collections.Generic;
 using UnityEngine;
 using UserInterface;

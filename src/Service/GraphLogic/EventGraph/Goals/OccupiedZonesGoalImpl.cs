@@ -1,7 +1,5 @@
-using Domain;
 using Framework;
 using Framework.Services;
-using GeneratorAttributes;
 using Service.EventService.Events;
 using System.Collections.Generic;
 using UnityEngine;

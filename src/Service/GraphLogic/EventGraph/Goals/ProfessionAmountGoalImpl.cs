@@ -1,7 +1,6 @@
 using Data;
 using Framework;
 using Framework.Services;
-using GeneratorAttributes;
 using System.Collections.Generic;
 
 namespace Service.GraphLogic.EventGraph.Goals

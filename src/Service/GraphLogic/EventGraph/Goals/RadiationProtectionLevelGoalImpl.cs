@@ -1,6 +1,5 @@
 using Framework;
 using Framework.Services;
-using GeneratorAttributes;
 using UnityEngine;
 
 namespace Service.GraphLogic.EventGraph.Goals

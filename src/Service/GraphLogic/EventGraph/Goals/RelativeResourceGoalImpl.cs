@@ -1,7 +1,6 @@
 using UnityEngine;
 using Framework;
 using Framework.Services;
-using GeneratorAttributes;
 
 namespace Service.GraphLogic.EventGraph.Goals
 {

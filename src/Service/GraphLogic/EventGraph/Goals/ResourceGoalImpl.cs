@@ -3,20 +3,16 @@ using Graph.EventGraph.Goals;
 using Service.Asset;
 using Service.EventService;
 using Service.EventService.Events;
-using Service.ResearchBounty;
 using Service.Sector;
 using Service.IngameUI;
-using Service.Story;
 using Service.Technology;
 using Service.UIHighlighting;
-using Service.UIOwnership;
 using Service.UI;
 using Service.ZoneInventory;
 using System.Collections.Generic;
 using Systems;
 using Components;
 using UnityEngine;
-using Systems.Ping;
 
 
 namespace Service.GraphLogic.EventGraph.Goals

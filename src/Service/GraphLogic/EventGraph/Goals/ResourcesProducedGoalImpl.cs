@@ -4,7 +4,6 @@ using Service.Asset;
 using Service.EventService;
 using Service.IngameUI;
 using Service.ResourceProductionInfo;
-using Service.Story;
 using System.Collections.Generic;
 
 namespace Service.GraphLogic.EventGraph.Goals

@@ -5,7 +5,6 @@ using Service.EventService.Events;
 using Service.IngameUI;
 using Service.Roads;
 using Service.Sector;
-using Service.Story;
 using Service.UIHighlighting;
 using System.Collections.Generic;
 

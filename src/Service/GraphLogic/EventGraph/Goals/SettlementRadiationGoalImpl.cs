@@ -4,7 +4,6 @@ using Service.EventService;
 using Service.IngameUI;
 using Service.Radiation;
 using Service.Sector;
-using Service.Story;
 
 namespace Service.GraphLogic.EventGraph.Goals
 {

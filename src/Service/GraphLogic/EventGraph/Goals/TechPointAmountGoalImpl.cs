@@ -4,7 +4,6 @@ using Service.EventService;
 using Service.EventService.Events;
 using Service.Technology;
 using Leopotam.EcsLite;
-using Services;
 using Service.Sector;
 using Service.IngameUI;
 using Service.ECSFilter;
@@ -16,9 +15,6 @@ using UnityEngine;
 using Components;
 using Service.EntityManager;
 using System.Collections.Generic;
-using Service.IngameUI.World;
-using Service.SectorMap;
-using Systems.Ping;
 using Service.UIHighlighting;
 
 namespace Service.GraphLogic.EventGraph.Goals

@@ -1,10 +1,8 @@
-using Framework.Logging;
 using Framework.Services;
 using Graph.EventGraph.Goals;
 using Service.EventService;
 using Service.IngameUI;
 using Service.Sector;
-using Service.Story;
 using UnityEngine;
 
 namespace Service.GraphLogic.EventGraph.Goals

@@ -6,7 +6,6 @@ using Graph.POIGraph.Data;
 using Graph.POIGraph.Events;
 using Service.Achievement;
 using Service.Asset;
-using Service.CameraService;
 using Service.Expedition;
 
 namespace Service.GraphLogic.POIGraph.Events

@@ -13,7 +13,6 @@ using SharedData.Data.Expeditions;
 using MathHelpers = Utils.MathHelpers;
 using Service.ExpeditionInput;
 using Service.Expedition;
-using Service.Expedition.Systems;
 using Service.ExpeditionPathfinding;
 using Transform = Graph.POIGraph.Data.Transform;
 

@@ -7,7 +7,6 @@ using Service.EntityManager;
 using SharedData.Data.Expeditions;
 using Utils;
 using Service.Expedition;
-using Service.Expedition.Systems;
 using Service.ExpeditionPathfinding;
 using Service.POI;
 using Service.Pathfinding;

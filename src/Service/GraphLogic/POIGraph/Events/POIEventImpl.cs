@@ -3,7 +3,6 @@ using Framework;
 using Graph.POIGraph.Events;
 using Graph.POIGraph.Requirements;
 using Service.Expedition;
-using Service.Expedition.Systems;
 using Service.Asset;
 using Service.GraphLogic.POIGraph;
 using Service.GraphLogic;

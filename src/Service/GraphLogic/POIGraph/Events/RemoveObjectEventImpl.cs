@@ -1,4 +1,3 @@
-using Service.Expedition.Systems;
 using Service.EntityManager;
 using UnityEngine;
 using Framework;

@@ -5,7 +5,6 @@ using Graph.POIGraph.Events;
 using Service.Asset;
 using Service.GraphLogic.POIGraph;
 using Service.Expedition;
-using Service.Expedition.Systems;
 
 using Data;
 using Service.EntityManager;

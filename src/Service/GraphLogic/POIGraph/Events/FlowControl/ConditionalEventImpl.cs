@@ -4,7 +4,6 @@ using Graph.POIGraph.Events;
 using static Service.GraphLogic.GraphLogicServiceImpl;
 using Service.Expedition;
 using Service.UI;
-using Service.UI.UIManager;
 using UserInterface;
 
 namespace Service.GraphLogic.POIGraph.Events.FlowControl
