@@ -12,7 +12,7 @@ namespace Components {
     /// with out, Add, Del, DelIfPresent and MarkDirty. Tag and entity-level members follow at the
     /// end.
     /// </summary>
-    public class MWAGlobal {
+    public partial class MWAGlobal {
 
         //----//
         // TransformComponent.cs

@@ -1,6 +1,5 @@
 using Components;
 using Data;
-using Enums;
 using Framework.Services;
 using Leopotam.EcsLite;
 using Modsettings;
@@ -8,7 +7,6 @@ using Service.Asset;
 using Service.Audio;
 using Service.EntityManager;
 using Service.GameplayCamera;
-using UniCaster;
 using UnityEngine;
 using Utils.ECS;
 

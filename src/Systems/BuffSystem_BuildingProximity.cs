@@ -1,7 +1,5 @@
 using Components;
-using Service.Time;
 using Service.EntityManager;
-using Service.VFX;
 using Service.Building;
 using Leopotam.EcsLite;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -11,9 +9,9 @@ namespace Systems
         [InjectService] private Service.Building.IBuildingService buildingService;
 
         private List<int> tempList;
-        private EcsFilter<Systems.FilterTransformComponent> filterProductionBuildings;
+        private EcsFilter<FilterTransformComponent> filterProductionBuildings;
         private FilterInOutData filterProductionBuildingsInOut;
-        private EcsFilter<Systems.FilterTransformComponent> filterStorageBuildings;
+        private EcsFilter<FilterTransformComponent> filterStorageBuildings;
         private FilterInOutData filterStorageBuildingsInOut;
         [InjectService] private Service.ZoneQuery.IZoneQueryService zoneQuery;
     }

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -13,8 +11,16 @@ namespace Systems
         [InjectService] private Service.Radiation.IRadiationService radiationService;
 
         private Dictionary<int, Systems.BuffSystem_ZoneStateInfluenceSystem.InfluenceData> tempBuildingTypeInfluenceMap;
-        private EcsFilter<Systems.FilterDataZoneStateInfluence> filterProductionBuildings;
+        private EcsFilter<FilterDataZoneStateInfluence> filterProductionBuildings;
         private bool trigger;
-        private Service.ZoneState.ZoneStateData zoneStateData;
+        private Service.ZoneState.IZoneStateService.ZoneStateData zoneStateData;
+
+        private partial struct InfluenceData
+        {
+            /// <summary>Production factor the zone state applies to buildings of one definition.</summary>
+            public float productionInfluence;
+            /// <summary>Zone-state warning bits set on those buildings (0 = no warning).</summary>
+            public int warningFlags;
+        }
     }
 }

@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -22,6 +19,6 @@ namespace Systems
         private UnityEngine.MaterialPropertyBlock buildingMatProp;
         private EcsFilter<NoFilterData> filterFinishedConstruction;
         private EcsFilter<NoFilterData> filterCancelBlueprint;
-        private Service.ZoneState.ZoneStateData zonestateData;
+        private Service.ZoneState.IZoneStateService.ZoneStateData zonestateData;
     }
 }

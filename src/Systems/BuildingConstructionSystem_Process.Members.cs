@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -12,7 +9,8 @@ namespace Systems
 
         private int matPropBuildingProgressID;
         private UnityEngine.MaterialPropertyBlock buildingMatProp;
-        private EcsFilter<Systems.FilterConstructionProcess> filterBuildingConstructionProcess;
+        private EcsFilter<FilterConstructionProcess> filterBuildingConstructionProcess;
+
         /// <summary>The progress a blueprint shows, and where the progress of a construction starts.</summary>
         private const float BLUEPRINT_PROGRESS_PERCENTAGE = 0.2f;
     }

@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -12,6 +9,6 @@ namespace Systems
 
         private int matPropBuildingProgressID;
         private UnityEngine.MaterialPropertyBlock buildingMatProp;
-        private EcsFilter<Systems.FilterConstructionProcess> filterBuildingDestructionProcess;
+        private EcsFilter<FilterConstructionProcess> filterBuildingDestructionProcess;
     }
 }

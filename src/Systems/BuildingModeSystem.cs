@@ -5,12 +5,10 @@ using Service.EntityManager;
 using Service.Grid;
 using Service.GameplayCamera;
 using static Service.Input.InputServiceImpl;
-using Service.UI.Ingame;
 using UnityEngine;
 using Leopotam.EcsLite.ExtendedSystems;
 using Components;
 using UserInterface;
-using Service.Telemetry;
 using Data;
 using GentlyUI;
 

@@ -5,7 +5,6 @@ using Service.Building;
 using Service.EntityManager;
 using Service.GameplayCamera;
 using static Service.Input.InputServiceImpl;
-using Service.UI.Ingame;
 using System.Collections.Generic;
 using UnityEngine;
 using UserInterface;
@@ -13,7 +12,6 @@ using Components;
 using Service.Grid;
 using Data;
 using GentlyUI;
-using Service.Telemetry;
 using Service;
 
 namespace Systems
@@ -281,7 +279,7 @@ namespace Systems
 
         private void PlaceCurrentValidCells(int buildingEntity, EZEcsWorld buildingWorld, ref CellProductionComponent cellProductionComp)
         {
-            Technology.TechnologySeed seedTechnology = assetService.GetSeedTechnology(cellProductionComp.currentSeedTechnology);
+            Data.Technology.TechnologySeed seedTechnology = assetService.GetSeedTechnology(cellProductionComp.currentSeedTechnology);
             for (int i = 0, count = validCellPositions.Count; i < count; i++)
             {
                 var pos = gridService.WorldToCell(validCellPositions[i]);

@@ -3,7 +3,6 @@ using Leopotam.EcsLite;
 using Components;
 using Data;
 using Data.Technology;
-using Recipes;
 using Service.EntityManager;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -1,11 +1,9 @@
-using Abstraction;
 using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
 using Service.CoarseGrid;
 using Service.EntityManager;
 using Service.Grid;
-using Unity.Profiling;
 using UnityEngine;
 using Utils.ECS;
 using Utils.Physics;

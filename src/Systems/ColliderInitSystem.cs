@@ -1,6 +1,5 @@
 using Components;
 using Data;
-using Enums;
 using Framework.Services;
 using Leopotam.EcsLite;
 using Service.EntityManager;

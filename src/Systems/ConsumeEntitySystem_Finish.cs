@@ -1,9 +1,7 @@
 using Components;
 using Data;
 using Leopotam.EcsLite;
-using Recipes;
 using Service.EntityManager;
-using ModApi.Common;
 using UnityEngine;
 
 namespace Systems

@@ -1,7 +1,6 @@
 using Components;
 using Data;
 using Leopotam.EcsLite;
-using Recipes;
 using Service.EntityManager;
 
 namespace Systems

@@ -1,7 +1,5 @@
 using Components;
-using Framework.EventSystem;
 using Framework.Services;
-using GameFramework.Utils;
 using Leopotam.EcsLite;
 using Service.Audio;
 using Service.Building;
@@ -9,17 +7,8 @@ using Service.CoarseGrid;
 using Service.Data;
 using Service.EntityManager;
 using Service.Grid;
-using Service.HighFrequencyCache;
-using Service.Performance;
-using Service.Pool;
-using Service.ResourceNode;
-using Service.Scenes;
-using Service.Selection;
 using Service.Terrain;
-using Service.Time;
 using UnityEngine;
-using Utils.Common;
-using Utils.UserInterface.BuildingMenu;
 using static Components.MWAGlobal;
 
 namespace Systems

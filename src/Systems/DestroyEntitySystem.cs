@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Audio;
 using Components;
 using Data;
 using Framework.Services;
-using GameFramework.Utils;
 using Leopotam.EcsLite;
-using MyBox;
 using Newtonsoft.Json;
 using Service.Audio;
 using Service.Backtrace;
@@ -14,17 +11,11 @@ using Service.Building;
 using Service.CoarseGrid;
 using Service.EntityManager;
 using Service.Grid;
-using Service.Overlays;
 using Service.Render;
-using Service.Selection;
 using Service.Terrain;
 using Service.TradeRoute;
 using Service.ZoneQuery;
 using UnityEngine;
-using Utils.Common;
-using Utils.Constants;
-using Utils.DataStructures;
-using Utils.SmallHelpers;
 using static Components.MWAGlobal;
 
 namespace Systems

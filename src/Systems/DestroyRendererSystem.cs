@@ -1,12 +1,10 @@
 using Components;
 using Data;
 using Framework.Services;
-using GameFramework.Utils;
 using Leopotam.EcsLite;
 using Service.EntityManager;
 using Service.Render;
 using UnityEngine;
-using Utils.Constants;
 
 namespace Systems
 {

@@ -1,8 +1,6 @@
-using System.Collections.Generic;
 using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -12,8 +10,8 @@ namespace Systems
         [InjectService] private Service.Building.IBuildingService buildingService;
         [InjectService] private Service.CoarseGrid.ICoarseGridService coarseGridService;
 
-        private EcsFilter<Systems.FilterEntityRequirements> filterEntityRequirementsWithDestination;
-        private EcsFilter<Systems.FilterEntityRequirements> filterEntityRequirementsWithoutDestination;
+        private EcsFilter<FilterEntityRequirements> filterEntityRequirementsWithDestination;
+        private EcsFilter<FilterEntityRequirements> filterEntityRequirementsWithoutDestination;
         private Service.CoarseGrid.CoarseQuery[] query2requirementType;
         private Service.CoarseGrid.CoarseQuery queryTreeGrowing;
         private EZVegetationWorld vegWorld;

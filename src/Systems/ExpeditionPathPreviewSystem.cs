@@ -38,7 +38,7 @@ namespace Systems
                     var previewPosition = expeditionPathfindingService.GetInteractableDestination(
                         entityBelowPointer, interactableComponent,
                         unitTransform._position, out _);
-                    SetPreviewPosition(unitEntity, previewPosition, Expeditions);
+                    SetPreviewPosition(unitEntity, previewPosition, Service.Pathfinding.GraphsToConsider.Expeditions);
                 }
             }
             else
@@ -49,7 +49,7 @@ namespace Systems
                     var raycastPosition = hit.point;
                     foreach (var (unitEntity, _) in selectedUnitFilter)
                     {
-                        SetPreviewPosition(unitEntity, raycastPosition, Expeditions);
+                        SetPreviewPosition(unitEntity, raycastPosition, Service.Pathfinding.GraphsToConsider.Expeditions);
                     }
                 }
             }

@@ -1,8 +1,4 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
-using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -19,6 +15,7 @@ namespace Systems
 
         /// <summary>How long after a move order a second one counts as a double click.</summary>
         private const float DOUBLE_CLICK_TIME_IN_SECONDS = 0.3f;
+
         /// <summary>The outcomes of a move order that units comment on.</summary>
         private enum BarkType
         {

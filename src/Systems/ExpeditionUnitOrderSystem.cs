@@ -12,7 +12,7 @@ namespace Systems
     {
         private EcsFilter<NoFilterData> filter;
 
-        private ExpeditionComponent activeExpedition;
+        private Service.Expedition.ActiveExpedition activeExpedition;
         private int sprintAnimationID;
         private float clickTimer;
 

@@ -1,8 +1,4 @@
-using System.Collections.Generic;
-using Components;
-using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {

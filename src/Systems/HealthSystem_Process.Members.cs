@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -10,6 +7,6 @@ namespace Systems
     {
         [InjectService] private Service.EntityManager.IEntityManagerService entityManagerService;
 
-        private EcsFilter<Systems.FilterHealthSystemComponents> filter;
+        private EcsFilter<FilterHealthSystemComponents> filter;
     }
 }

@@ -3,15 +3,10 @@ using Leopotam.EcsLite;
 using Service.Audio;
 using Service.Asset;
 using Service.Building;
-using Service.ConstructionSite;
-using Service.Fracturing;
 using Service.Grid;
-using Service.ResourceNode;
-using Service.ResourceDeposit;
 using UnityEngine;
 using Service.EntityManager;
 using Components;
-using Testing;
 
 namespace Systems
 {

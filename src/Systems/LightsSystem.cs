@@ -1,12 +1,9 @@
 using Components;
 using Data;
 using Framework.Services;
-using GameFramework.Utils;
 using Leopotam.EcsLite;
 using Service.EntityManager;
-using Renderer;
 using UnityEngine;
-using Utils.Constants;
 
 namespace Systems
 {

@@ -3,7 +3,6 @@ using Leopotam.EcsLite;
 using Service.EntityManager;
 using Service.Statistics;
 using UnityEngine;
-using static Components.RecipeElementComponent;
 
 namespace Systems
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -12,11 +10,12 @@ namespace Systems
         [InjectService] private Service.Radiation.IRadiationService radiationService;
         [InjectService] private Service.Building.IBuildingService buildingService;
 
-        private EcsFilter<Systems.FilterTransformComponent> filterProductionBuildings;
+        private EcsFilter<FilterTransformComponent> filterProductionBuildings;
         private FilterInOutData filterProductionBuildingsInOut;
-        private EcsFilter<Systems.FilterTransformComponent> filterCleanerBuildings;
+        private EcsFilter<FilterTransformComponent> filterCleanerBuildings;
         private FilterInOutData filterCleanerBuildingsInOut;
         private List<int> allResourceCategories;
+
         /// <summary>
         /// A new cleaner may cover production buildings that had no cleaner yet; those are checked
         /// again and counted as covered.
@@ -38,6 +37,7 @@ namespace Systems
             }
             filterCleanerBuildingsInOut.ClearAddedQueue();
         }
+
         /// <summary>
         /// A removed cleaner may leave production buildings without any cleaner; the covered ones are
         /// checked again and counted as uncovered when no cleaner reaches them anymore.

@@ -2,7 +2,6 @@ using Leopotam.EcsLite;
 using UnityEngine;
 using Components;
 using Service;
-using static Components.InventoryComponent;
 using Random = UnityEngine.Random;
 using System;
 using Service.ZoneInventory;

@@ -4,7 +4,6 @@ using Leopotam.EcsLite;
 using UnityEngine;
 using Components;
 using Service;
-using static Components.InventoryComponent;
 using Random = UnityEngine.Random;
 
 namespace Systems

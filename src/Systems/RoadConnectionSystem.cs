@@ -1,5 +1,4 @@
 using Components;
-using Controllables.Core;
 using Leopotam.EcsLite;
 using Service;
 using Service.ZoneInventory;

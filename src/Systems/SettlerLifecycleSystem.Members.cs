@@ -1,15 +1,12 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
     public partial class SettlerLifecycleSystem
     {
         [InjectService] private Service.Asset.IAssetService assetService;
-        [InjectService] private Service.ZoneInventory.IZoneInventoryService zoneInventory;
+        private Service.Data.ObservableDictionary<int, int> zoneInventory;
         [InjectService] private Service.ZoneInventory.IZoneInventoryService zoneInventoryService;
         [InjectService] private Service.Settler.ISettlerService settlerService;
         [InjectService] private Service.Radiation.IRadiationService radiationService;

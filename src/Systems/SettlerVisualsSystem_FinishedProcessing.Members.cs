@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -23,6 +20,7 @@ namespace Systems
         private int childSettlerResource;
         private int settlerCorpseResource;
         private Service.Asset.EntityDefinition settlerCorpseEntityDefinition;
+
         /// <summary>The names of the animations this system starts; their IDs are the hashes of the names.</summary>
         private static class AnimationNames
         {

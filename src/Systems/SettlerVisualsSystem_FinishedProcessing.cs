@@ -4,7 +4,6 @@ using Leopotam.EcsLite;
 using Service.Asset;
 using Service.EntityManager;
 using Service.Pathfinding;
-using Service.UnityWorld;
 using System;
 using UnityEngine;
 using Random = UnityEngine.Random;

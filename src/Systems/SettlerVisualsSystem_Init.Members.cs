@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -18,6 +15,7 @@ namespace Systems
         private Service.Asset.EntityDefinition[] adultSettlerDefinitions;
         private int lastDefinitionIndex;
         private int settlerResourceID;
+
         /// <summary>The most settlers shown walking around in one zone; the zone's settler count may be higher.</summary>
         private const int MAX_SETTLER_VISUALS = 200;
     }

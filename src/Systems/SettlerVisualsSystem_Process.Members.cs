@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -17,6 +14,7 @@ namespace Systems
         private EcsFilter<NoFilterData> filter_freeSettlers;
         private Service.CoarseGrid.CoarseQuery queryProximity_freeSettlers;
         private float currentTime;
+
         /// <summary>The interval in seconds between two passes over the settlers.</summary>
         private const float timeTarget = 1f;
     }

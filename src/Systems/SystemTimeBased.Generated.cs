@@ -1,6 +1,6 @@
-// The generated half of the filter data structs in SystemTimeBased.cs: each gets its entity, fills
-// its component references from the entity's world ("Global" ones through MWAGlobal, which finds
-// the world from the packed entity) and hands the components out by reference.
+// The generated half of the filter data structs in SystemTimeBased.cs: each gets its entity, keeps
+// references to its components (SetData) and hands the components out by reference, read from the
+// entity's world ("Global" ones through MWAGlobal, which finds the world from the packed entity).
 using System.Runtime.CompilerServices;
 using Components;
 using Leopotam.EcsLite;
@@ -21,7 +21,7 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref TimerComponent GetTimerComponent()
         {
-            return ref timercomponent.Get();
+            return ref MWAGlobal.GetTimerComponent(packedEntity);
         }
 
         public void SetData()
@@ -43,13 +43,13 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref TimerComponent GetTimerComponent()
         {
-            return ref timercomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetTimerComponent(packedEntity);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref DeBuffComponent GetDeBuffComponent()
         {
-            return ref debuffcomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetDeBuffComponent(packedEntity);
         }
 
         public void SetData()
@@ -73,13 +73,13 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref BuildingConstructionComponent GetBuildingConstructionComponent()
         {
-            return ref buildingconstructioncomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetBuildingConstructionComponent(packedEntity);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref TransformComponent GetTransformComponent()
         {
-            return ref transformcomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetTransformComponent(packedEntity);
         }
 
         public void SetData()
@@ -103,13 +103,13 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref BuildingConstructionComponent GetBuildingConstructionComponent()
         {
-            return ref buildingconstructioncomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetBuildingConstructionComponent(packedEntity);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref TransformComponent GetTransformComponent()
         {
-            return ref transformcomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetTransformComponent(packedEntity);
         }
 
         public void SetData()
@@ -133,7 +133,7 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref TransformComponent GetTransformComponent()
         {
-            return ref transformcomponent.Get();
+            return ref MWAGlobal.GetTransformComponent(packedEntity);
         }
 
         public void SetData()
@@ -155,19 +155,19 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref EntityRequirementsComponent GetEntityRequirementsComponent()
         {
-            return ref entityrequirementscomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetEntityRequirementsComponent(packedEntity);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref TransformComponent GetTransformComponent()
         {
-            return ref transformcomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetTransformComponent(packedEntity);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref FieldOfInfluenceComponent GetFieldOfInfluenceComponent()
         {
-            return ref fieldofinfluencecomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetFieldOfInfluenceComponent(packedEntity);
         }
 
         public void SetData()
@@ -192,7 +192,7 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref IterationsComponent GetIterationsComponent()
         {
-            return ref iterationscomponent.Get();
+            return ref MWAGlobal.GetIterationsComponent(packedEntity);
         }
 
         public void SetData()
@@ -214,19 +214,19 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref EntityDefinitionComponent GetEntityDefinitionComponent()
         {
-            return ref entitydefinitioncomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetEntityDefinitionComponent(packedEntity);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref ZoneStateInfluenceComponent GetZoneStateInfluenceComponent()
         {
-            return ref zonestateinfluencecomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetZoneStateInfluenceComponent(packedEntity);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref DeBuffComponent GetDeBuffComponent()
         {
-            return ref debuffcomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetDeBuffComponent(packedEntity);
         }
 
         public void SetData()
@@ -251,7 +251,7 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref HealthComponent GetHealthComponent()
         {
-            return ref healthcomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZInterWorld>(packedEntity).GetHealthComponent(packedEntity);
         }
 
         public void SetData()
@@ -274,13 +274,13 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref TransformComponent GetTransformComponent()
         {
-            return ref transformcomponent.Get();
+            return ref MWAGlobal.GetTransformComponent(packedEntity);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref CoarseGridComponent GetCoarseGridComponent()
         {
-            return ref coarsegridcomponent.Get();
+            return ref MWAGlobal.GetCoarseGridComponent(packedEntity);
         }
 
         public void SetData()
@@ -303,7 +303,7 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref TransformComponent GetTransformComponent()
         {
-            return ref transformcomponent.Get();
+            return ref MWAGlobal.GetTransformComponent(packedEntity);
         }
 
         public void SetData()
@@ -325,7 +325,7 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref WorkersComponent GetWorkersComponent()
         {
-            return ref workerscomponent.Get();
+            return ref EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).GetWorkersComponent(packedEntity);
         }
 
         public void SetData()
@@ -348,7 +348,7 @@ namespace Systems
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public ref TimeoutComponent GetTimeoutComponent()
         {
-            return ref timeoutcomponent.Get();
+            return ref MWAGlobal.GetTimeoutComponent(packedEntity);
         }
 
         public void SetData()

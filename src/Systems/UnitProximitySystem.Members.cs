@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -18,8 +16,10 @@ namespace Systems
         private EcsFilter<NoFilterData> unitFilter;
         private Service.CoarseGrid.CoarseQuery entitiesToQueryQuery;
         private Service.CoarseGrid.CoarseQuery unitQuery;
+
         /// <summary>How far around a unit relevant entities are searched; large enough for the widest site radius.</summary>
         private const float ENTITIES_TO_QUERY_RADIUS = 100f;
+
         /// <summary>How close a unit must come to notice an entity that has no radius of its own.</summary>
         private const float DEFAULT_UNIT_QUERY_RADIUS = 15f;
     }

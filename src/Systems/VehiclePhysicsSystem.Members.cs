@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems
 {
@@ -17,6 +14,7 @@ namespace Systems
         private EcsFilter<NoFilterData> filter_produced;
         private EcsFilter<NoFilterData> filter_activeUnits;
         private EcsFilter<NoFilterData> filter_destroy;
+
         /// <summary>How fast a vehicle without a path slows down (speed lerp rate per second).</summary>
         private const float DECELERATION = 2f;
     }

@@ -7,7 +7,7 @@ namespace UserInterface
     {
         public enum ChangeType : int
         {
-            Up, Down, NoChange
+            Up, Down, NoChange, NoGood = Up, NoBad = Down
         }
 
         [SerializeField] private GMImageComponent[] arrows = null;

@@ -1,4 +1,3 @@
-using GentlyUI.UIElements;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 

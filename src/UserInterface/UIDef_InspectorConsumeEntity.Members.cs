@@ -1,14 +1,12 @@
 using System.Collections.Generic;
 using Components;
 using Framework.Services;
-using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace UserInterface
 {
     public partial class UIDef_InspectorConsumeEntity
     {
-        [InjectService] private Service.ZoneInventory.IZoneInventoryService zoneInventory;
+        private Service.Data.ObservableDictionary<int, int> zoneInventory;
         [InjectService] private Service.EntityManager.IEntityManagerService entityManager;
 
         private HashSet<int> parentEntities;

@@ -1,14 +1,10 @@
 using System.Collections.Generic;
-using Components;
-using Framework.Services;
-using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace UserInterface
 {
     public partial class UIDef_InspectorProduction
     {
-        [InjectService] private Service.ZoneInventory.IZoneInventoryService zoneInventory;
+        private Service.Data.ObservableDictionary<int, int> zoneInventory;
 
         private UserInterface.UIProductionProgressOutput_RemoveResource productionProgress;
         private List<int> buffedResources;
@@ -19,6 +15,7 @@ namespace UserInterface
         private Service.UIBuildingAreaQuery.IUIBuildingAreaQueryService.BuildingAreaQueryServiceData currentQueries;
         private Service.Data.ObservableDictionary<int, int> zoneCategoryLimits;
         private Service.Data.ObservableDictionary<int, float> zoneRPM;
+
         /// <summary>
         /// The buffs from nearby buildings change the production rate, so the readouts are refreshed.
         /// </summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Components;
 using Data;
-using Services;
 
 namespace UserInterface
 {

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using Components;
 using Framework.Services;
-using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace UserInterface
 {
@@ -20,6 +17,7 @@ namespace UserInterface
         private UserInterface.UIBuffValueOutput happinessOutput;
         private UserInterface.UIBuffValueOutput settlerRadiationOutput;
         private Components.ProcessingFluffComponent fluffComp;
+
         // Bands of the 0..1 values (radiation, health, happiness) the settler's click barks are picked by.
         private const float LOW_VALUE = 0.33f;
         private const float MEDIUM_VALUE = 0.66f;

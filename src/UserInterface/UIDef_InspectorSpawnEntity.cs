@@ -2,7 +2,6 @@ using Components;
 using Data;
 using UnityEngine;
 using UnityEngine.UI;
-using Services;
 
 namespace UserInterface
 {

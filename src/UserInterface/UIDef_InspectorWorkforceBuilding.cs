@@ -1,5 +1,4 @@
 using Data;
-using Services;
 using UnityEngine;
 
 namespace UserInterface

@@ -1,8 +1,4 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
-using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace UserInterface
 {
@@ -19,6 +15,7 @@ namespace UserInterface
         [InjectService] private Service.ZoneOccupation.IZoneOccupationService zoneOccupationService;
 
         private bool isClosing;
+
         /// <summary>What the action button of the unit inspector does.</summary>
         private enum ActionButtonType
         {
@@ -29,6 +26,7 @@ namespace UserInterface
             LootRuin,
             Trade,
         }
+
         /// <summary>Where the transfer button of the unit inspector sends the unit's inventory.</summary>
         private enum TransferButtonType
         {

@@ -1,8 +1,3 @@
-using System.Collections.Generic;
-using Components;
-using Framework.Services;
-using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace UserInterface
 {

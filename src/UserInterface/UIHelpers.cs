@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace UserInterface
 {
-    public static class UIHelpers
+    public static partial class UIHelpers
     {
         private static Dictionary<System.Type, System.Array> enumValuesLUT = new Dictionary<Type, Array>();
         

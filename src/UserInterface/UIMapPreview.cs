@@ -40,7 +40,7 @@ namespace UserInterface
         /// Requests made while a generation is running are only queued; the newest request
         /// overwrites older ones and is picked up when the running generation finishes.
         /// </summary>
-        public void UpdatePreview(SessionOptions sessionOptions, IMapGenerationService.GenerationSteps generationSteps = IMapGenerationService.GenerationSteps.Rivers)
+        public void UpdatePreview(Data.SessionOptions sessionOptions, IMapGenerationService.GenerationSteps generationSteps = IMapGenerationService.GenerationSteps.Rivers)
         {
             loading.SetActive(true);
 
@@ -56,7 +56,7 @@ namespace UserInterface
         /// async void: exceptions from generation are not observed by callers, and
         /// isPreviewGenerating stays true if GenerateMapLayout throws, blocking later previews.
         /// </summary>
-        private async void RebuildMapLayout(UIMapPreview uiMapPreview, SessionOptions sessionOptions, IMapGenerationService.GenerationSteps generationSteps)
+        private async void RebuildMapLayout(UIMapPreview uiMapPreview, Data.SessionOptions sessionOptions, IMapGenerationService.GenerationSteps generationSteps)
         {
             isPreviewGenerating = true;
 
@@ -252,12 +252,12 @@ namespace UserInterface
         private class MapPreviewQueue
         {
             private UIMapPreview uiMapPreview;
-            private SessionOptions sessionOptions;
+            private Data.SessionOptions sessionOptions;
             private IMapGenerationService.GenerationSteps generationSteps;
             private bool regenerate;
 
             public UIMapPreview UiMapPreview { get { return uiMapPreview; } }
-            public SessionOptions SessionOptions { get { return sessionOptions; } }
+            public Data.SessionOptions SessionOptions { get { return sessionOptions; } }
             public IMapGenerationService.GenerationSteps GenerationSteps { get { return generationSteps; } }
 
             /// <summary>
@@ -265,7 +265,7 @@ namespace UserInterface
             /// </summary>
             public bool Regenerate { get { return regenerate && uiMapPreview != null; } }
 
-            public void UpdateQueue(UIMapPreview uiMapPreview, SessionOptions sessionOptions, IMapGenerationService.GenerationSteps generationSteps)
+            public void UpdateQueue(UIMapPreview uiMapPreview, Data.SessionOptions sessionOptions, IMapGenerationService.GenerationSteps generationSteps)
             {
                 this.regenerate = true;
                 this.uiMapPreview = uiMapPreview;

@@ -1,7 +1,3 @@
-using System.Collections.Generic;
-using Components;
-using Framework.Services;
-using Leopotam.EcsLite;
 using UnityEngine;
 
 namespace UserInterface
@@ -20,6 +16,7 @@ namespace UserInterface
             Vector2 worldXZ = Vector2.Scale(normalized, MapExtents);
             return new Vector3(worldXZ.x, terrainService.GetHeight(worldXZ), worldXZ.y);
         }
+
         /// <summary>
         /// The size of the minimap in UI units; minimap positions run from (0, 0) at its bottom left
         /// corner to this size at the top right.

@@ -1,6 +1,4 @@
 using Components;
-using Core.EntityManagement;
-using Core.Features.Localization.Loca;
 using Framework;
 using Framework.Services;
 using GentlyUI;
@@ -11,7 +9,6 @@ using Service.TradeRoute;
 using Service.UI;
 using Service.Unit;
 using static UserInterface.UIData;
-using UIDefinitions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using Components;
-using Core.EntityManagement;
 using Framework.Services;
 using Service.Data;
 using Service.EntityManager;
@@ -8,7 +7,6 @@ using Service.Input;
 using Service.Localization;
 using Service.SelectEntity;
 using static UserInterface.UIData;
-using UIDefinitions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -14,7 +14,7 @@ namespace UserInterface
 		/// </summary>
 		protected virtual float GetWidth()
 		{
-			float width = LayoutUtility.GetPreferredWidth(mainContainer);
+			float width = LayoutUtility.GetPreferredSize(mainContainer, 0);
 			if (currentData != null && currentData.MaxSize > 0f)
 			{
 				width = Mathf.Min(width, currentData.MaxSize);
@@ -27,7 +27,7 @@ namespace UserInterface
 		/// </summary>
 		protected virtual float GetHeight()
 		{
-			return LayoutUtility.GetPreferredHeight(mainContainer);
+			return LayoutUtility.GetPreferredSize(mainContainer, 1);
 		}
 
 		/// <summary>

@@ -1,7 +1,3 @@
-using System.Collections.Generic;
-using Components;
-using Framework.Services;
-using Leopotam.EcsLite;
 using GentlyUI;
 using UnityEngine;
 

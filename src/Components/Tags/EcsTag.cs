@@ -6,7 +6,8 @@ using Components;
 namespace EcsTag.Building
 {
     /// <summary>
-    /// The tag word of a building, shown by flag name when debugging.
+    /// The tag word of a zone building (or one of its timers), shown by flag name when debugging.
+    /// Only tags some code sets are listed.
     /// </summary>
     [Flags]
     public enum DEBUGBuildingTags : ulong
@@ -19,29 +20,56 @@ namespace EcsTag.Building
         TimeEnabled = EntityTagBits.TIME_ENABLED,
         TimerPaused = EntityTagBits.TIMER_PAUSED,
         Dirty = EntityTagBits.DIRTY,
-        TimerFinished = EntityTagBits.TIMER_FINISHED,
-        Initialized = EntityTagBits.INITIALIZED,
-        Constructed = EntityTagBits.CONSTRUCTED,
-        UnderConstruction = EntityTagBits.UNDER_CONSTRUCTION,
-        Paused = EntityTagBits.PAUSED,
-        Producing = EntityTagBits.PRODUCING,
-        Consumes = EntityTagBits.CONSUMES,
-        HasProduced = EntityTagBits.HAS_PRODUCED,
         Hidden = EntityTagBits.HIDDEN,
+        Moving = EntityTagBits.MOVING,
+        PathTargetReached = EntityTagBits.PATH_TARGET_REACHED,
+        RendererVisible = EntityTagBits.RENDERER_VISIBLE,
+        Destroyed = EntityTagBits.DESTROYED,
+        Initialized = EntityTagBits.INITIALIZED,
+        NeedsInitializing = EntityTagBits.NEEDS_INITIALIZING,
+        Finished = EntityTagBits.FINISHED,
+        Temporary = EntityTagBits.TEMPORARY,
+        UiElementShown = EntityTagBits.UI_ELEMENT_SHOWN,
+        ConstructionStarted = EntityTagBits.CONSTRUCTION_STARTED,
+        Constructed = EntityTagBits.CONSTRUCTED,
+        Scrap = EntityTagBits.SCRAP,
+        UnderConstruction = EntityTagBits.UNDER_CONSTRUCTION,
+        Demolish = EntityTagBits.DEMOLISH,
+        StorageInitStep1 = EntityTagBits.STORAGE_INIT_STEP1,
+        TakeInputs = EntityTagBits.TAKE_INPUTS,
+        Idle = EntityTagBits.IDLE,
+        SpawnStageRunning = EntityTagBits.SPAWN_STAGE_RUNNING,
+        ProductionFinished = EntityTagBits.PRODUCTION_FINISHED,
+        WorkersMissing = EntityTagBits.WORKERS_MISSING,
+        ProductionPaused = EntityTagBits.PRODUCTION_PAUSED,
+        NoWorkers = EntityTagBits.NO_WORKERS,
         Upgrading = EntityTagBits.UPGRADING,
-        Storage = EntityTagBits.STORAGE,
-        IsBuilding = EntityTagBits.IS_BUILDING,
-        Destroying = EntityTagBits.DESTROYING,
-        Persistent = EntityTagBits.PERSISTENT,
-        NeedsSpawnSpace = EntityTagBits.NEEDS_SPAWN_SPACE,
+        Deconstructing = EntityTagBits.DECONSTRUCTING,
+        SpawnStageFinished = EntityTagBits.SPAWN_STAGE_FINISHED,
         NeedsResources = EntityTagBits.NEEDS_RESOURCES,
         NeedsEntities = EntityTagBits.NEEDS_ENTITIES,
+        LimitReached = EntityTagBits.LIMIT_REACHED,
+        ConstructionSite = EntityTagBits.CONSTRUCTION_SITE,
+        RequirementsPending = EntityTagBits.REQUIREMENTS_PENDING,
         BuildingDefinition = EntityTagBits.BUILDING_DEFINITION,
+        RequestBuildingFluff = EntityTagBits.REQUEST_BUILDING_FLUFF,
         Blueprint = EntityTagBits.BLUEPRINT,
+        ConstructionPaused = EntityTagBits.CONSTRUCTION_PAUSED,
+        Priority = EntityTagBits.PRIORITY,
+        ProductionOnHold = EntityTagBits.PRODUCTION_ON_HOLD,
+        NeedsRecipeElementInitialization = EntityTagBits.NEEDS_RECIPE_ELEMENT_INITIALIZATION,
+        NeedsRecalculation = EntityTagBits.NEEDS_RECALCULATION,
+        NeedsProductionCheck = EntityTagBits.NEEDS_PRODUCTION_CHECK,
+        HasProductionPipeline = EntityTagBits.HAS_PRODUCTION_PIPELINE,
+        HasProduced = EntityTagBits.HAS_PRODUCED,
+        BuffProximity = EntityTagBits.BUFF_PROXIMITY,
+        BuffHousingProximity = EntityTagBits.BUFF_HOUSING_PROXIMITY,
+        AllResourceRequirementsDone = EntityTagBits.ALL_RESOURCE_REQUIREMENTS_DONE,
+        ZoneObject = EntityTagBits.ZONE_OBJECT,
     }
 
     /// <summary>
-    /// Tags and change flags of buildings.
+    /// Tags and change flags of buildings with requirements.
     /// </summary>
     public static class BitTag
     {
@@ -50,8 +78,17 @@ namespace EcsTag.Building
         /// </summary>
         public const ulong CHANGED_OTHER_1 = ChangedComponent.ChangedFlags.Proximity;
 
-        public const ulong IS_BUILDING = EntityTagBits.IS_BUILDING;
-        public const ulong IS_FINISHED = EntityTagBits.CONSTRUCTED;
+        /// <summary>
+        /// Set while the building waits for a requirement (AddRequirementTag); dropped when no
+        /// requirement is left.
+        /// </summary>
+        public const ulong IS_BUILDING = EntityTagBits.REQUIREMENTS_PENDING;
+
+        /// <summary>
+        /// Cleared when a new requirement is added: its requirements are no longer all met.
+        /// </summary>
+        public const ulong IS_FINISHED = EntityTagBits.ALL_RESOURCE_REQUIREMENTS_DONE;
+
         public const ulong NEEDS_ANY = EntityTagBits.NEEDS_ANY;
     }
 }
@@ -59,7 +96,8 @@ namespace EcsTag.Building
 namespace EcsTag.Resource
 {
     /// <summary>
-    /// The tag word of a resource (vegetation) entity, shown by flag name when debugging.
+    /// The tag word of a resource (vegetation) entity, shown by flag name when debugging. Only
+    /// tags some code sets (or the entity definitions carry) are listed.
     /// </summary>
     [Flags]
     public enum DEBUGResourceTags : ulong
@@ -67,10 +105,30 @@ namespace EcsTag.Resource
         None = 0ul,
         Changed = EntityTagBits.CHANGED,
         Active = EntityTagBits.ACTIVE,
+        Selected = EntityTagBits.SELECTED,
         MarkedForDestruction = EntityTagBits.MARKED_FOR_DESTRUCTION,
+        TimeEnabled = EntityTagBits.TIME_ENABLED,
+        TimerPaused = EntityTagBits.TIMER_PAUSED,
         Dirty = EntityTagBits.DIRTY,
-        Initialized = EntityTagBits.INITIALIZED,
         Hidden = EntityTagBits.HIDDEN,
-        Persistent = EntityTagBits.PERSISTENT,
+        Moving = EntityTagBits.MOVING,
+        PathTargetReached = EntityTagBits.PATH_TARGET_REACHED,
+        RendererVisible = EntityTagBits.RENDERER_VISIBLE,
+        Destroyed = EntityTagBits.DESTROYED,
+        Initialized = EntityTagBits.INITIALIZED,
+        NeedsInitializing = EntityTagBits.NEEDS_INITIALIZING,
+        Finished = EntityTagBits.FINISHED,
+        Temporary = EntityTagBits.TEMPORARY,
+        Tree = EntityTagBits.TREE,
+        Scrap = EntityTagBits.SCRAP,
+        Corpse = EntityTagBits.CORPSE,
+        RespawnDestroyedChild = EntityTagBits.RESPAWN_DESTROYED_CHILD,
+        Prepared = EntityTagBits.PREPARED,
+        PrecalcAsInstant = EntityTagBits.PRECALC_AS_INSTANT,
+        HasChildRequest = EntityTagBits.HAS_CHILD_REQUEST,
+        ComplexMeshRendering = EntityTagBits.COMPLEX_MESH_RENDERING,
+        Child = EntityTagBits.CHILD,
+        AutoDestroyTree = EntityTagBits.AUTO_DESTROY_TREE,
+        ZoneObject = EntityTagBits.ZONE_OBJECT,
     }
 }

@@ -19,12 +19,12 @@ namespace Service.AnalyticsView
         /// <summary>
         /// Starts at None, so subscribers see "no view" until OpenAnalyticsView sets a value.
         /// </summary>
-        private readonly ObservableData<UserInterface.AnalyticsView> currentView = new ObservableData<UserInterface.AnalyticsView>(UserInterface.AnalyticsView.None);
+        private readonly ObservableData<AnalyticsView> currentView = new ObservableData<AnalyticsView>(AnalyticsView.None);
         /// <summary>
         /// Not reset by closing views, only by OnExitSession, so OpenLastAnalyticsView can restore
         /// the view after a close within the same session.
         /// </summary>
-        private UserInterface.AnalyticsView lastAnalyticsView;
+        private AnalyticsView lastAnalyticsView;
 
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Service.AnalyticsView
         /// Gets the <see cref="ObservableData{AnalyticsView}.observable"/> of the current <see cref="UserInterface.AnalyticsView"/>.
         /// </summary>
         /// <returns>The <see cref="ObservableData{AnalyticsView}.observable"/> of the current <see cref="UserInterface.AnalyticsView"/>.</returns>
-        public ObservableData<UserInterface.AnalyticsView> GetCurrentViewObservable()
+        public ObservableData<AnalyticsView> GetCurrentViewObservable()
         {
             // Returns the live instance rather than a copy, so callers can subscribe to every
             // later change.
@@ -65,7 +65,7 @@ namespace Service.AnalyticsView
         {
             // Closing is modelled as opening None, so there is only one path that updates
             // currentView.
-            this.OpenAnalyticsView(UserInterface.AnalyticsView.None, triggeredByPlayer);
+            this.OpenAnalyticsView(AnalyticsView.None, triggeredByPlayer);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Service.AnalyticsView
             // The close runs before the reset, so OpenLastAnalyticsView in a new session opens
             // None rather than the previous session's view.
             this.CloseAllAnalyticViews(false);
-            this.lastAnalyticsView = UserInterface.AnalyticsView.None;
+            this.lastAnalyticsView = AnalyticsView.None;
         }
 
         /// <inheritdoc/>

@@ -8,7 +8,7 @@ using SharedData;
 using Service.Pathfinding;
 using UserInterface;
 using Framework;
-using static EZ2EnumPool;
+using EZ2EnumPool;
 using Utils;
 using Components;
 

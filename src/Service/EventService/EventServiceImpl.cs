@@ -1,4 +1,3 @@
-using Zenbevel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +8,6 @@ using UnityEngine;
 using Service.Asset;
 using Service.Data;
 using Framework;
-using Framework.Logging;
 using Framework.Services;
 using Graph.Comparer;
 using Graph.EventGraph;

@@ -1,6 +1,5 @@
 using Components;
 using Data;
-using DisplayUtils;
 using Framework.Services;
 using Framework.Services.GamestateService;
 using Gamestate;

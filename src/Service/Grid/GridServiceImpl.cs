@@ -1,22 +1,16 @@
 using Components;
 using Framework.Services;
-using Generator.Equtable;
 using Generator;
 using Leopotam.EcsLite;
-using Service.Blackboard;
 using Service.CoarseGrid;
 using Service.Data;
 using Service.EntityManager;
-using Service.PathFindingWrapper;
-using Service.PoolingV2;
 using Service.Terrain;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using UnityEngine;
 using Service.UI;
-using static Service.Buildings.IBuildingsService;
-using static Service.UIGraph.IUIGraphService;
 
 namespace Service.Grid
 {

@@ -1,12 +1,10 @@
 using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using Service.Actions;
 using Service.CoarseGrid;
 using Service.EntityManager;
 using Service.Input;
 using Service.IngameUI;
-using Service.SearchedEntity;
 using Service.UIBuildingAreaQuery;
 using System;
 using System.Collections.Generic;
@@ -14,8 +12,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Unity.Mathematics;
 using UnityEngine;
-using static Service.BlitzResearch.IBlitzResearchService;
-using static Service.Buildings.IBuildingsService;
 using static Service.Terrain.ITerrainService;
 
 namespace Service.Highlighting

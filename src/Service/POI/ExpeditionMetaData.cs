@@ -4,14 +4,11 @@ namespace Service.POI
     using System.Collections.Generic;
     using System.Linq;
     using Asset;
-    using Controller;
     using Data;
     using EntityManager;
-    using GameLogicHolders;
     using Graph.POIGraph;
     using Graph.POIGraph.Data;
     using Graph.POIGraph.Events;
-    using Cysharp.Threading.Tasks;
     using Framework;
     using Framework.Services;
     using SharedData.Data.Expeditions;
@@ -19,11 +16,9 @@ namespace Service.POI
     using UnityEngine;
     using UnityEngine.Serialization;
     using Random = UnityEngine.Random;
-    using Time = Service.Time.Time;
     using Transform = Graph.POIGraph.Data.Transform;
     using Service.Expedition;
     using Components;
-    using DataHelpers;
     using ResourceAmount = global::Data.ResourceAmount;
 
     /// <summary>

@@ -1,23 +1,15 @@
 using System.Threading.Tasks;
 using Data;
-using Helper;
-using Framework.Audio;
 using Framework.Services;
-using Framework.State;
 using global::Data;
 using Components;
 using UnityEngine;
-using Event.Bus;
-using GUI.Building;
 using Leopotam.EcsLite;
 using Service.Asset;
 using Service.Data;
-using Service.EcsAnyProcessor;
 using Service.EntityManager;
 using Service.SessionOptions;
-using Service.Time;
 using Service.Timer;
-using Service.Window;
 using Service.Zone;
 using Service.ZoneInventory;
 using Service.ZoneProfession;
@@ -27,7 +19,6 @@ using Service.Building;
 using Service.Radiation;
 using Service.Statistics;
 using Service.ECSFilter;
-using Leopotam.EcsLite.Extensions;
 
 
 namespace Service.Settler

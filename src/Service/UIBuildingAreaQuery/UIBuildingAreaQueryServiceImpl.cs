@@ -21,7 +21,6 @@ using Service.Zone;
 using Service.ZoneQuery;
 using UnityEngine.UIElements;
 using UserInterface;
-using UserInterface.Libraries;
 using Utils.Physics;
 
 namespace Service.UIBuildingAreaQuery

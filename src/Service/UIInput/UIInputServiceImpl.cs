@@ -1,4 +1,3 @@
-using Building;
 using Framework.Services;
 using Service.Building;
 using Service.CameraAnimation;
@@ -20,8 +19,6 @@ using GentlyUI;
 using GentlyUI.UIElements;
 using Leopotam.EcsLite;
 
-using Shared;
-using Shared.EcsWorld;
 using UnityEngine;
 using UserInterface;
 namespace Service.UIInput

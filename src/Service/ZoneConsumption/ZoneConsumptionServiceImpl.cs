@@ -5,7 +5,6 @@ using Data;
 using Framework.Services;
 using Service.Asset;
 using Service.Data;
-using Service.Entity;
 using Service.EntityManager;
 using Service.Statistics;
 using Service.Terrain;

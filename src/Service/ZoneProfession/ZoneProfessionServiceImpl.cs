@@ -13,7 +13,6 @@ using Service.Asset;
 using Service.Data;
 using Service.ECSFilter;
 using Service.EntityManager;
-using Service.Info;
 using Service.Pathfinding;
 using Service.Serializer;
 using UnityEngine;

@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using Components;
 using Framework.Services;
 using Leopotam.EcsLite;
-using UnityEngine;
 
 namespace Systems.Expeditions
 {
@@ -12,6 +9,7 @@ namespace Systems.Expeditions
         [InjectService] private Service.Expedition.IExpeditionService expeditionService;
 
         private EcsFilter<NoFilterData> filterSelected;
+
         /// <summary>The squared distance within which a unit has reached the interactable it was sent to.</summary>
         private const float MAX_DISTANCE_TO_INTERACTABLE = 4f;
     }

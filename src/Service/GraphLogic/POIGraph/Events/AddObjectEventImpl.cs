@@ -5,7 +5,6 @@ using Graph;
 using Graph.POIGraph.Data;
 using Graph.POIGraph.Events;
 using Service.Asset;
-using Service.CameraService;
 using Service.EntityManager;
 using Service.Expedition;
 using Service.ExpeditionPathfinding;
