@@ -93,7 +93,7 @@ public partial class UIGridRenderer : MonoBehaviour
     {
         isBuilding = false;
 
-        if(buildingService.GetBuildingModeData(out buildingModeData))
+        if(buildingService.GetBuildingModeData(ref buildingModeData))
         {
             EntityDefinition buildingEntityDefinition = assetService.GetEntityDefinition(buildingModeData.buildingDefinitionID);
 
@@ -163,7 +163,7 @@ public partial class UIGridRenderer : MonoBehaviour
                 isBuilding = true;
             }
         }
-        else if(buildingService.GetCellProductionModeData(out cellProductionModeData))
+        else if(buildingService.GetCellProductionModeData(ref cellProductionModeData))
         {
             Components.CellProductionComponent cellProductionComponent = (EcsWorld.GetPackedWorld(cellProductionModeData.buildingEntity) as Components.EZEcsWorld).GetCellProductionComponent(cellProductionModeData.buildingEntity);
 

@@ -30,7 +30,7 @@ public class UINumberFormatter
     /// 2 digits gives "1.50", then "1.5k". Values below 1, including zero and negatives, return
     /// "0".
     /// </summary>
-    public static string NFormatter(double num, int digits)
+    public static string NFormatter(double num, int digits = 1)
     {
         NumberSymbol item = null;
         foreach (var symbol in Lookup)

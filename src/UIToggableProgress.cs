@@ -36,7 +36,7 @@ public class UIToggableProgress : GMSelectableStyled
         Core.GetInstance().InjectServicesFor(this, true);
     }
 
-    public void Setup(int labelLocaHash, UnityAction<bool> onToggleChanged, bool initialToggleValue, float initialProgress = 0.0f)
+    public void Setup(int labelLocaHash, UnityAction<bool> onToggleChanged, bool initialToggleValue = true, float initialProgress = 0.0f)
     {
         // The initial value is set before the callback is registered, which may keep the caller's
         // handler from firing during setup.

@@ -1,13 +1,18 @@
 namespace Data
 {
     /// <summary>
-    /// The three zone sizes. Values run 0..n-1; zone files of a size live in Zones/&lt;name&gt;.
+    /// The zone sizes. Values run 0..n-1; zone files of a size live in Zones/&lt;name&gt;.
     /// </summary>
     public enum ZoneSize
     {
         Small = 0,
         Medium = 1,
         Large = 2,
+
+        /// <summary>
+        /// A zone without a size of its own; it has no zone files.
+        /// </summary>
+        None = 3,
     }
 
     /// <summary>

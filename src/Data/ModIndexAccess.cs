@@ -23,12 +23,12 @@ namespace Data
         /// <summary>
         /// Adults and children are settlers.
         /// </summary>
-        public static bool IsSettler(int resourceID)
+        public static bool IsSettler(this int resourceID)
         {
             return resourceID == res_adult || resourceID == res_child;
         }
 
-        public static bool IsCorpse(int resourceID)
+        public static bool IsCorpse(this int resourceID)
         {
             return resourceID == res_corpse;
         }

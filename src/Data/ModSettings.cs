@@ -29,7 +29,7 @@ namespace Data
         public Radiation radiation = new Radiation();
         public ZoneHappiness zoneHappiness = new ZoneHappiness();
         public ZoneHealth zoneHealth = new ZoneHealth();
-        public ModZoneStates zoneStates = new ModZoneStates();
+        public ZoneStateData zoneStates = new ZoneStateData();
         public ZoneSpecializationSettings zoneSpecializationSettings = new ZoneSpecializationSettings();
         public ModZoneCustomization zoneCustomization = new ModZoneCustomization();
         public ModSectorProperties sectorProperties = new ModSectorProperties();

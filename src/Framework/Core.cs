@@ -78,19 +78,20 @@ namespace Framework {
       /// Fills every [InjectService] field of the object (its own and its base classes') with the
       /// one service that implements the field's type. Asked before the services exist, the
       /// object is injected as soon as they do. A field no service implements stays as it is,
-      /// with a warning unless silent.
+      /// with a warning unless injectLogger_ (the callers' name for it; they pass true for
+      /// objects made in numbers: systems, worlds, ...) is set.
       /// </summary>
-      public void InjectServicesFor( object target, bool silent = false ){
+      public void InjectServicesFor( object target, bool injectLogger_ = false ){
          if( target == null ){
             return;
          }
          lock( injectionLock ){
             if( injectableServices == null ){
-               waitingForServices.Add( (target, silent) );
+               waitingForServices.Add( (target, injectLogger_) );
                return;
             }
          }
-         Inject( target, silent );
+         Inject( target, injectLogger_ );
       }
 
       void Inject( object target, bool silent ){

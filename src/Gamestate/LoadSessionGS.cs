@@ -200,7 +200,7 @@ namespace Gamestate
 			}
 			else 
 			{
-				mainMenuService.ToggleSessionRunningState(running: false);
+				mainMenuService.ToggleSessionRunningState(sessionRunning: false);
 				gamestateService.SwitchTo<MainMenuGS>(new MainMenuGS.Context { messageType = MainMenuGS.Context.MessageType.loaderror, userdata = context.filename }, false);
 			}
 		}
@@ -271,7 +271,7 @@ namespace Gamestate
 			// base time.
 			if (formatInFile < 21)
 			{
-				settlerService.GetSettlerZoneData(zoneWorld.ZoneID).deathChildTimerEntity = settlerService.__CreateSettlerZoneTimer(zoneWorld, 0, settings.settlers.deathChildBasetime);
+				settlerService.GetSettlerZoneData(zoneWorld.ZoneID).deathChildTimerEntity = settlerService.__CreateSettlerZoneTimer(zoneWorld, 0, settings.settlers.deathChildBasetime, 0, Components.SettlerTimerEntityTags.DeathChild);
 			}
 
 			// Removes child ids whose entities no longer exist; walking backwards keeps RemoveAt

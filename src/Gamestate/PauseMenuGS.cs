@@ -61,13 +61,13 @@ namespace Gamestate
 
 			// While paused, music and announcements are muted; ambience, sfx and voice stay
 			// audible, switched immediately with no fade.
-			audioService.SetVolumes(musicDay: false
-				, musicNight: false
-				, ambience: true
-				, sfx: true
-				, sfxAnnouncements: false
-				, voice: true
-				, fadeInTime: 0.0f);
+			audioService.SetVolumes(master: false
+				, music: true
+				, voice: false
+				, ingamesfx: false
+				, uisfx: false
+				, environmentsfx: false
+				, volume: 0.0f);
 		}
 
 		public override void PreExit()

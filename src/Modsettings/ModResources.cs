@@ -166,6 +166,16 @@ namespace Modsettings
             /// Specialization amounts at which the levels are reached.
             /// </summary>
             public int[] thresholds = new int[0];
+
+            /// <summary>
+            /// Localization hash of the specialization's name.
+            /// </summary>
+            public int nameLocaHash;
+
+            /// <summary>
+            /// Colour the specialization's branch is shown in.
+            /// </summary>
+            public UnityEngine.Color branchColor;
         }
 
         /// <summary>

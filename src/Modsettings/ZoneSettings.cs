@@ -93,7 +93,7 @@ namespace Modsettings
     /// <summary>
     /// Timings of the zone states (delay, fades and how long they stay).
     /// </summary>
-    public class ModZoneStates
+    public class ZoneStateData
     {
         public ZoneStateValueTimer raining;
         public ZoneStateValueTimer sandstorm;

@@ -162,7 +162,7 @@ namespace Systems
 
 			// Unlike the other checks, this flag is raised when rain is below 1, not when it is
 			// above 0.
-			if( zoneInfluence.productionRainInfluence == 0.0f && zoneStateData.GetValue( ZoneState.Rain ) < 1.0f )
+			if( zoneInfluence.productionRainInfluence == 0.0f && zoneStateData.GetValue( ZoneState.Raining ) < 1.0f )
 			{
 				zoneStateWarningFlag |= (int)StaticWarningFlags.Rain;
 			}

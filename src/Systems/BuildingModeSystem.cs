@@ -78,7 +78,7 @@ namespace Systems
             {
                 return;
             }
-            audioService.PlaySoundUI(AudioService.sound_nonAffordable, isUninterruptable: true);
+            audioService.PlaySoundUI(VelviRix.Runtime.SoundEffectKeys.ui_main_imp_o_placebuildingfail, clip: true);
             switch (failType)
             {
                 case FailType.MissingResources:
@@ -121,7 +121,7 @@ namespace Systems
         /// </summary>
         private int CreateBuilding(EZEcsWorld buildingWorld, int currentEntityDefinitionID, TransformComponent transformComponent, BuildingModeData bModeData)
         {
-            int entity = buildingService.CreateBuilding(buildingWorld, currentEntityDefinitionID, transformComponent._position, transformComponent._rotation, 1, sendTrackingEvent_construct: false, forceNonAdmin: true, bModeData.createInBlueprintMode);
+            int entity = buildingService.CreateBuilding(buildingWorld, currentEntityDefinitionID, transformComponent._position, transformComponent._rotation, 1, buildImmediately: false, setActive: true, bModeData.createInBlueprintMode);
             if (buildingWorld.HasConvertResourcesComponent(entity))
             {
                 // fix first recipe being updated with update

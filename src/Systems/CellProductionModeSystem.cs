@@ -289,16 +289,16 @@ namespace Systems
             if (validCellPositions.Count > 0)
             {
                 buildingWorld.GetOrAddChangedComponent(buildingEntity).MarkAsChanged(ChangedComponent.ChangedFlags.Visuals);
-                audioService.PlaySoundUI(AudioService.sound_blueprint, false);
+                audioService.PlaySoundUI(VelviRix.Runtime.SoundEffectKeys.ui_menu_clk_o_placebuilding, false);
 
                 if (optionsService.GetGameOptions().EnableScreenShake.Value)
                 {
-                    gameplayCameraService.ShakeCamera(GameplayCameraService.Settings.placementShake);
+                    gameplayCameraService.ShakeCamera(GameplayCameraServiceImpl.Settings.placementShake);
                 }
             }
             else if (cellProductionComp.cellCount == cellProductionComp.maxCells)
             {
-                audioService.PlaySoundUI(AudioService.sound_nonAffordable, isUninterruptable: true);
+                audioService.PlaySoundUI(VelviRix.Runtime.SoundEffectKeys.ui_main_imp_o_placebuildingfail, clip: true);
                 uiService.OpenView(CanvasType.Ingame, "OverlayFlyUp", new UIView_OverlayFlyUpData()
                 {
                     textColor = UIManager.UISettings.GetColor("negative"),

@@ -149,7 +149,7 @@ namespace Systems
 						for (int i = 0, len = queryResultNearbyBuildings.Count; i < len; i++)
 						{
 							var result = queryResultNearbyBuildings[i];
-							buildingService.RecalculateSameBuildingsNearbyMalusForBuilding(result.entity, ezWorld, recalculateResult: false);
+							buildingService.RecalculateSameBuildingsNearbyMalusForBuilding(result.entity, ezWorld, recalculateOthers: false);
 						}
 					}
 					audioService.UpdateAmbientSounds();

@@ -126,7 +126,7 @@ namespace Systems
                     this.terrainService.SetDetailMeshIDAtPosition(squarePosition, newIndex);
 
                     CellPosition cellPos = gridService.WorldToCell(point);
-                    gridService.AddCellFlag(cellPos.x, cellPos.y, GridService.CELL_FLAG_GROUNDPLANE);
+                    gridService.AddCellFlag(cellPos.x, cellPos.y, (uint)OutpostCellFlags.DetailMeshIDCopied);
 
                     ++buildingCount;
                 }

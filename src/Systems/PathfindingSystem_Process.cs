@@ -24,7 +24,7 @@ namespace Systems
         protected bool snapToTerrain;
         private ulong moveFilterTags;
 
-        public PathfindingSystem_Process(EcsWorld world, ulong moveFilterTags) : base(world)
+        public PathfindingSystem_Process(EcsWorld world, ulong moveFilterTags = 0) : base(world)
         {
             this.moveFilterTags = moveFilterTags;
         }

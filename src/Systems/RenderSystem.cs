@@ -23,7 +23,7 @@ namespace Systems
         ulong entityTags = 0;
         bool useIsVisibleTag = false;
 
-        public RenderSystem(EcsWorld world, uint entityTags, bool useIsVisibleTag) : base(world)
+        public RenderSystem(EcsWorld world, uint entityTags = 0, bool useIsVisibleTag = false) : base(world)
         {
             this.entityTags = entityTags;
             this.useIsVisibleTag = useIsVisibleTag;

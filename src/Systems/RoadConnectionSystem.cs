@@ -77,7 +77,7 @@ namespace Systems
 
             // 255 means no path; other values are stored as roadType, with RoadType.NONE clearing
             // the DEBUFF_NO_ROAD buff and any other value setting it.
-            byte costPenalty = roadService.GetRoadConnectionToTownCenter(entity, world.ZoneID, allowPath: false);
+            byte costPenalty = roadService.GetRoadConnectionToTownCenter(entity, world.ZoneID, buildMode: false);
 
             // With no path, or a street buff of zero or less, the stored roadType and buffs are
             // left as they were.

@@ -43,7 +43,7 @@ namespace Systems
 
                 // The timer pauses when it finishes instead of restarting, so a new cycle waits
                 // until the start stage sets it up again.
-                timerService.CreateTimer(TimerType.ProductionTimer, entity, spawnEntityComponent.defaultWorkTime, true).SetPauseOnFinish(true);
+                timerService.CreateTimer(0, entity, spawnEntityComponent.defaultWorkTime, true).SetPauseOnFinish(true);
                 world.AddTag(entity, TagID.s_SpawnStageInit);
             }
         }

@@ -127,7 +127,7 @@ namespace Systems
                             }
                             else
                             {
-                                inputAmount = inventoryTransferService.ZoneToSlot(waypoint.zoneID, entity, i, inputResource.ResourceID, toPull, pushCategoryStorageEvent: true).pulled;
+                                inputAmount = inventoryTransferService.ZoneToSlot(waypoint.zoneID, entity, i, inputResource.ResourceID, toPull, considerZoneResourceLimits: true).transferedAmount;
                             }
                         }
 

@@ -3,6 +3,7 @@ using Data;
 using Leopotam.EcsLite;
 using Service.EntityManager;
 using Service.Pathfinding;
+using Service.Asset;
 using UnityEngine;
 
 namespace Systems
@@ -95,7 +96,7 @@ namespace Systems
 
 			if (world.HasEntityDefinitionComponent(entity, out var entityDefinitionComponent))
 			{
-				string entityDefinitionID = entityDefinitionComponent.entityDefinitionID;
+				int entityDefinitionID = entityDefinitionComponent.entityDefinitionID;
 				EntityDefinition entityDefinition = assetService.GetEntityDefinition(entityDefinitionID);
 				if (entityDefinition.GetComponent(out PathfinderComponent component))
 				{

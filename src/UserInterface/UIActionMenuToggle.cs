@@ -23,7 +23,7 @@ namespace UserInterface
         [Tooltip("Container to output subinfo e.g. resources produced by a building or number of slots for vehicles."), SerializeField] protected RectTransform subInfoContainer = null;
 
         protected EntityDefinition entityDefinition = null;
-        protected EntityInfoComponent entityInfoComponent = null;
+        protected EntityInfoComponent entityInfoComponent = default;
         private bool allowHighlighting = false;
         #endregion Fields
 

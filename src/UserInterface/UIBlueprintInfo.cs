@@ -21,7 +21,7 @@ namespace UserInterface
         [InjectService] private IZoneInventoryService zoneInventoryService = null;
         [InjectService] private IBuildingService buildingService = null;
         [InjectService] private IDataService dataService = null;
-        private EntityDefinitionComponent entityDefinitionComponent = null;
+        private EntityDefinitionComponent entityDefinitionComponent = default;
         private IUnsubscribable zoneInventorySubscription = null;
         private int zoneID = 0;
         #endregion Fields

@@ -39,7 +39,7 @@ namespace UserInterface
         /// <summary>
         /// Plain buff: its tooltip is rebuilt from the value and the active state on each update.
         /// </summary>
-        public void SetupBuff(Sprite icon, int titleLocaHash, float buffValueNormalized, bool isPositive, bool isActive)
+        public void SetupBuff(Sprite icon, int titleLocaHash, float buffValueNormalized, bool isPositive, bool isActive = false)
         {
             isZoneBuff = false;
 
@@ -141,14 +141,14 @@ namespace UserInterface
             UpdateTooltip();
         }
 
-        public void SetBuffIndicatorDisabled(bool instant)
+        public void SetBuffIndicatorDisabled(bool instant = false)
         {
             isActive = false;
             UpdateIndicatorVisuals(instant);
             UpdateTooltip();
         }
 
-        public void SetBuffIndicatorActive(bool instant)
+        public void SetBuffIndicatorActive(bool instant = false)
         {
             isActive = true;
             UpdateIndicatorVisuals(instant);

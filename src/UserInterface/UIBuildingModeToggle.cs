@@ -87,8 +87,8 @@ namespace UserInterface
             if (entityDefinition.GetComponent<Components.ZoneSpecializationComponent>(out Components.ZoneSpecializationComponent zoneSpefializationComponent))
             {
                 var specializationData = uiDataService.UnpackSpecializationData((int)zoneSpefializationComponent.changeAmounts[0].specialization);
-                this.settlementBranchOutput.color = specializationData.color;
-                this.settlementBranchOutput.sprite = UIData.UIIcons.GetIconSprite(specializationData.icon);
+                this.settlementBranchOutput.color = specializationData.Item2;
+                this.settlementBranchOutput.sprite = UIData.UIIcons.GetIconSprite(specializationData.Item3);
 
                 this.showSettlementBranchInfo = true;
             }

@@ -124,7 +124,7 @@ namespace UserInterface
             int hash = 0;
 
             var zoneEvent = this.currentDisplayedEvent as ZoneEvent;
-            if (generalEvent.eventState == EventState.Inactive)
+            if (generalEvent.eventState == EventState.Acceptance)
             {
                 hash = generalEvent.currenLocalizationPack.acceptance;
                 this.acceptButton.SetClickCallback(AcceptEvent);
@@ -272,7 +272,7 @@ namespace UserInterface
 
             if (this.currentDisplayedEvent != null)
             {
-                if (this.currentDisplayedEvent.eventState == EventState.Inactive)
+                if (this.currentDisplayedEvent.eventState == EventState.Acceptance)
                 {
                     if (acceptEvent)
                     {
@@ -387,7 +387,7 @@ namespace UserInterface
                 // as if the player had clicked.
                 if (this.currentTimer <= 0)
                 {
-                    if(this.currentDisplayedEvent.eventState == EventState.Inactive)
+                    if(this.currentDisplayedEvent.eventState == EventState.Acceptance)
                     {
                         this.DeclineEvent();
                     }

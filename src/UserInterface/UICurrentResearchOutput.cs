@@ -103,7 +103,7 @@ namespace UserInterface
 
             researchInfo.Setup(
                 icon: sprite,
-                outputText: localizationService.GetLocalization(nameUIHash),
+                label: localizationService.GetLocalization(nameUIHash),
                 tooltipData: new TooltipData(RectTransform, typeof(UIDef_SimpleTooltip), new UIDef_SimpleTooltipData()
                 {
                     icon = sprite,

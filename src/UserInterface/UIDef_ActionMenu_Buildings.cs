@@ -115,7 +115,7 @@ namespace UserInterface
 			});
 			// distinctUntilChanged is off so that unlocking the same technology set again still
 			// triggers a refresh.
-			technologyService.GetRecentlyUnlockedTechnologiesObservable().SubscribeTo(this, OnTechnologiesChanged, distinctUntilChanged: false);
+			technologyService.GetRecentlyUnlockedTechnologiesObservable().SubscribeTo(this, OnTechnologiesChanged, triggerOnSetup: false);
 		}
 
 		/// <summary>
@@ -135,7 +135,7 @@ namespace UserInterface
 					TechnologyBuilding technologyForBuilding = assetService.GetTechnologyForBuilding(buildingToggle.EntityID);
 					if (technologyForBuilding != null && newTechs.Contains(technologyForBuilding.technologyID))
 					{
-						buildingToggle.UpdateUnlockState(animate: true);
+						buildingToggle.UpdateUnlockState(unlock: true);
 					}
 				}
 			}
@@ -171,11 +171,11 @@ namespace UserInterface
 			if (buildingService.GetBuildingModeData(ref data))
 			{
 				bool isActive = data.buildingDefinitionID == buildingID;
-				buildingToggle.Setup(assetService.GetEntityDefinition(buildingID), isActive, null, iconForBuilding, animate: true);
+				buildingToggle.Setup(assetService.GetEntityDefinition(buildingID), isActive, null, iconForBuilding, allowHighlighting: true);
 			}
 			else
 			{
-				buildingToggle.Setup(assetService.GetEntityDefinition(buildingID), isActive: false, null, iconForBuilding, animate: true);
+				buildingToggle.Setup(assetService.GetEntityDefinition(buildingID), isOn: false, null, iconForBuilding, allowHighlighting: true);
 			}
 			// Counts may not have arrived yet, or the zone has none of this type; both show 0.
 			if (_buildingAmounts != null && _buildingAmounts.ContainsKey(buildingID))

@@ -58,11 +58,11 @@ namespace UserInterface
 				if (i < uiTooltipEntries.Count)
 				{
 					UITooltipEntry tooltipEntry = uiTooltipEntries[i];
-					tooltipEntry.Setup(localization, sprite, pulsate: false, TextAlignmentOptions.MidlineLeft);
+					tooltipEntry.Setup(localization, sprite, showBorder: false, TextAlignmentOptions.MidlineLeft);
 					tooltipEntry.ToggleUI(true);
 					continue;
 				}
-				UITooltipEntry newEntry = AddTooltipEntry(localization, sprite, pulsate: false, TextAlignmentOptions.MidlineLeft);
+				UITooltipEntry newEntry = AddTooltipEntry(localization, sprite, showBorder: false, TextAlignmentOptions.MidlineLeft);
 				uiTooltipEntries.Add(newEntry);
 			}
 			// Entries beyond the current trigger count are hidden but kept for reuse, so shrinking

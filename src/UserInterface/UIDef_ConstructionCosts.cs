@@ -123,7 +123,7 @@ namespace UserInterface
                 }
 
                 // Setup runs for new outputs too, overriding the data type they were created with.
-                output.Setup(resourceCost, true, -1, resourceType: UIResourceOutput.ResourceDataType.Default);
+                output.Setup(resourceCost, true, -1, resourceDataType: UIResourceOutput.ResourceDataType.Default);
             }
 
             // Walks backwards so removing trailing outputs leaves the lower indices unchanged,

@@ -37,12 +37,12 @@ namespace UserInterface
                 }, label, icon);
             }
 
-            protected void AddCheatButton(UnityAction onClick, string label = null, Sprite icon = null, string customOutput = "")
+            protected void AddCheatButton(UnityAction onClick, string label = null, Sprite icon = null, string cheatText = "")
             {
                 AddButton(
                     () =>
                     {
-                        Framework.Logger.Log("CHEAT-BUTTON PRESSED: " + label + " " + (customOutput != null ? ": " + customOutput : ""));
+                        Framework.Logger.Log("CHEAT-BUTTON PRESSED: " + label + " " + (cheatText != null ? ": " + cheatText : ""));
                         onClick();
                     },
                     label,  icon

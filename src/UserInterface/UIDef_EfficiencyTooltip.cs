@@ -110,7 +110,7 @@ namespace UserInterface
 
         void UpdateRPM()
         {
-            rpmOutput.SetText(ingameUIService.FormatRPMToString(rpm, convert: false));
+            rpmOutput.SetText(ingameUIService.FormatRPMToString(rpm, simplifyValue: false));
         }
 
         void OnWorkersComponentUpdate(int entity, WorkersComponent workersComponent)

@@ -80,7 +80,7 @@ namespace UserInterface
         /// construction time, tooltip type, (is unlocked, runtime entity)). The eighth element is
         /// reached through Rest.
         /// </summary>
-        private (EntityDefinition, Sprite, string, int, ResourceAmount[], float, EntityTooltipType, (bool, int)) unpackedData;
+        private (EntityDefinition, Sprite, string, int, ResourceAmount[], float, EntityTooltipType, bool, int) unpackedData;
         private UIDef_EntityTooltipData entityTooltipData;
 
         public UIDef_EntityTooltip(UIDefinitionContainer container, object data = null) : base(container, data)
@@ -694,7 +694,7 @@ namespace UserInterface
         /// Collects everything the tooltip needs from the definition and, if it is set, from the
         /// live entity.
         /// </summary>
-        private (EntityDefinition, Sprite, string, int, ResourceAmount[], float, EntityTooltipType, (bool, int)) UnpackEntityTooltipData(UIDef_EntityTooltipData data)
+        private (EntityDefinition, Sprite, string, int, ResourceAmount[], float, EntityTooltipType, bool, int) UnpackEntityTooltipData(UIDef_EntityTooltipData data)
         {
             Sprite icon;
             string name;
@@ -769,7 +769,7 @@ namespace UserInterface
                 isUnlocked = technologyService.IsTechnologyUnlocked(data.techID);
             }
             
-            return (entityDefinition, icon, name, description, constructionCosts, constructionTime, entityTooltipType, (isUnlocked, entity));
+            return (entityDefinition, icon, name, description, constructionCosts, constructionTime, entityTooltipType, isUnlocked, entity);
         }
 
         private void RemoveAmountSubscription()

@@ -15,8 +15,8 @@ namespace UserInterface
         private Dictionary<uint, UserInterface.UIValueOutput> warningOutputs;
         private string inspectorTabbarPath;
         private UserInterface.UIInspectorTabbar inspectorTabbar;
-        private Components.BuildingUpgradeComponent upgradeComponent;
+        private Components.BuildingUpgradeComponent? upgradeComponent;
         protected Service.UIBuildingAreaQuery.IUIBuildingAreaQueryService.BuildingAreaQueryServiceData.BuildingAreaQueryData workAreaQuery;
-        protected Components.BuildingWarningComponent warningComponent;
+        protected Components.BuildingWarningComponent? warningComponent;
     }
 }

@@ -182,7 +182,7 @@ namespace UserInterface
 
             // Each hazard is keyed by its ZoneState value in warningOutputs, so one icon per
             // hazard is reused across updates.
-            uint stateID = (uint)Service.ZoneState.ZoneState.DROUGHT;
+            uint stateID = (uint)Service.ZoneState.ZoneState.Drought;
             if (warningComponent.HasZoneStateDrought())
             {
                 EnumUIData droughtUIData = this.uiDataService.GetUIDataForEnum<Service.ZoneState.ZoneState>(stateID);
@@ -199,7 +199,7 @@ namespace UserInterface
                 this.TryHideWarning(stateID);
             }
 
-            stateID = (uint)Service.ZoneState.ZoneState.SANDSTORM;
+            stateID = (uint)Service.ZoneState.ZoneState.Sandstorm;
             if (warningComponent.HasZoneStateSanded())
             {
                 EnumUIData sandedUIData = this.uiDataService.GetUIDataForEnum<Service.ZoneState.ZoneState>(stateID);
@@ -216,7 +216,7 @@ namespace UserInterface
                 this.TryHideWarning(stateID);
             }
 
-            stateID = (uint)Service.ZoneState.ZoneState.SICKNESS;
+            stateID = (uint)Service.ZoneState.ZoneState.Sickness;
             if (warningComponent.HasZoneStateSickness())
             {
                 EnumUIData sicknessUIData = this.uiDataService.GetUIDataForEnum<Service.ZoneState.ZoneState>(stateID);

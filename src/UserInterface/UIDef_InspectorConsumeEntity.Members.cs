@@ -12,7 +12,7 @@ namespace UserInterface
         private HashSet<int> parentEntities;
         private Components.ConsumeEntityComponent consumeEntityComponent;
         private Components.EntityRequirementsComponent entityRequirementsComponent;
-        private UserInterface.UIProductionProgressOutput_RemoveResource consumeProgress;
+        private UserInterface.UIProductionProgressOutputBase consumeProgress;
         private Components.TimerComponent timerComponent;
         private Components.TargetComponent targetComponent;
         private Components.FieldOfInfluenceComponent fieldOfInfluenceComponent;

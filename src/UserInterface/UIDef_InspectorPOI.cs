@@ -290,7 +290,7 @@ namespace UserInterface
                     // Items are moved to the front; resources keep their spawn order after them.
                     if (resourceIsItem) resourceView.transform.SetAsFirstSibling();
 
-                    resourceView.Setup(resourceAmount, effectPosition: true);
+                    resourceView.Setup(resourceAmount, showAmount: true);
                     ++overallDrawn;
                 }
             }

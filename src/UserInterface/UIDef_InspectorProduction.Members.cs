@@ -6,7 +6,7 @@ namespace UserInterface
     {
         private Service.Data.ObservableDictionary<int, int> zoneInventory;
 
-        private UserInterface.UIProductionProgressOutput_RemoveResource productionProgress;
+        private UserInterface.UIProductionProgressOutputBase productionProgress;
         private List<int> buffedResources;
         private Components.ConvertResourcesComponent convertResourcesComponent;
         private Components.CellProductionComponent cellProductionComponent;

@@ -63,7 +63,7 @@ namespace UserInterface
 
                         // Proximity buffs depend on the recipe, so they are queried again only
                         // when the recipe changes.
-                        buildingAreaQueryService.TryQueryForAllProximityBuffs(entity, entityDefinition);
+                        buildingAreaQueryService.TryQueryForAllProximityBuffs(entity, entityDefinition, true);
                     }
                     else
                     {

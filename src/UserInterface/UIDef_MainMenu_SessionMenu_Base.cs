@@ -106,7 +106,7 @@ namespace UserInterface
     {
       // The enum is cast to int through object so that its value can serve as the dropdown index.
       // The dropdown order must therefore match the enum values.
-      interactibles.Add(AddOptionsDropdown(value => set(UpdateAndCheck(value, reference)), locaHash, defaultIndex: (int)(object)get(), dropdownOptions, width: ITEM_WIDTH));
+      interactibles.Add(AddOptionsDropdown(value => set(UpdateAndCheck(value, reference)), locaHash, defaultValue: (int)(object)get(), dropdownOptions, width: ITEM_WIDTH));
     }
 
     protected void AddSliderUI(Func<float> get, Action<float> set, float reference, int locaHash, float minValue, float maxValue, bool wholeNumbers)

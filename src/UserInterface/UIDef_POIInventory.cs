@@ -67,7 +67,7 @@ namespace UserInterface
                 this.poiInvData = poiInventoryData;
                 
                 noResourcesLabel = this.AddLocalizedText(-1746355238,
-                    horAlignment: TextAlignmentOptions.Center);
+                    alignment: TextAlignmentOptions.Center);
                 
                 scrollView = AddPooledScrollView<UIResourceOutput>(Prefab, onUpdateItem: this.OnUpdateItem, columns: COLUMNS, rowHeight: 90);
 
@@ -124,7 +124,7 @@ namespace UserInterface
             UIResourceOutput resourceOutput = item as UIResourceOutput;
             var resourceAmount = resourceAmounts[dataIndex];
             
-            resourceOutput.Setup(resourceAmount, drawTrend: true, trendType: UIResourceOutput.TrendType.HideTrend);
+            resourceOutput.Setup(resourceAmount, showAmount: true, trend: UIResourceOutput.TrendType.HideTrend);
 
             if (poiInvData.targetInventory != null)
             {

@@ -60,7 +60,7 @@ namespace UserInterface
                             AddText("|", horAlignment: TextAlignmentOptions.Center);
                         }
 
-                        AddResourceOutput(new Data.ResourceAmount(resource.ResourceID, amount), false, clampStyleIndex: -1);
+                        AddResourceOutput(new Data.ResourceAmount(resource.ResourceID, amount), false, capacity: -1);
                         outputResourceIDs.Add(resource.ResourceID);
                         ++sameGroupCounter;
                     }

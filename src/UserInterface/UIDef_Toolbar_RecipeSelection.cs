@@ -32,7 +32,7 @@ namespace UserInterface
             // Without building mode data or a ConvertResourcesComponent no toggles are made.
             if (buildingService.GetBuildingModeData(ref buildModeData))
             {
-                EntityDefinitionComponent buildingBlueprint = assetService.GetEntityDefinition(buildModeData.buildingDefinitionID);
+                EntityDefinition buildingBlueprint = assetService.GetEntityDefinition(buildModeData.buildingDefinitionID);
 
                 if (buildingBlueprint.GetComponent(out ConvertResourcesComponent convertResources))
                 {

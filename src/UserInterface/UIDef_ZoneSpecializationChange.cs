@@ -60,8 +60,8 @@ namespace UserInterface
 
                 // Each line reads as "+amount" followed by the icon and description, quoted and
                 // tinted in the specialization's color.
-                outputText.SetText($"+{changeAmount.amount} {ingameUIService.PutStringIntoQuotes(UIData.UIIcons.GetIcon(specializationData.iconPath) + " " + specializationData.descriptionText,
-                    specializationData.tankColor)}");
+                outputText.SetText($"+{changeAmount.amount} {ingameUIService.PutStringIntoQuotes(UIData.UIIcons.GetIcon(specializationData.Item3) + " " + specializationData.Item1,
+                    specializationData.Item2)}");
             }
 
             // The loop bound is the index of the last line, hence the <= comparison. It hides

@@ -406,7 +406,7 @@ namespace UserInterface {
             return scrollView;
         }
 
-        protected UIButton AddLocalizedButton(UnityAction onClick, int? labelLocaHash = null, Sprite icon = null,
+        protected UIButton AddLocalizedButton(UnityAction onClick = null, int? labelLocaHash = null, Sprite icon = null,
             Dictionary<string, string> replacements = null) {
             return AddLocalizedButton(UIManager.UISettings.DefaultButton, onClick, labelLocaHash, icon, replacements);
         }
@@ -485,7 +485,7 @@ namespace UserInterface {
             return textComponent;
         }
 
-        protected UITextComponent AddLocalizedText(int locaHash, TextAlignmentOptions alignment) {
+        protected UITextComponent AddLocalizedText(int locaHash, TextAlignmentOptions alignment = TextAlignmentOptions.Left) {
             return AddLocalizedText(DefaultLocalizedText, locaHash, alignment);
         }
 
@@ -875,7 +875,7 @@ namespace UserInterface {
         /// <summary>
         /// shortTooltipLocaHash 0 is the default when no short tooltip is given.
         /// </summary>
-        protected UIValueOutput AddValueOutput(string label, Sprite icon, Type tooltipType, object tooltipData,
+        protected UIValueOutput AddValueOutput(string label, Sprite icon, Type tooltipType = null, object tooltipData = null,
             int shortTooltipLocaHash = 0, TextAnchor alignment = TextAnchor.MiddleCenter) {
             return AddValueOutput(DefaultValueOutput, label, icon, tooltipType, tooltipData, shortTooltipLocaHash, alignment);
         }

@@ -100,7 +100,7 @@ namespace UserInterface
                                 UISelectableResource resourceSelectionOutput = UISpawner<UISelectableResource>.SpawnUI(resourceSelectionOutputPath, resourceSelectionGroup.container);
                                 resourceSelectionOutput.Setup(costByIndex, 
                                     showAmount: costByIndex.Amount > 1, 
-                                    highlightProviders: -1);
+                                    maxCapacity: -1);
                                 resourceSelectionOutput.IsOn = false;
                                 // An option is selectable only if the expedition holds at least
                                 // its amount; for example 3 held against a cost of 5 shows a
@@ -151,11 +151,11 @@ namespace UserInterface
                                 UIResourceOutput resourceOutput = UISpawner<UIResourceOutput>.SpawnUI(resourceOutputPath, requirementsContainer);
                                 resourceOutput.Setup(costByIndex, 
                                     showAmount: costByIndex.Amount > 1, 
-                                    highlightProviders: -1, 
-                                    trendType: UIResourceOutput.TrendType.HideTrend, 
-                                    trendMathTime: 0,
-                                    resourceDisplayType: UIResourceOutput.ResourceDataType.Default,
-                                    allowResourceTypes: false);
+                                    maxCapacity: -1, 
+                                    trend: UIResourceOutput.TrendType.HideTrend, 
+                                    width: 0,
+                                    resourceDataType: UIResourceOutput.ResourceDataType.Default,
+                                    highlightOnDecrease: false);
                                 resourceOutput.ToggleWarning(activeExpedition.expeditionMetaData.GetResourceAmount(costByIndex.ResourceID) < costByIndex.Amount);
                                 resourceOutputs.Add(resourceOutput);
                             }

@@ -37,7 +37,7 @@ namespace UserInterface
             {
                 // Opens the in-game pause menu on top of the game-over screen rather than leaving
                 // the session directly.
-                base.ingameUIService.OpenPauseMenu(show: true);
+                base.ingameUIService.OpenPauseMenu(sessionRunning: true);
             });
 
         }

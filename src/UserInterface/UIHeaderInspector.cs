@@ -52,15 +52,15 @@ namespace UserInterface {
                 var specialization = uiDataService.UnpackSpecializationData((int)data.specialization);
 
                 specializationOutput.SetIcon(UIData.UIIcons.GetIconSprite(specialization.icon));
-                specializationOutput.IconVisualElement.SetDefaultColor(specialization.iconColor);
+                specializationOutput.IconVisualElement.SetDefaultColor(specialization.color);
 
                 // The alpha is lowered only after the full-alpha color is given to the icon. The
                 // faded copy then colors the background and the quoted text.
-                specialization.iconColor.a = .25f;
+                specialization.color.a = .25f;
 
-                specializationBackroundOutput.color = specialization.iconColor;
+                specializationBackroundOutput.color = specialization.color;
 
-                var specializationString = ingameUIService.PutStringIntoQuotes($"{UIData.UIIcons.GetIcon(specialization.icon)} {specialization.name}", specialization.iconColor);
+                var specializationString = ingameUIService.PutStringIntoQuotes($"{UIData.UIIcons.GetIcon(specialization.icon)} {specialization.name}", specialization.color);
                 
                 specializationOutput.SetTooltipData(new TooltipData(specializationOutput.transform as RectTransform, 
                                                                     typeof(UIDef_ShortTooltip), 

@@ -1,3 +1,4 @@
+using Components;
 using Data;
 using Framework;
 using Framework.Services;

@@ -56,7 +56,7 @@ namespace UserInterface
             }
 
             var slotsIcon = UIData.UIIcons.GetIconSprite("slots");
-            slotsOutput.Setup(slotsIcon, sbiCompo.slotCount.ToString(), null, true);
+            slotsOutput.Setup(slotsIcon, sbiCompo.slotCount.ToString(), null, 0);
             
             UpdateState();
         }

@@ -102,7 +102,7 @@ namespace UserInterface
                         }
                         else if (linkType == LinkType.SelectEntity)
                         {
-                            selectEntityService.SelectEntity(entityID, true, interactNow: true);
+                            selectEntityService.SelectEntity(entityID, true, updateInspector: true);
                         }
                     }
                 }

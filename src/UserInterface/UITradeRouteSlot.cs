@@ -217,8 +217,8 @@ namespace UserInterface
                                     title = -291221649,
                                     waypoint = waypoint.Waypoint
                                 },
-                                sizeDelta: new Vector2(450, 0),
-                                keepWhenUnhovered: false));
+                                windowDimensions: new Vector2(450, 0),
+                                centerOnTarget: false));
 
             }
 

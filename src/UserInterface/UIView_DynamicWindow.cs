@@ -22,7 +22,7 @@ namespace UserInterface
 
         public bool closeOnZoneChange;
 
-        public UIView_DynamicWindowData(RectTransform target, Type definitionType, object data, Vector2 windowDimensions,
+        public UIView_DynamicWindowData(RectTransform target, Type definitionType, object data, Vector2 windowDimensions = default,
                 bool centerOnTarget = false, bool closeOnZoneChange = false) :
             base(target, centerOnTarget)
         {

@@ -272,7 +272,7 @@ namespace UserInterface
         {
             // An event is listed only when it has goals and its state is past TRIGGERED, which
             // relies on the order of the EventState values.
-            if (generalEvent.currentEvent.goals.Count > 0 && generalEvent.eventState > EventState.TRIGGERED)
+            if (generalEvent.currentEvent.goals.Count > 0 && generalEvent.eventState > EventState.Acceptance)
             {
                 activeEvents.Add(generalEvent);
             }

@@ -220,7 +220,7 @@ namespace UserInterface
         private void ProcessEvent(GeneralEvent generalEvent, ref int eventCount)
         {
             var goals = generalEvent.currentEvent.goals;
-            if (goals.Count > 0 && generalEvent.eventState > EventState.PreRunning)
+            if (goals.Count > 0 && generalEvent.eventState > EventState.Acceptance)
             {
                 eventCount++;
 

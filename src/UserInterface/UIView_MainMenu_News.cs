@@ -66,7 +66,7 @@ namespace UserInterface
 
         public void SetColor(bool highlight)
         {
-            titleOutput.CrossFadeColor(highlight ? textHighlight : defaultTextColor, textHighlightDuration, true);
+            titleOutput.CrossFadeColor(highlight ? textHighlight : defaultTextColor, textHighlightDuration, true, true);
         }
 
         private void OnNewsDelivered(GenericNews genericNews)

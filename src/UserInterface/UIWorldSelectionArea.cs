@@ -191,15 +191,15 @@ namespace UserInterface
 				int  vehiclesSelected = vehiclesToSelect.Count;
 				if (isControlDown)
 				{
-					selectEntityService.SelectEntities(vehiclesToSelect, true, overwriteExisting: true);
+					selectEntityService.SelectEntities(vehiclesToSelect, true, updateInspector: true);
 				}
 				else if (vehiclesSelected > 1)
 				{
-					selectEntityService.SelectEntities(vehiclesToSelect, overwriteExisting: true);
+					selectEntityService.SelectEntities(vehiclesToSelect, updateInspector: true);
 				}
 				else if (vehiclesSelected == 1)
 				{
-					selectEntityService.SelectEntity(vehiclesToSelect[0], forceSelection: true);
+					selectEntityService.SelectEntity(vehiclesToSelect[0], updateInspector: true);
 				}
 				else
 				{
@@ -211,7 +211,7 @@ namespace UserInterface
 				// select building instead when no vehicles are marked for selection
 				if (vehiclesSelected == 0 && !isControlDown && buildingToSelect != 0)
 				{
-					selectEntityService.SelectEntity(buildingToSelect, forceSelection: true);
+					selectEntityService.SelectEntity(buildingToSelect, updateInspector: true);
 				}
 
 				// Clearing all drag state here means the next press starts from an empty list and

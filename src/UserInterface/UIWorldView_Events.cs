@@ -43,7 +43,7 @@ namespace UserInterface
 		{
 			zoneMeta = zoneService.GetZoneMetaData(newZoneID);
 			// setNow makes the callback run at once with the current event list.
-			zoneEventSubscription = eventService.GetActiveZoneEvents(zoneMeta.ZoneId).SubscribeTo(this, OnZoneEventsChanged, setNow:true);
+			zoneEventSubscription = eventService.GetActiveZoneEvents(zoneMeta.ZoneId).SubscribeTo(this, OnZoneEventsChanged, triggerOnSetup:true);
 		}
 
 		/// <summary>

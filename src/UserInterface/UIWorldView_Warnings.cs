@@ -11,6 +11,7 @@ using Service.ECSFilter;
 using Systems;
 
 using Leopotam.EcsLite;
+using static Service.Zone.IZoneService;
 
 namespace UserInterface
 {

@@ -89,7 +89,7 @@ namespace UserInterface
 			OnSetInvisible(false);
 		}
 
-		public virtual void Setup(int? entity, Vector3 worldPosition, Sprite icon, Bounds bounds, bool subscribeToTransform = false)
+		public virtual void Setup(int? entity, Vector3 worldPosition, Sprite icon = null, Bounds bounds = default, bool subscribeToTransform = false)
 		{
 			dataService.UnsubscribeAndSetNull(ref transformSubscription);
 			this.bounds = bounds;
@@ -122,7 +122,7 @@ namespace UserInterface
 		{
 			if (currentEntity.HasValue)
 			{
-				selectEntityService.SelectEntity(entity: currentEntity.Value, ignoreCooldown: false, ignoreRequirements: false, skipEventFire: true);
+				selectEntityService.SelectEntity(entity: currentEntity.Value, focusWithCamera: false, addToCurrentSelection: false, updateInspector: true);
 			}
 		}
 		
@@ -181,7 +181,7 @@ namespace UserInterface
 			visuals.blocksRaycasts = false;
 		}
 
-		public void AllowToShow(bool allowToShow, bool animate)
+		public void AllowToShow(bool allowToShow = true, bool animate = true)
 		{
 			// Refreshes isPositionInViewport before it decides below whether to show.
 			UpdateWorldUI();

@@ -32,7 +32,7 @@ namespace UserInterface
 		/// Needs a non-null entity. The definition ID is read before base.Setup so that
 		/// OnZoneInventoryUpdated can check build costs as soon as the subscription fires.
 		/// </summary>
-		public virtual void Setup(int? entity, Components.EZEcsWorld world, Vector3 worldPosition, Sprite icon, Bounds bounds)
+		public virtual void Setup(int? entity, Components.EZEcsWorld world, Vector3 worldPosition, Sprite icon, Bounds bounds = default)
 		{
 			dataService.UnsubscribeAndSetNull(ref zoneInventorySubscription);
 			this.world = world;

@@ -30,7 +30,7 @@ namespace UserInterface
         /// <summary>
         /// Requires a non-null entity, because entity.Value is read for the subscription.
         /// </summary>
-        public virtual void Setup(EZEcsWorld zoneWorld, int? entity, Vector3 worldPosition, Sprite icon, Bounds bounds)
+        public virtual void Setup(EZEcsWorld zoneWorld, int? entity, Vector3 worldPosition, Sprite icon = null, Bounds bounds = default)
         {
             // Drops any subscription left from an earlier setup first, so a reused marker never
             // listens to two entities at once.

@@ -46,8 +46,8 @@ namespace UserInterface
             Bounds bounds,
             bool ignoreBuffInactive,
             EZEcsWorld world,
-            Color? iconColor,
-            bool addListener
+            Color? iconColor = null,
+            bool addListener = true
         ) {
             // Drops the previous subscription so a reused marker listens to only one entity.
             dataService.UnsubscribeAndSetNull(ref subscription);

@@ -51,7 +51,7 @@ namespace UserInterface
             button.OnClick.AddListener(TriggerZoneEvent);
         }
 
-        public virtual void Setup(Service.EventService.Events.ZoneEntityEvent zoneEntityEvent, int entity, Vector3 worldPosition, Sprite icon, Bounds bounds){
+        public virtual void Setup(Service.EventService.Events.ZoneEntityEvent zoneEntityEvent, int entity, Vector3 worldPosition, Sprite icon, Bounds bounds = default){
             Setup(entity, worldPosition, icon, bounds);
 
             // Stored so a click opens the event given by the latest Setup.

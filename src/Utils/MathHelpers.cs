@@ -74,6 +74,17 @@ namespace Utils
         }
 
         /// <summary>
+        /// Where the point of the line through a and b closest to point lies on that line: 0 at a,
+        /// 1 at b, not clamped (a and b at one place give 0).
+        /// </summary>
+        public static float ClosestLocationOnLine(ref Vector2 a, ref Vector2 b, ref Vector2 point)
+        {
+            Vector2 ab = b - a;
+            float sqrLength = ab.sqrMagnitude;
+            return sqrLength > 0f ? Vector2.Dot(point - a, ab) / sqrLength : 0f;
+        }
+
+        /// <summary>
         /// Whether point lies on the segment from a to b, within tolerance.
         /// </summary>
         public static bool IsPointOnLine(ref Vector3 a, ref Vector3 b, ref Vector3 point, float tolerance)

@@ -16,5 +16,13 @@ namespace Utils
         {
             return new Vector3(vector.x, y, vector.y);
         }
+
+        /// <summary>
+        /// The same vector with its y replaced; the vector itself is not changed.
+        /// </summary>
+        public static Vector3 SetY(this Vector3 vector, float y)
+        {
+            return new Vector3(vector.x, y, vector.z);
+        }
     }
 }

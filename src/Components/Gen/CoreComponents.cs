@@ -58,7 +58,7 @@ namespace Components
         public Bounds bounds;
         public uint renderInstanceID;
         public GameObject _gameObject;
-        public Renderer[] _renderers;
+        public UnityEngine.Renderer[] _renderers;
     }
 
     /// <summary>

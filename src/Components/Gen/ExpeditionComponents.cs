@@ -98,6 +98,53 @@ namespace Components
 
             inventory = entries.ToArray();
         }
+
+        /// <summary>
+        /// Adds the resource to its entry, or as a new entry.
+        /// </summary>
+        public void AddResource(ResourceAmount resourceAmount)
+        {
+            if (inventory != null)
+            {
+                for (int i = 0; i < inventory.Length; i++)
+                {
+                    if (inventory[i].ResourceID == resourceAmount.ResourceID)
+                    {
+                        inventory[i].IncreaseAmount(resourceAmount.Amount);
+                        return;
+                    }
+                }
+            }
+
+            var entries = new List<ResourceAmount>(inventory ?? System.Array.Empty<ResourceAmount>());
+            entries.Add(resourceAmount);
+            inventory = entries.ToArray();
+        }
+
+        /// <summary>
+        /// Takes the amount out of the resource's entries, none below zero; an emptied entry stays
+        /// with amount 0.
+        /// </summary>
+        public void RemoveResource(ResourceAmount resourceAmount)
+        {
+            if (inventory == null)
+            {
+                return;
+            }
+
+            int left = resourceAmount.Amount;
+            for (int i = 0; i < inventory.Length && left > 0; i++)
+            {
+                if (inventory[i].ResourceID != resourceAmount.ResourceID || inventory[i].Amount <= 0)
+                {
+                    continue;
+                }
+
+                int removed = Mathf.Min(left, inventory[i].Amount);
+                inventory[i].IncreaseAmount(-removed);
+                left -= removed;
+            }
+        }
     }
 
     /// <summary>

@@ -100,6 +100,11 @@ public static class PackedEntityExtensions
         return EcsWorld.GetPackedWorld<EZMiscWorld>(packedEntity);
     }
 
+    public static EZEcsWorld GetEZEcsWorld(this int packedEntity)
+    {
+        return EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    }
+
     /// <summary>
     /// The world of a packed entity, or, for a value without world bits, the world with that
     /// index. When no world exists there: null if silent, else an exception.

@@ -621,6 +621,53 @@ namespace Components
             return left;
         }
 
+        public int AddResource(int resourceID, int amount, int maxAmountPerSlot, bool isItem)
+        {
+            return AddResource(new ResourceAmount(resourceID, amount), maxAmountPerSlot, isItem);
+        }
+
+        /// <summary>
+        /// Whether the whole amount fits into the slots of its kind, onto slots of the same
+        /// resource and into empty slots, each up to maxAmountPerSlot.
+        /// </summary>
+        public bool CanAddAmount(int resourceID, int amount, int maxAmountPerSlot, bool isItem)
+        {
+            int first = isItem ? ItemStartSlot : 0;
+            int end = isItem ? TotalSlotCount : slotCount;
+            int space = 0;
+            for (int i = first; i < end; i++)
+            {
+                ResourceAmount current = slots[i];
+                if (current.Amount == 0)
+                {
+                    space += maxAmountPerSlot;
+                }
+                else if (current.ResourceID == resourceID)
+                {
+                    space += Mathf.Max(0, maxAmountPerSlot - current.Amount);
+                }
+            }
+
+            return space >= amount;
+        }
+
+        /// <summary>
+        /// The amount of the resource over all slots.
+        /// </summary>
+        public int GetTotalResourceAmountInInventory(int resourceID)
+        {
+            int total = 0;
+            for (int i = 0; i < TotalSlotCount; i++)
+            {
+                if (slots[i].ResourceID == resourceID)
+                {
+                    total += slots[i].Amount;
+                }
+            }
+
+            return total;
+        }
+
         /// <summary>
         /// Takes the amount of the resource out of the inventory, last slots first; returns the
         /// amount removed.

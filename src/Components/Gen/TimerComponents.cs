@@ -116,6 +116,15 @@ namespace Components
         {
             stopped = true;
         }
+
+        /// <summary>
+        /// Turns the time left into the time already run, so the timer runs the way back (30 of
+        /// 120 seconds left become 90). Inverting twice restores the timer.
+        /// </summary>
+        public void InvertTime()
+        {
+            timeLeft = initialTime - timeLeft;
+        }
     }
 
     /// <summary>

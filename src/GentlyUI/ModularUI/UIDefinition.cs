@@ -320,11 +320,12 @@ namespace GentlyUI.ModularUI
         }
 
         /// <summary>
-        /// Spawns the default text element. fontOptions, when given, replaces horAlignment.
+        /// Spawns the default text element. fontOptions or uiLabelAlignment, when given, replaces
+        /// horAlignment.
         /// </summary>
-        protected GMTextComponent AddText(string text, TextAlignmentOptions horAlignment = TextAlignmentOptions.Left, TextAlignmentOptions? fontOptions = null)
+        protected GMTextComponent AddText(string text, TextAlignmentOptions horAlignment = TextAlignmentOptions.Left, TextAlignmentOptions? fontOptions = null, TextAlignmentOptions? uiLabelAlignment = null)
         {
-            return AddText(DefaultText, text, fontOptions ?? horAlignment);
+            return AddText(DefaultText, text, fontOptions ?? uiLabelAlignment ?? horAlignment);
         }
 
         protected GMTextComponent AddText(string textType, string text, TextAlignmentOptions horAlignment = TextAlignmentOptions.Left)

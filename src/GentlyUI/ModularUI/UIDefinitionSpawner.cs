@@ -52,7 +52,7 @@ namespace GentlyUI.ModularUI
             return definition;
         }
 
-        public static T SpawnDefinition<T>(RectTransform container, object data = null) where T : UIDefinition
+        public static T SpawnDefinition<T>(this RectTransform container, object data = null) where T : UIDefinition
         {
             return SpawnDefinition(container, typeof(T), data) as T;
         }

@@ -182,7 +182,7 @@ namespace GentlyUI.ModularUI
                 GMAnimatedContainer animatedContainer = element.GetComponent<GMAnimatedContainer>();
                 if (animatedContainer != null && animatedContainer.gameObject.activeInHierarchy)
                 {
-                    System.Action onHidden = null;
+                    Uween.Callback onHidden = null;
                     onHidden = () =>
                     {
                         animatedContainer.OnHide -= onHidden;

@@ -30,7 +30,7 @@ namespace GentlyUI.Settings
         public class NamedPadding
         {
             public string name;
-            public float value;
+            public int value;
         }
 
         [Serializable]
@@ -79,7 +79,7 @@ namespace GentlyUI.Settings
         /// <summary>
         /// Unknown names log a warning and give 0.
         /// </summary>
-        public float GetPadding(string paddingName)
+        public int GetPadding(string paddingName)
         {
             for (int i = 0; i < paddings.Count; i++)
             {
@@ -87,7 +87,7 @@ namespace GentlyUI.Settings
                     return paddings[i].value;
             }
             Debug.LogWarning($"UISettings: no padding named '{paddingName}'.");
-            return 0f;
+            return 0;
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace GentlyUI.UIElements
         [SerializeField] private bool deactivateWhenHidden = true;
 
         public Action OnShow;
-        public Action OnHide;
+        public Uween.Callback OnHide;
 
         CanvasGroup canvasGroup;
         Vector2 shownPosition;

@@ -71,6 +71,14 @@ namespace GentlyUI.UIElements
         }
 
         /// <summary>
+        /// Shows itemCount items made from the serialized ItemPrefab, each looked up as T.
+        /// </summary>
+        public void Initialize<T>(int itemCount, UnityAction<UIBehaviour, int> onUpdateItem = null, UnityAction<UIBehaviour> onReturnItem = null) where T : UIBehaviour
+        {
+            Initialize(typeof(T), ItemPrefab, itemCount, onUpdateItem, onReturnItem);
+        }
+
+        /// <summary>
         /// Shows itemCount items made from itemPrefab.
         /// </summary>
         public void Initialize(UIBehaviour itemPrefab, int itemCount, UnityAction<UIBehaviour, int> onUpdateItem = null, UnityAction<UIBehaviour> onReturnItem = null)

@@ -20,8 +20,10 @@ namespace GentlyUI.UIElements
 
         [SerializeField] private bool interactable = true;
         [SerializeField] protected List<GMVisualElement> visualElements = new List<GMVisualElement>();
+        [SerializeField] private GMVisualElement warningVisualElement;
 
         bool cachedInteractable = true;
+        bool warningActive;
         protected bool isHovered;
         protected bool isPressed;
 
@@ -171,6 +173,18 @@ namespace GentlyUI.UIElements
             UpdateVisualState(false);
         }
 
+        /// <summary>
+        /// Shows or hides the warning visual.
+        /// </summary>
+        public virtual void ToggleWarning(bool activateWarning)
+        {
+            warningActive = activateWarning;
+            if (warningVisualElement != null)
+            {
+                warningVisualElement.EnableVisualElement(activateWarning);
+            }
+        }
+
         // ------------------------------------------------------------------
         // Pooling
 
@@ -185,6 +199,10 @@ namespace GentlyUI.UIElements
             isPressed = false;
             interactable = cachedInteractable;
             UpdateVisualState(true);
+            if (warningActive)
+            {
+                ToggleWarning(false);
+            }
         }
     }
 }

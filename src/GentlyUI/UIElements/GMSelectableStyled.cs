@@ -12,13 +12,11 @@ namespace GentlyUI.UIElements
         [SerializeField] private GMImageComponent iconOutput;
         [SerializeField] private GMVisualElement labelVisualElement;
         [SerializeField] private GMVisualElement iconVisualElement;
-        [SerializeField] private GMVisualElement warningVisualElement;
 
         string cachedLabel;
         Sprite cachedIcon;
         bool cachedLabelActive;
         bool cachedIconActive;
-        bool warningActive;
 
         public GMTextComponent LabelOutput => labelOutput;
         public GMImageComponent IconOutput => iconOutput;
@@ -60,18 +58,6 @@ namespace GentlyUI.UIElements
             }
         }
 
-        /// <summary>
-        /// Shows or hides the warning visual.
-        /// </summary>
-        public virtual void ToggleWarning(bool activateWarning)
-        {
-            warningActive = activateWarning;
-            if (warningVisualElement != null)
-            {
-                warningVisualElement.EnableVisualElement(activateWarning);
-            }
-        }
-
         public override void CreatePooledUICache()
         {
             base.CreatePooledUICache();
@@ -103,10 +89,6 @@ namespace GentlyUI.UIElements
             if (iconVisualElement != null)
             {
                 iconVisualElement.ResetOverrideColors();
-            }
-            if (warningActive)
-            {
-                ToggleWarning(false);
             }
         }
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Service.ECSStates;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 
@@ -22,13 +21,11 @@ namespace Service.Achievement
 	using Components;
     using System;
     using Service.ZoneHappiness;
-    using Service.ZoneHappiness.Data;
     using ECSFilter;
     using Systems;
     using SharedData.Data.POIs;
     using Zone;
     using ZoneQuery;
-    using Service.Vehicle;
     using Leopotam.EcsLite;
 
     public partial class AchievementServiceImpl : IAchievementService

@@ -19,9 +19,9 @@ namespace Service.AnalyticsView {
         /// <summary>
         /// openedByPlayer tells a player's own action apart from a view opened by the game.
         /// </summary>
-        void OpenAnalyticsView(AnalyticsView view, bool openedByPlayer);
+        void OpenAnalyticsView(AnalyticsView view, bool openedByPlayer = true);
         void UpdateCurrentOpenView();
-        void CloseAllAnalyticViews(bool triggeredByPlayer);
+        void CloseAllAnalyticViews(bool triggeredByPlayer = true);
         /// <summary>
         /// Reopens the last view that was shown, which makes it possible to toggle overlays back
         /// on.

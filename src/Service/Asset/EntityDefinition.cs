@@ -4,7 +4,7 @@ namespace Service.Asset
     /// Holds an entity's components as boxed structs, so every lookup is a linear type test over
     /// the array.
     /// </summary>
-    public class EntityDefinition
+    public partial class EntityDefinition
     {
         public object[] Components { get; private set; }
         public int ID { get; private set; }

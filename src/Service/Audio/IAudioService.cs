@@ -96,7 +96,7 @@ namespace Service.Audio
 
         Task __PlaySound(AudioSource source, IngameSound sound, bool oneShot, float minDistance = 0, float maxDistance = 0, int options = 0);
         void StopVoice();
-        void UpdateAmbientSounds(Transform transform);
+        void UpdateAmbientSounds(Transform transform = null);
         bool IsVoiceOverPlaying();
         /// <summary>
         /// Nearest-source result. sqrDistance is the squared distance, so comparisons can skip the

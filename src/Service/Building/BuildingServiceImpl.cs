@@ -39,6 +39,8 @@ using Service.UIBuildingAreaQuery;
 using Service.UITutorial;
 using UserInterface;
 using Debug = UnityEngine.Debug;
+using static Leopotam.EcsLite.EcsWorld;
+using static Components.MWAGlobal;
 
 namespace Service.Building
 {
@@ -157,7 +159,7 @@ namespace Service.Building
 
         public void OnNewSession()
         {
-            serviceData = dataService.Get<BuildingServiceData>(createIfNotExisting: true);
+            serviceData = dataService.Get<BuildingServiceData>(createIfNotPresent: true);
         }
 
         public async Task OnSaveGameLoaded()
@@ -203,7 +205,7 @@ namespace Service.Building
                     // The building could be in the construction state.
                     if (!hasBuildingConstruction || !propagateStateToConstructioSite)
                     {
-                        workerService.SetWorkerTarget(buildingEntity, 0, world, forceAssignment: false, resetRetryTimer: true);
+                        workerService.SetWorkerTarget(buildingEntity, 0, world, storeTarget: false, decreaseAvailableOnLoweringTarget: true);
                     }
                 }
                 world.RemoveTag(buildingEntity, TagEnum.EntityToBeRecalculated);
@@ -221,7 +223,7 @@ namespace Service.Building
                     }
                     else
                     {
-                        workerService.SetWorkerTarget(buildingConstructionComp.constructionTimerEntity, 0, world, forceAssignment: false, resetRetryTimer: true);
+                        workerService.SetWorkerTarget(buildingConstructionComp.constructionTimerEntity, 0, world, storeTarget: false, decreaseAvailableOnLoweringTarget: true);
                         world.RemoveTag(comp.constructionTimerEntity, TagEnum.EntityToBeRecalculated);
                     }
                 }
@@ -524,7 +526,7 @@ namespace Service.Building
         {
             // Deselect current selected entity if a building mode is started
             // Note: deselecting the entity leads to closing the current inspector view. This is the current design.
-            selectEntityService.DeselectEntities(checkShouldStay: false);
+            selectEntityService.DeselectEntities(entitiesToIgnore: null);
             // Any running mode is stopped first, so only one placement entity exists at a time.
             StopCellProductionMode();
             StopBuildingMode(false);
@@ -799,7 +801,7 @@ namespace Service.Building
             var transformComp = world.GetTransformComponent(buildingEntity);
             var prodComp = world.GetProductionComponent(buildingEntity);
             zoneQueryService.GetStaticEntitiesInRadius(world.ZoneID, transformComp._position,
-                HARDCODED_MAX_STORAGE_FIELDOFINFLUENCE_RADIUS, TagEnum.Storage, TagEnum.Empty, tempList);
+                HARDCODED_MAX_STORAGE_FIELDOFINFLUENCE_RADIUS, (uint)BuildingQueryType.Storage, 0, tempList);
             for (var j = 0; j < tempList.Count; j++)
             {
                 var id = tempList[j];
@@ -1343,7 +1345,10 @@ namespace Service.Building
                             }
                         }
 
-                        return coarseGridService.IsEntityInRadiusExt(entity, productionComp.outputCategoryID, world);
+                        // The producer's category is no longer missing; the query stops once nothing is.
+                        var producedCategoryID = productionComp.outputCategoryID;
+                        data.missingResourceIDs.RemoveAll(r => assetService.GetResourceByRandomID(r.ResourceID).categoryID == producedCategoryID);
+                        return data.missingResourceIDs.Count == 0;
                     })
                     .Finish();
 
@@ -1403,7 +1408,7 @@ namespace Service.Building
                         if (zoneSpecializationComponent.changeAmounts.Length != 1)
                         {
                             var entityDefComp = world.GetEntityDefinitionComponent(entity);
-                            Debug.LogError($"[{entityDefComp.entityDefinitionID.GetStringFromId()}] Got ZoneSpecializationComponent but no changeAmounts! Remove component or add exactly ONE ChangeAmount!!");
+                            Debug.LogError($"[{DEBUGONLY_Buildings.GetStringFromId(entityDefComp.entityDefinitionID)}] Got ZoneSpecializationComponent but no changeAmounts! Remove component or add exactly ONE ChangeAmount!!");
                         }
 
                         // The specialization enum is cast to int to compare it with the value

@@ -54,7 +54,7 @@ public interface IBuildingService : IService
 
     // BuildingMode
     public void StartBuildingMode(int buildingDefinitionID, int recipeIndex = 0);
-    public void StopBuildingMode(bool showMenu);
+    public void StopBuildingMode(bool showMenu = false);
     /// <summary>
     /// StartBuildingMode starts at recipe index 0 unless one is given; this changes the index of
     /// the mode already running.
@@ -106,6 +106,30 @@ public interface IBuildingService : IService
     bool IsBlueprintModeEnabled();
     bool ToggleBlueprintMode();
     ObservableData<bool> GetBlueprintModeObservable();
+    float CalculateConstructionMalusForEntity(int entity, EZEcsWorld world);
+    void RecalculateProximityBuffsForBuildingsInMaxProximityRadius(Vector3 position, EZEcsWorld world, int ignoreEntity = 0);
+    void RecalculateProximityBuffForBuilding(int buildingEntity, EZEcsWorld world, bool recalculateOthers = true);
+    void RecalculateHousingProximityForRadius(EZEcsWorld world, Vector3 center, float radius, bool added);
+    bool IsInAnyCleanerRadius(int buildingEntity, EZEcsWorld world);
+    void RemoveTargetFromBuilding(int buildingEntity, EZEcsWorld world);
+    void RecalculateSameBuildingsNearbyMalusForBuilding(int buildingEntity, EZEcsWorld world, bool recalculateOthers = true);
+    void RecalculateFoIMalusForBuilding(int buildingEntity, EZEcsWorld world);
+    bool GetNearestBuildingInWorld(EZEcsWorld world, int buildingEntityDefinition, Vector3 position, out int result, ulong customTagsToCheck = EZ2EnumPool.TagEnum.Empty);
+    int CreateBuilding(EZEcsWorld world, int buildingResourceID, Vector3 position, Quaternion rotation, float uniformScale = 0.001f, bool buildImmediately = false, bool setActive = true, bool blueprintMode = false, bool doUX = false);
+    int _UpgradeBuilding(EZEcsWorld world, int oldBuildingEntity);
+    int ProductionQueuePopNextIdx(EZEcsWorld world, int productionBuildingEntity);
+    void BuildBluePrintBuilding(int entity, EZEcsWorld world, bool force = false);
+    void SetBuildingWorkerDistributionPriority(int building, bool setPriority, EZEcsWorld world, bool autoSelectConstructionSite = false);
+    bool HasBuildingWorkerDistributionPriority(int building, EZEcsWorld world, bool autoSelectConstructionSite = false);
+    bool IsInAnyStorageRadius(int buildingEntity, EZEcsWorld world, out int foundStorageEntity);
+    void _RecalculateGenericAllBuffsForEntity(int entity, EZEcsWorld world);
+    void RemoveBluePrintBuilding(int entity, EZEcsWorld world);
+    void ChangeRecipe(int buildingEntity, int recipeIdx, EZEcsWorld world);
+    void ProductionQueueAddIdx(EZEcsWorld world, int productionBuildingEntity, int idx);
+    void ProductionQueueRemoveIdx(EZEcsWorld world, int productionBuildingEntity, int idx);
+    float CalculateFoIMalusFactorForBuilding(int buildingEntity, Vector3 center, EZEcsWorld world);
+    float _CalculateConstructionMalusForPosition(EZEcsWorld world, Vector3 position);
+    float CalculateSameBuildingsNearbyMalus(int defId, Vector3 position, float radius, EZEcsWorld world, List<Service.CoarseGrid.CoarseQueryResult> nearbyBuildings, int ignoreEntity = 0);
 
     /// <summary>
     /// This overload takes the footprint from a ground requirement; the next one takes it from a

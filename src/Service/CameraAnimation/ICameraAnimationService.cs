@@ -28,7 +28,7 @@ public interface ICameraAnimationService : IService
     /// Both flags default to false, so a plain call neither forces the end value nor clears queued
     /// animations.
     /// </summary>
-    void EndCurrentCameraAnimation(bool forceEndValue = false, bool clearQueue = false);
+    void EndCurrentCameraAnimation(bool forceEndValues = false, bool clearQueue = false);
 
     bool IsCameraAnimationRunning();
 

@@ -9,4 +9,5 @@ public enum CameraView
 {
     DefaultView = 0,
     ZoneView,
+    ThirdPerson,
 }

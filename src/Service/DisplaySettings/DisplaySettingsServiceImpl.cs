@@ -141,7 +141,7 @@ namespace Service.DisplaySettings
 
         private List<(int titleUtf8, FullScreenMode screenMode)> supportedScreenModes;
 
-        public List<(int titleUtf8, FullScreenMode screenMode)> GetAvailableScreenModes(out FullScreenMode screenMode, bool updateSettings = false)
+        public List<(int key, FullScreenMode value)> GetAvailableScreenModes(out FullScreenMode screenMode, bool updateSettings = false)
         {
             if (updateSettings == true)
             {

@@ -16,6 +16,8 @@ namespace Service.EntityManager
         public int zoneAmount = 0;
         public List<EZEcsWorld> zoneWorlds = new List<EZEcsWorld>();
         public List<EZVegetationWorld> vegetationWorlds = new List<EZVegetationWorld>();
+        public EZInterWorld interWorld;
+        public EZMiscWorld miscWorld;
 
         public EcsWorld[] __allworlds;
     }

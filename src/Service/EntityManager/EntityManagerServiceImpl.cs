@@ -757,7 +757,7 @@ namespace Service.EntityManager
 				vegWorld.WorldArrayIdx,
 				origin,
 				fullsize,
-				zoneId: 0,
+				amount: 0,
 				query,
 				queryResult);
 			

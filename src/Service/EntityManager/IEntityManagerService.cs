@@ -23,6 +23,13 @@ public interface IEntityManagerService : IService
 
     bool HasInterWorld();
 
+    EZEcsWorld GetZoneWorld(int zoneId);
+    EZVegetationWorld GetVegetationWorld(int zoneId);
+    EZInterWorld GetInterWorld();
+    EZMiscWorld GetMiscWorld();
+    System.Collections.Generic.List<EZEcsWorld> GetZoneWorlds();
+    System.Collections.Generic.List<EZVegetationWorld> GetVegetationWorlds();
+
     /// <summary>
     /// Zone ids passed to other methods are expected to refer to zones created by
     /// CreateWorldsAndZoneData.
@@ -55,7 +62,7 @@ public interface IEntityManagerService : IService
     /// <param name="entDef"></param>
     /// <param name="setActive">if true it will set the entity active in a following auto dirty cycle</param>
     /// <returns>-1 if the entity could not be create (reason could be virtual height not being properly set)</returns>
-    int CreateEntityFromAsset(EcsWorld world, EntityDefinition entDef, bool setActive);
+    int CreateEntityFromAsset(EcsWorld world, EntityDefinition entDef, bool setActive = true);
 
 
     /// <summary>
@@ -69,13 +76,13 @@ public interface IEntityManagerService : IService
     /// <br/><see cref="Vector3.y"/> and <see cref="Vector3.z"/> are calculated based on the <see cref="Vector3.x"/> value.</param>
     /// <param name="setActive">if true it will set the entity active in a following auto dirty cycle</param>
     /// <returns>-1 if the entity could not be create (reason could be virtual height not being properly set)</returns>
-    int CreateEntityFromAsset(EcsWorld world, EntityDefinition entDef, Vector3 position, Quaternion rotation, float scale, bool setActive);
+    int CreateEntityFromAsset(EcsWorld world, EntityDefinition entDef, Vector3 position, Quaternion rotation, float scale = 1f, bool setActive = true);
 
 
     /// <summary>
     /// Components arrive as object, so every struct component is boxed, one allocation each.
     /// </summary>
-    int CreateEntityFromComponents(EcsWorld world, object[] components, ulong ecsEntityType, bool setActive);
+    int CreateEntityFromComponents(EcsWorld world, object[] components, ulong ecsEntityType, bool setActive = true);
 
     /// <summary>
     /// Only marks the entity, so callers should not assume it is gone when this returns.
@@ -96,10 +103,14 @@ public interface IEntityManagerService : IService
     void ResetAllFiltersFromChangedFlags_InterWorldOnly();
 
     int CreateRandomTree(int zoneId, Vector3 position);
+    int CreateRandomTree(EZVegetationWorld vegWorld, Vector3 position);
 
     int CreateRandomScrap(int zoneId, Vector3 position);
+    int CreateRandomScrap(EZVegetationWorld vegWorld, Vector3 position);
 
     int CreateRandomPlant(int zoneID, Vector3 position);
+
+    int DestroyResourceEntities(EZVegetationWorld vegWorld, Vector3 origin, Vector2 fullsize);
 
 
     void AddChild(int parentEntity, int childEntity);

@@ -13,6 +13,8 @@ namespace Service.EntityManager
             fixed (T* ptr = &wp)
                 this.ptr = ptr;
         }
+
+        public unsafe ref T Get() => ref *ptr;
     }
 
 }

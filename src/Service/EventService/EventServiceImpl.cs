@@ -1,3 +1,4 @@
+using Zenbevel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -662,7 +663,7 @@ namespace Service.EventService
                     var cooldownRegion = cooldowns[i].Region;
                     // A cooldown for region All blocks the chain everywhere, whatever ids are
                     // passed in.
-                    if (cooldownRegion == IEventService.EventServiceData.CooldownForRegion.CooldownRegion.All)
+                    if (cooldownRegion == IEventService.EventServiceData.CooldownForRegion.CooldownRegion.Global)
                     {
                         return cooldowns[i].cooldown;
                     }

@@ -29,6 +29,10 @@ namespace Service.Expedition
         /// </summary>
         void EndCurrentExpedition();
 
+        void StartCurrentExpedition(EZInterWorld world);
+
+        void StopMovingInteractable(int entity, EZInterWorld interWorld);
+
         /// <summary>
         /// Interaction from Explorer is started, usually with a click.
         /// </summary>

@@ -31,7 +31,7 @@ public interface IFluffRequestService : IService
         Vector3 targetPosition,
         int targetEntity,
         FluffRequestComponent.FluffRequestType requestType,
-        int data);
+        int data = 0);
 
     /// <summary>
     /// Unlike RequestBuildingFluff, failure is a false result, not -1, and the request is filled by

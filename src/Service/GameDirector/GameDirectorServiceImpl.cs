@@ -1,8 +1,6 @@
-using TypeReferences;
 using System.Collections.Generic;
 using Framework.Services;
 using Framework;
-using Service.SectorInventory;
 using UnityEngine;
 using Service.ZoneState;
 using Service.Asset;
@@ -13,22 +11,18 @@ using Service.ZoneInventory;
 using Service.Radiation;
 using Service.GameTime;
 using Service.EventService;
-using Service.NaturalResourcePrediction;
 using System.Linq;
 using Service.GameDirector.Triggers;
 using System.Reflection;
 using Service.EventService.Events;
 using Graph.EventGraph;
-using Graph.EventGraph.Data.EventConditions;
 using Modsettings;
 using System.CodeDom;
 using System.Security.Policy;
 using System.Threading.Tasks;
 using Graph.EventGraph.Consequences;
-using Graph.EventGraph.Conditions;
 using Graph.EventGraph.Data;
 using Service.ZoneHealth;
-using CrowdControllerSpace;
 using Service.SessionOptions;
 
 namespace Service.GameDirector

@@ -20,6 +20,7 @@ using Service.EntityManager;
 using Service.UI;
 using Service.CameraView;
 using UserInterface;
+using Utils;
 
 namespace Service.GameplayCamera
 {

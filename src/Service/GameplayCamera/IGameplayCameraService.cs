@@ -90,7 +90,7 @@ namespace Service.GameplayCamera
         /// <summary>
         /// A null focusPosition means no explicit focus point is passed on release.
         /// </summary>
-        void ReleaseFixedCamera(bool animate, Vector3? focusPosition = null);
+        void ReleaseFixedCamera(bool animate = true, Vector3? focusPosition = null);
         bool IsCameraFixed();
         void SetCameraMinYPos(float minHeight);
         bool IsPositionInCamera(Vector3 position);

@@ -1,17 +1,15 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Common;
 using Framework.Services;
 using Leopotam.EcsLite;
 using Pathfinding;
 using Service.Data;
 using Service.ECSFilter;
 using Service.Input;
-using Service.Player;
 using Service.UI;
 using Service.Zone;
+using static Service.Zone.IZoneService;
 using Service.ZoneNotifications;
-using Service.ZoneVisualization;
 using Systems;
 using UnityEngine;
 

@@ -551,7 +551,7 @@ namespace Service.GraphLogic
 
             public bool PreventAnimation => preventAnimation;
 
-            public void TryOverrideData(int priority, int animationID, int barkID)
+            public void TryOverrideData(int priority, int animationID, int barkID = 0)
             {
                 // Strictly greater is required, so on a tie the first offer is kept. For example,
                 // offers with priorities 2, 5 and 5 leave the data from the first 5.

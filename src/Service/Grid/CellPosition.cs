@@ -25,6 +25,10 @@ namespace Service.Grid
 
         public CellPosition West => new CellPosition(x - 1, y);
 
+        public static CellPosition operator +(CellPosition a, CellPosition b) => new CellPosition(a.x + b.x, a.y + b.y);
+
+        public static CellPosition operator -(CellPosition a, CellPosition b) => new CellPosition(a.x - b.x, a.y - b.y);
+
         public bool Equals(CellPosition other) => x == other.x && y == other.y;
 
         public override bool Equals(object obj) => obj is CellPosition other && Equals(other);

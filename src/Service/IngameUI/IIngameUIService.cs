@@ -58,7 +58,7 @@ namespace Service.IngameUI
         string FormatNormalizedBuffValueToPercentage(float normalizedBuffValue);
         string FormatMalusValueToMultiplier(float malus);
         string FormatSecondsToTimeOutput(float seconds);
-        string FormatSecondsToMinWithSuffix(float seconds, bool ceil);
+        string FormatSecondsToMinWithSuffix(float seconds, bool ceil = false);
         /// <summary>
         /// With no colour given, only the quotes are added.
         /// </summary>
@@ -150,6 +150,7 @@ namespace Service.IngameUI
         List<Vector3> GetCurrentMinimapPingPosition(string viewType = "");
 
         bool IsBridgePOI(int poiEntity, Components.POIComponent poiComponent);
+        UserInterface.UIWarningData? GetMostImportantWarning(Components.EZEcsWorld zoneWorld, int entity, Components.BuildingWarningComponent warningComponent);
 
         /// <summary>
         /// Transfer amounts are chosen by index into GetTransferAmounts, so the index has to stay

@@ -284,7 +284,7 @@ namespace Service.InventoryTransfer {
         /// Returns the amount actually moved and the zone's stock of the resource read before the
         /// removal. (0, 0) means the target was invalid or the slot holds a different resource.
         /// </summary>
-        public (int amount, int zoneAmount) ZoneToSlot(
+        public (int transferedAmount, int actualStockpileAmount) ZoneToSlot(
             int sourceZoneID,
             int targetEntity,
             int targetSlot,
@@ -464,7 +464,7 @@ namespace Service.InventoryTransfer {
             // A discovered POI owns its resource removal; otherwise the raw component is changed
             // and marked dirty here.
             if (poiService.TryGetPOI(poiEntity, out var discoveredPOI)) {
-                discoveredPOI.RemoveResource(targetResource);
+                discoveredPOI.RemoveResource(targetResource, true);
             } else {
                 //As POIs only exist during an active expedition noone else tracks this, so it needs to happen here.
                 sourcePoiInventory.RemoveResource(targetResource);
@@ -490,7 +490,7 @@ namespace Service.InventoryTransfer {
             world.MarkDirtySlotBasedInventoryComponent(sourceEntity);
 
             if (poiService.TryGetPOI(targetPOIEntity, out var discoveredPOI)) {
-                discoveredPOI.AddResource(targetResource);
+                discoveredPOI.AddResource(targetResource, true);
             } else {
                 //As POIs only exist during an active expedition noone else tracks this, so it needs to happen here.
                 targetPOIInventory.AddResource(targetResource);

@@ -85,7 +85,7 @@ namespace Service.MapGeneration
 
             // Each GenerationSteps check stops generation once the requested step is done. This
             // only works if the enum values are declared in pipeline order.
-            if (generationStepsToPerform < IMapGenerationService.GenerationSteps.ZoneDistribution)
+            if (generationStepsToPerform < IMapGenerationService.GenerationSteps.Zones)
             {
                 return;
             }
@@ -172,7 +172,7 @@ namespace Service.MapGeneration
             sw.Stop();
             long zoneDistributionAndPlacementTime = sw.ElapsedMilliseconds;
 
-            if (generationStepsToPerform < IMapGenerationService.GenerationSteps.ZoneCollider)
+            if (generationStepsToPerform < IMapGenerationService.GenerationSteps.PhysicsObjects)
             {
                 return;
             }
@@ -187,7 +187,7 @@ namespace Service.MapGeneration
             sw.Stop();
             long generatingZoneCollidersTime = sw.ElapsedMilliseconds;
 
-            if (generationStepsToPerform < IMapGenerationService.GenerationSteps.RiversAndSectors)
+            if (generationStepsToPerform < IMapGenerationService.GenerationSteps.Rivers)
             {
                 return;
             }
@@ -264,7 +264,7 @@ namespace Service.MapGeneration
             sw.Stop();
             float resourceAreaAndEventDistributionTime = sw.ElapsedMilliseconds;
 
-            if (generationStepsToPerform < IMapGenerationService.GenerationSteps.Roads)
+            if (generationStepsToPerform < IMapGenerationService.GenerationSteps.MainRoads)
             {
                 return;
             }

@@ -15,6 +15,8 @@ using Random = Utils.Random;
 
 namespace Service.MapGeneration
 {
+    using Zone = Service.Terrain.Zone;
+
     /// <summary>
     /// Contains services used in calculating sector areas.
     /// </summary>
@@ -1150,7 +1152,7 @@ namespace Service.MapGeneration
                         Vector2 movementNormal;
                         if (offsetAlongNormal)
                         {
-                            signedDistance = zoneOutline.polygons[0].firstEdge.SignedSquareDistanceToAndClosestPointOnEdgeLoop(ref position, ref closestEdge, ref closestEdgeFraction);
+                            signedDistance = zoneOutline.polygons[0].firstEdge.SignedSquareDistanceToAndClosestPointOnEdgeLoop(ref position, out closestEdge, out closestEdgeFraction);
                             movementNormal = -closestEdge.GetLeftPerpendicular().normalized;
                         }
                         else

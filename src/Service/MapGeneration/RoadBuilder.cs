@@ -1201,7 +1201,7 @@ namespace Service.MapGeneration {
 
 		public delegate bool MergeCondition(RoadVertexUserData mergeVertex, RoadVertexUserData mergeTargetVertex);
 
-		public async static Task CorrectRoadVertices(MapGeneratorSettings mapGenSettings, List<Vertex> roadVertices, Service.Terrain.Zone[] zones, TimedYieldHelper yieldHelper, List<Service.POI.POIServiceData.RuinSetEntry> ruinSetEntries = null) {
+		public async static Task CorrectRoadVertices(MapGeneratorSettings mapGenSettings, List<Vertex> roadVertices, Service.Terrain.Zone[] zones, TimedYieldHelper yieldHelper = null, List<Service.POI.POIServiceData.RuinSetEntry> ruinSetEntries = null) {
 			// usually the offset halfWidth *2 would be needed for collision with rivers, halfWidth * 1.5 is okay
 			// overlapping isn't perceivable anyway, but of times a little bit more distance between roads and rivers is better
 			float roadOffsetRiver = (mapGenSettings.riverSettings.halfWidth + mapGenSettings.roadSettings.halfWidth) * 1.5f;

@@ -175,7 +175,7 @@ namespace Service.MapGeneration
                 }
             }
 
-            public void GeneratePlayerStartPositions(bool playerStartInEverySector)
+            public void GeneratePlayerStartPositions(bool playerStartInEverySector = false)
             {
                 // One start per sector polygon when requested, otherwise a single start for sector
                 // 0.
@@ -198,7 +198,7 @@ namespace Service.MapGeneration
                 foreach (var kvp in mapGenData.roadsData.allRoadSectionsForSectors)
                 {
                     var polygon = kvp.Key;
-                    SectorPolygonUserData userData = (SectorPolygonUserData)polygon.userData;
+                    RiverBuilder.SectorPolygonUserData userData = (RiverBuilder.SectorPolygonUserData)polygon.userData;
 
                     if (userData.sectorId == startSector)
                     {

@@ -25,6 +25,14 @@ namespace Service.POI
         ExpeditionMetaData CreatePOI(IngameRuinSet ingameRuinSet, int ruinSetEntity, IngamePOISet ingamePOISet,
             EventContainer forcedStory = null);
 
+        int[] SpawnPOIVisuals(List<RuinVisual> poiVisuals, Vector3 worldPos, Quaternion rotation, ExpeditionMetaData expeditionMetaData, Components.EZInterWorld world, bool spawnAllRandomLoot = false, List<List<int>> forcedRandomLootIndices = null);
+
+        void SpawnInteractableLights(int sceneIndex, string interactable, Components.EZInterWorld interWorld, ExpeditionMetaData expeditionMetaData);
+
+        void SpawnInteractableEffects(int sceneIndex, string interactable, Components.EZInterWorld interWorld, ExpeditionMetaData expeditionMetaData);
+
+        bool GetRuinSetEntityForRuinEntity(Components.EZVegetationWorld veggieWorld, int ruinEntity, out int ruinSetRootEntity);
+
         /// <summary>
         /// Stores transforms for the POI entity and the visual entities that belong to it.
         /// </summary>

@@ -1,8 +1,5 @@
 using Components;
 using Framework;
-using Framework.Data;
-using Framework.Fog;
-using Framework.Modding;
 using Graph.POIGraph;
 using Graph.POIGraph.Data;
 using Graph.POIGraph.Events;
@@ -40,10 +37,6 @@ using Modsettings;
 using Data;
 using Utils;
 using Service.FogOfWar;
-
-#if !BUILD_IGNORE
-using ElZach.ModDevHelpers.DevObject;
-#endif
 
 namespace Service.POI
 {
@@ -151,7 +144,7 @@ namespace Service.POI
         {
             foreach ((int entity, _) in interWorld.Filter<RuinVisualComponent>().Inc<TransformComponent>().End())
             {
-                _ = interWorld.MarkDirtyTransformComponent(entity);
+                interWorld.MarkDirtyTransformComponent(entity);
                 interWorld.GetOrAddTransformChangedComponent(entity).changed = true;
             }
         }
@@ -504,7 +497,7 @@ namespace Service.POI
             {
                 entityManager.MarkEntityForDestruction(interWorld, currentLightEntity);
                 _ = expeditionMetaData.lights.Remove(interactable);
-                _ = poiChildrenComponent.RemoveChild(currentLightEntity);
+                poiChildrenComponent.RemoveChild(currentLightEntity);
             }
 
             List<List<LightsComponent.LightData>> lightGroup = expeditionMetaData.ingamePOISet.lights[interactable];
@@ -527,7 +520,7 @@ namespace Service.POI
                 int lightsEntity = entityManager.CreateEntityFromComponents(interWorld, new object[] { interactableTransform, lightsComponent, parentComponent }, 1 << 0 | 1 << 3);
 
                 interWorld.AddTag(lightsEntity, EntityConsts.ACTIVE_EFFECT);
-                _ = poiChildrenComponent.AddChild(lightsEntity);
+                poiChildrenComponent.AddChild(lightsEntity);
                 expeditionMetaData.lights.Add(interactable, lightsEntity);
             }
         }
@@ -540,7 +533,7 @@ namespace Service.POI
             {
                 entityManager.MarkEntityForDestruction(interWorld, currentEffectEntity);
                 _ = expeditionMetaData.effects.Remove(interactable);
-                _ = poiChildrenComponent.RemoveChild(currentEffectEntity);
+                poiChildrenComponent.RemoveChild(currentEffectEntity);
             }
 
             List<List<EffectComponent.EffectData>> effectGroup = expeditionMetaData.ingamePOISet.effects[interactable];
@@ -562,7 +555,7 @@ namespace Service.POI
                 int effectsEntity = entityManager.CreateEntityFromComponents(interWorld, new object[] { interactableTransform, effectComponent, parentComponent }, 1 << 0 | 1 << 3);
 
                 interWorld.AddTag(effectsEntity, EntityConsts.ACTIVE_EFFECT);
-                _ = poiChildrenComponent.AddChild(effectsEntity);
+                poiChildrenComponent.AddChild(effectsEntity);
                 expeditionMetaData.effects.Add(interactable, effectsEntity);
             }
         }
@@ -625,7 +618,7 @@ namespace Service.POI
             if (ingameRuinSet.ambientSound != 0)
             {
                 interWorld.AddAudioAmbientComponent(ruinSetEntity).ambientSoundHash = ingameRuinSet.ambientSound;
-                _ = interWorld.MarkDirtyAudioAmbientComponent(ruinSetEntity);
+                interWorld.MarkDirtyAudioAmbientComponent(ruinSetEntity);
             }
 
             List<int> lootPoints = new List<int>();
@@ -930,7 +923,7 @@ namespace Service.POI
             object[] components = new object[] { transform, childrenComponent, ruinSetComponent, new CoarseGridComponent() };
             ulong tags = world is EZInterWorld ? (ulong)(1 << 0 | 1 << 3) : (ulong)0;
 
-            int ruinSetParentEntity = entityManager.CreateEntityFromComponents(world, components, tags, false);
+            int ruinSetParentEntity = entityManager.CreateEntityFromComponents((EcsWorld)world, components, tags, false);
 
             if (ruinSet.ambientSound != 0)
             {
@@ -1412,7 +1405,7 @@ namespace Service.POI
             eventService.OnRuineDiscovered(
                 isBridge
             );
-            _ = world.MarkDirtyPOIComponent(entity);
+            world.MarkDirtyPOIComponent(entity);
         }
 
         public List<int> GetRuinVisualsFromChild(int child, EZInterWorld interWorld)
@@ -1555,7 +1548,7 @@ namespace Service.POI
         private int CreateVisualEntity(Vector3 worldPos, Quaternion rotation, IGlobalEcsWorld world, object[] components, bool isResource, ref RuinVisual ruinVisual)
         {
             ulong tags = isResource ? (ulong)(1 << 0 | 1 << 1) : (ulong)(1 << 0 | 1 << 3);
-            int visualEntity = entityManager.CreateEntityFromComponents(world, components, tags, false);
+            int visualEntity = entityManager.CreateEntityFromComponents((EcsWorld)world, components, tags, false);
 
             ref TransformComponent t = ref world.GetTransformComponent(visualEntity);
             t.SetPosition(visualEntity, worldPos + rotation * ruinVisual.visualPosition, world);
@@ -1626,7 +1619,7 @@ namespace Service.POI
         private void AddChildToParent(int child, IGlobalEcsWorld world)
         {
             int parent = world.GetParentComponent(child).parentEntity;
-            _ = world.GetChildrenComponent(parent).AddChild(child);
+            world.GetChildrenComponent(parent).AddChild(child);
         }
 
         private void AddVisualChildrenToParents(int[] visualChildren, EZInterWorld interWorld)
@@ -1680,7 +1673,7 @@ namespace Service.POI
         private void DestroyPOI(EZInterWorld interWorld, ExpeditionMetaData expeditionMetaData, ref ChildrenComponent ruinSetChildren)
         {
             entityManager.MarkEntityForDestruction(interWorld, expeditionMetaData.entity);
-            _ = ruinSetChildren.RemoveChild(expeditionMetaData.entity);
+            ruinSetChildren.RemoveChild(expeditionMetaData.entity);
             _ = serviceData.allPOIs.Remove(expeditionMetaData);
             _ = serviceData.availablePOILUT.Remove(expeditionMetaData.entity);
         }

@@ -138,7 +138,7 @@ namespace Service.Pathfinding {
             [Tooltip("If this is a zone path, then this holds the initial origin. Needed to create path from origin -> target if using streets failed")]
             public Vector3 _originalOrigin;
 
-            public PathRequestData(int entity, SeekerType seekerType, Vector3[] additionalStartpath, Vector3[] additionalEndPath) {
+            public PathRequestData(int entity, SeekerType seekerType, Vector3[] additionalStartpath = null, Vector3[] additionalEndPath = null) {
                 this.entity = entity;
                 this.seekerType = seekerType;
                 this.additionalStartpath = additionalStartpath;

@@ -258,7 +258,7 @@ namespace Service.Pathfinding
 			graphMasks = new Dictionary<int, GraphMask>();
 			graphMasks[(int)GraphsToConsider.InterArea] = graphMaskInterArea;
 			graphMasks[(int)GraphsToConsider.Zones] = graphMaskZones;
-			graphMasks[(int)GraphsToConsider.CombinedDefaults] = graphMaskCombined;
+			graphMasks[(int)GraphsToConsider.InterAreaAndZones] = graphMaskCombined;
 			// graphMasks is rebuilt on every setup, so masks widened by AddGraphToInterGraphMask
 			// or the expedition calls are reset here.
 			graphMasks[(int)GraphsToConsider.Expeditions] = graphMaskEverything; // If changed, update this in ExpeditionPathfindingServiceImpl.UpdateExpeditionGraphMask too.
@@ -312,7 +312,7 @@ namespace Service.Pathfinding
 				villagerSeekerRaycastModifier.useRaycasting = false;
 				villagerSeekerRaycastModifier.quality = RaycastModifier.Quality.Highest;
 
-				seekers[(int)IPathfindingService.PathRequestData.SeekerType.Villager] = villagerSeeker;
+				seekers[(int)IPathfindingService.PathRequestData.SeekerType.Unit] = villagerSeeker;
 			}
 
 			expeditionPathfindingService.AddPermanentPOIGraphs();
@@ -1117,7 +1117,7 @@ namespace Service.Pathfinding
 		{
 			seekers[(int)IPathfindingService.PathRequestData.SeekerType.Settler].graphMask = _ToGraphMask(GraphsToConsider.Zones);
 			seekers[(int)IPathfindingService.PathRequestData.SeekerType.Expedition].graphMask = _ToGraphMask(GraphsToConsider.Expeditions);
-			seekers[(int)IPathfindingService.PathRequestData.SeekerType.Villager].graphMask = _ToGraphMask(GraphsToConsider.InterArea);
+			seekers[(int)IPathfindingService.PathRequestData.SeekerType.Unit].graphMask = _ToGraphMask(GraphsToConsider.InterArea);
 		}
 		#endregion
 		private class GraphCut

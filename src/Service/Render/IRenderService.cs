@@ -19,7 +19,7 @@ namespace Service.Render
         /// The returned uint is the handle that every later instance call uses.
         /// </summary>
         uint AddMeshInstance(int meshID, Vector3 position, Quaternion rotation, float scale);
-        void UpdateMeshInstanceTRS(uint instanceID, Vector3 position, Quaternion rotation, float scale);
+        void UpdateMeshInstanceTRS(uint instanceID, Vector3 position, Quaternion rotation, float scale = 1f);
         void UpdateMeshInstanceScale(uint instanceID, float scale);
         
         /// <summary>

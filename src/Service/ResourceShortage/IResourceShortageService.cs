@@ -12,7 +12,7 @@ namespace Service.ResourceShortage
         /// <summary>
         /// createNewStructures decides whether new zone structures are built.
         /// </summary>
-        void InitZones(bool createNewStructures);
+        void InitZones(bool createNewStructures = true);
         /// <summary>
         /// Takes scaled time, so shortages do not advance while the game is paused.
         /// </summary>

@@ -17,7 +17,7 @@ using System.Runtime.Serialization;
 
 namespace Service.Roads
 {
-    public class RoadsServiceImpl : IRoadsService, IService
+    public partial class RoadsServiceImpl : IRoadsService, IService
     {
         [InjectService] private Grid.IGridService       gridService;
         [InjectService] private Input.IInputService input_service;
@@ -1315,7 +1315,7 @@ namespace Service.Roads
         public void OnNewSession()
         {
             // A new session starts from fresh data rather than any stored road state.
-            this.serviceData = this.dataService.Get<RoadServiceData>(forceNew: true);
+            this.serviceData = this.dataService.Get<RoadServiceData>(createIfNotPresent: true);
         }
 
         public void OnExitSession()
@@ -1325,7 +1325,7 @@ namespace Service.Roads
 
         public async Task OnSaveGameLoaded()
         {
-            this.serviceData = this.dataService.Get<RoadServiceData>(forceNew: false);
+            this.serviceData = this.dataService.Get<RoadServiceData>(createIfNotPresent: false);
             // Build mode is not restored from the save. After loading, the tool is always inactive
             // with roadType -1.
             this.serviceData.buildMode = new ObservableData<BuildMode>(new BuildMode { startCellDefined = false, primaryAxis = BuildMode.PrimaryAxis.Undefined, roadType = -1, isActive = new ObservableData<bool>(false) });

@@ -38,6 +38,7 @@ namespace Service.Settler
         /// Must run before any distribution or death-timer update, since those index zoneData.
         /// </summary>
         void InitSettlerLifeCycleTimers(int zoneCount);
+        int __CreateSettlerZoneTimer(Components.EZEcsWorld world, int parentEntity, float baseTime, float timerFactor, ulong finishTag);
         
         #endregion
 

@@ -424,7 +424,7 @@ public class GPUBuilder {
         Vector2[] riverPoints,
         float riverDepth,
         float riverHalfWidth,
-        ZoneData[] intermediateZones
+        ZoneData[] intermediateZones = null
     ) {
 		
 		Debug.Log("GPUBuilder.Build()");

@@ -516,7 +516,7 @@ namespace Service.Terrain
 
             // Blocks until the correction task finishes, because the merge below reads corrected
             // positions.
-            RoadBuilder.CorrectRoadVertices(mapGenSettings, vertices, mapGenData.zones, pois: spawnedRuins).Wait();
+            RoadBuilder.CorrectRoadVertices(mapGenSettings, vertices, mapGenData.zones, ruinSetEntries: spawnedRuins).Wait();
 
 
             // Try Merge RuinRoads with Other RoadSections close them
@@ -562,7 +562,7 @@ namespace Service.Terrain
                 vertices.RemoveAt(startIndex);
             }
 
-            RoadBuilder.CorrectRoadVertices(mapGenSettings, vertices, mapGenData.zones, pois: spawnedRuins).Wait();
+            RoadBuilder.CorrectRoadVertices(mapGenSettings, vertices, mapGenData.zones, ruinSetEntries: spawnedRuins).Wait();
             
             // Colliders are rebuilt after all splits and merges so later casts see the final road
             // shapes.

@@ -29,6 +29,11 @@ namespace Service.Terrain
     //Handles the generation and masking of terrains
     public static class TerrainBuilder
     {
+        /// <summary>
+        /// Pixels per side of the terrain's data maps (the datamap the detail mesh ids live in).
+        /// </summary>
+        public const int TERRAIN_TEXTURE_RESOLUTION = TerrainData.datamapWidth;
+
         public class Data
         {
             public Texture2D normalMap;

@@ -15,7 +15,6 @@ using Components;
 using Service.EntityManager;
 using Service.GameDirector;
 using Service.SessionOptions;
-using Utils.BurstCompatible;
 using System.Runtime.CompilerServices;
 using Framework.Services;
 

@@ -82,7 +82,7 @@ namespace Service.Trade
 
 		public void OnNewSession()
 		{
-			serviceData = dataService.Get<TradeServiceData>(create: true);
+			serviceData = dataService.Get<TradeServiceData>(createIfNotPresent: true);
 			// Prices must come first, because each trader computes its own prices from the global
 			// table when it is built.
 			InitResourcePrices();
@@ -96,7 +96,7 @@ namespace Service.Trade
 
 		public async Task OnSaveGameLoaded()
 		{
-			serviceData = dataService.Get<TradeServiceData>(create: false);
+			serviceData = dataService.Get<TradeServiceData>(createIfNotPresent: false);
 
 			await Task.Yield();
 

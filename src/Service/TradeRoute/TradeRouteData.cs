@@ -77,7 +77,7 @@ namespace Service.TradeRoute
 	/// <summary>
 	/// Trade route data for a single trade route.
 	/// </summary>
-	public class TradeRouteData
+	public partial class TradeRouteData
 	{
 		[HideInInspector]
 		public int _id;

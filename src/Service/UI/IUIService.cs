@@ -50,6 +50,6 @@ namespace Service.UI
 
         ObservableData<Vector2> GetScreenSizeChangedObservable();
         void ToggleCanvasInteractability(string canvasType, bool setInteractable);
-        bool IsPointerOverUI(bool considerIgnoreCheck);
+        bool IsPointerOverUI(bool considerIgnoreCheck = false);
     }
 }

@@ -620,7 +620,7 @@ namespace Service.UI
         /// </summary>
         public void OpenUIForEntity(int entity, bool focusWithCamera = false, bool forceUpdate = false)
         {
-            EcsWorld world = entity.GetGlobalEcsWorld();
+            var world = entity.GetGlobalEcsWorld();
             // Dead entities are refused before currentInspectedEntity is compared, so a stale id
             // never blocks or reopens the inspector.
             if(!EcsWorld.IsPackedEntityAlive(entity))

@@ -573,7 +573,7 @@ namespace Service.UIBuildingAreaQuery
                             return false;
                         }
 
-                        EntityDefinition relevantEntityDefinition = zoneWorld.GetDefinitionByEntity(_entity, _world.id);
+                        EntityDefinition relevantEntityDefinition = zoneWorld.GetDefinitionByEntity(_entity, _world.WorldArrayIdx);
                         ProducedCategories relevantProducedCategories = _world.GetProducedCategoriesComponent(_entity);
                         if (relevantEntityDefinition.GetComponent<ZoneSpecializationComponent>(out var zoneSpec))
                         {

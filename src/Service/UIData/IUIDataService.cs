@@ -64,6 +64,6 @@ namespace Service.UIData
         /// <summary>
         /// Name, colour and icon name of a zone specialization.
         /// </summary>
-        (string, Color, string) UnpackSpecializationData(int specialization);
+        (string name, Color color, string icon) UnpackSpecializationData(int specialization);
     }
 }

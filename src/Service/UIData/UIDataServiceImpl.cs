@@ -788,7 +788,7 @@ namespace Service.UIData
             return techsSorted;
         }
 
-        public (string, Color, string) UnpackSpecializationData(int specialization)
+        public (string name, Color color, string icon) UnpackSpecializationData(int specialization)
         {
             var specializationData = assetService.GetSettings().zoneSpecializationSettings
                 .GetDataForZoneSpecialization(specialization);

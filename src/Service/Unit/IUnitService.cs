@@ -25,7 +25,7 @@ namespace Service.Unit
 		/// Moves the units of the filter to the target, spread around it.
 		/// </summary>
 		void MoveAndDistributeUnits(Vector3 targetPosition, EcsFilter<FilterTransformComponent> filter);
-		void MoveExpeditionUnit(int unit, Vector3 destination, bool destinationIsBoundingBox);
+		void MoveExpeditionUnit(int unit, Vector3 destination, bool destinationIsBoundingBox = false);
 		void StopPatrol(int unit);
 		void TryUnstuckSelectedVehicle();
 		void DismantleUnit(int unit, int zoneID);
@@ -34,6 +34,6 @@ namespace Service.Unit
 		void StopTradeRoute(int unit);
 		void PauseTradeRoute(int entity);
 		void ResumeTradeRoute(int entity);
-		void UpdateUnitWaypoint(int unit, TradeRouteData tradeRoute, bool includeCurrentWaypoint);
+		void UpdateUnitWaypoint(int unit, TradeRouteData tradeRoute, bool includeCurrentWaypoint = false);
 	}
 }

@@ -13,6 +13,11 @@ namespace Service.Worker {
         void SetAllTargetsForProfessionTo(int zoneId, int professionId, int amount, bool respectStoredTarget);
         void SetAllTargetsForProfessionToStoredTarget(int zoneId, int professionid);
         void SetAllTargetsForProfessionToMax(int zoneId, int professionid);
+        void SetWorkerTarget(int buildingEntity, int newTarget, Components.EZEcsWorld world, bool storeTarget = false, bool decreaseAvailableOnLoweringTarget = true);
+        void RestoreWorkerTarget(int buildingEntity, Components.EZEcsWorld world);
+        int _ChangeWorkerAmount(int workersEntity, int professionID, int deltaAmount, Components.EZEcsWorld world);
+        void SetWorkerAmount(int workersEntity, int professionID, int amount, Components.EZEcsWorld world, bool force = false);
+        void SetWorkerAmount(int workersEntity, int amount, Components.EZEcsWorld world, bool force = false);
 
         /// <summary>
         /// Round-robin cursor that spreads repeated macro increments and decrements evenly across a

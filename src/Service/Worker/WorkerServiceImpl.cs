@@ -351,7 +351,7 @@ namespace Service.Worker {
                 world.RemoveTag(buildingEntity, _Tags.ModifiedWorkers);
             }
 
-            if (buildingService.HasBuildingWorkerDistributionPriority(buildingEntity, world, checkTag:false)) {
+            if (buildingService.HasBuildingWorkerDistributionPriority(buildingEntity, world, autoSelectConstructionSite:false)) {
                 zoneProfessionService._UpdateRequestedPriorityProfs(world.ZoneID, workersComp.allowedProfession);
             }
             zoneProfessionService.RequestWorkerDistributionUpdate(world.ZoneID, workersComp.allowedProfession);

@@ -326,6 +326,23 @@ namespace Service.Zone
             {
                 return (flags.HasBitsAll((ulong)ZoneMetaFlags.occupiedByPlayer) && !flags.HasBitsAll((ulong)ZoneMetaFlags.isDead));
             }
+
+            /// <summary>
+            /// The zone notification types that the global notifications are raised for.
+            /// </summary>
+            public static class ZoneNotificationsData
+            {
+                public static class NotificationType
+                {
+                    public const int None = 0;
+                    public const int HighStorage = 1;
+                    public const int ExportingFromStorage = 2;
+                    public const int PlayerRestriction = 3;
+                    public const int SpecialContract = 4;
+                    public const int TutorialObjective = 5;
+                    public const int Expedition = 6;
+                }
+            }
         };
         float TimeSinceZoneChange { get; }
 

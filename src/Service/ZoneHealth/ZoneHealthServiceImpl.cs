@@ -28,7 +28,7 @@ namespace Service.ZoneHealth
 
         public void OnNewSession()
         {
-            serviceData = dataService.Get<ServiceData>(isNewSession: true);
+            serviceData = dataService.Get<ServiceData>(createIfNotPresent: true);
         }
 
         public void OnQuit()
@@ -39,7 +39,7 @@ namespace Service.ZoneHealth
         {
             // Passes isNewSession: true even when a save is loaded. If any array comes back null,
             // all zones are reset to defaults.
-            serviceData = dataService.Get<ServiceData>(isNewSession: true);
+            serviceData = dataService.Get<ServiceData>(createIfNotPresent: true);
 
             if (serviceData.currentHealth == null || serviceData.targetHealth == null || serviceData.baseHealth == null)
             {

@@ -164,16 +164,16 @@ namespace Service.ZoneInventory
             {
                 // New adults enter as profession none, before they are housed.
                 // RemoveResourceAmount takes from that pool first.
-                zoneProfessionService._IncreaseProfessionCount(zone, _ProfessionID.none, amount, calledByAddressableAmount: true);
+                zoneProfessionService._IncreaseProfessionCount(zone, _ProfessionID.none, amount, makeAvailable: true);
                 childAdultCorpseChanged[zone].MarkDirty();
                 
-                settlerService.DistributeSettlersToInhabitableBuildings(zone, amountAdults: amount, amountChildren: 0, directlyChange: true);
+                settlerService.DistributeSettlersToInhabitableBuildings(zone, addAdultsAmount: amount, addChildAmount: 0, areNewSettlers: true);
             }
             else if(resource == resIDChild)
             {
                 childAdultCorpseChanged[zone].MarkDirty();
                 
-                settlerService.DistributeSettlersToInhabitableBuildings(zone, amountAdults: 0, amountChildren: amount, directlyChange: true);
+                settlerService.DistributeSettlersToInhabitableBuildings(zone, addAdultsAmount: 0, addChildAmount: amount, areNewSettlers: true);
             }
 
             // Notifications are updated only after the new amount is written, because they read it
@@ -256,7 +256,7 @@ namespace Service.ZoneInventory
                     // first; for example, removing 5 with 3 unassigned takes those 3, then 2 at
                     // random from professions that have settlers.
                     var settlers = zoneProfessionService.GetProfessionCount(zone, _ProfessionID.none);
-                    settlerService.RemoveSettlersFromInhabitableBuildings(zone, amountAdults: amount, amountChildren: 0);
+                    settlerService.RemoveSettlersFromInhabitableBuildings(zone, removeAdultsAmount: amount, removeChildAmount: 0);
                     if (settlers > 0)
                     {
                         var removeAmount = Mathf.Min(amount, settlers);
@@ -290,7 +290,7 @@ namespace Service.ZoneInventory
                 else if(resource == resIDChild)
                 {
                     childAdultCorpseChanged[zone].MarkDirty();
-                    settlerService.RemoveSettlersFromInhabitableBuildings(zone, amountAdults: 0, amountChildren: amount);
+                    settlerService.RemoveSettlersFromInhabitableBuildings(zone, removeAdultsAmount: 0, removeChildAmount: amount);
                 }
 
                 TryUpdateNotifications(resource, resourceAmount, zone, zoneInventory.Value);

@@ -80,9 +80,7 @@ namespace Service.ZoneOccupation
                 global::Data.ModIndexAccess.building_landingStage,
                 landingStage._position,
                 landingStage._rotation,
-                footprintAsAABB: true,
-                animateCreation: true,
-                playSoundEffect: false);
+                doUX: false);
 
             var zoneMetaData = zoneService.GetZoneMetaData(zoneID);
             // A zone the player already holds but which is no longer alive skips the camera and

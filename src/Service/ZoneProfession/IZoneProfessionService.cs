@@ -116,7 +116,7 @@ namespace Service.ZoneProfession
 		///
 		/// Amount: [0..Amount<sub>Max</sub>]
 		/// </summary>
-		bool _DecreaseProfessionCount(int zone, int profession, int amount, bool increaseWorkerAmount, bool decreaseAvailable = true);
+		bool _DecreaseProfessionCount(int zone, int profession, int amount, bool increaseWorkerAmount = false, bool decreaseAvailable = true);
 
 		/// <summary>
 		/// Returns the total amount of colonists dedicated to the specified profession.

@@ -332,7 +332,7 @@ namespace Service.ZoneProfession{
 		/// The count never goes below zero. A profession with no entry logs a warning with a stack
 		/// trace and returns false without changing anything.
 		/// </summary>
-		public bool _DecreaseProfessionCount(int zone, int profession, int amount, bool increaseWorkerAmount, bool decreaseAvailable = true){
+		public bool _DecreaseProfessionCount(int zone, int profession, int amount, bool increaseWorkerAmount = false, bool decreaseAvailable = true){
 			ObservableData<Dictionary<int, int>> zoneProfsData = data.zoneProfessionCount[zone];
 			Dictionary<int, int> zoneProfs = zoneProfsData.Value;
 			var zoneAvailableProfsData = data.zoneAvailableProfessionals[zone];

@@ -27,6 +27,8 @@ public interface IZoneQueryService : IService
     int GetAmountOfStaticEntities(int zoneId, uint queryType);
 
     bool _IsRegistered(int buildingEntity);
+    void _RegisterBuilding(int buildingEntity, Components.EZEcsWorld world);
+    void _UnregisterBuilding(int buildingEntity, Components.EZEcsWorld world);
     
     /// <summary>
     /// Per-zone arrays are indexed by zone id; housingProximityRadius is one value for all zones.

@@ -13,7 +13,7 @@ namespace Systems.Expeditions {
     /// </summary>
     public partial class POITriggerAreaSystem : DefaultSystem<EZInterWorld> {
         #region Fields
-        private int activeExpedition;
+        private Service.Expedition.ActiveExpedition activeExpedition;
         #endregion
 
         #region Constructors

@@ -39,10 +39,10 @@ namespace UserInterface.DebugUI
                 // A loop value of -1 makes the sound loop, and the same button starts a new
                 // instance on every press.
                 this.audioService.PlaySound3D(
-                    pos: this.gameplayCamera.GetPosition(),
-                    name: Assets.StringToID.ToID("building_raw_Scrapyard_ambientSound"),
-                    distance: 32,
-                    loop: -1, //loop
+                    position: this.gameplayCamera.GetPosition(),
+                    soundID: Assets.StringToID.ToID("building_raw_Scrapyard_ambientSound"),
+                    maxDistance: 32,
+                    options: IAudioService.SO_LOOP, //loop
                     effect: Data.AudioEffect.MasterBus
                 );
             }, "Play looped 3D-Sound at camera-position(effect)");
@@ -72,12 +72,12 @@ namespace UserInterface.DebugUI
             {
                 // The same sound id is used by all three buttons, so the only difference between
                 // them is the playback path.
-                this.audioService.PlaySoundUI(1543868804, useClip: false);
+                this.audioService.PlaySoundUI(1543868804, clip: false);
             }, "Play Sound UI (No Clip)");
 
             AddButton(() => //Button 2
             {
-                this.audioService.PlaySoundUI(1543868804, useClip: true);
+                this.audioService.PlaySoundUI(1543868804, clip: true);
             }, "Play Sound UI (Clip)");
 
             AddButton(() => //Button 3

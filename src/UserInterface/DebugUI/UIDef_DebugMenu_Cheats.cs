@@ -255,9 +255,9 @@ namespace UserInterface.DebugUI
             {
                 var meta = activeExpedition.expeditionMetaData;
                 if (amount > 0)
-                    meta.AddResource(new ResourceAmount(resourceID, amount));
+                    meta.AddResource(new ResourceAmount(resourceID, amount), true);
                 else if (amount < 0)
-                    meta.RemoveResource(new ResourceAmount(resourceID, amount));
+                    meta.RemoveResource(new ResourceAmount(resourceID, amount), true);
 
                 // Inventory changes feed into requirement checks, so the cached result has to be
                 // refreshed.

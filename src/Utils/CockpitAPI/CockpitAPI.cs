@@ -18,6 +18,15 @@ namespace Utils.CockpitAPI
     }
 
     /// <summary>
+    /// An image asset an entry refers to: where it is found (a path under the API's image base
+    /// url, or a local file path).
+    /// </summary>
+    public class Image
+    {
+        public string path;
+    }
+
+    /// <summary>
     /// A collection response: its entries.
     /// </summary>
     public class Collection<T> where T : Entry

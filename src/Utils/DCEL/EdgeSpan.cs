@@ -99,6 +99,39 @@ namespace Utils.DCEL
             return length;
         }
 
+        /// <summary>
+        /// The point at normalizedPosition (0..1) of the run's length: the edge it lies on and how
+        /// far along that edge it is (0..1). A run without length leaves both as they are.
+        /// </summary>
+        public void GetPositionOnEdgeAt(float normalizedPosition, ref HalfEdge edge, ref float normalizedDist)
+        {
+            float target = normalizedPosition * GetLength();
+            float walked = 0f;
+            HalfEdge foundEdge = null;
+            float foundDist = 0f;
+            ForEachEdge(e =>
+            {
+                float edgeLength = e.GetLength();
+                foundEdge = e;
+                if (walked + edgeLength >= target)
+                {
+                    foundDist = edgeLength > 0f ? (target - walked) / edgeLength : 0f;
+                    return false;
+                }
+
+                // past the last edge through rounding: the end of the last edge
+                foundDist = 1f;
+                walked += edgeLength;
+                return true;
+            });
+
+            if (foundEdge != null)
+            {
+                edge = foundEdge;
+                normalizedDist = foundDist;
+            }
+        }
+
         public bool Equals(EdgeSpan a, EdgeSpan b)
         {
             if (ReferenceEquals(a, b))

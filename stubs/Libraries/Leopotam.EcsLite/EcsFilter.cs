@@ -176,7 +176,7 @@ namespace Leopotam.EcsLite {
 
       /// <summary>
       /// One entity of the filter with its filter data; it deconstructs into (entity, data) and
-      /// converts to the entity id.
+      /// converts to the entity id and to an (entity, data) tuple.
       /// </summary>
       public readonly struct Entry {
          public readonly int entity;
@@ -191,12 +191,17 @@ namespace Leopotam.EcsLite {
 
          public T Item2 => comp1;
 
+         /// <summary>The filter data (the game's filters of this kind carry the entity's transform).</summary>
+         public T transform => comp1;
+
          public void Deconstruct( out int entity, out T comp1 ) {
             entity = this.entity;
             comp1 = this.comp1;
          }
 
          public static implicit operator int( Entry entry ) => entry.entity;
+
+         public static implicit operator (int, T)( Entry entry ) => (entry.entity, entry.comp1);
       }
 
       public struct Enumerator : IDisposable {

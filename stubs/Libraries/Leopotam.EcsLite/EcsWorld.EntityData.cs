@@ -45,8 +45,8 @@ namespace Leopotam.EcsLite {
          /// <summary>Clears one component bit (word fieldId, bit mask) of this record.</summary>
          public void UnsetComponentBit( int fieldId, ulong mask ) => bitmask.UnsetComponentBit( fieldId, mask );
 
-         /// <summary>True when every bit of the mask is set in the entity's tags.</summary>
-         public bool HasTagMask( ulong mask ) => (bitmask.tagBitMask & mask) == mask;
+         /// <summary>True when the entity's tags hold the mask (its type and all its flags, as HasTagAll).</summary>
+         public bool HasTagMask( ulong mask ) => HasTagsAll( bitmask.tagBitMask, mask );
       }
    }
 }

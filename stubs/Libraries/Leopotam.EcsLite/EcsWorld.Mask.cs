@@ -8,6 +8,7 @@ namespace Leopotam.EcsLite {
       public sealed class Mask {
          readonly EcsWorld _world;
          BitMaskData _data;
+         string _debugName;
 
          internal Mask( EcsWorld world ) {
             _world = world;
@@ -47,6 +48,7 @@ namespace Leopotam.EcsLite {
 
          internal void Reset() {
             _data = default;
+            _debugName = null;
          }
 
          /// <summary>Requires component T.</summary>
@@ -63,19 +65,25 @@ namespace Leopotam.EcsLite {
             return this;
          }
 
-         /// <summary>Requires all these tags.</summary>
-         public Mask TagsSet( ulong tags ) {
+         /// <summary>
+         /// Requires all these tags (a tag mask's entity type, its lowest four bits, must be the
+         /// entity's type; see the top of EcsWorld).
+         /// </summary>
+         public Mask TagsSet( ulong tags, params ulong[] moreTags ) {
             _data.TagMaskSet |= tags;
+            for( int i = 0; i < moreTags.Length; i++ ) {
+               _data.TagMaskSet |= moreTags[i];
+            }
             return this;
          }
 
-         /// <summary>Requires none of these tags.</summary>
+         /// <summary>Requires none of these tags (the entity type bits of the mask are ignored).</summary>
          public Mask TagsNotSet( ulong tags ) {
             _data.TagMaskNotSet |= tags;
             return this;
          }
 
-         /// <summary>Requires at least one of these tags.</summary>
+         /// <summary>Requires at least one of these tags (of the mask's entity type, when it names one).</summary>
          public Mask TagsSomeSet( ulong tags ) {
             _data.TagMaskSomeSet |= tags;
             return this;
@@ -84,6 +92,12 @@ namespace Leopotam.EcsLite {
          /// <summary>A copy of the mask built so far.</summary>
          public BitMaskData GetBitmask() {
             return _data;
+         }
+
+         /// <summary>Names the filter this mask ends into, for debug output.</summary>
+         public Mask DEBUG_SetName( string name ) {
+            _debugName = name;
+            return this;
          }
 
          /// <summary>Gives the mask back to its world without making a filter.</summary>
@@ -102,6 +116,9 @@ namespace Leopotam.EcsLite {
          /// <summary>As End, with entries that carry filter data of type T.</summary>
          public EcsFilter<T> End<T>( int capacity = 512 ) where T : IFilterData {
             var filter = _world.GetFilter<T>( ref _data, capacity );
+            if( _debugName != null ) {
+               filter.DEBUG_SetName( _debugName );
+            }
             _world.RecycleMask( this );
             return filter;
          }

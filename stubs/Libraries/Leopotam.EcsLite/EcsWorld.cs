@@ -17,6 +17,47 @@ namespace Leopotam.EcsLite {
       /// <summary>The tag bits that hold an entity's type (set by NewEntity).</summary>
       public const ulong EntityTypeBitsMask = 15ul;
 
+      // A tag mask, as the game's numbers have it, holds an entity type in its lowest four bits
+      // (a value, not four flags) and flags in the others: the game's tag constants carry the
+      // type of the entities they belong to (268435457 = type 1 | bit 28), and above bit 19 a
+      // bit means different things on different types. So:
+      // - a required ("all" or "some") mask that names a type matches entities of exactly that
+      //   type (Filter(1ul) is the buildings, Filter(2ul) the settlers), its flags as bits;
+      // - a forbidden mask forbids its flags only (TagsNotSet(type 1 | bit 28) next to
+      //   TagsSet(type 1 | ...) must keep the buildings);
+      // - AddTag and RemoveTag change the flags only, never the entity's type (removing
+      //   type 9 | bit 28 from an inter-world object must leave it one);
+      // - NewEntity and SetTagMask take the whole word, type included.
+
+      [MethodImpl( MethodImplOptions.AggressiveInlining )]
+      static bool IsTypeOf( ulong entityTags, ulong mask ) {
+         ulong type = mask & EntityTypeBitsMask;
+         return type == 0 || (entityTags & EntityTypeBitsMask) == type;
+      }
+
+      /// <summary>The tags hold the mask's type (if it names one) and all of its flags.</summary>
+      [MethodImpl( MethodImplOptions.AggressiveInlining )]
+      internal static bool HasTagsAll( ulong entityTags, ulong mask ) {
+         ulong flags = mask & ~EntityTypeBitsMask;
+         return IsTypeOf( entityTags, mask ) && (entityTags & flags) == flags;
+      }
+
+      /// <summary>
+      /// The tags hold the mask's type (if it names one) and at least one of its flags (a mask
+      /// of a type alone asks for the type).
+      /// </summary>
+      [MethodImpl( MethodImplOptions.AggressiveInlining )]
+      internal static bool HasTagsSome( ulong entityTags, ulong mask ) {
+         ulong flags = mask & ~EntityTypeBitsMask;
+         return mask != 0 && IsTypeOf( entityTags, mask ) && (flags == 0 || (entityTags & flags) != 0);
+      }
+
+      /// <summary>The tags hold none of the mask's flags (its type bits are ignored).</summary>
+      [MethodImpl( MethodImplOptions.AggressiveInlining )]
+      internal static bool HasTagsNone( ulong entityTags, ulong mask ) {
+         return (entityTags & mask & ~EntityTypeBitsMask) == 0;
+      }
+
       /// <summary>
       /// Every live world by its index. Packed entity ids name their world by this index.
       /// </summary>
@@ -67,7 +108,7 @@ namespace Leopotam.EcsLite {
       TagsChangedCallback _onTagsChanged;
       bool _destroyed;
 
-      public EcsWorld( int id, ref Config cfg ) {
+      public EcsWorld( int id, ref readonly Config cfg ) {
          if( id < 0 || id >= MAX_WORLDS ) {
             throw new ArgumentOutOfRangeException( nameof( id ), $"World index {id} outside 0..{MAX_WORLDS - 1}." );
          }
@@ -209,7 +250,7 @@ namespace Leopotam.EcsLite {
       /// <summary>
       /// True when the entity's component bits and tags meet the mask: all included components
       /// present, no excluded one, all required tags set, no forbidden tag set, and at least one
-      /// of the "some" tags set when there are any.
+      /// of the "some" tags set when there are any (tag masks as described at the top).
       /// </summary>
       public static bool IsMaskCompatible( ref Mask.BitMaskData mask, ref EntityData.EntityDataBitmask entity, ulong tags ) {
          ulong c0 = entity.componentBitmask0;
@@ -218,9 +259,9 @@ namespace Leopotam.EcsLite {
             && (c1 & mask.componentMasks[1]) == mask.componentMasks[1]
             && (c0 & mask.componentMasks[2]) == 0
             && (c1 & mask.componentMasks[3]) == 0
-            && (tags & mask.TagMaskSet) == mask.TagMaskSet
-            && (tags & mask.TagMaskNotSet) == 0
-            && (mask.TagMaskSomeSet == 0 || (tags & mask.TagMaskSomeSet) != 0);
+            && HasTagsAll( tags, mask.TagMaskSet )
+            && HasTagsNone( tags, mask.TagMaskNotSet )
+            && (mask.TagMaskSomeSet == 0 || HasTagsSome( tags, mask.TagMaskSomeSet ));
       }
 
       // ---------------------------------------------------------------- entities
@@ -344,19 +385,20 @@ namespace Leopotam.EcsLite {
       }
 
       public bool HasTagAll( int packedEntity, ulong bitmask ) {
-         return (Entities[packedEntity & RAW_ENTITY_MASK].bitmask.tagBitMask & bitmask) == bitmask;
+         return HasTagsAll( Entities[packedEntity & RAW_ENTITY_MASK].bitmask.tagBitMask, bitmask );
       }
 
       public bool HasTagSome( int packedEntity, ulong bitmask ) {
-         return (Entities[packedEntity & RAW_ENTITY_MASK].bitmask.tagBitMask & bitmask) != 0;
+         return HasTagsSome( Entities[packedEntity & RAW_ENTITY_MASK].bitmask.tagBitMask, bitmask );
       }
 
-      public void AddTag( int packedEntity, ulong tag1 ) => ChangeTags( packedEntity, tag1, 0 );
-      public void AddTag( int packedEntity, ulong tag1, ulong tag2 ) => ChangeTags( packedEntity, tag1 | tag2, 0 );
-      public void AddTag( int packedEntity, ulong tag1, ulong tag2, ulong tag3 ) => ChangeTags( packedEntity, tag1 | tag2 | tag3, 0 );
-      public void RemoveTag( int packedEntity, ulong tag1 ) => ChangeTags( packedEntity, 0, tag1 );
-      public void RemoveTag( int packedEntity, ulong tag1, ulong tag2 ) => ChangeTags( packedEntity, 0, tag1 | tag2 );
-      public void RemoveTag( int packedEntity, ulong tag1, ulong tag2, ulong tag3 ) => ChangeTags( packedEntity, 0, tag1 | tag2 | tag3 );
+      // Add and remove change the flags only; the type bits of the tags are ignored.
+      public void AddTag( int packedEntity, ulong tag1 ) => ChangeTags( packedEntity, tag1 & ~EntityTypeBitsMask, 0 );
+      public void AddTag( int packedEntity, ulong tag1, ulong tag2 ) => ChangeTags( packedEntity, (tag1 | tag2) & ~EntityTypeBitsMask, 0 );
+      public void AddTag( int packedEntity, ulong tag1, ulong tag2, ulong tag3 ) => ChangeTags( packedEntity, (tag1 | tag2 | tag3) & ~EntityTypeBitsMask, 0 );
+      public void RemoveTag( int packedEntity, ulong tag1 ) => ChangeTags( packedEntity, 0, tag1 & ~EntityTypeBitsMask );
+      public void RemoveTag( int packedEntity, ulong tag1, ulong tag2 ) => ChangeTags( packedEntity, 0, (tag1 | tag2) & ~EntityTypeBitsMask );
+      public void RemoveTag( int packedEntity, ulong tag1, ulong tag2, ulong tag3 ) => ChangeTags( packedEntity, 0, (tag1 | tag2 | tag3) & ~EntityTypeBitsMask );
 
       /// <summary>Replaces the entity's whole tag mask.</summary>
       public void SetTagMask( int packedEntity, ulong setMask ) {

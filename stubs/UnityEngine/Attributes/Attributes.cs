@@ -11,6 +11,8 @@ namespace UnityEngine {
       public int order { get; set; }
    }
 
+   // also put on properties and methods (interface members) as a note for the reader
+   [AttributeUsage( AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method, Inherited = true, AllowMultiple = false )]
    public class TooltipAttribute : PropertyAttribute {
       public readonly string tooltip;
       public TooltipAttribute( string tooltip ){ this.tooltip = tooltip; }

@@ -116,6 +116,14 @@ namespace UnityEngine {
          if( routine != null && routine.m_Owner == this ) FrameLoop.StopCoroutine( routine );
       }
 
+      // stops the coroutines of this behaviour that were started with this enumerator
+      public void StopCoroutine( IEnumerator routine ){
+         if( routine == null ) return;
+         foreach( Coroutine co in FrameLoop.CoroutinesOf( this ) ){
+            if( co.m_Routine == routine ) FrameLoop.StopCoroutine( co );
+         }
+      }
+
       public void StopAllCoroutines(){
          foreach( Coroutine co in FrameLoop.CoroutinesOf( this ) ) FrameLoop.StopCoroutine( co );
       }

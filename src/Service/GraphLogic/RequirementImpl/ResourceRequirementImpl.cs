@@ -29,7 +29,7 @@ namespace Service.GraphLogic.RequirementImpl
                 // requirement fail.
                 for (int r = 0, count2 = resourcePackage.resources.Count; r < count2; r++)
                 {
-                    Data.ResourceAmount resourceAmount = resourcePackage.resources[r];
+                    global::Data.ResourceAmount resourceAmount = resourcePackage.resources[r];
                     // The expedition's own resource amount is compared against the configured
                     // amount using the requirement's comparison type.
                     if (Comparer.Compare(expeditionMetaData.GetResourceAmount(resourceAmount.ResourceID), data.comparisonType, resourceAmount.Amount))

@@ -71,7 +71,7 @@ namespace Service.Render.Indirect
             animationStateBufferIsDirty = true;
         }
 
-        public void PlayAnimation(uint instanceID, in Assets.MeshAsset.MeshDataBlob.CompressedAnimationData.AnimationMeta clip, bool loop, in Assets.MeshAsset.MeshDataBlob.CompressedAnimationData.AnimationMeta? nextClip)
+        public void PlayAnimation(uint instanceID, in Assets.MeshAsset.MeshDataBlob.CompressedAnimationData.AnimationMeta clip, bool loop, in Assets.MeshAsset.MeshDataBlob.CompressedAnimationData.AnimationMeta? nextClip = null)
         {
             // A following clip applies only to a clip that does not loop; a looping clip never
             // reaches its end, so its nextClip is ignored.

@@ -64,7 +64,7 @@ namespace SharedData.Data.RuinSets
             /// The anchor's direction in the XZ plane after turning it by a further
             /// additionalYRotation degrees; e.g. yRotation 0 and 90 give (1, 0).
             /// </summary>
-            public Vector2 GetDirection(float additionalYRotation)
+            public Vector2 GetDirection(float additionalYRotation = 0f)
             {
                 float radians = (yRotation + additionalYRotation) * Mathf.Deg2Rad;
                 return new Vector2(Mathf.Sin(radians), Mathf.Cos(radians));

@@ -19,7 +19,7 @@ namespace Service.GraphLogic.EventGraph.Consequences
         
         protected override void ExecuteConsequenceLogic(ZoneEvent parentEvent)
         {
-            ZoneMetaData zMD = zoneService.GetZoneMetaData(parentEvent.zoneId);
+            IZoneService.ZoneMetaData zMD = zoneService.GetZoneMetaData(parentEvent.zoneId);
             // Dead zones are left unchanged.
             if (!zMD.IsAlive())
             {

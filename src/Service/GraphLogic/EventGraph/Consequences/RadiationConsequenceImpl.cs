@@ -29,7 +29,7 @@ namespace Service.GraphLogic.EventGraph.Consequences
 
         protected override void ExecuteConsequenceLogic(ZoneEvent parentEvent)
         {
-            ZoneMetaData zMD = zoneService.GetZoneMetaData(parentEvent.zoneId);
+            IZoneService.ZoneMetaData zMD = zoneService.GetZoneMetaData(parentEvent.zoneId);
             // Dead zones do not receive radiation.
             if (!zMD.IsAlive())
             {

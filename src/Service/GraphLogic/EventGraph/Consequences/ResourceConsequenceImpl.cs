@@ -45,7 +45,7 @@ namespace Service.GraphLogic.EventGraph.Consequences
         {
             for (int i = 0, iLen = data.resourceReward.Count; i < iLen; i++)
             {
-                Data.ResourceAmount resource = data.resourceReward[i];
+                global::Data.ResourceAmount resource = data.resourceReward[i];
                 // An Amount of 0 takes the removal branch and removes 0.
                 if (resource.Amount > 0)
                 {

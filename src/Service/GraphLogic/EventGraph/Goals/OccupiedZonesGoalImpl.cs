@@ -108,7 +108,7 @@ namespace Service.GraphLogic.EventGraph.Goals
             {
                 int zoneId = zoneIds[i];
                 // Zones with ZoneSize.None are skipped and never get a ping.
-                if(zoneService.GetZoneSize(zoneId) == Zone.IZoneService.ZoneSize.None)
+                if(zoneService.GetZoneSize(zoneId) == global::Data.ZoneSize.None)
                     continue;
                 
                 Vector3 center = zoneService.GetZoneCenterPosition(zoneIds[i]);

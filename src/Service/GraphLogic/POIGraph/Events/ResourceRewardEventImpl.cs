@@ -7,8 +7,8 @@ using static Service.GraphLogic.GraphLogicServiceImpl;
 using Service.Asset;
 using Service.EntityManager;
 using Service.Expedition;
+using Service.Audio;
 using Service.UI;
-using Service.UI.UIManager;
 using UnityEngine;
 using UserInterface;
 using POIEvent = Graph.POIGraph.Events.ResourceRewardEvent;
@@ -65,7 +65,7 @@ namespace Service.GraphLogic.POIGraph.Events
             // animation and sound.
             if (fluffData == null) fluffData = new POIEventFluffData();
             ModSettings settings = assetService.GetSettings();
-            fluffData.TryOverrideData(settings.animations.defaultLootAnimation, SoundType.West_Expediton_ch_SFX_Loot_Gain);
+            fluffData.TryOverrideData(5, settings.animations.defaultLootAnimation, SoundType.West_Expediton_ch_SFX_Loot_Gain);
             rewardedResources = null;
             return fluffData;
         }

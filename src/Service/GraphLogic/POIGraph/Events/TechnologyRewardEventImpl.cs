@@ -28,11 +28,11 @@ namespace Service.GraphLogic.POIGraph.Events
         {
             // The technology is unlocked before the view opens, and the view reads it by id.
             technologyService.UnlockTechnologyImmediately(data.technologyID);
-            Data.Technology.TechnologyBase techData = assetService.GetTechnology(data.technologyID);
+            global::Data.Technology.TechnologyBase techData = assetService.GetTechnology(data.technologyID);
             // Seed technologies get a different title from all other technologies.
             uiService.OpenView(CanvasType.Expedition, "EXPEDITIONUNLOCK", new UIView_ExpeditionUnlockData_Technology()
             {
-                title = techData is Data.Technology.TechnologySeed ? -274806435 : 1738843640,
+                title = techData is global::Data.Technology.TechnologySeed ? -274806435 : 1738843640,
                 technologyID = data.technologyID
             });
         }
@@ -42,11 +42,11 @@ namespace Service.GraphLogic.POIGraph.Events
         protected override POIEventFluffData ExecuteEndLogic(ActiveExpedition activeExpedition, int explorerEntity, POIEventFluffData fluffData)
         {
             UnityEngine.Vector3 worldPosition = entityManagerService.GetInterWorld().GetTransformComponent(explorerEntity)._position;
-            Data.Technology.TechnologyBase techData = assetService.GetTechnology(data.technologyID);
+            global::Data.Technology.TechnologyBase techData = assetService.GetTechnology(data.technologyID);
             Sprite iconSprite = null;
             // Building technologies show the building's sprite; all others look up a sprite by the
             // technology id.
-            if (techData is Data.Technology.TechnologyBuilding) iconSprite = assetService.GetSprite(((Data.Technology.TechnologyBuilding)techData).building);
+            if (techData is global::Data.Technology.TechnologyBuilding) iconSprite = assetService.GetSprite(((global::Data.Technology.TechnologyBuilding)techData).building);
             else iconSprite = assetService.GetSprite(data.technologyID);
             uiService.BroadcastDataToView(CanvasType.IngameWorld, IngameWorldUIManager.VIEW_NAME_FLY_UPS, new UIFlyUpData_Values()
             {
