@@ -2,9 +2,10 @@ namespace Data
 {
     /// <summary>
     /// One in-game music track: the file played in a zone and its variant for the area between
-    /// zones (null when there is none).
+    /// zones (null when there is none). A value: the audio service keeps a copy of the track it plays
+    /// (none yet: both names null) and clears its copy's names.
     /// </summary>
-    public class IngameMusicFilenames
+    public struct IngameMusicFilenames
     {
         public string zoneFilename;
         public string interzoneMusicFilename;

@@ -78,7 +78,7 @@ namespace UserInterface {
         public UIDefinitionEZ2(UIDefinitionContainer container, object data = null)
             : base(container, data) {
             rootContainer.OnContainerEnabled.AddListener(StartUpdateUI);
-            localizationService.AddLanguageChangedListener(OnLanguageChanged);
+            localizationService.AddLanguageChangedListener(OnLanguageChanged, false);
             UpdateUI();
         }
 

@@ -2,7 +2,8 @@
 // standard input, or from the file after --input, before each frame:
 //   wait N       run N frames
 //   click TEXT   a left click, through the event system, on the active, interactable UI object whose name or
-//                shown text is TEXT (the pointer moves onto it); takes one frame
+//                shown text is TEXT (the pointer moves onto it); takes one frame. TEXT#N clicks the Nth of several
+//                such objects, in the order the screen command lists them
 //   type TEXT    types TEXT into the selected input field (the keyboard's text input); takes one frame
 //   key NAME     presses and releases a key ("Escape", "Enter", "A", "Digit1", "F5", "leftShift", ...), so that the
 //                input actions bound to it fire; takes two frames (the press, then the release)

@@ -3,6 +3,7 @@
 // that take no clicks); the click command finds its object here by name or shown text.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using TMPro;
@@ -34,13 +35,27 @@ namespace Player {
 
       // ---------------- finding the object of a click ----------------
 
-      // the front-most clickable object named TEXT or showing TEXT; null with a problem when there is one that takes no clicks
+      // the front-most clickable object named TEXT or showing TEXT; null with a problem when there is one that takes no clicks.
+      // "TEXT#N" picks the Nth of several such objects (in the order the screen command lists them) when none is named or
+      // shows "TEXT#N" itself, as a person picks one of several alike buttons by where it is.
       internal static GameObject FindClickTarget( string text, out string problem ){
+         GameObject best = FindClickTarget( text, 0, out problem );
+         int hash = text.LastIndexOf( '#' );
+         if( best == null && problem == null && hash > 0 && int.TryParse( text.Substring( hash + 1 ), NumberStyles.None, CultureInfo.InvariantCulture, out int nth ) && nth > 0 ){
+            best = FindClickTarget( text.Substring( 0, hash ), nth, out problem );
+            if( best == null && problem == null ) problem = "there are fewer than " + nth + " active objects named or showing '" + text.Substring( 0, hash ) + "' that take clicks";
+         }
+         return best;
+      }
+
+      // nth 0: the front-most match; else the nth match (counting each click handler once)
+      static GameObject FindClickTarget( string text, int nth, out string problem ){
          problem = null;
          GameObject best = null;
          string refused = null;
          foreach( bool ignoreCase in new[]{ false, true } ){
             StringComparison comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
+            List<GameObject> handlers = new List<GameObject>();
             foreach( Canvas canvas in RootCanvases() ){
                foreach( Transform t in canvas.GetComponentsInChildren<Transform>() ){
                   GameObject go = t.gameObject;
@@ -48,15 +63,23 @@ namespace Player {
                   if( !string.Equals( go.name, text, comparison ) && !( shown != null && string.Equals( shown.Trim(), text, comparison ) ) ) continue;
                   GameObject handler = ExecuteEvents.GetEventHandler<IPointerClickHandler>( go ) ?? ExecuteEvents.GetEventHandler<IPointerDownHandler>( go );
                   if( handler == null ) continue;
+                  if( nth > 0 ){
+                     if( handlers.Contains( handler ) ) continue;
+                     handlers.Add( handler );
+                     if( handlers.Count != nth ) continue;
+                  }
                   string why = WhyNotClickable( handler );
                   if( why != null ){
                      refused ??= "'" + go.name + "' " + why;
+                     if( nth > 0 ) break;
                      continue;
                   }
                   best = go;
+                  if( nth > 0 ) break;
                }
+               if( nth > 0 && ( best != null || refused != null ) ) break;
             }
-            if( best != null ) break;
+            if( best != null || ( nth > 0 && refused != null ) ) break;
          }
          if( best == null ){
             problem = refused;

@@ -31,11 +31,13 @@ namespace GentlyUI.UIElements
             {
                 if (group == value)
                     return;
-                if (group != null)
-                {
-                    group.UnregisterToggle(this);
-                }
+                // the new group is set first: the old group's unregistering asks which group the toggle is in
+                GMToggleGroup oldGroup = group;
                 group = value;
+                if (oldGroup != null)
+                {
+                    oldGroup.UnregisterToggle(this);
+                }
                 if (group != null)
                 {
                     group.RegisterToggle(this);

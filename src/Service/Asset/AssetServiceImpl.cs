@@ -517,7 +517,7 @@ namespace Service.Asset
                     {
                         var zonePath =
                             Path.GetFullPath(Path.Combine(modFolder,
-                                FOLDER_ZONES + "\\" + zoneSize));
+                                FOLDER_ZONES + "/" + zoneSize));
                         await LoadZonePaths(_zonePaths[(int)zoneSize], _zonesIDsPerSize[(int)zoneSize],
                             zonePath);
                     }
@@ -527,7 +527,7 @@ namespace Service.Asset
                     {
                         var zonePath =
                             Path.GetFullPath(Path.Combine(modFolder,
-                                FOLDER_TERRAINSTAMPS + "\\" + zoneSize));
+                                FOLDER_TERRAINSTAMPS + "/" + zoneSize));
                         await LoadTerrainStampPaths(_terrainStampPaths, zonePath);
                     }
 
@@ -1766,6 +1766,7 @@ namespace Service.Asset
             if (Directory.Exists(folder))
             {
                 var files = Directory.GetFiles(folder, "*.sopt", SearchOption.AllDirectories);
+                Array.Sort(files, StringComparer.Ordinal);
 
                 if (files.Length > 0)
                 {

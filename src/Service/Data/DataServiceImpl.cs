@@ -190,7 +190,7 @@ namespace Service.Data
 			}
 		}
 
-		public void OnNewSession() { data = new DataServiceData(); }
+		public void OnNewSession() { data = new DataServiceData(); global::Generator.EZServiceDataStore.AddNewSessionData(data.dataStore, typeof(DataServiceData)); }
 		public void OnExitSession() { }
 		public async Task OnSaveGameLoaded() { await Task.Yield(); }
 

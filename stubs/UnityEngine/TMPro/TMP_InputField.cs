@@ -1,8 +1,8 @@
 // Stand-in for the TextMesh Pro package (TMPro): TMP_InputField and TMP_Dropdown. A selected input field takes
 // the characters typed on the keyboard (its text input, see Keyboard.onTextInput): each is checked against the
 // content type's validation and the character limit, backspace deletes, enter submits (onSubmit) and ends the
-// edit (onEndEdit). A dropdown keeps its options and value; a click opens a list of its options, and clicking
-// one chooses it.
+// edit (onEndEdit); focusing a field selects its whole text (onFocusSelectAll), so what is typed first replaces it.
+// A dropdown keeps its options and value; a click opens a list of its options, and clicking one chooses it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,7 +30,9 @@ namespace TMPro {
       [SerializeField] SubmitEvent m_OnSubmit = new SubmitEvent();
       [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
       [SerializeField] protected string m_Text = "";
+      [SerializeField] bool m_OnFocusSelectAll = true;
       [NonSerialized] bool m_Focused;
+      [NonSerialized] bool m_AllSelected;
 
       public string text {
          get => m_Text;
@@ -101,6 +103,7 @@ namespace TMPro {
       public void ActivateInputField(){
          if( m_Focused || !IsActive() || !IsInteractable() ) return;
          m_Focused = true;
+         m_AllSelected = m_OnFocusSelectAll && m_Text.Length > 0;
          Keyboard.current.onTextInput += OnTextInput;
       }
 
@@ -114,6 +117,9 @@ namespace TMPro {
       void OnTextInput( char ch ){
          if( !m_Focused || !IsInteractable() ) return;
          string t = m_Text;
+         // the selected text goes with the first character typed (enter submits it as it is)
+         if( m_AllSelected && ch != '\n' && ch != '\r' ) t = "";
+         m_AllSelected = false;
          if( TextInputRules.Type( ref t, ch, Rule( m_CharacterValidation ), m_CharacterLimit, m_LineType == LineType.MultiLineNewline ) ){
             m_OnSubmit.Invoke( m_Text );
             DeactivateInputField();
