@@ -44,7 +44,7 @@ namespace Service.Asset
             // Object.Destroy is deferred until the end of the frame, so the textures stay valid
             // for the rest of the current frame.
             Object.Destroy(heightmap);
-            foreach (Texture2D td in textureData)
+            foreach (Texture2D td in textureData ?? new Texture2D[0])
             {
                 if (td != null)
                     Object.Destroy(td);

@@ -27,6 +27,7 @@ namespace Service.Zone
     [EZService]
     public interface IZoneService : IService
     {
+        [EZServiceData]
         public class ZoneServiceData
         {
             public List<ZoneMetaData> zoneMetaData;

@@ -2,6 +2,7 @@ namespace Service.ZoneSpecialization;
 
 using Service.Data;
 
+[global::Generator.EZServiceData]
 public class ServiceData
 {
     /// <summary>
