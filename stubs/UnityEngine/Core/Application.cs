@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: UnityEngine.Application (paths, platform, quitting, log callbacks).
 // dataPath is <root>/src, where root is the nearest folder at or above the working directory that holds
-// Game.sln (else the working directory); persistentDataPath is <root>/persistent.
+// Game.sln (else the working directory); persistentDataPath is <root>/persistent, or the folder that the
+// environment variable PERSISTENT_DATA_PATH names (so that runs and tests keep their saves apart).
 using System;
 using System.Globalization;
 using System.IO;
@@ -48,7 +49,8 @@ namespace UnityEngine {
 
       public static string dataPath => Path.Combine( Root, "src" );
       public static string streamingAssetsPath => Path.Combine( dataPath, "StreamingAssets" );
-      public static string persistentDataPath => Path.Combine( Root, "persistent" );
+      public static string persistentDataPath =>
+         Environment.GetEnvironmentVariable( "PERSISTENT_DATA_PATH" ) ?? Path.Combine( Root, "persistent" );
       public static string temporaryCachePath => Path.Combine( Path.GetTempPath(), "Game" );
 
       // the game's version (the version of its assembly, "Game")
