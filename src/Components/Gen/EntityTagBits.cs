@@ -102,6 +102,14 @@ namespace Components
         public const int BIT_SELECTED = 6;
         public const int BIT_SPAWN_POOLED_INSTANTLY = 22;
         public const int BIT_TIMER_PAUSED = 9;
+
+        /// <summary>
+        /// The TimerSystem's marks (EntityTag): every timer that runs out gets HAS_PRODUCED (no
+        /// system deletes it for that; the destroy tag is MARKED_FOR_DESTRUCTION), a timer that
+        /// pauses on finish gets PRODUCTION_FINISHED and runs again once that is removed.
+        /// </summary>
+        public const int BIT_TIMER_RAN_OUT = 59;
+        public const int BIT_TIMER_PAUSED_ON_FINISH = 37;
         public const int BIT_TIME_ENABLED = 8;
 
         /// <summary>
@@ -132,7 +140,8 @@ namespace Components
         public const ulong TIME_ENABLED = 1ul << BIT_TIME_ENABLED;
 
         /// <summary>
-        /// The entity's timer is paused. Means the same on every entity.
+        /// The entity's timer is paused (TimerService.PauseTimer); the TimerSystem does not read it.
+        /// Means the same on every entity.
         /// </summary>
         public const ulong TIMER_PAUSED = 1ul << BIT_TIMER_PAUSED;
 

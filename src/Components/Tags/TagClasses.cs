@@ -457,8 +457,8 @@ namespace Components
     /// </summary>
     public enum EntityTag
     {
-        MARKED_FOR_DESTRUCTION = EntityTagBits.BIT_MARKED_FOR_DESTRUCTION,
-        PauseTimer = EntityTagBits.BIT_TIMER_PAUSED,
+        MARKED_FOR_DESTRUCTION = EntityTagBits.BIT_TIMER_RAN_OUT,
+        PauseTimer = EntityTagBits.BIT_TIMER_PAUSED_ON_FINISH,
         SpawnPooledInstantly = EntityTagBits.BIT_SPAWN_POOLED_INSTANTLY,
         TimeEnabled = EntityTagBits.BIT_TIME_ENABLED,
     }

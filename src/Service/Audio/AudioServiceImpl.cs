@@ -1764,9 +1764,9 @@ namespace Service.Audio
             // Random.Range with int arguments excludes its upper bound, so any variant can be
             // picked. A sound with no variants would fail on this index.
             var variant = sound.variants[UnityEngine.Random.Range(0, sound.variants.Count)];
-            // Each use pushes back the time at which CleanupSounds may unload this variant by
+            // Each use pushes back the time at which CleanupSounds may unload this sound by
             // another 600 s.
-            variant.killAfterTime = Time.time + DESTROY_SOUNDS_AFTER_USED_FOR_SECONDS;
+            sound.killAfterTime = variant.killAfterTime = Time.time + DESTROY_SOUNDS_AFTER_USED_FOR_SECONDS;
             // Bit 0 turns on looping and bit 1 turns on playOnAwake, and every higher bit is
             // ignored here. For example, 160 and 128 set neither bit, 101 sets loop, 102 sets
             // playOnAwake, and 740 sets neither.
@@ -1797,7 +1797,7 @@ namespace Service.Audio
 
             if (variant.audioClip == null)
             {
-                if (cachedIngameAudio.Count > 1 && this.cachedIngameAudio.LinearAddSortDescending(sound) != -1)
+                if (cachedIngameAudio.Count >= 0 && this.cachedIngameAudio.LinearAddSortDescending(sound) != -1)
                 {
                     var result = await this.LoadSound(variant);
                     CacheStatistics.currentCacheSizeInBytes += result;
