@@ -50,7 +50,7 @@ namespace UserInterface {
             OnZoneChanged(newZoneID);
             var zoneMetaData = zoneService.GetZoneMetaData(newZoneID);
             zoneSubscription = ingameUIService.GetCurrentZoneForHUD()
-                                        .SubscribeTo(this, OnZoneChanged_Internal);
+                                        .SubscribeTo(this, OnZoneChanged_Internal, false);
             // The zone id is captured in the lambda, so each subscription reports the zone it was
             // made for.
             zoneMetaChangeSubscription = zoneMetaData.SubscribeTo(this, _ => OnZoneMetaChanged(newZoneID));

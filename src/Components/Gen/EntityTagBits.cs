@@ -26,8 +26,8 @@ namespace Components
     ///    5: ACTIVE
     ///    6: SELECTED
     ///    7: MARKED_FOR_DESTRUCTION
-    ///    8: TIME_ENABLED
-    ///    9: TIMER_PAUSED
+    ///    8: -
+    ///    9: TIME_ENABLED (TIMER_PAUSED)
     ///   10: DIRTY
     ///   11: HIDDEN
     ///   12: MOVING
@@ -38,9 +38,9 @@ namespace Components
     ///   17: NEEDS_INITIALIZING
     ///   18: FINISHED
     ///   19: TEMPORARY
-    ///   20: DONT_CREATE_GAMEOBJECTS*, STARTUP_ANIMATED*, HEBBUSH(BV)*, VEGETATION_FLAG(BV)*, CREATE_TIMER(B)*, HOUSE(B)*, PRODUCTION_LIMITED_DONE(B)*, SAVEGAME_PLACEHOLDER(B)*, VANISH(B)*
+    ///   20: DONT_CREATE_GAMEOBJECTS*, STARTUP_ANIMATED*, HEBBUSH(BV)*, VEGETATION_FLAG(BV)*, HOUSE(B)*, PRODUCTION_LIMITED_DONE(B)*, SAVEGAME_PLACEHOLDER(B)*, VANISH(B)*
     ///   21: USE_ZONE_COLOR*, UNCLAIMABLE(BTV)*, INTERACTIVE(BV)*, ABANDONED(B)*, CREATOR_BUILDING(B)*, MAIN_NAV_GRAPH_CHECK(B)*, PRODUCTION_QUEUE_REFILLING(B)*, SAWMILL(B)*, WORKING_CHANGED(B)*
-    ///   22: SPAWN_POOLED_INSTANTLY*, BERRY_BUSH(BV)*, IN_BUILDING(BS)*, BUILDING_STATE(B)*, DEPRECATED_BUILDING(B)*, MANUAL_PRODUCTION(B)*, PRODUCTION_SPEED_BUFF(B)*, SPAWN_ENTITY(B)*, WORKING_ON_CURRENT_PRODUCTION(B)*
+    ///   22: SPAWN_POOLED_INSTANTLY*, BERRY_BUSH(BV)*, BUILDING_STATE(B)*, DEPRECATED_BUILDING(B)*, MANUAL_PRODUCTION(B)*, PRODUCTION_SPEED_BUFF(B)*, SPAWN_BLOCKED(B)*, SPAWN_ENTITY(B)*, WORKING_ON_CURRENT_PRODUCTION(B)*
     ///   23: SIMPLIFIED_INITIALIZATION*, BUSH(BV)*, LANDED(BU)*, COARSE_GRID_OUTLINE(B)*, ENTITY_REQUIREMENTS_DONE(B)*, NEW_PRODUCTION(B)*, REGULAR_BUILDING(B)*, START_BUILDING(B)*, WORLD_OCCUPATION(B)*
     ///   24: SELECTABLE_OBJECT*, COLONIST_ACCESSIBLE(BV)*, NUT_BUSH(BV)*, CONNECTED_TO_TOWN_CENTER(B)*, FALLBACK_BUILDING_TYPE(B)*, OPERATIONAL_DRAW_PAUSED(B)*, REQUEST_LOGISTIC_TRANSIT(B)*, STORAGE(B)*
     ///   25: IN_RUNNING_TIMELAPSE*, ENTITY_REQUIREMENTS(BV)*, SEEKING_PATH(BS)*, CONSTRUCTION_NECESSITIES_FULFILLED(B)*, HARVESTER(B)*, OPERATIONAL_DRAW_WARNING(B)*, ROAD_CONNECTION_REQUESTED(B)*, STORAGE_INIT_STEP2(B)*
@@ -101,8 +101,6 @@ namespace Components
         public const int BIT_MARKED_FOR_DESTRUCTION = 7;
         public const int BIT_SELECTED = 6;
         public const int BIT_SPAWN_POOLED_INSTANTLY = 22;
-        public const int BIT_TIMER_PAUSED = 9;
-
         /// <summary>
         /// The TimerSystem's marks (EntityTag): every timer that runs out gets HAS_PRODUCED (no
         /// system deletes it for that; the destroy tag is MARKED_FOR_DESTRUCTION), a timer that
@@ -110,7 +108,7 @@ namespace Components
         /// </summary>
         public const int BIT_TIMER_RAN_OUT = 59;
         public const int BIT_TIMER_PAUSED_ON_FINISH = 37;
-        public const int BIT_TIME_ENABLED = 8;
+        public const int BIT_TIME_ENABLED = 9;
 
         /// <summary>
         /// Something on the entity changed (data subscriptions); cleared every tick. Means the same
@@ -135,15 +133,18 @@ namespace Components
         public const ulong MARKED_FOR_DESTRUCTION = 1ul << BIT_MARKED_FOR_DESTRUCTION;
 
         /// <summary>
-        /// The TimerSystem advances the entity's timer. Means the same on every entity.
+        /// The TimerSystem advances the entity's timer (512, as the game's numbers have it: the
+        /// construction and upgrade process systems add it to a running timer and remove it to
+        /// hold one, the convert init adds it to the timer it makes, the settler zone timers start
+        /// with it). Means the same on every entity.
         /// </summary>
         public const ulong TIME_ENABLED = 1ul << BIT_TIME_ENABLED;
 
         /// <summary>
-        /// The entity's timer is paused (TimerService.PauseTimer); the TimerSystem does not read it.
-        /// Means the same on every entity.
+        /// The same bit as TIME_ENABLED: the TimerService calls it its pause tag, the building
+        /// service and the upgrade process toggle it under this name.
         /// </summary>
-        public const ulong TIMER_PAUSED = 1ul << BIT_TIMER_PAUSED;
+        public const ulong TIMER_PAUSED = TIME_ENABLED;
 
         /// <summary>
         /// Created this tick (init systems pick it up); cleared at the end of every tick. Means the
@@ -199,13 +200,6 @@ namespace Components
         /// Temporary entity, deleted when a savegame is loaded. Means the same on every entity.
         /// </summary>
         public const ulong TEMPORARY = 1ul << 19;
-
-        /// <summary>
-        /// A spawner's timer is still to be created. Used on zone buildings and their
-        /// construction/upgrade timers. No code sets it; it shares its bit with other such tags
-        /// (see the layout above).
-        /// </summary>
-        public const ulong CREATE_TIMER = 1ul << 20;
 
         /// <summary>
         /// No game objects are created for its visuals. Means the same on every entity. No code
@@ -340,11 +334,10 @@ namespace Components
         public const ulong DEPRECATED_BUILDING = 1ul << 22;
 
         /// <summary>
-        /// Inside a building. Used on zone buildings and their construction/upgrade timers,
-        /// settlers. No code sets it; it shares its bit with other such tags (see the layout
-        /// above).
+        /// Holds a spawner back from starting its next spawn. Used on zone buildings. No code sets
+        /// it; it shares its bit with other such tags (see the layout above).
         /// </summary>
-        public const ulong IN_BUILDING = 1ul << 22;
+        public const ulong SPAWN_BLOCKED = 1ul << 22;
 
         /// <summary>
         /// Produces what the player queues. Used on zone buildings and their construction/upgrade
@@ -675,8 +668,11 @@ namespace Components
         public const ulong SPAWN_STAGE_RUNNING = 1ul << 36;
 
         /// <summary>
-        /// A production cycle finished. Used on zone buildings and their construction/upgrade
-        /// timers.
+        /// A production cycle finished: the TimerSystem's mark of a timer that pauses on finish.
+        /// The timer stands until the mark is removed (the convert prepare step; the spawn start
+        /// step as it restarts the timer; the limited production finish step after handing the
+        /// output over); the spawn and production finish steps wait for it. Used on zone
+        /// buildings and their construction/upgrade timers.
         /// </summary>
         public const ulong PRODUCTION_FINISHED = 1ul << 37;
 

@@ -77,11 +77,21 @@ namespace Components
             repeatable = value;
         }
 
+        /// <summary>
+        /// Runs the timer down. A timer that paused on finish and is let go again without a new
+        /// Init (the convert cycle) starts its next cycle, shortened by the time the last one
+        /// overshot.
+        /// </summary>
         public void DecreaseTimer(float deltaTime)
         {
             if (stopped)
             {
                 return;
+            }
+
+            if (pauseOnFinish && timeLeft <= 0f)
+            {
+                RestartTimer(lastExtraTime);
             }
 
             timeLeft -= deltaTime;

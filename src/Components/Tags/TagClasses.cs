@@ -25,7 +25,12 @@ namespace Components
         public const ulong Hebbush = EntityTagBits.HEBBUSH;
         public const ulong House = EntityTagBits.HOUSE;
         public const ulong IdleProduction = EntityTagBits.IDLE;
-        public const ulong InProduction = EntityTagBits.PRODUCING;
+
+        /// <summary>
+        /// The production's cycle timer has run out and stands until its output is handed over.
+        /// </summary>
+        public const ulong InProduction = EntityTagBits.PRODUCTION_FINISHED;
+
         public const ulong MainNavGraphCheck = EntityTagBits.MAIN_NAV_GRAPH_CHECK;
         public const ulong ManualProduction = EntityTagBits.MANUAL_PRODUCTION;
         public const ulong MarkedForCleanupWorld = EntityTagBits.TEMPORARY;
@@ -162,19 +167,31 @@ namespace Components
         public const ulong s_Active = EntityTagBits.ACTIVE;
         public const ulong s_Constructed = EntityTagBits.CONSTRUCTED;
         public const ulong s_ConstructionJobLock = EntityTagBits.CONSTRUCTION_JOB_LOCK;
-        public const ulong s_CreateTimer = EntityTagBits.CREATE_TIMER;
+
+        /// <summary>
+        /// The spawner's timer has run out and stands (SpawnEntitySystem_Start clears it as it
+        /// starts the timer again).
+        /// </summary>
+        public const ulong s_CreateTimer = EntityTagBits.PRODUCTION_FINISHED;
+
         public const ulong s_EntityTypeBuilding = EntityTagBits.TYPE_STATIC;
         public const ulong s_EntityTypeSettler = EntityTagBits.TYPE_SETTLER;
         public const ulong s_EntityTypeVehicle = EntityTagBits.TYPE_UNIT;
         public const ulong s_HasProduction = EntityTagBits.HAS_PRODUCTION;
         public const ulong s_HasStorage = EntityTagBits.STORAGE;
-        public const ulong s_InBuilding = EntityTagBits.IN_BUILDING;
+
+        /// <summary>
+        /// The spawner's timer has run out (SpawnEntitySystem_Finish waits for it). Nothing sets it
+        /// on settlers or storages.
+        /// </summary>
+        public const ulong s_InBuilding = EntityTagBits.PRODUCTION_FINISHED;
+
         public const ulong s_Init = EntityTagBits.TAKE_INPUTS;
         public const ulong s_InitStep1 = EntityTagBits.STORAGE_INIT_STEP1;
         public const ulong s_InitStep2 = EntityTagBits.STORAGE_INIT_STEP2;
         public const ulong s_NavmeshNotAvailable = EntityTagBits.NAVMESH_NOT_AVAILABLE;
         public const ulong s_PendingDeletion = EntityTagBits.MARKED_FOR_DESTRUCTION;
-        public const ulong s_Production = EntityTagBits.PRODUCING;
+        public const ulong s_Production = EntityTagBits.SPAWN_BLOCKED;
         public const ulong s_SlotInventoryInit = EntityTagBits.DIRTY;
         public const ulong s_SpawnStage1Running = EntityTagBits.SPAWN_STAGE_RUNNING;
         public const ulong s_SpawnStage2Finished = EntityTagBits.SPAWN_STAGE_FINISHED;

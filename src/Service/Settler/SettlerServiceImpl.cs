@@ -432,9 +432,9 @@ namespace Service.Settler
 
         public int __CreateSettlerZoneTimer(EZEcsWorld world, int parentEntity, float baseTime, float timerFactor, ulong finishTag)
         {
-            // The entity is created with the flag value 6039, which the inline note ties to
-            // onlyreal plus time service.
-            int timerEntity = world.NewEntity(6039); //onlyreal+timeservice
+            // The flag value 6039, which the inline note ties to onlyreal plus time service,
+            // without the destroy tag 128 that would delete the timer after its first tick.
+            int timerEntity = world.NewEntity(6039ul & ~128ul); //onlyreal+timeservice
             timerService.CreateTimer(parentEntity, timerEntity, baseTime);
             timerService.SetTimerFinishFlag(timerEntity, finishTag);
             timerService.SetBaseValue(timerEntity, timerFactor);

@@ -14,9 +14,10 @@ namespace Service.Timer
         /// <summary>
         /// Gives timerEntity a running timer of the given time. parentEntity is the entity the
         /// timer works for, 0 when the timer belongs to timerEntity itself. The timer starts over
-        /// when it is repeatable, else it goes away once it has run out.
+        /// when it is repeatable (as the settler zone timers, whose systems read their timer after
+        /// each run), else it goes away once it has run out.
         /// </summary>
-        ref TimerComponent CreateTimer(int parentEntity, int timerEntity, float time, bool repeatable = false);
+        ref TimerComponent CreateTimer(int parentEntity, int timerEntity, float time, bool repeatable = true);
         /// <summary>
         /// Adds the flag as a tag to the entity once its timer has run out (not when it is stopped).
         /// </summary>

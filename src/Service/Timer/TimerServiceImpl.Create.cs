@@ -5,7 +5,7 @@ namespace Service.Timer
 {
     public partial class TimerServiceImpl
     {
-        public ref TimerComponent CreateTimer(int parentEntity, int timerEntity, float time, bool repeatable = false)
+        public ref TimerComponent CreateTimer(int parentEntity, int timerEntity, float time, bool repeatable = true)
         {
             var world = EcsUtils.GetGlobalEcsWorld(timerEntity);
 

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Graph.EventGraph.Goals;
+using Newtonsoft.Json;
+using OdinSerializer;
+using Service.Data;
+using Service.FileSystem;
+using Service.MapGeneration;
+using Service.Options;
+using Service.Session;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+   // rules of the services that events and save games rest on, in the booted game (its service data is live)
+   public partial class GameTests {
+      // a goal type the graph logic has no implementation for
+      class UnmappedGoal : Goal {}
+
+      [Fact, Job( 50 )]
+      public void EventGoalsAreCheckedByTypeNegatedAndStored() => game.Run( () => {
+         ImpossibleGoal impossible = new ImpossibleGoal();
+         NegateGoal negated = new NegateGoal{ goal = impossible };
+         Assert.False( game.GraphLogic.IsIntermediateGoalFulfilled( impossible, null ) );
+         Assert.True( game.GraphLogic.IsIntermediateGoalFulfilled( negated, null ) );
+         Assert.False( game.GraphLogic.IsIntermediateGoalFulfilled( new NegateGoal{ goal = negated }, null ) );
+         // the last result of each goal is kept for the event's goal list
+         Assert.True( game.Events.IsGoalFulfilled( negated ) );
+         Assert.False( game.Events.IsGoalFulfilled( impossible ) );
+         // error path: a goal of no known type is logged and never fulfilled
+         Assert.False( game.GraphLogic.IsIntermediateGoalFulfilled( new UnmappedGoal(), null ) );
+         Assert.Contains( "not implemented", game.Errors.Last() );
+      } );
+
+      // the session's service data written and read back as DataService.SaveData and LoadData do (gzip stream),
+      // and through the file system's compression (LoadData without a stream)
+      [Fact, Job( 51 )]
+      public void ServiceDataSurvivesTheSaveGameRoundTrip() => game.Run( () => {
+         game.Data.Get<ISessionService.SessionServiceData>( true ).sessionId = 7;
+         DataServiceImpl.DataServiceData saved = new DataServiceImpl.DataServiceData{ dataStore = game.Data.__GetDataStore() };
+         // as the save gamestate does, the session's folder first
+         game.Files.CreateDirectoryInDomain( FSDomain.SaveGames, "tests" );
+         foreach( bool useStream in new[]{ true, false } ){
+            Assert.True( game.Serializer.SerializeToDisk( saved, "tests/tests.sav", true, DataFormat.Binary, useStream ) );
+            DataServiceImpl.DataServiceData loaded = game.Serializer.DeserializeFromDisk<DataServiceImpl.DataServiceData>( "tests/tests.sav", true, DataFormat.Binary, useStream );
+            Assert.Equal( saved.dataStore.Keys.Select( t => t.FullName ).OrderBy( n => n ), loaded.dataStore.Keys.Select( t => t.FullName ).OrderBy( n => n ) );
+            Assert.Equal( 7, ( (ISessionService.SessionServiceData)loaded.dataStore[typeof( ISessionService.SessionServiceData )] ).sessionId );
+         }
+      } );
+
+      // the sector corners of a map layout generated as the new-game preview does it (global Random seeded by the map seed)
+      List<Vector2> Layout( int seed ){
+         UnityEngine.Random.InitState( seed );
+         Task<IMapGenerationService.MapGeneratorData> generation = game.MapGeneration.GenerateMapLayout( game.Assets, new Vector2( 4096, 4096 ), new Data.SessionOptions( seed ), IMapGenerationService.GenerationSteps.Rivers );
+         game.Until( () => generation.IsCompleted, "the map layout" );
+         IMapGenerationService.MapGeneratorData data = generation.Result;
+         List<Vector2> corners = data.serializationData.sectorData.sectorDCEL.vertices.Select( v => v.position ).ToList();
+         data.roadDetectionColliders.Dispose();
+         data.Dispose();
+         return corners;
+      }
+
+      [Fact, Job( 52 )]
+      public void MapLayoutIsTheSameForTheSameSeedOnly() => game.Run( () => {
+         List<Vector2> layout = Layout( 11 );
+         Assert.NotEmpty( layout );
+         Assert.Equal( layout, Layout( 11 ) );
+         Assert.NotEqual( layout, Layout( 12 ) );
+      } );
+
+      // error path of the options file: one that cannot be read gives the defaults (and is logged), the file is kept
+      [Fact, Job( 53 )]
+      public void BrokenOptionsFileLoadsAsDefaults() => game.Run( () => {
+         string file = Path.Combine( game.PersistentPath, "Config", IOptionsService.FILENAME_OPTIONS );
+         string kept = File.ReadAllText( file );
+         try {
+            File.WriteAllText( file, "{ \"game\": { \"AutoSaveInMinutes\": " );
+            int errors = game.Errors.Count;
+            IOptionsService.OptionsServiceData loaded = SavedOptions();
+            Assert.Equal( 15, loaded.game.AutoSaveInMinutes.Value );
+            Assert.NotNull( loaded.graphics.Texture );
+            Assert.Contains( game.Errors.Skip( errors ), e => e.StartsWith( "Problems loading config-file" ) );
+         } finally {
+            File.WriteAllText( file, kept );
+         }
+      } );
+
+      // the meta file that DataService.SaveData writes beside each save
+      void WriteSaveMeta( int session, int day, bool autosave ){
+         string name = $"session-{session}/{day}.sav";
+         game.Files.CreateDirectoryInDomain( FSDomain.SaveGames, $"session-{session}" );
+         SavegameMetaData meta = new SavegameMetaData{ sessionId = session, date = new DateTime( 2026, 1, day ), fileFormat = 46, filename = name, isAutosave = autosave };
+         game.Files.WriteStringToFileAtDomain( FSDomain.SaveGames, name + ".meta", JsonConvert.SerializeObject( meta ), false );
+      }
+
+      [Fact, Job( 54 )]
+      public void SaveListIsNewestFirstAndOnlyTheNewestAutosavesAreKept() => game.Run( () => {
+         try {
+            for( int day = 1; day <= 5; day++ ) WriteSaveMeta( 7, day, true );
+            WriteSaveMeta( 8, 3, false );
+            game.Sessions.ReloadSavegameMetaData();
+            // sessions by their newest save, saves newest first
+            Assert.Equal( new[]{ "7:5,4,3,2,1", "8:3" }, game.Sessions.GetSortedMetaDataList().Select( l => l[0].sessionId + ":" + string.Join( ",", l.Select( m => m.date.Day ) ) ) );
+
+            // the current session keeps its newest autosaves (3 by default), on disk too
+            game.Data.Get<ISessionService.SessionServiceData>( true ).sessionId = 7;
+            game.Sessions.RemoveOldestAutosaves();
+            game.Sessions.ReloadSavegameMetaData();
+            Assert.Equal( new[]{ 5, 4, 3 }, game.Sessions.GetSortedMetaDataList()[0].Select( m => m.date.Day ) );
+         } finally {
+            game.Sessions.DeleteSession( 7 );
+            game.Sessions.DeleteSession( 8 );
+            game.Sessions.ReloadSavegameMetaData();
+         }
+      } );
+   }
+}
