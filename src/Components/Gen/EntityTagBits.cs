@@ -23,11 +23,11 @@ namespace Components
     /// </para>
     /// <code>
     ///    4: CHANGED
-    ///    5: ACTIVE
+    ///    5: ACTIVE (TIME_ENABLED)
     ///    6: SELECTED
     ///    7: MARKED_FOR_DESTRUCTION
     ///    8: -
-    ///    9: TIME_ENABLED (TIMER_PAUSED)
+    ///    9: TIMER_PAUSED
     ///   10: DIRTY
     ///   11: HIDDEN
     ///   12: MOVING
@@ -101,6 +101,7 @@ namespace Components
         public const int BIT_MARKED_FOR_DESTRUCTION = 7;
         public const int BIT_SELECTED = 6;
         public const int BIT_SPAWN_POOLED_INSTANTLY = 22;
+        public const int BIT_TIMER_PAUSED = 9;
         /// <summary>
         /// The TimerSystem's marks (EntityTag): every timer that runs out gets HAS_PRODUCED (no
         /// system deletes it for that; the destroy tag is MARKED_FOR_DESTRUCTION), a timer that
@@ -108,7 +109,7 @@ namespace Components
         /// </summary>
         public const int BIT_TIMER_RAN_OUT = 59;
         public const int BIT_TIMER_PAUSED_ON_FINISH = 37;
-        public const int BIT_TIME_ENABLED = 9;
+        public const int BIT_TIME_ENABLED = 5;
 
         /// <summary>
         /// Something on the entity changed (data subscriptions); cleared every tick. Means the same
@@ -133,18 +134,19 @@ namespace Components
         public const ulong MARKED_FOR_DESTRUCTION = 1ul << BIT_MARKED_FOR_DESTRUCTION;
 
         /// <summary>
-        /// The TimerSystem advances the entity's timer (512, as the game's numbers have it: the
-        /// construction and upgrade process systems add it to a running timer and remove it to
-        /// hold one, the convert init adds it to the timer it makes, the settler zone timers start
-        /// with it). Means the same on every entity.
+        /// The TimerSystem advances the timers of active entities: ACTIVE, as the game's numbers
+        /// have it (the convert systems' buildings run their timer with nothing but it, the
+        /// construction start copies the building's ACTIVE to its timer). Means the same on every
+        /// entity.
         /// </summary>
         public const ulong TIME_ENABLED = 1ul << BIT_TIME_ENABLED;
 
         /// <summary>
-        /// The same bit as TIME_ENABLED: the TimerService calls it its pause tag, the building
-        /// service and the upgrade process toggle it under this name.
+        /// The TimerService's pause tag (512); the construction and upgrade process steps set it on
+        /// timers that wait for builders and clear it on those that run without. The TimerSystem
+        /// does not read it. Means the same on every entity.
         /// </summary>
-        public const ulong TIMER_PAUSED = TIME_ENABLED;
+        public const ulong TIMER_PAUSED = 1ul << BIT_TIMER_PAUSED;
 
         /// <summary>
         /// Created this tick (init systems pick it up); cleared at the end of every tick. Means the
