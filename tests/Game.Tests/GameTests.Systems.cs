@@ -1,0 +1,157 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Components;
+using Data;
+using Leopotam.EcsLite;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests {
+   // rules of the timers and the production, spawn and settler cycles that run on them: the real systems on a
+   // zone world that the entity manager makes, ticked by hand in steps of a quarter second
+   public partial class GameTests {
+      // a zone world at a slot the session's worlds leave free; a tick runs the timers, then deletes what is
+      // marked for destruction, as a frame of the game does
+      void OnZoneWorld( Action<EZEcsWorld, Action> test ){
+         EZEcsWorld world = game.Entities.CreateWorld<EZEcsWorld>( 0, 40, true );
+         try {
+            Systems.TimerSystem timers = new Systems.TimerSystem( world );
+            Systems.DestroyEntitySystem destroy = new Systems.DestroyEntitySystem( world );
+            timers.PreInit( null );
+            destroy.PreInit( null );
+            test( world, () => { timers.Run( null, 0.25f ); destroy.Run( null, 0.25f ); } );
+         } finally {
+            world.Destroy();
+         }
+      }
+
+      static void Ticks( Action tick, int n ){
+         for( int i = 0; i < n; i++ ) tick();
+      }
+
+      // whether the entity is in the named filter of a real system, as its PreInit made it
+      static bool InFilter( object system, string filter, int entity ){
+         EcsFilter f = (EcsFilter)system.GetType().GetField( filter, BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( system );
+         return f.GetRawEntities().Take( f.GetEntitiesCount() ).Contains( entity );
+      }
+
+      [Fact, Job( 55 )]
+      public void RunOutTimersRepeatOrStandUntilTheirMarkIsRemoved() => game.Run( () => OnZoneWorld( ( world, tick ) => {
+         // a repeatable timer of a building is restarted, not destroyed with its entity
+         int repeating = world.NewEntity( EcsEntityType.STATIC );
+         game.Timers.CreateTimer( 0, repeating, 1f, true );
+         Ticks( tick, 5 );
+         Assert.True( world.IsEntityValid( repeating ) );
+         Assert.False( world.HasTagAll( repeating, EcsTags.Invalidated ) );
+         Assert.Equal( 0.75f, world.GetTimerComponent( repeating ).TimeLeft );
+
+         // a timer that pauses on finish gets PRODUCTION_FINISHED and stands; without it the next cycle runs
+         int pausing = world.NewEntity( EcsEntityType.STATIC );
+         game.Timers.CreateTimer( 0, pausing, 1f, false ).SetPauseOnFinish( true );
+         Ticks( tick, 5 );
+         Assert.True( world.HasTagAll( pausing, EntityTagBits.PRODUCTION_FINISHED ) );
+         Assert.Equal( 0f, world.GetTimerComponent( pausing ).TimeLeft );
+         world.RemoveTag( pausing, EntityTagBits.PRODUCTION_FINISHED );
+         tick();
+         Assert.False( world.HasTagAll( pausing, EntityTagBits.PRODUCTION_FINISHED ) );
+         Assert.Equal( 0.75f, world.GetTimerComponent( pausing ).TimeLeft );
+      } ) );
+
+      [Fact, Job( 56 )]
+      public void SettlerZoneTimerLivesOnAndFiresEveryPeriod() => game.Run( () => OnZoneWorld( ( world, tick ) => {
+         int birth = game.Settlers.__CreateSettlerZoneTimer( world, 0, 1f, 1f, SettlerTimerEntityTags.Birth );
+         Systems.SettlerLifecycleSystem lifecycle = new Systems.SettlerLifecycleSystem( world );
+         lifecycle.PreInit( null );
+         int births = 0;
+         for( int i = 0; i < 10; i++ ){
+            tick();
+            // as the lifecycle system counts a birth
+            if( InFilter( lifecycle, "filterBirth", birth ) ){
+               births++;
+               world.RemoveTag( birth, Tags.BABY_BORN );
+            }
+         }
+         Assert.Equal( 2, births );
+         Assert.True( world.IsEntityValid( birth ) );
+      } ) );
+
+      [Fact, Job( 57 )]
+      public void ConvertBuildingRunsOneCyclePerTimerPeriod() => game.Run( () => OnZoneWorld( ( world, tick ) => {
+         // a constructed, active convert building with the timer that ConvertResourcesSystem_Init gives it
+         int building = world.NewEntity( EcsEntityType.STATIC );
+         world.AddTag( building, EntityTagBits.CONSTRUCTED | EntityTagBits.ACTIVE );
+         world.AddConvertResourcesComponent( building );
+         ref TimerComponent timer = ref world.GetOrAddTimerComponent( building );
+         timer.Init( 1f );
+         timer.SetPauseOnFinish( true );
+         world.AddTag( building, 512ul );
+         Systems.ConvertResourcesSystem_Finish finish = new Systems.ConvertResourcesSystem_Finish( world );
+         finish.PreInit( null );
+         int cycles = 0;
+         for( int i = 0; i < 14; i++ ){
+            tick();
+            finish.Run( null, 0.25f );
+            if( world.HasTagAll( building, 17179869185ul ) ){
+               cycles++;
+               // ConvertResourcesSystem_PrepareProduction once it has taken the inputs
+               world.RemoveTag( building, 17179869185ul, 137438953473ul );
+            }
+         }
+         Assert.Equal( 3, cycles );
+      } ) );
+
+      [Fact, Job( 58 )]
+      public void SpawnerIsFinishedWhenItsTimerRunsOutAndStartsAgain() => game.Run( () => OnZoneWorld( ( world, tick ) => {
+         // the entity it spawned is gone already
+         int spawned = world.NewEntity( EcsEntityType.UNIT );
+         world.DelEntity( spawned );
+         int spawner = world.NewEntity( EcsEntityType.STATIC );
+         world.AddTag( spawner, TagID.s_Constructed | TagID.s_HasProduction );
+         world.AddFieldOfInfluenceComponent( spawner );
+         ref SpawnEntityComponent spawn = ref world.AddSpawnEntityComponent( spawner );
+         spawn.defaultWorkTime = 1f;
+         spawn.allowedSpawnGroundTypes = new GroundType[0];
+         spawn.spawnEntity = spawned;
+         Systems.SpawnEntitySystem_Init init = new Systems.SpawnEntitySystem_Init( world );
+         Systems.SpawnEntitySystem_Start start = new Systems.SpawnEntitySystem_Start( world );
+         Systems.SpawnEntitySystem_Finish finish = new Systems.SpawnEntitySystem_Finish( world );
+         init.PreInit( null );
+         start.PreInit( null );
+         finish.PreInit( null );
+         init.Run( null );
+         Assert.True( InFilter( start, "filterSpawnEntityComponents", spawner ) );
+         // what the start stage does to the tags (the entity it spawns needs a session's worlds)
+         world.AddTag( spawner, TagID.s_SpawnStage1Running );
+         world.RemoveTag( spawner, TagID.s_SpawnStageInit );
+         Ticks( tick, 3 );
+         Assert.False( InFilter( finish, "filterSpawnEntityComponents", spawner ) );
+         tick();
+         Assert.True( InFilter( finish, "filterSpawnEntityComponents", spawner ) );
+         finish.Run( null );
+         Assert.True( world.HasTagAll( spawner, TagID.s_SpawnStage2Finished ) );
+         Assert.True( InFilter( start, "filterSpawnEntityComponents", spawner ) );
+      } ) );
+
+      // a sound's clip is loaded on its first use, and the sound is kept for DESTROY_SOUNDS_AFTER_USED_FOR_SECONDS
+      [Fact, Job( 59 )]
+      public void PlayedSoundIsLoadedAndKeptForItsUnloadTime() => game.Run( () => {
+         IngameSound sound = new IngameSound();
+         sound.variants.Add( new IngameSound.SoundVariant{
+            filename = Path.Combine( Application.streamingAssetsPath, "Mods/Base/Audio/Music/Menu/mainTheme_l.ogg" ), audioType = AudioType.OGGVORBIS
+         } );
+         GameObject holder = new GameObject( "sound" );
+         try {
+            Task play = game.Audio.__PlaySound( holder.AddComponent<AudioSource>(), sound, false );
+            game.Until( () => play.IsCompleted, "the sound to load", 5 );
+            play.GetAwaiter().GetResult();
+            Assert.NotNull( sound.variants[0].audioClip );
+            Assert.InRange( sound.killAfterTime - Time.time, 590f, 600f );
+         } finally {
+            UnityEngine.Object.Destroy( holder );
+         }
+      } );
+   }
+}
