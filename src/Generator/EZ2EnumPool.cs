@@ -164,14 +164,27 @@ namespace EZ2EnumPool
         public const ulong CellProductionModeEntity = EntityTagBits.TYPE_PREVIEW;
         public const ulong IsBuilding = EntityTagBits.IS_BUILDING;
         public const ulong IsInCurrentZone = EntityTagBits.IN_CURRENT_ZONE;
-        public const ulong UIElementShown = EntityTagBits.UI_ELEMENT_SHOWN;
+
+        /// <summary>
+        /// Set with IsBuilding on a building created finished (occupation mode, upgrades): with
+        /// ACTIVE it is the tag set BuildingConstructionSystem_Finish waits for, which finishes
+        /// the building on the next tick (it keeps CONSTRUCTED).
+        /// </summary>
+        public const ulong UIElementShown = EntityTagBits.CONSTRUCTION_STARTED | EntityTagBits.CONSTRUCTED | EntityTagBits.UNDER_CONSTRUCTION;
+
         public const ulong DisplayBuildingAsBlueprint = EntityTagBits.BLUEPRINT;
         public const ulong BuildingIsRunning = EntityTagBits.ACTIVE;
         public const ulong Producing = EntityTagBits.PRODUCING;
         public const ulong Consumes = EntityTagBits.CONSUMES;
         public const ulong HasProduced = EntityTagBits.HAS_PRODUCED;
         public const ulong Storage = EntityTagBits.STORAGE;
-        public const ulong EntityToBeRecalculated = EntityTagBits.NEEDS_RECALCULATION;
+
+        /// <summary>
+        /// SetBuildingActive switches this on the building and its construction timer: ACTIVE, which
+        /// the construction start waits for and the construction inspector shows.
+        /// </summary>
+        public const ulong EntityToBeRecalculated = EntityTagBits.ACTIVE;
+
         public const ulong BuffHasProximity = EntityTagBits.BUFF_PROXIMITY;
         public const ulong BuffHasHousingProximity = EntityTagBits.BUFF_HOUSING_PROXIMITY;
         public const ulong CoarseGridOutline = EntityTagBits.COARSE_GRID_OUTLINE;

@@ -12,7 +12,7 @@ namespace UserInterface
 	/// <summary>
 	/// Road type menu; a road can only be picked when its technology is unlocked.
 	/// </summary>
-	public class UIDef_ActionMenu_Roads : UIDefinitionEZ2
+	public partial class UIDef_ActionMenu_Roads : UIDefinitionEZ2
 	{
 		[InjectService]
 		private IAssetService assetService;

@@ -4,6 +4,10 @@
 //   click TEXT   a left click, through the event system, on the active, interactable UI object whose name or
 //                shown text is TEXT (the pointer moves onto it); takes one frame. TEXT#N clicks the Nth of several
 //                such objects, in the order the screen command lists them
+//   click @X,Y   a left click at screen point X,Y (pixels from the lower left corner): the pointer moves there, then
+//                the mouse button goes down and up, one frame each (three frames); over the game view the game's
+//                input actions take it (placing, selecting), over a UI object that object takes the click too
+//   point X,Y    moves the pointer to screen point X,Y (over the game view or the UI object there); takes one frame
 //   type TEXT    types TEXT into the selected input field (the keyboard's text input); takes one frame
 //   key NAME     presses and releases a key ("Escape", "Enter", "A", "Digit1", "F5", "leftShift", ...), so that the
 //                input actions bound to it fire; takes two frames (the press, then the release)
@@ -35,6 +39,7 @@ namespace Player {
             s_KeyToRelease = null;
             return;
          }
+         if( InputPointer.StepClickAt() ) return;
          if( s_WaitFrames > 0 ){
             s_WaitFrames--;
             return;
@@ -90,7 +95,15 @@ namespace Player {
                s_WaitFrames = n - 1;
                return true;
             case "click":
-               if( !InputPointer.Click( argument, out string problem ) ) Console.Error.WriteLine( "! click " + argument + ": " + problem );
+               string problem;
+               if( argument.StartsWith( "@" ) ){
+                  if( !InputPointer.ClickAt( argument, out problem ) ) Console.Error.WriteLine( "! click " + argument + ": " + problem );
+                  return true;
+               }
+               if( !InputPointer.Click( argument, out problem ) ) Console.Error.WriteLine( "! click " + argument + ": " + problem );
+               return true;
+            case "point":
+               if( !InputPointer.PointAt( argument, out problem ) ) Console.Error.WriteLine( "! point " + argument + ": " + problem );
                return true;
             case "type":
                if( !TypeText( argument, out problem ) ) Console.Error.WriteLine( "! type " + argument + ": " + problem );

@@ -2,7 +2,9 @@
 // the UI object by name or shown text, moves the pointer onto it and sends the events that Unity's input modules
 // send for a left click: exit and enter as the pointer moves, then down, up and click, to the handlers on the
 // object and up its parents (ExecuteEvents). The object stays under the pointer until the next click, so the
-// event system reports the pointer over UI while it is active.
+// event system reports the pointer over UI while it is active. The point and click @ commands put the pointer at
+// screen coordinates instead: over the front-most UI object there (the canvases' raycasters), else over the game
+// view, where the game's input actions take the mouse button and its position.
 using System;
 using System.Collections.Generic;
 using TMPro;
@@ -61,6 +63,85 @@ namespace Player {
          return false;
       }
 
+      // ---------------- the pointer over the game view: point X,Y and click @X,Y ----------------
+
+      // a click at a screen point still to finish: its press, then its release, each in a frame of its own
+      static int s_ClickStep;
+
+      // moves the mouse to the screen point; the pointer is then over the front-most UI object there, or over
+      // the game view when there is none
+      public static bool PointAt( string argument, out string problem ){
+         if( !ParsePoint( argument, out Vector2 position, out problem ) ) return false;
+         Module().MoveTo( position );
+         return true;
+      }
+
+      // a left click at the screen point, as a person's: the pointer moves there (this frame), the button goes
+      // down (next frame) and up (the frame after). The game's input actions see the mouse button; a UI object
+      // under the point takes the UI click as well
+      public static bool ClickAt( string argument, out string problem ){
+         if( !PointAt( argument, out problem ) ) return false;
+         s_ClickStep = 1;
+         return true;
+      }
+
+      // runs the press or release of a click at a point; true when it took this frame
+      public static bool StepClickAt(){
+         if( s_ClickStep == 0 ) return false;
+         InputPointer module = Module();
+         PointerEventData pointer = module.Pointer;
+         GameObject over = pointer.pointerEnter != null && pointer.pointerEnter.activeInHierarchy ? pointer.pointerEnter : null;
+         if( s_ClickStep == 1 ){
+            InputSystem.QueueDeltaStateEvent( Mouse.current.leftButton, 1f );
+            s_ClickStep = 2;
+         } else {
+            InputSystem.QueueDeltaStateEvent( Mouse.current.leftButton, 0f );
+            if( over != null ) module.ClickOn( over, pointer.position );
+            s_ClickStep = 0;
+         }
+         return true;
+      }
+
+      // "X,Y" or "X Y", in screen pixels from the lower left corner
+      static bool ParsePoint( string argument, out Vector2 position, out string problem ){
+         position = Vector2.zero;
+         string[] parts = argument.TrimStart( '@' ).Split( new[]{ ',', ' ' }, StringSplitOptions.RemoveEmptyEntries );
+         if( parts.Length != 2
+             || !float.TryParse( parts[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float x )
+             || !float.TryParse( parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float y ) ){
+            problem = "expected screen coordinates X,Y, got '" + argument + "'";
+            return false;
+         }
+         if( x < 0 || y < 0 || x > Screen.width || y > Screen.height ){
+            problem = "the point lies off the screen (" + Screen.width + "x" + Screen.height + ")";
+            return false;
+         }
+         position = new Vector2( x, y );
+         problem = null;
+         return true;
+      }
+
+      void MoveTo( Vector2 position ){
+         PointerEventData pointer = Pointer;
+         pointer.delta = position - pointer.position;
+         pointer.position = position;
+         InputSystem.QueueDeltaStateEvent( Mouse.current.position, position );
+         List<RaycastResult> hits = new List<RaycastResult>();
+         eventSystem.RaycastAll( pointer, hits );
+         GameObject over = hits.Count > 0 ? hits[0].gameObject : null;
+         if( over == null ) MoveOff( pointer );
+         else MoveOnto( pointer, over );
+      }
+
+      // the pointer leaves the UI object it was over (exit up its parents)
+      static void MoveOff( PointerEventData pointer ){
+         for( Transform t = pointer.pointerEnter != null ? pointer.pointerEnter.transform : null; t != null; t = t.parent ){
+            ExecuteEvents.Execute( t.gameObject, pointer, ExecuteEvents.pointerExitHandler );
+         }
+         pointer.pointerEnter = null;
+         pointer.hovered.Clear();
+      }
+
       // the selected object holds an input field that takes typing
       public static bool HasSelectedInputField(){
          GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
@@ -83,9 +164,10 @@ namespace Player {
          return module;
       }
 
-      void ClickOn( GameObject target ){
+      void ClickOn( GameObject target ) => ClickOn( target, InputScreen.ScreenCenter( target ) );
+
+      void ClickOn( GameObject target, Vector2 position ){
          PointerEventData pointer = Pointer;
-         Vector2 position = InputScreen.ScreenCenter( target );
          pointer.delta = position - pointer.position;
          pointer.position = position;
          pointer.button = PointerEventData.InputButton.Left;

@@ -10,7 +10,15 @@ namespace Components
     {
         [InjectService] private IEntityManagerService em;
 
-        private Data.WorldInfo worldInfo;
+        // Saved with the world, which has no formatter of its own and is read field by field.
+        [UnityEngine.SerializeField] private Data.WorldInfo worldInfo;
+
+        /// <summary>A world read from a save was made without its constructor: its services are injected here.</summary>
+        [System.Runtime.Serialization.OnDeserialized]
+        private void InjectServicesAfterLoad()
+        {
+            Framework.Core.GetInstance().InjectServicesFor(this, true);
+        }
 
         public EcsPool<TransformComponent> pTransformComponent;
         public EcsPool<RenderComponent> pRenderComponent;

@@ -44,8 +44,8 @@ namespace Components
     ///   23: SIMPLIFIED_INITIALIZATION*, BUSH(BV)*, LANDED(BU)*, COARSE_GRID_OUTLINE(B)*, ENTITY_REQUIREMENTS_DONE(B)*, NEW_PRODUCTION(B)*, REGULAR_BUILDING(B)*, START_BUILDING(B)*, WORLD_OCCUPATION(B)*
     ///   24: SELECTABLE_OBJECT*, COLONIST_ACCESSIBLE(BV)*, NUT_BUSH(BV)*, CONNECTED_TO_TOWN_CENTER(B)*, FALLBACK_BUILDING_TYPE(B)*, OPERATIONAL_DRAW_PAUSED(B)*, REQUEST_LOGISTIC_TRANSIT(B)*, STORAGE(B)*
     ///   25: IN_RUNNING_TIMELAPSE*, ENTITY_REQUIREMENTS(BV)*, SEEKING_PATH(BS)*, CONSTRUCTION_NECESSITIES_FULFILLED(B)*, HARVESTER(B)*, OPERATIONAL_DRAW_WARNING(B)*, ROAD_CONNECTION_REQUESTED(B)*, STORAGE_INIT_STEP2(B)*
-    ///   26: GRAPHICS_SET_PREFAB*, HAS_ITERATIONS(BV)*, STRUCTURE(BV)*, CONSUMES(B)*, HAS_PRODUCTION(B)*, PRODUCING(B)*, RUBBLE(B)*, USE_INVENTORY(B)*
-    ///   27: UI_ELEMENT_SHOWN(B)
+    ///   26: GRAPHICS_SET_PREFAB*, HAS_ITERATIONS(BV)*, STRUCTURE(BV)*, CONSUMES(B)*, PRODUCING(B)*, RUBBLE(B)*, USE_INVENTORY(B)*
+    ///   27: HAS_PRODUCTION(B)
     ///   28: ADULT(S), CONSTRUCTION_STARTED(B), EXPEDITION_ASSET(P), EXPLORER(U), PLANT(V)
     ///   29: CONSTRUCTED(B), TREE(V)
     ///   30: SCRAP(BVP)
@@ -66,7 +66,7 @@ namespace Components
     ///   45: NEEDS_ENTITIES(B), VEHICLE(U)*
     ///   46: LIMIT_REACHED(B), TRANSPORTER(U)*, TREE_GROWING(V)*
     ///   47: CONSTRUCTION_SITE(B), SPAWN_CHILD_COMPLETED(V)*, TRADE_ROUTE_ENTITY(U)*
-    ///   48: REQUIREMENTS_PENDING(B), RESOURCE_REFERENCE(V)*, STARTER(U)*
+    ///   48: RESOURCE_REFERENCE(V)*, STARTER(U)*
     ///   49: BUILDING_DEFINITION(B), RESOURCES_PROCESSOR(U)*, RESOURCE_NODE(V)*
     ///   50: PATHFIND(U)*, REPRODUCTION_ORIGIN(V)*, REQUEST_BUILDING_FLUFF(B)
     ///   51: BLUEPRINT(B), ON_TRADE_ROUTE(U)*, ORE(V)*
@@ -74,8 +74,8 @@ namespace Components
     ///   53: FIRST_PERSON_HUMAN(U)*, NATURE_QUERY(V)*, PRIORITY(B), VISUALS_MORPH_REQUIRE_INIT(S)*
     ///   54: DRONE(U)*, HARVESTABLE(V)*, PRODUCTION_ON_HOLD(B), VISUALS_IN_INVENTORY(S)*
     ///   55: AGGRESSIVE(V)*, CARRIES_SETTLERS(U)*, NEEDS_RECIPE_ELEMENT_INITIALIZATION(B), STUCK(S)*
-    ///   56: BANDIT(U)*, NEEDS_RECALCULATION(B), REQUEST_PATH(S)*, RESPAWN_DESTROYED_CHILD(V)
-    ///   57: PATHFINDER(SU)*, NEEDS_PRODUCTION_CHECK(B), PREPARED(V)
+    ///   56: BANDIT(U)*, REQUEST_PATH(S)*, RESPAWN_DESTROYED_CHILD(V)
+    ///   57: PATHFINDER(SU)*, PREPARED(V)
     ///   58: NAVMESH_NOT_AVAILABLE(SU)*, HAS_PRODUCTION_PIPELINE(B), PRECALC_AS_INSTANT(V), REMOVE_CORPSE(T)
     ///   59: INITIAL_HEALTH_VALUES(UP)*, DESTROY_ON_TIMER_END(T), HAS_CHILD_REQUEST(V), HAS_PRODUCED(B), JUST_ARRIVED(S)*
     ///   60: BUFF_PROXIMITY(B), COMPLEX_MESH_RENDERING(V), DEATH_CHILD(T), IMPORTANT_FOR_SETTLER_COUNT(S)*, TRANSFORM_DRIVEN(U)
@@ -557,12 +557,6 @@ namespace Components
         public const ulong HAS_ITERATIONS = 1ul << 26;
 
         /// <summary>
-        /// A production building. Used on zone buildings and their construction/upgrade timers. No
-        /// code sets it; it shares its bit with other such tags (see the layout above).
-        /// </summary>
-        public const ulong HAS_PRODUCTION = 1ul << 26;
-
-        /// <summary>
         /// The building is producing / working. Used on zone buildings and their
         /// construction/upgrade timers. No code sets it; it shares its bit with other such tags
         /// (see the layout above).
@@ -589,10 +583,11 @@ namespace Components
         public const ulong USE_INVENTORY = 1ul << 26;
 
         /// <summary>
-        /// A world UI element is shown for the building. Used on zone buildings and their
+        /// A production building (convert buildings from their definition, consume buildings when
+        /// set up): the production finish delivers its output. Used on zone buildings and their
         /// construction/upgrade timers.
         /// </summary>
-        public const ulong UI_ELEMENT_SHOWN = 1ul << 27;
+        public const ulong HAS_PRODUCTION = 1ul << 27;
 
         /// <summary>
         /// A construction or destruction timer works on the building. Used on zone buildings and
@@ -647,14 +642,14 @@ namespace Components
         public const ulong STORAGE_INIT_STEP1 = 1ul << 33;
 
         /// <summary>
-        /// A producer takes the inputs of its next cycle. Used on zone buildings and their
-        /// construction/upgrade timers.
+        /// A producer takes the inputs of its next cycle; set with the delivery of an output, so
+        /// that it is delivered once. Used on zone buildings and their construction/upgrade timers.
         /// </summary>
         public const ulong TAKE_INPUTS = 1ul << 34;
 
         /// <summary>
-        /// The producer has nothing to do (output delivered, empty work area, no cells). Used on
-        /// zone buildings and their construction/upgrade timers.
+        /// A cell production without cells has nothing to do; the convert prepare step waits. Used
+        /// on zone buildings and their construction/upgrade timers.
         /// </summary>
         public const ulong IDLE = 1ul << 35;
 
@@ -764,12 +759,6 @@ namespace Components
         /// Can serve a trade route. Used on units.
         /// </summary>
         public const ulong TRADE_ROUTE_ENTITY = 1ul << 47;
-
-        /// <summary>
-        /// The building waits for at least one requirement (resources, entities, limit). Used on
-        /// zone buildings and their construction/upgrade timers.
-        /// </summary>
-        public const ulong REQUIREMENTS_PENDING = 1ul << 48;
 
         /// <summary>
         /// A resource reference for queries. Used on vegetation-world entities.
@@ -912,12 +901,6 @@ namespace Components
         public const ulong BANDIT = 1ul << 56;
 
         /// <summary>
-        /// The building's buffs are recalculated. Used on zone buildings and their
-        /// construction/upgrade timers.
-        /// </summary>
-        public const ulong NEEDS_RECALCULATION = 1ul << 56;
-
-        /// <summary>
         /// A settler figure that walks paths. Used on settlers.
         /// </summary>
         public const ulong REQUEST_PATH = 1ul << 56;
@@ -926,12 +909,6 @@ namespace Components
         /// Respawns a destroyed child. Used on vegetation-world entities.
         /// </summary>
         public const ulong RESPAWN_DESTROYED_CHILD = 1ul << 56;
-
-        /// <summary>
-        /// The producer's requirements and output are checked in this cycle. Used on zone buildings
-        /// and their construction/upgrade timers.
-        /// </summary>
-        public const ulong NEEDS_PRODUCTION_CHECK = 1ul << 57;
 
         /// <summary>
         /// A pathfinder. Used on settlers, units.
@@ -976,7 +953,9 @@ namespace Components
         public const ulong HAS_CHILD_REQUEST = 1ul << 59;
 
         /// <summary>
-        /// The building produced at least once. Used on zone buildings and their
+        /// A timer of the building ran out (the TimerSystem's mark) or a requirement was added: the
+        /// production finish delivers the output and removes it, the resource requirements system
+        /// takes the resources the building waits for. Used on zone buildings and their
         /// construction/upgrade timers.
         /// </summary>
         public const ulong HAS_PRODUCED = 1ul << 59;

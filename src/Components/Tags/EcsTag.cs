@@ -29,7 +29,7 @@ namespace EcsTag.Building
         NeedsInitializing = EntityTagBits.NEEDS_INITIALIZING,
         Finished = EntityTagBits.FINISHED,
         Temporary = EntityTagBits.TEMPORARY,
-        UiElementShown = EntityTagBits.UI_ELEMENT_SHOWN,
+        HasProduction = EntityTagBits.HAS_PRODUCTION,
         ConstructionStarted = EntityTagBits.CONSTRUCTION_STARTED,
         Constructed = EntityTagBits.CONSTRUCTED,
         Scrap = EntityTagBits.SCRAP,
@@ -50,7 +50,6 @@ namespace EcsTag.Building
         NeedsEntities = EntityTagBits.NEEDS_ENTITIES,
         LimitReached = EntityTagBits.LIMIT_REACHED,
         ConstructionSite = EntityTagBits.CONSTRUCTION_SITE,
-        RequirementsPending = EntityTagBits.REQUIREMENTS_PENDING,
         BuildingDefinition = EntityTagBits.BUILDING_DEFINITION,
         RequestBuildingFluff = EntityTagBits.REQUEST_BUILDING_FLUFF,
         Blueprint = EntityTagBits.BLUEPRINT,
@@ -58,8 +57,6 @@ namespace EcsTag.Building
         Priority = EntityTagBits.PRIORITY,
         ProductionOnHold = EntityTagBits.PRODUCTION_ON_HOLD,
         NeedsRecipeElementInitialization = EntityTagBits.NEEDS_RECIPE_ELEMENT_INITIALIZATION,
-        NeedsRecalculation = EntityTagBits.NEEDS_RECALCULATION,
-        NeedsProductionCheck = EntityTagBits.NEEDS_PRODUCTION_CHECK,
         HasProductionPipeline = EntityTagBits.HAS_PRODUCTION_PIPELINE,
         HasProduced = EntityTagBits.HAS_PRODUCED,
         BuffProximity = EntityTagBits.BUFF_PROXIMITY,
@@ -79,10 +76,11 @@ namespace EcsTag.Building
         public const ulong CHANGED_OTHER_1 = ChangedComponent.ChangedFlags.Proximity;
 
         /// <summary>
-        /// Set while the building waits for a requirement (AddRequirementTag); dropped when no
-        /// requirement is left.
+        /// Set while the building waits for a requirement (AddRequirementTag), dropped when no
+        /// requirement is left: the production check (NeedsProductionCheck), so that the resource
+        /// requirements system takes what the building waits for.
         /// </summary>
-        public const ulong IS_BUILDING = EntityTagBits.REQUIREMENTS_PENDING;
+        public const ulong IS_BUILDING = EntityTagBits.HAS_PRODUCED;
 
         /// <summary>
         /// Cleared when a new requirement is added: its requirements are no longer all met.

@@ -24,7 +24,13 @@ namespace Components
         public const ulong HasProductionPipeline = EntityTagBits.HAS_PRODUCTION_PIPELINE;
         public const ulong Hebbush = EntityTagBits.HEBBUSH;
         public const ulong House = EntityTagBits.HOUSE;
-        public const ulong IdleProduction = EntityTagBits.IDLE;
+
+        /// <summary>
+        /// Set by the production finish once the output is delivered: the producer takes the inputs
+        /// of its next cycle (the convert prepare step clears it).
+        /// </summary>
+        public const ulong IdleProduction = EntityTagBits.TAKE_INPUTS;
+
 
         /// <summary>
         /// The production's cycle timer has run out and stands until its output is handed over.
@@ -36,7 +42,13 @@ namespace Components
         public const ulong MarkedForCleanupWorld = EntityTagBits.TEMPORARY;
         public const ulong NatureQuery = EntityTagBits.NATURE_QUERY;
         public const ulong NeedsIterationCheck = EntityTagBits.NEEDS_ITERATION_CHECK;
-        public const ulong NeedsProductionCheck = EntityTagBits.NEEDS_PRODUCTION_CHECK;
+
+        /// <summary>
+        /// The producer's timer ran out (the TimerSystem's mark) or a requirement was added: its
+        /// output is delivered, its resource requirements are taken.
+        /// </summary>
+        public const ulong NeedsProductionCheck = EntityTagBits.HAS_PRODUCED;
+
         public const ulong NeedsRecipeElementInitialization = EntityTagBits.NEEDS_RECIPE_ELEMENT_INITIALIZATION;
         public const ulong NewProduction = EntityTagBits.NEW_PRODUCTION;
         public const ulong NutBush = EntityTagBits.NUT_BUSH;
@@ -113,9 +125,9 @@ namespace Components
         public const ulong persistent = EntityTagBits.DIRTY;
 
         /// <summary>
-        /// The consumer takes the inputs of its next cycle.
+        /// A producer (consume buildings get it when set up, other producers from their definition).
         /// </summary>
-        public const ulong productive = EntityTagBits.TAKE_INPUTS;
+        public const ulong productive = EntityTagBits.HAS_PRODUCTION;
 
         /// <summary>
         /// On a construction timer the constructed bit marks the running timer (as

@@ -11,8 +11,10 @@ namespace Utils.DCEL
         /// </summary>
         public delegate bool FilterCondition(HalfEdge edge);
 
-        protected readonly DoublyConnectedEdgeList dcel;
-        private bool registered = true;
+        // Saved with the element (the sector DCEL is part of a savegame), so that a loaded element
+        // still knows its edge list and whether it is registered there.
+        [UnityEngine.SerializeField] protected readonly DoublyConnectedEdgeList dcel;
+        [UnityEngine.SerializeField] private bool registered = true;
 
         public object userData;
 

@@ -24,8 +24,9 @@ namespace Leopotam.EcsLite {
       // keeps some) stay valid until the storage is replaced; the world then tells its listeners.
       static readonly bool Pinnable = !RuntimeHelpers.IsReferenceOrContainsReferences<T>();
 
-      readonly EcsWorld _world;
-      readonly int _id;
+      // Kept in saves written field by field, so a pool read back belongs to its world again.
+      [UnityEngine.SerializeField] readonly EcsWorld _world;
+      [UnityEngine.SerializeField] readonly int _id;
 
       // Public fields: the game's save formatter reads and replaces them. Slot 0 of the dense
       // array is never used, so a sparse entry of 0 means "no component".

@@ -89,20 +89,22 @@ namespace Leopotam.EcsLite {
       public string Name;
       public int _poolsCount;
 
-      internal IEcsPool[] _pools;
-      readonly Dictionary<Type, IEcsPool> _poolHashes;
-      internal readonly int _poolDenseSize;
-      internal readonly int _poolRecycledSize;
+      // Kept in saves written field by field (worlds without a formatter of their own); the rest
+      // below is rebuilt after such a world is read (RestoreAfterDeserialization).
+      [UnityEngine.SerializeField] internal IEcsPool[] _pools;
+      Dictionary<Type, IEcsPool> _poolHashes;
+      [UnityEngine.SerializeField] internal readonly int _poolDenseSize;
+      [UnityEngine.SerializeField] internal readonly int _poolRecycledSize;
 
-      readonly Dictionary<(Type, Mask.BitMaskData), EcsFilter> _filterCache = new Dictionary<(Type, Mask.BitMaskData), EcsFilter>();
+      Dictionary<(Type, Mask.BitMaskData), EcsFilter> _filterCache = new Dictionary<(Type, Mask.BitMaskData), EcsFilter>();
       // Filters that name a component, by (bitmask word, bit index); filters with tag conditions.
-      readonly List<EcsFilter>[] _filtersByComponentBit = new List<EcsFilter>[128];
-      readonly List<EcsFilter> _filtersWithTags = new List<EcsFilter>();
-      readonly List<EcsFilter> _filtersWithoutIncludes = new List<EcsFilter>();
-      readonly List<EcsFilter> _changedFilters = new List<EcsFilter>();
-      readonly Stack<Mask> _masksPool = new Stack<Mask>();
+      List<EcsFilter>[] _filtersByComponentBit = new List<EcsFilter>[128];
+      List<EcsFilter> _filtersWithTags = new List<EcsFilter>();
+      List<EcsFilter> _filtersWithoutIncludes = new List<EcsFilter>();
+      List<EcsFilter> _changedFilters = new List<EcsFilter>();
+      Stack<Mask> _masksPool = new Stack<Mask>();
 
-      readonly List<Action<Type, EcsWorld>> _worldChangedListeners = new List<Action<Type, EcsWorld>>();
+      List<Action<Type, EcsWorld>> _worldChangedListeners = new List<Action<Type, EcsWorld>>();
       EntityChangedCallback _onEntityChanged;
       ComponentChangedCallback _onComponentChanged;
       TagsChangedCallback _onTagsChanged;
@@ -124,6 +126,31 @@ namespace Leopotam.EcsLite {
          _worldIdx = id;
          worldBitmask = (id + 1) << WORLD_SHIFT;
          worlds[id] = this;
+      }
+
+      /// <summary>
+      /// A world read field by field from a save is made without its constructor: its saved
+      /// fields (entities, tags, pools with their components and bits) are there, its pool lookup
+      /// and filters are made anew here. Change callbacks are set again by their owner.
+      /// </summary>
+      [System.Runtime.Serialization.OnDeserialized]
+      void RestoreAfterDeserialization() {
+         _pools ??= new IEcsPool[64];
+         _recycledEntities ??= new Queue<int>( 64 );
+         Entities ??= new EntityData[Config.EntitiesDefault];
+         _poolHashes = new Dictionary<Type, IEcsPool>( Math.Max( 64, _poolsCount ) );
+         for( int i = 0; i < _poolsCount && i < _pools.Length; i++ ) {
+            if( _pools[i] != null ) {
+               _poolHashes[_pools[i].GetComponentType()] = _pools[i];
+            }
+         }
+         _filterCache = new Dictionary<(Type, Mask.BitMaskData), EcsFilter>();
+         _filtersByComponentBit = new List<EcsFilter>[128];
+         _filtersWithTags = new List<EcsFilter>();
+         _filtersWithoutIncludes = new List<EcsFilter>();
+         _changedFilters = new List<EcsFilter>();
+         _masksPool = new Stack<Mask>();
+         _worldChangedListeners = new List<Action<Type, EcsWorld>>();
       }
 
       /// <summary>The index of this world in the world table.</summary>

@@ -1,0 +1,21 @@
+using GentlyUI.UIElements;
+
+namespace UserInterface
+{
+    public partial class UIDef_ActionMenu_Roads
+    {
+        /// <summary>
+        /// Every road type of the settings, one toggle each in a horizontal pooled list; the
+        /// toggles share one group, whose active toggle starts the road build mode.
+        /// </summary>
+        public override void CreateUI(object data = null)
+        {
+            base.CreateUI(data);
+            allRoads = assetService.GetSettings().roads.roadTypes;
+            // The group exists before the items are bound, as OnUpdateItem puts each toggle into it.
+            pooledScrollView = AddHorizontalPooledScrollView<UIRoadToggle>(Prefab, 0, OnUpdateItem, 1, 100f, OnReturnItem);
+            toggleGroup = pooledScrollView.ItemContainer.AddToggleGroup(true);
+            pooledScrollView.UpdateItemCount(allRoads.Length);
+        }
+    }
+}
