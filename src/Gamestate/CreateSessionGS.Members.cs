@@ -8,5 +8,7 @@ namespace Gamestate
         // exist.
         private EZInterWorld interWorld;
         private EZMiscWorld miscWorld;
+
+        [Framework.Services.InjectService] private Service.Roads.IRoadsService roadsService;
     }
 }

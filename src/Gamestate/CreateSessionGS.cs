@@ -224,6 +224,7 @@ namespace Gamestate
             ecsFilterService.Setup();
 
             gridService.Setup();
+            roadsService.InitializeZones();
 
             technologyService.UnlockBaseLineTechnologies(context.unlockAllTechnologies, context.unlockAllSeeds);
 

@@ -47,6 +47,7 @@ namespace Game.Tests {
       [InjectService] public Service.FileSystem.IFileSystemService Files;
       [InjectService] public Service.MapGeneration.IMapGenerationService MapGeneration;
       [InjectService] public Service.Asset.IAssetService Assets;
+      [InjectService] public Service.GameTime.IGameTimeService GameTime;
       [InjectService] public Service.EntityManager.IEntityManagerService Entities;
       [InjectService] public Service.Timer.ITimerService Timers;
       [InjectService] public Service.Settler.ISettlerService Settlers;

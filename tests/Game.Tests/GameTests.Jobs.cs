@@ -12,7 +12,8 @@ using Xunit;
 
 namespace Game.Tests {
    // The jobs of the main menu, driven through the UI as the Player drives it, in one booted game.
-   // Session jobs (start, build, save, load) go between Roadmap and Quit; Quit ends the game and stays last.
+   // Session jobs (start, build, save, load) go between Roadmap and Quit; Quit, from the session's pause menu, ends
+   // the game and stays last.
    [Collection( "Game" ), TestCaseOrderer( "Game.Tests.JobOrderer", "Game.Tests" )]
    public partial class GameTests {
       readonly GameFixture game;
@@ -134,9 +135,10 @@ namespace Game.Tests {
       } );
 
       [Fact, Job( 100 )]
-      public void QuitAsksTheApplicationToQuit() => game.Run( () => {
-         BackToMain();
-         game.Click( "mm_floatingButton_main#6" );
+      public void QuitFromThePauseMenuAsksTheApplicationToQuit() => game.Run( () => {
+         if( game.Gamestates.Current is Gamestate.SessionGS ) game.Key( Key.Escape );
+         game.UntilGamestate<Gamestate.PauseMenuGS>( 10 );
+         game.Click( "mm_floatingButton_main#8" );
          Assert.True( FrameLoop.hasQuit );
          NoErrors( errorsBefore );
       } );

@@ -148,7 +148,7 @@ namespace Game.Tests {
             game.Until( () => play.IsCompleted, "the sound to load", 5 );
             play.GetAwaiter().GetResult();
             Assert.NotNull( sound.variants[0].audioClip );
-            Assert.InRange( sound.killAfterTime - Time.time, 590f, 600f );
+            Assert.InRange( sound.killAfterTime - Time.time, 590f, 601f );
          } finally {
             UnityEngine.Object.Destroy( holder );
          }

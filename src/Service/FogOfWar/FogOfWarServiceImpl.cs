@@ -104,10 +104,12 @@ namespace Service.FogOfWar
         }
 
         /// <summary>
-        /// Does not create a fog texture; the loaded ServiceData is expected to provide it.
+        /// The fog texture is a GPU resource that no save holds (it loads as null): it is made
+        /// anew as for a new session.
         /// </summary>
         public async Task OnSaveGameLoaded()
         {
+            OnNewSession();
             serviceData = dataService.Get<ServiceData>(true);
             unitPositionBuffer = new GraphicsBuffer(GraphicsBuffer.Target.Structured, 32, 2 * 4);
 

@@ -27,6 +27,11 @@ namespace Service.Roads
         void InitializeTownCenter(int townCenterEntityId);
 
         /// <summary>
+        /// Lays out the road grid of every zone once a new session's zones exist.
+        /// </summary>
+        void InitializeZones();
+
+        /// <summary>
         /// Restores the road visuals for all roads that were loaded from a reloaded file.
         /// May be used when all streets are necessary
         /// </summary>

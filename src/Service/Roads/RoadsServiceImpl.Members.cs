@@ -6,6 +6,15 @@ namespace Service.Roads
     public partial class RoadsServiceImpl
     {
         /// <summary>
+        /// Lays out the road grid of every zone (its cell offset and size) once a new session's
+        /// zones exist; a loaded session brings its grids with the save.
+        /// </summary>
+        public void InitializeZones()
+        {
+            this.serviceData.Initialize(this.zoneService, this.gridService);
+        }
+
+        /// <summary>
         /// Road types as stored in the low nibble of a road grid byte.
         /// </summary>
         public static class Type

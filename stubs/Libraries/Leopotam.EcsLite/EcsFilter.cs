@@ -70,10 +70,10 @@ namespace Leopotam.EcsLite {
 
       /// <summary>
       /// Starts (or returns the already started) queues of entities entering and leaving this
-      /// filter. With addExistingEntities the entities already in the filter are queued as
-      /// entered.
+      /// filter. With addExistingEntities (the default) the entities already in the filter are
+      /// queued as entered, so a reader that starts late still sees every entity once.
       /// </summary>
-      public FilterInOutData EnableInOut( bool addExistingEntities = false ) {
+      public FilterInOutData EnableInOut( bool addExistingEntities = true ) {
          _inOut ??= new FilterInOutData( this );
          if( addExistingEntities ) {
             for( int i = 0; i < _entitiesCount; i++ ) {

@@ -1,0 +1,51 @@
+using System.Linq;
+using Gamestate;
+using UnityEngine.InputSystem;
+using Xunit;
+
+namespace Game.Tests {
+   // The jobs of a running session, in one survival game started through the new-game wizard.
+   public partial class GameTests {
+      [Fact, Job( 60 )]
+      public void NewGameStartsASurvivalSessionWhoseTimeRuns() => game.Run( () => {
+         BackToMain();
+         game.Click( "mm_floatingButton_main#1" );
+         game.Until( () => game.IsOpen( "SessionWizard" ), "the session wizard" );
+         game.Click( "SurvivalMode" );
+         game.Until( () => game.IsOpen( "SessionMenu" ), "the session menu" );
+         game.Click( "mm_button_labelIcon2#1" );
+         game.Frames( 30 );
+         // a seed whose map the generator lays out quickly
+         game.Click( "Field#1" );
+         game.Type( "879947" );
+         game.Key( Key.Enter, '\n' );
+         game.Frames( 30 );
+         game.Click( "mm_button_labelIcon2#2" );
+         game.Frames( 30 );
+         game.Click( "mm_button_labelIcon2#2" );
+         game.UntilGamestate<SessionGS>( 300 );
+         float start = game.GameTime.GetTotalSeconds();
+         game.Frames( 120 );
+         Assert.True( game.GameTime.GetTotalSeconds() > start, "game time stands still" );
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 61 )]
+      public void SaveFromThePauseMenuWritesTheGameAndListsIt() => game.Run( () => {
+         game.UntilGamestate<SessionGS>( 1 );
+         int before = game.Sessions.GetSortedMetaDataList().Sum( l => l.Count );
+         // Escape closes the views open first, then opens the pause menu
+         for( int i = 0; i < 5 && !( game.Gamestates.Current is PauseMenuGS ); i++ ){
+            game.Key( Key.Escape );
+            game.Frames( 30 );
+         }
+         game.UntilGamestate<PauseMenuGS>( 10 );
+         game.Click( "mm_floatingButton_main#3" );
+         game.Frames( 10 );
+         game.Click( "Submit#1" );
+         game.UntilGamestate<PauseMenuGS>( 60 );
+         Assert.Equal( before + 1, game.Sessions.GetSortedMetaDataList().Sum( l => l.Count ) );
+         NoErrors( errorsBefore );
+      } );
+   }
+}
