@@ -52,7 +52,7 @@ namespace UserInterface
         private int? nextVehicle;
 
         // variant ui
-        private readonly string tradeRouteInfoPath;
+        private readonly string tradeRouteInfoPath = Path.Join("UI", "Elements", "tradeRouteUnitInfo");
 
         // config
         protected override string HeaderType => "header_inspector";

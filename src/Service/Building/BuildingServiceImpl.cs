@@ -1674,6 +1674,8 @@ namespace Service.Building
             }
             world.RemoveTag(entity, TagEnum.DisplayBuildingAsBlueprint);
             world.RemoveTag(constructionEntity, TagEnum.DisplayBuildingAsBlueprint);
+            // The costs put on the construction timer while it waited are taken now (ResourceRequirementsSystem).
+            world.AddRequirementTag(constructionEntity, EntityTags.ResourceRequirementsNotDone);
             
             SetBuildingActive(entity, true);
             TriggerCreateBuildingUX(entity, world);

@@ -742,16 +742,7 @@ namespace Service.MapGeneration {
 			HalfEdge currEdge = roadEdge;
 			List<Tuple<HalfEdge, float>> s = currEdge.IntersectEdgeLoop(sectorPolygonEdge);
 
-			int DBGcount = 0;
 			while (s.Count > 0) {
-				DBGcount++;
-				if (DBGcount > 50) {
-					var sb = new System.Text.StringBuilder();
-					sb.Append($"DBG iter {DBGcount} road {currEdge.vertex.position.x:F3},{currEdge.vertex.position.y:F3} -> {currEdge.EndVertex.position.x:F3},{currEdge.EndVertex.position.y:F3} halfW {riverSettings.halfWidth}\n");
-					foreach (var x in s) sb.Append($"  hit t={x.Item2:R} edge {x.Item1.vertex.position.x:F3},{x.Item1.vertex.position.y:F3} -> {x.Item1.EndVertex.position.x:F3},{x.Item1.EndVertex.position.y:F3} sib {(x.Item1.sibling!=null)}\n");
-					UnityEngine.Debug.Log(sb.ToString());
-					if (DBGcount > 56) throw new Exception("DBG stop");
-				}
 				for (int i = s.Count - 1; i >= 0; i--) {
 					// Intersections with map-border edges and repeated hits at the same parameter
 					// are dropped; with one crossing or none left there is nothing to route
