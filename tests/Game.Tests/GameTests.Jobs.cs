@@ -136,8 +136,7 @@ namespace Game.Tests {
 
       [Fact, Job( 100 )]
       public void QuitFromThePauseMenuAsksTheApplicationToQuit() => game.Run( () => {
-         if( game.Gamestates.Current is Gamestate.SessionGS ) game.Key( Key.Escape );
-         game.UntilGamestate<Gamestate.PauseMenuGS>( 10 );
+         OpenPauseMenu();
          game.Click( "mm_floatingButton_main#8" );
          Assert.True( FrameLoop.hasQuit );
          NoErrors( errorsBefore );

@@ -1,6 +1,9 @@
 using System.Linq;
+using Assets;
 using Gamestate;
+using UnityEngine;
 using UnityEngine.InputSystem;
+using UserInterface;
 using Xunit;
 
 namespace Game.Tests {
@@ -13,6 +16,8 @@ namespace Game.Tests {
          game.Until( () => game.IsOpen( "SessionWizard" ), "the session wizard" );
          game.Click( "SurvivalMode" );
          game.Until( () => game.IsOpen( "SessionMenu" ), "the session menu" );
+         // the easy preset, which starts with tech points to research with
+         game.Click( "mm_toggle_45#1" );
          game.Click( "mm_button_labelIcon2#1" );
          game.Frames( 30 );
          // a seed whose map the generator lays out quickly
@@ -34,12 +39,7 @@ namespace Game.Tests {
       public void SaveFromThePauseMenuWritesTheGameAndListsIt() => game.Run( () => {
          game.UntilGamestate<SessionGS>( 1 );
          int before = game.Sessions.GetSortedMetaDataList().Sum( l => l.Count );
-         // Escape closes the views open first, then opens the pause menu
-         for( int i = 0; i < 5 && !( game.Gamestates.Current is PauseMenuGS ); i++ ){
-            game.Key( Key.Escape );
-            game.Frames( 30 );
-         }
-         game.UntilGamestate<PauseMenuGS>( 10 );
+         OpenPauseMenu();
          game.Click( "mm_floatingButton_main#3" );
          game.Frames( 10 );
          game.Click( "Submit#1" );
@@ -47,5 +47,42 @@ namespace Game.Tests {
          Assert.Equal( before + 1, game.Sessions.GetSortedMetaDataList().Sum( l => l.Count ) );
          NoErrors( errorsBefore );
       } );
+   
+      [Fact, Job( 63 )]
+      public void ResearchUnlocksATechnologyWithTechPoints() => game.Run( () => {
+         ReturnToSession();
+         game.Click( "ResearchButton" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Research" ), "the research view", 10 );
+         int points = game.Technologies.GetTechpoints();
+         game.Click( "UnlockButton#1" );
+         Assert.Equal( points - 1, game.Technologies.GetTechpoints() );
+         game.Click( "researchItem#1" );
+         game.Click( "StartResearchButton" );
+         Assert.Single( game.Technologies.GetCurrentResearchObservable().Value );
+         int technology = game.Technologies.GetCurrentResearchObservable().Value[0].technology;
+         // Escape closes the research view (or, were it closed, opens the pause menu, left again)
+         game.Key( Key.Escape );
+         ReturnToSession();
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         game.Until( () => game.Technologies.IsTechnologyUnlocked( technology ), "the research to finish", 90 );
+         Assert.Empty( game.Technologies.GetCurrentResearchObservable().Value );
+         NoErrors( errorsBefore );
+      } );
+
+      // Escape closes the views open first, then opens the pause menu
+      void OpenPauseMenu(){
+         for( int i = 0; i < 5 && !( game.Gamestates.Current is PauseMenuGS ); i++ ){
+            game.Key( Key.Escape );
+            game.Frames( 30 );
+         }
+         game.UntilGamestate<PauseMenuGS>( 10 );
+      }
+
+      // back from the pause menu into the running session
+      void ReturnToSession(){
+         // the pause menu's Continue
+         if( game.Gamestates.Current is PauseMenuGS ) game.Click( "mm_floatingButton_main#1" );
+         game.UntilGamestate<SessionGS>( 10 );
+      }
    }
 }

@@ -121,7 +121,6 @@ namespace Service.GameOver
 
             // Game over happens only when no adults and no children remain in any zone or any unit
             // inventory.
-            if (System.Environment.GetEnvironmentVariable("SESS2_TMP_GAMEOVER") == "1") { totalAdultCount = 0; totalChildCount = 0; } // TEMP sess2
             if (totalAdultCount + totalChildCount == 0)
             {
                 gamestateService.PushGamestate<GameOverGS>(new GameOverGS.Context());

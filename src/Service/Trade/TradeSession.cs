@@ -137,6 +137,13 @@ namespace Service.Trade
 		private void ChangeIncomingResourceAmount(int resourceId, int changeAmount)
 		{
 			int current;
+
+			// Clearing an empty slot to empty changes nothing and is skipped, as for outgoing.
+			if(resourceId == 0 && changeAmount == 0)
+			{
+				return;
+			}
+
 			_incomingResourceAmount.Value.TryGetValue(resourceId, out current);
 			current += changeAmount;
 			

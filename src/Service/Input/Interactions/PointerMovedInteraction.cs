@@ -48,7 +48,7 @@ namespace Service.Input.Interactions
 
             if (mode == PointerMoveInteractionMode.CancelOnPointerMove)
             {
-                if (context.phase == InputActionPhase.Performed)
+                if (context.phase == InputActionPhase.Performed || context.phase == InputActionPhase.Started)
                 {
                     TrackMoveDelta();
                     // Decides only on release, so a click is judged by how far the pointer
