@@ -102,7 +102,6 @@ namespace Player {
                }
                if( !InputPointer.Click( argument, out problem ) ) Console.Error.WriteLine( "! click " + argument + ": " + problem );
                return true;
-            case "probe": InputProbe.Print(); return false;
             case "point":
                if( !InputPointer.PointAt( argument, out problem ) ) Console.Error.WriteLine( "! point " + argument + ": " + problem );
                return true;

@@ -49,6 +49,7 @@ namespace Game.Tests {
       [InjectService] public Service.Asset.IAssetService Assets;
       [InjectService] public Service.GameTime.IGameTimeService GameTime;
       [InjectService] public Service.Zone.IZoneService Zones;
+      [InjectService] public Service.AutoSave.IAutoSaveService AutoSave;
       [InjectService] public Service.Technology.ITechnologyService Technologies;
       [InjectService] public Service.Building.IBuildingService Buildings;
       [InjectService] public Service.ZoneInventory.IZoneInventoryService Inventories;

@@ -138,6 +138,8 @@ namespace Game.Tests {
       public void QuitFromThePauseMenuAsksTheApplicationToQuit() => game.Run( () => {
          OpenPauseMenu();
          game.Click( "mm_floatingButton_main#8" );
+         // long after the last save the game asks first; the prompt's first button confirms
+         if( !FrameLoop.hasQuit && game.UI.IsViewOpen( CanvasType.Dialog, "DefaultDialog" ) ) game.Click( "mm_button_label_wide#1" );
          Assert.True( FrameLoop.hasQuit );
          NoErrors( errorsBefore );
       } );

@@ -69,6 +69,36 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      [Fact, Job( 68 )]
+      public void AutosaveWritesASaveAndReturnsToTheSession() => game.Run( () => {
+         ReturnToSession();
+         int before = game.Sessions.GetSortedMetaDataList().Sum( l => l.Count );
+         bool saving = false;
+         game.AutoSave._SetCurrentAutoSaveTimer( 1f );
+         game.Until( () => saving |= game.Gamestates.Current is AutoSaveSessionGS, "the autosave", 60 );
+         game.UntilGamestate<SessionGS>( 60 );
+         Assert.Equal( before + 1, game.Sessions.GetSortedMetaDataList().Sum( l => l.Count ) );
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 69 )]
+      public void LoadFromThePauseMenuRestoresTheSavedGame() => game.Run( () => {
+         OpenPauseMenu();
+         game.Click( "mm_floatingButton_main#3" );
+         game.Frames( 10 );
+         game.Click( "Submit#1" );
+         game.UntilGamestate<PauseMenuGS>( 60 );
+         float saved = game.GameTime.GetTotalSeconds();
+         // the load list, newest first: the game just saved
+         game.Click( "mm_floatingButton_main#4" );
+         game.Frames( 10 );
+         game.Click( "mm_button_labelIcon#1" );
+         game.Until( () => game.Gamestates.Current is LoadSessionGS, "the load", 30 );
+         game.UntilGamestate<SessionGS>( 300 );
+         Assert.Equal( saved, game.GameTime.GetTotalSeconds(), 3 );
+         NoErrors( errorsBefore );
+      } );
+
       // Escape closes the views open first, then opens the pause menu
       void OpenPauseMenu(){
          for( int i = 0; i < 5 && !( game.Gamestates.Current is PauseMenuGS ); i++ ){

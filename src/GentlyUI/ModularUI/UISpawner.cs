@@ -70,6 +70,17 @@ namespace GentlyUI.ModularUI
             {
                 instance.SetActive(true);
             }
+            // Spawned into a parent that is still hidden (a view that opens after its content is
+            // spawned), the element gets no Awake yet; it is initialized here, so that it can be
+            // set up right away, as under an active parent.
+            if (!instance.activeInHierarchy)
+            {
+                GentlyUI.Core.UIBase[] elements = instance.GetComponentsInChildren<GentlyUI.Core.UIBase>(true);
+                for (int i = 0; i < elements.Length; i++)
+                {
+                    elements[i].Initialize();
+                }
+            }
             return instance;
         }
 

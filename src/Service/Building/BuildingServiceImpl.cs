@@ -562,7 +562,7 @@ namespace Service.Building
             serviceData.buildingMode.currentRecipeIndex = recipeIndex;
 
             // The extra slot holds the BuildingModeComponent. Slots for components that were
-            // skipped stay null.
+            // skipped stay null and are not handed on.
             var tempEntityDef = new object[entityDef.Components.Length + 1];
             int arrIndex = 0;
             foreach (var comp in entityDef.Components)
@@ -584,7 +584,7 @@ namespace Service.Building
 
             tempEntityDef[arrIndex] = new BuildingModeComponent();
             var miscWorld = em.GetMiscWorld();
-            var entity = em.CreateEntityFromComponents(miscWorld, tempEntityDef, TagEnum.BuildingModeEntity);
+            var entity = em.CreateEntityFromComponents(miscWorld, tempEntityDef[..(arrIndex + 1)], TagEnum.BuildingModeEntity);
             miscWorld.AddTag(entity, TagEnum.IsInCurrentZone);
 
             ref var transform = ref miscWorld.GetTransformComponent(entity);
