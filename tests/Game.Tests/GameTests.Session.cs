@@ -69,6 +69,18 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      [Fact, Job( 65 )]
+      public void VehicleChosenInTheVehicleMenuIsSelectedAndInspected() => game.Run( () => {
+         ReturnToSession();
+         game.Click( "VehicleMenu" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Vehicles" ), "the vehicle menu", 10 );
+         game.Click( "toggle_vehicleMenu(Clone)" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
+         game.Click( "VehicleMenu" );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Vehicles" ), "the vehicle menu to close", 10 );
+         NoErrors( errorsBefore );
+      } );
+
       [Fact, Job( 68 )]
       public void AutosaveWritesASaveAndReturnsToTheSession() => game.Run( () => {
          ReturnToSession();
