@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Assets;
 using Gamestate;
@@ -48,6 +49,36 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
    
+      [Fact, Job( 62 )]
+      public void TradeRouteMadeInTheEditorIsKeptWithItsWaypointsAndVehicle() => game.Run( () => {
+         ReturnToSession();
+         game.Frames( 30 );
+         game.Click( "TradeRoutesButton" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteOverview" ), "the trade route overview", 10 );
+         game.Click( "New" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteEditor" ), "the trade route editor", 10 );
+         UIView_TradeRouteEditor editor = UIView_TradeRouteEditor.instance;
+         editor.AddZoneWaypoint( 0 );
+         editor.AddZoneWaypoint( 1 );
+         // what the vehicle selection dialog hands back
+         typeof( UIView_TradeRouteEditor ).GetMethod( "OnVehiclesSelected", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance )
+            .Invoke( editor, new object[]{ new List<int>{ Bus() } } );
+         game.Frames( 10 );
+         game.Click( "Accept" );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteEditor" ), "the editor to close", 10 );
+         Service.TradeRoute.TradeRouteData route = game.TradeRoutes.GetTradeRouteData( game.TradeRoutes.GetTradeRoutes().Value.Single() );
+         Assert.Equal( 2, route.waypoints.Count );
+         Assert.Equal( new[]{ Bus() }, route.vehicles );
+         Assert.True( game.Entities.GetInterWorld().HasTradeRouteComponent( Bus() ) );
+         NoErrors( errorsBefore );
+      } );
+
+      int Bus(){
+         List<int> units = new List<int>();
+         game.Units.GetAllUnits( units );
+         return units[0];
+      }
+
       [Fact, Job( 63 )]
       public void ResearchUnlocksATechnologyWithTechPoints() => game.Run( () => {
          ReturnToSession();
