@@ -48,13 +48,10 @@ namespace Game.Tests {
       [InjectService] public Service.MapGeneration.IMapGenerationService MapGeneration;
       [InjectService] public Service.Asset.IAssetService Assets;
       [InjectService] public Service.GameTime.IGameTimeService GameTime;
-      [InjectService] public Service.Zone.IZoneService Zones;
       [InjectService] public Service.AutoSave.IAutoSaveService AutoSave;
       [InjectService] public Service.TradeRoute.ITradeRouteService TradeRoutes;
       [InjectService] public Service.Unit.IUnitService Units;
       [InjectService] public Service.Technology.ITechnologyService Technologies;
-      [InjectService] public Service.Building.IBuildingService Buildings;
-      [InjectService] public Service.ZoneInventory.IZoneInventoryService Inventories;
       [InjectService] public Service.EntityManager.IEntityManagerService Entities;
       [InjectService] public Service.Timer.ITimerService Timers;
       [InjectService] public Service.Settler.ISettlerService Settlers;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets;
 using Gamestate;
-using UnityEngine;
 using UnityEngine.InputSystem;
 using UserInterface;
 using Xunit;
