@@ -346,8 +346,9 @@ namespace GentlyUI.ModularUI
 
         /// <summary>
         /// Spawns UI/Elements/toggleType with its initial value (no callback fires for it). Inside
-        /// AddToggleGroup the toggle joins that group. The callback is removed again when the
-        /// toggle goes back to its pool.
+        /// AddToggleGroup the toggle joins that group, elsewhere the toggle group it is placed in
+        /// (a definition spawned into one). The callback is removed again when the toggle goes
+        /// back to its pool.
         /// </summary>
         protected GMToggle AddToggle(string toggleType, bool active, UnityAction<bool> onClickedAction, string label = null, Sprite icon = null, Sprite iconSprite = null)
         {
@@ -355,7 +356,7 @@ namespace GentlyUI.ModularUI
             if (toggle == null)
                 return null;
 
-            toggle.Group = currentToggleGroup;
+            toggle.Group = currentToggleGroup != null ? currentToggleGroup : currentContainer.GetComponent<GMToggleGroup>();
             toggle.SetInitialValue(active);
 
             if (label != null)
