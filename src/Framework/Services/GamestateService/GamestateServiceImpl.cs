@@ -150,6 +150,9 @@ namespace Framework.Services.GamestateService {
          Current = target;
          Next = null;
          target.PreEnter();
+         // OnEnterAsync starts a frame later, when what PreEnter created (the state's canvases) has
+         // had its Start
+         await Task.Yield();
          await target.OnEnterAsync();
          target.PostEnter();
       }
