@@ -465,7 +465,7 @@ namespace UserInterface {
             var header = UISpawner<UIHeader>.SpawnUI(identifier, currentContainer);
             header.SetLocalizedTitle(locaHash);
 
-            CacheUIObject(header.gameObject, () => { UISpawner<UIHeader>.ReturnUI(header); });
+            CacheUIObject(header.gameObject, () => { header.SetCustomCloseCallback(null); UISpawner<UIHeader>.ReturnUI(header); });
 
             return header;
         }

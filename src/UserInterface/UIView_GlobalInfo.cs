@@ -300,6 +300,8 @@ namespace UserInterface
                 {
                     UIDefinitionSpawner.SpawnDefinition<UIDef_GlobalInfo_Notifications>(content, null);
                 }
+                // The panel's header collapses the panel; by default it would escape this whole view.
+                content.GetComponentInChildren<UIHeader>().SetCustomCloseCallback(() => ToggleContent(null));
             }
             else
             {

@@ -99,9 +99,9 @@ namespace GentlyUI.UIElements
             if (sendCallback)
             {
                 OnValueChanged.Invoke(isOn);
-                if (group != null && isOn)
+                if (group != null && (isOn || group.GetActiveToggle() == null))
                 {
-                    group.OnActiveToggleChanged.Invoke(this);
+                    group.OnActiveToggleChanged.Invoke(isOn ? this : null);
                 }
             }
         }

@@ -6,8 +6,8 @@ using UnityEngine.Events;
 namespace GentlyUI.UIElements
 {
     /// <summary>
-    /// Keeps at most one of its toggles on; OnActiveToggleChanged receives the toggle switched on.
-    /// container is where the toggles are placed.
+    /// Keeps at most one of its toggles on; OnActiveToggleChanged receives the toggle switched on,
+    /// or null when the last one on is switched off. container is where the toggles are placed.
     /// </summary>
     public class GMToggleGroup : UIBase
     {
