@@ -127,7 +127,7 @@ namespace UserInterface
                 mapSeedInput.SetText(mapSeed);
             }
 
-            // int.Parse throws on non-digit text.
+            // The field takes digits only (the validation of its prefab, mm_sessionInput), so the text parses.
             var seed = int.Parse(mapSeed);
 
             // The preview is regenerated only when the value really changes, which avoids a

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using GentlyUI;
 using GentlyUI.UIElements;
+using Service.News.Models;
 
 namespace UserInterface
 {
@@ -57,6 +58,22 @@ namespace UserInterface
             {
                 uiService.OpenView(CanvasType.MainMenu, "Main");
             }
+        }
+
+        /// <summary>
+        /// Shows the news item handed over by the news panel, or, opened with Data, the news last
+        /// delivered.
+        /// </summary>
+        protected override void OnDataReceived(object data)
+        {
+            shouldQuitGame = data is Data viewData && viewData.shouldQuitGame;
+            GenericNews news = data as GenericNews ?? UIView_MainMenu_News.GetCurrentNews();
+            label.SetText(news.headline);
+            text.SetText(news.content);
+            urlToClick = news.urlToClick;
+            image.sprite = news.newsSprite;
+            ShowImage(news.newsSprite != null);
+            imageContainer.preferredHeight = ((RectTransform)imageContainer.transform).rect.width * IMAGE_ASPECT_RATIO;
         }
 
         private void ShowImage(bool show)

@@ -300,6 +300,11 @@ namespace GentlyUI.UIElements
                 }
 
                 GameObject instance = Instantiate(currentPrefab.gameObject, ItemContainer.transform, false);
+                // Cached as UIPool.Spawn does: a return to either pool restores the item's authored state.
+                foreach (IPooledUIResetter resetter in instance.GetComponentsInChildren<IPooledUIResetter>(true))
+                {
+                    resetter.CreatePooledUICache();
+                }
                 item = instance.GetComponent(itemType) as UIBehaviour;
                 if (item == null)
                 {

@@ -4,7 +4,8 @@ namespace GentlyUI.UIElements
 {
     /// <summary>
     /// A selectable with an optional label, icon and warning visual: shows what it is given and
-    /// restores its authored label, icon and warning when it goes back to its pool.
+    /// restores its authored icon, warning and shown or hidden label when it goes back to its pool.
+    /// The label's text stays: an owner may set it once, when it is initialized.
     /// </summary>
     public class GMSelectableStyled : GMSelectable
     {
@@ -13,7 +14,6 @@ namespace GentlyUI.UIElements
         [SerializeField] private GMVisualElement labelVisualElement;
         [SerializeField] private GMVisualElement iconVisualElement;
 
-        string cachedLabel;
         Sprite cachedIcon;
         bool cachedLabelActive;
         bool cachedIconActive;
@@ -63,7 +63,6 @@ namespace GentlyUI.UIElements
             base.CreatePooledUICache();
             if (labelOutput != null)
             {
-                cachedLabel = labelOutput.text;
                 cachedLabelActive = labelOutput.gameObject.activeSelf;
             }
             if (iconOutput != null)
@@ -78,7 +77,6 @@ namespace GentlyUI.UIElements
             base.ResetPooledUI();
             if (labelOutput != null)
             {
-                labelOutput.SetText(cachedLabel);
                 labelOutput.gameObject.SetActive(cachedLabelActive);
             }
             if (iconOutput != null)
