@@ -49,6 +49,38 @@ namespace UserInterface
         
         
 
+        /// <summary>
+        /// Spawns the definition that the data names into the main container, sized to the window
+        /// dimensions, then docks the window to its target. The target takes no clicks while the
+        /// window is open, a click beside the window closes it, and so may a zone change.
+        /// </summary>
+        protected override void OnDataReceived(object data)
+        {
+            if (data is UIView_DynamicWindowData windowData)
+            {
+                dynamicWindowData = windowData;
+                MainContainer.SpawnDefinition(windowData.definitionType, windowData.data);
+                UpdateSize();
+                base.OnDataReceived(data);
+
+                ResetCurrentSelectable();
+                if (windowData.Target.TryGetComponent(out currentTargetSelectable))
+                {
+                    currentTargetSelectable.Interactable = false;
+                    if (currentTargetSelectable.TryGetComponent<ITooltip>(out var tooltip))
+                    {
+                        tooltip.ToggleTooltip(false);
+                    }
+                }
+
+                GMUIBlockerCreator.CreateBlocker(RectTransform, OnFeatureZoneClosed);
+                if (windowData.closeOnZoneChange && zoneSubscription == null)
+                {
+                    zoneSubscription = ingameUIService.GetCurrentZoneForHUD().SubscribeTo(this, OnFeatureZoneChanged, false);
+                }
+            }
+        }
+
         protected override void OnCloseViewStarted()
         {
             // The zone subscription is dropped before closing starts, so a zone change during the

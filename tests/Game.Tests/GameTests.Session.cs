@@ -68,6 +68,10 @@ namespace Game.Tests {
          Assert.Equal( 2, route.waypoints.Count );
          Assert.Equal( new[]{ Bus() }, route.vehicles );
          Assert.True( game.Entities.GetInterWorld().HasTradeRouteComponent( Bus() ) );
+         // the overview opens again, in the hub over the HUD; Escape leaves it for the HUD
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteOverview" ), "the trade route overview", 10 );
+         game.Key( Key.Escape );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Minimap" ), "the HUD", 10 );
          NoErrors( errorsBefore );
       } );
 

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using Data;
+using Framework.Services;
 using GentlyUI.UIElements;
 using TMPro;
 using UnityEngine;
@@ -7,10 +10,46 @@ using UserInterface;
 using Xunit;
 
 namespace Game.Tests {
-   // The jobs of the views: the news in detail, the seed field, the options opened again.
+   // The jobs of the views: the news in detail, the seed field, the options opened again, the in-game overviews and
+   // the vehicle selection window.
    public partial class GameTests {
+      class ViewServices {
+         [InjectService] public Service.Zone.IZoneService Zones;
+         [InjectService] public Service.IngameUI.IIngameUIService IngameUI;
+         [InjectService] public Service.Statistics.IStatisticsService Statistics;
+         [InjectService] public Service.ZoneInventory.IZoneInventoryService Inventory;
+      }
+
+      ViewServices Services(){
+         ViewServices services = new ViewServices();
+         Framework.Core.GetInstance().InjectServicesFor( services );
+         return services;
+      }
+
       // the text shown by the object at the path below the view
       static string Shown( Component view, string path ) => view.transform.Find( path ).GetComponent<TMP_Text>().GetParsedText();
+
+      // back in the session with its HUD, whose buttons open the overviews
+      void ReturnToHUD(){
+         ReturnToSession();
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Minimap" ), "the HUD", 10 );
+      }
+
+      // the overview open in the hub, which took the HUD's place
+      bool InHub( string view ) => game.UI.IsViewOpen( CanvasType.Ingame, view ) && game.UI.IsViewOpen( CanvasType.Ingame, "Hub" );
+
+      // Escape leaves the hub for the HUD, once it has stopped what else it stops first (a selection, a mode)
+      void LeaveHub(){
+         for( int i = 0; i < 3 && game.UI.IsViewOpen( CanvasType.Ingame, "Hub" ); i++ ) game.Key( Key.Escape );
+         ReturnToHUD();
+      }
+
+      // the overview that the HUD's button opens, in the hub
+      T OpenFromHUD<T>( string button, string view ) where T : Component {
+         game.Click( button );
+         game.Until( () => InHub( view ), view, 10 );
+         return Open<T>();
+      }
 
       // the one active object of the type (an open view)
       static T Open<T>() where T : Component => Object.FindObjectsOfType<T>().Single( v => v.gameObject.activeInHierarchy );
@@ -74,6 +113,85 @@ namespace Game.Tests {
          Assert.NotEmpty( close.LabelOutput.GetParsedText() );
          game.Click( "Close" );
          BackToMain();
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 70 )]
+      public void StatisticsAndZoneOverviewShowThePlayersZones() => game.Run( () => {
+         ReturnToHUD();
+         ViewServices services = Services();
+         // no zone is the player's yet: the views say so
+         UIView_Statistics statistics = OpenFromHUD<UIView_Statistics>( "StatisticsButton", "Statistics" );
+         Assert.True( statistics.transform.Find( "NoStatistics" ).gameObject.activeSelf );
+         Assert.False( statistics.transform.Find( "Main" ).gameObject.activeSelf );
+         LeaveHub();
+         UIView_ZoneOverview zones = OpenFromHUD<UIView_ZoneOverview>( "ZoneOverviewButton", "ZoneOverview" );
+         Assert.True( zones.transform.Find( "NoZones" ).gameObject.activeSelf );
+         Assert.True( game.UI.IsViewOpen( CanvasType.Ingame, "LargeMap" ) );
+         LeaveHub();
+         // a zone of the player's, as an occupation adds it with the resources it brings: its tab, its name and the
+         // resources of today's statistics; its row in the zone overview, with its state (not occupied: no clicks)
+         List<int> playerZones = services.Zones.GetAllPlayerZones().Value;
+         int zone = services.IngameUI.GetCurrentZoneForHUD().Value;
+         playerZones.Add( zone );
+         services.Inventory.AddResourceAmount( zone, ModIndexAccess.res_water, 10, true );
+         try {
+            statistics = OpenFromHUD<UIView_Statistics>( "StatisticsButton", "Statistics" );
+            Assert.True( statistics.transform.Find( "Main" ).gameObject.activeSelf );
+            Assert.Single( statistics.GetComponentsInChildren<UIZoneTab>() );
+            Assert.Equal( services.Zones.GetZoneMetaData( zone ).ZoneName, Shown( statistics, "Main/Zone/Name" ) );
+            int resources = services.Statistics.GetCurrentDailyStatisticsForZone( zone ).resourceStats.Keys.Count( r => !r.IsSettler() && !r.IsCorpse() );
+            Assert.NotEqual( 0, resources );
+            Assert.Equal( resources, statistics.GetComponentsInChildren<UIStatisticsItem>().Length );
+            LeaveHub();
+            zones = OpenFromHUD<UIView_ZoneOverview>( "ZoneOverviewButton", "ZoneOverview" );
+            Assert.False( zones.transform.Find( "NoZones" ).gameObject.activeSelf );
+            UIZoneOverviewOutput row = Assert.Single( zones.GetComponentsInChildren<UIZoneOverviewOutput>() );
+            Assert.False( row.transform.Find( "ZoneInfo/Zone" ).GetComponent<UIButton>().Interactable );
+            LeaveHub();
+         } finally {
+            playerZones.Remove( zone );
+            services.Inventory.RemoveResourceAmount( zone, ModIndexAccess.res_water, 10 );
+         }
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 71 )]
+      public void POIOverviewShowsTheSectorsProgressWithTheLargeMap() => game.Run( () => {
+         ReturnToHUD();
+         UIView_POIOverview pois = OpenFromHUD<UIView_POIOverview>( "POIOverviewButton", "POIOverview" );
+         Assert.True( game.UI.IsViewOpen( CanvasType.Ingame, "LargeMap" ) );
+         int listed = pois.GetComponentsInChildren<UIPOIOverviewOutput>().Length;
+         Assert.Equal( listed == 0, pois.transform.Find( "NoPOIs" ).gameObject.activeSelf );
+         // each sector's solved and total POIs
+         Assert.Equal( 3, pois.transform.Find( "Sectors" ).GetComponentsInChildren<UITextComponent>().Count( t => t.name == "Amount" && t.GetParsedText().Contains( '/' ) ) );
+         LeaveHub();
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 72 )]
+      public void VehiclesChosenInTheSelectionWindowJoinTheTradeRoute() => game.Run( () => {
+         ReturnToHUD();
+         game.Click( "TradeRoutesButton" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteOverview" ), "the trade route overview", 10 );
+         game.Click( "New" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteEditor" ), "the trade route editor", 10 );
+         game.Click( "SelectVehicles" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the vehicle selection", 10 );
+         // all vehicles, those on a route too
+         game.Click( "dropdown_icon" );
+         game.Click( "Option(Clone)#3" );
+         UISelectableVehicle vehicle = Object.FindObjectsOfType<UISelectableVehicle>().First( v => v.gameObject.activeInHierarchy );
+         game.Click( vehicle.name );
+         Assert.True( vehicle.IsOn );
+         game.Click( "button" );
+         game.Until( () => Object.FindObjectsOfType<UIView_DynamicWindow>().Length == 0, "the selection to close", 10 );
+         Assert.Single( UIView_TradeRouteEditor.instance.GetComponentsInChildren<UIVehicleOutput>() );
+         // Escape asks first about the unsaved route; the dialog's first button leaves it for the overview
+         game.Key( Key.Escape );
+         game.Until( () => Player.InputPointer.Click( "button#1", out _ ), "the unsaved changes dialog", 10 );
+         game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
+         LeaveHub();
          NoErrors( errorsBefore );
       } );
    }
