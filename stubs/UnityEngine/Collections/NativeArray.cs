@@ -18,6 +18,11 @@ namespace Unity.Collections {
          m_Buffer = (T[])array.Clone();
       }
 
+      // a view of the engine's own memory (a texture's pixels, say): writes go into it
+      internal NativeArray( T[] memory ){
+         m_Buffer = memory;
+      }
+
       public int Length => m_Buffer?.Length ?? 0;
 
       public T this[int index] {

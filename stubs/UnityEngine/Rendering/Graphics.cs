@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.Graphics and RenderParams. Nothing is drawn: a draw call checks its
-// arguments and renders nothing; a texture copy goes to GPU memory, which is not kept here.
+// arguments and renders nothing; a texture copy goes to GPU memory, which is not kept here,
+// but for render textures, which keep what compute kernels write (see RenderTexture).
 using System;
 using UnityEngine.Rendering;
 
@@ -29,6 +30,16 @@ namespace UnityEngine {
          if( startCommand < 0 || commandCount < 0 || ( startCommand + commandCount ) * GraphicsBuffer.IndirectDrawIndexedArgs.size > commandBuffer.count * commandBuffer.stride ){
             throw new ArgumentException( "The command range is outside the command buffer", nameof( commandCount ) );
          }
+      }
+
+      // copies a block of pixels of a texture into a render texture, or back, where both keep pixels (see
+      // RenderTexture); other copies go to GPU memory, which is not kept here
+      public static void CopyTexture( Texture src, int srcElement, int srcMip, int srcX, int srcY, int srcWidth, int srcHeight, Texture dst, int dstElement, int dstMip, int dstX, int dstY ){
+         if( src == null ) throw new ArgumentNullException( nameof( src ) );
+         if( dst == null ) throw new ArgumentNullException( nameof( dst ) );
+         if( srcElement != 0 || srcMip != 0 || dstElement != 0 || dstMip != 0 ) return;
+         if( src is Texture2D from && dst is RenderTexture into ) from.CopyTo( into, srcX, srcY, srcWidth, srcHeight, dstX, dstY );
+         else if( src is RenderTexture rt && dst is Texture2D to ) to.CopyFrom( rt, srcX, srcY, srcWidth, srcHeight, dstX, dstY );
       }
 
       // copies one mip level of one slice of a texture into another texture's slice and mip (GPU memory)

@@ -1,8 +1,12 @@
 // Stand-in for the Unity engine: GPU buffers (GraphicsBuffer) and compute shaders. Nothing runs on a GPU: a buffer
-// keeps the data set into it in memory and gives it back; a compute shader keeps its parameters, and dispatching
-// it runs nothing.
+// keeps the data set into it in memory and gives it back; a compute shader keeps its parameters. A compute shader
+// asset whose m_KernelCode names a type (the game's own kernel code) runs its kernels on the CPU: dispatching a
+// kernel calls that type's public static method of the kernel's name once, each parameter taking the value bound
+// under its name (a texture or buffer set for the kernel, else a value set for the shader; a buffer is handed over
+// as an array of the parameter's element type, an unset value as zero). Without kernel code a dispatch runs nothing.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Runtime.InteropServices;
 
 namespace UnityEngine {
@@ -90,12 +94,19 @@ namespace UnityEngine {
       readonly PropertyStore m_Properties = new PropertyStore();
       readonly Dictionary<(int kernel, int id), object> m_KernelValues = new Dictionary<(int, int), object>();
 
-      // a blank placeholder (missing art): the GPU program itself is not here
+      // the full name of the type whose static methods are the kernels (none: a blank placeholder, missing art)
+      [SerializeField] string m_KernelCode;
+
       ComputeShader(){ }
+
+      Type KernelCode => string.IsNullOrEmpty( m_KernelCode ) ? null : TypeFinder.Find( m_KernelCode ) ?? throw new InvalidOperationException( "Compute shader '" + name + "': no kernel code " + m_KernelCode );
+
+      MethodInfo KernelMethod( string kernelName ) => KernelCode?.GetMethod( kernelName, BindingFlags.Public | BindingFlags.Static );
 
       // the kernel's index, the same for the same name
       public int FindKernel( string name ){
          if( string.IsNullOrEmpty( name ) ) throw new ArgumentException( "Kernel name can't be empty", nameof( name ) );
+         if( KernelCode != null && KernelMethod( name ) == null ) throw new ArgumentException( "Kernel '" + name + "' not found in " + m_KernelCode, nameof( name ) );
          lock( m_Kernels ){
             int index = m_Kernels.IndexOf( name );
             if( index < 0 ){
@@ -128,10 +139,46 @@ namespace UnityEngine {
       public void SetBuffer( int kernelIndex, int nameID, GraphicsBuffer buffer ) => SetForKernel( kernelIndex, nameID, buffer );
       public void SetBuffer( int kernelIndex, string name, GraphicsBuffer buffer ) => SetForKernel( kernelIndex, Shader.PropertyToID( name ), buffer );
 
-      // runs the kernel on the GPU: nothing to run here
+      // runs the kernel: its code with the values bound to it
       public void Dispatch( int kernelIndex, int threadGroupsX, int threadGroupsY, int threadGroupsZ ){
          CheckKernel( kernelIndex );
          if( threadGroupsX < 0 || threadGroupsY < 0 || threadGroupsZ < 0 ) throw new ArgumentException( "Thread group count can't be negative" );
+         string kernelName;
+         lock( m_Kernels ) kernelName = m_Kernels[kernelIndex];
+         MethodInfo kernel = KernelMethod( kernelName );
+         if( kernel == null ) return;
+         ParameterInfo[] parameters = kernel.GetParameters();
+         object[] arguments = new object[parameters.Length];
+         for( int i = 0; i < parameters.Length; i++ ){
+            int id = Shader.PropertyToID( parameters[i].Name );
+            object value;
+            lock( m_KernelValues ){
+               if( !m_KernelValues.TryGetValue( (kernelIndex, id), out value ) ) value = m_Properties.Get<object>( id, null );
+            }
+            arguments[i] = Bind( value, parameters[i].ParameterType );
+         }
+         try {
+            kernel.Invoke( null, arguments );
+         } catch( TargetInvocationException e ) when( e.InnerException != null ){
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture( e.InnerException ).Throw();
+         }
+      }
+
+      // a bound value as the kernel's parameter takes it, as the GPU reads a constant or buffer
+      static object Bind( object value, Type type ){
+         if( value is GraphicsBuffer buffer && type.IsArray ){
+            Array data = Array.CreateInstance( type.GetElementType(), buffer.count * buffer.stride / Marshal.SizeOf( type.GetElementType() ) );
+            buffer.GetData( data );
+            return data;
+         }
+         if( value is Vector4 v ){
+            if( type == typeof( Vector2 ) ) return new Vector2( v.x, v.y );
+            if( type == typeof( Vector3 ) ) return new Vector3( v.x, v.y, v.z );
+         }
+         if( value is int n && type == typeof( float ) ) return (float)n;
+         if( value is float f && type == typeof( int ) ) return (int)f;
+         if( value != null && type.IsInstanceOfType( value ) ) return value;
+         return type.IsValueType ? Activator.CreateInstance( type ) : null;
       }
    }
 }

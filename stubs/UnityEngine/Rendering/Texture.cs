@@ -1,8 +1,12 @@
 // Stand-in for the Unity engine: textures (Texture, Texture2D, Texture2DArray, RenderTexture). Nothing is drawn;
 // a texture keeps its size and settings, and a Texture2D keeps its pixels in memory (in its own format), so what
-// the game writes into it is what it reads back. A render texture holds no drawing: nothing renders into it.
+// the game writes into it is what it reads back. A render texture holds no drawing (nothing renders into it), but
+// it keeps what a compute kernel writes into it (kernels run on the CPU here, see ComputeShader), and ReadPixels
+// reads that back.
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using Unity.Collections;
 
 namespace UnityEngine {
    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, R16 = 9, RGBAHalf = 17, RGBAFloat = 20, R8 = 63 }
@@ -149,13 +153,18 @@ namespace UnityEngine {
          Buffer.BlockCopy( data, 0, m_Data, 0, m_Data.Length );
       }
 
-      // reads a block of the active render texture (or the screen) into the texture. Nothing is ever drawn, so
-      // what is read is blank.
+      // reads a block of the active render texture (or the screen) into the texture: what compute kernels wrote
+      // into the render texture; nothing is ever drawn, so the screen and an unwritten render texture read blank
       public void ReadPixels( Rect source, int destX, int destY ) => ReadPixels( source, destX, destY, true );
 
       public void ReadPixels( Rect source, int destX, int destY, bool recalculateMipMaps ){
          CheckReadable();
-         int w = (int)source.width, h = (int)source.height;
+         RenderTexture from = RenderTexture.active?.m_Pixels != null ? RenderTexture.active : null;
+         int w = (int)source.width, h = (int)source.height, sx = (int)source.x, sy = (int)source.y;
+         if( from != null ){
+            CopyFrom( from, sx, sy, w, h, destX, destY );
+            return;
+         }
          for( int j = 0; j < h; j++ ){
             int y = destY + j;
             if( y < 0 || y >= m_Height ) continue;
@@ -163,6 +172,27 @@ namespace UnityEngine {
                int x = destX + i;
                if( x >= 0 && x < m_Width ) Write( x, y, new Color( 0f, 0f, 0f, 0f ) );
             }
+         }
+      }
+
+      // copies a block of pixels between this texture and a render texture of the same pixel layout, row by row
+      internal void CopyFrom( RenderTexture rt, int sx, int sy, int w, int h, int destX, int destY ) => CopyRows( rt, sx, sy, w, h, destX, destY, true );
+      internal void CopyTo( RenderTexture rt, int sx, int sy, int w, int h, int destX, int destY ) => CopyRows( rt, sx, sy, w, h, destX, destY, false );
+
+      void CopyRows( RenderTexture rt, int sx, int sy, int w, int h, int destX, int destY, bool intoThis ){
+         if( rt.PixelFormat != m_Format ) throw new ArgumentException( "Texture copy: a " + rt.format + " render texture and a " + m_Format + " texture differ in layout" );
+         int bpp = PixelCodec.BytesPerPixel( m_Format );
+         Span<byte> rtBytes = rt.PixelBytes;
+         int fromW = intoThis ? rt.width : m_Width, fromH = intoThis ? rt.height : m_Height;
+         int toW = intoThis ? m_Width : rt.width, toH = intoThis ? m_Height : rt.height;
+         // the block, cut to both textures
+         int x0 = Math.Max( Math.Max( 0, -sx ), -destX ), y0 = Math.Max( Math.Max( 0, -sy ), -destY );
+         int x1 = Math.Min( Math.Min( w, fromW - sx ), toW - destX ), y1 = Math.Min( Math.Min( h, fromH - sy ), toH - destY );
+         if( x0 >= x1 ) return;
+         for( int j = y0; j < y1; j++ ){
+            int fromOffset = ( ( sy + j ) * fromW + sx + x0 ) * bpp, toOffset = ( ( destY + j ) * toW + destX + x0 ) * bpp, length = ( x1 - x0 ) * bpp;
+            if( intoThis ) rtBytes.Slice( fromOffset, length ).CopyTo( m_Data.AsSpan( toOffset, length ) );
+            else m_Data.AsSpan( fromOffset, length ).CopyTo( rtBytes.Slice( toOffset, length ) );
          }
       }
 
@@ -279,6 +309,46 @@ namespace UnityEngine {
       public int depth { get; set; }
       public RenderTextureFormat format { get; set; }
       public bool enableRandomWrite { get; set; }
+
+      // what compute kernels wrote (blank until then), as the GPU keeps it: a ushort (0..65535) a pixel for R16, a
+      // byte for R8, a Color32 for the other formats; rows from the bottom
+      internal Array m_Pixels;
+
+      Array Pixels {
+         get {
+            int count = m_Width * m_Height;
+            if( m_Pixels == null || m_Pixels.Length != count ){
+               m_Pixels = format switch {
+                  RenderTextureFormat.R16 => new ushort[count],
+                  RenderTextureFormat.R8 => new byte[count],
+                  _ => new Color32[count]
+               };
+            }
+            return m_Pixels;
+         }
+      }
+
+      // A compute kernel's view of the texture's pixels (its RWTexture2D; kernels run on the CPU here): writes go into
+      // the texture. T is the format's pixel type (see m_Pixels).
+      public NativeArray<T> GetPixelData<T>( int mipLevel ) where T : struct {
+         if( mipLevel != 0 ) throw new ArgumentException( "RenderTexture.GetPixelData: only mip level 0 is kept" );
+         if( !( Pixels is T[] pixels ) ) throw new ArgumentException( "RenderTexture.GetPixelData: a " + format + " pixel is not a " + typeof( T ).Name );
+         return new NativeArray<T>( pixels );
+      }
+
+      // the bytes of the pixels, in a Texture2D's layout for the same format
+      internal Span<byte> PixelBytes => Pixels switch {
+         ushort[] a => MemoryMarshal.AsBytes( a.AsSpan() ),
+         Color32[] a => MemoryMarshal.AsBytes( a.AsSpan() ),
+         byte[] a => a.AsSpan(),
+         _ => Span<byte>.Empty
+      };
+
+      internal TextureFormat PixelFormat => Pixels switch {
+         ushort[] => TextureFormat.R16,
+         byte[] => TextureFormat.R8,
+         _ => TextureFormat.RGBA32
+      };
 
       // the render texture that ReadPixels reads from (null: the screen)
       public static RenderTexture active { get; set; }
