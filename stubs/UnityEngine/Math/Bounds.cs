@@ -5,8 +5,9 @@ using System.Globalization;
 namespace UnityEngine {
    [Serializable]
    public struct Bounds : IEquatable<Bounds>, IFormattable {
-      Vector3 m_Center;
-      Vector3 m_Extents;
+      // kept in save games, as Unity keeps a Bounds
+      [SerializeField] Vector3 m_Center;
+      [SerializeField] Vector3 m_Extents;
 
       public Bounds( Vector3 center, Vector3 size ){
          m_Center = center;

@@ -5,10 +5,11 @@ using System.Globalization;
 namespace UnityEngine {
    [Serializable]
    public struct Rect : IEquatable<Rect>, IFormattable {
-      float m_XMin;
-      float m_YMin;
-      float m_Width;
-      float m_Height;
+      // kept in save games, as Unity keeps a Rect
+      [SerializeField] float m_XMin;
+      [SerializeField] float m_YMin;
+      [SerializeField] float m_Width;
+      [SerializeField] float m_Height;
 
       public Rect( float x, float y, float width, float height ){ m_XMin = x; m_YMin = y; m_Width = width; m_Height = height; }
       public Rect( Vector2 position, Vector2 size ){ m_XMin = position.x; m_YMin = position.y; m_Width = size.x; m_Height = size.y; }
@@ -99,7 +100,7 @@ namespace UnityEngine {
 
    [Serializable]
    public struct RectInt : IEquatable<RectInt>, IFormattable {
-      int m_XMin, m_YMin, m_Width, m_Height;
+      [SerializeField] int m_XMin, m_YMin, m_Width, m_Height;
 
       public RectInt( int xMin, int yMin, int width, int height ){ m_XMin = xMin; m_YMin = yMin; m_Width = width; m_Height = height; }
       public RectInt( Vector2Int position, Vector2Int size ){ m_XMin = position.x; m_YMin = position.y; m_Width = size.x; m_Height = size.y; }
