@@ -4,7 +4,8 @@
 //   click TEXT   a left click, through the event system, on the active, interactable UI object whose name or
 //                shown text is TEXT (the pointer moves onto it); takes one frame. TEXT#N clicks the Nth of several
 //                such objects, in the order the screen command lists them
-//   click @X,Y   a left click at screen point X,Y (pixels from the lower left corner): the pointer moves there, then
+//   click @X,Y   a left click at screen point X,Y (pixels from the lower left corner; "click @X,Y right": a right
+//                click, which orders selected vehicles there): the pointer moves there, then
 //                the mouse button goes down and up, one frame each (three frames); over the game view the game's
 //                input actions take it (placing, selecting), over a UI object that object takes the click too
 //   point X,Y    moves the pointer to screen point X,Y (over the game view or the UI object there); takes one frame

@@ -11,6 +11,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
+using UnityEngine.InputSystem.Controls;
 using UnityEngine.UI;
 using UnityEngine.UIElements;
 
@@ -67,6 +68,7 @@ namespace Player {
 
       // a click at a screen point still to finish: its press, then its release, each in a frame of its own
       static int s_ClickStep;
+      static bool s_RightButton;
 
       // moves the mouse to the screen point; the pointer is then over the front-most UI object there, or over
       // the game view when there is none
@@ -76,11 +78,12 @@ namespace Player {
          return true;
       }
 
-      // a left click at the screen point, as a person's: the pointer moves there (this frame), the button goes
-      // down (next frame) and up (the frame after). The game's input actions see the mouse button; a UI object
-      // under the point takes the UI click as well
+      // a left click (a right click with "X,Y right") at the screen point, as a person's: the pointer moves there
+      // (this frame), the button goes down (next frame) and up (the frame after). The game's input actions see the
+      // mouse button; a UI object under the point takes the UI click as well
       public static bool ClickAt( string argument, out string problem ){
-         if( !PointAt( argument, out problem ) ) return false;
+         s_RightButton = argument.EndsWith( " right" );
+         if( !PointAt( s_RightButton ? argument.Substring( 0, argument.Length - 6 ) : argument, out problem ) ) return false;
          s_ClickStep = 1;
          return true;
       }
@@ -91,12 +94,13 @@ namespace Player {
          InputPointer module = Module();
          PointerEventData pointer = module.Pointer;
          GameObject over = pointer.pointerEnter != null && pointer.pointerEnter.activeInHierarchy ? pointer.pointerEnter : null;
+         ButtonControl button = s_RightButton ? Mouse.current.rightButton : Mouse.current.leftButton;
          if( s_ClickStep == 1 ){
-            InputSystem.QueueDeltaStateEvent( Mouse.current.leftButton, 1f );
+            InputSystem.QueueDeltaStateEvent( button, 1f );
             s_ClickStep = 2;
          } else {
-            InputSystem.QueueDeltaStateEvent( Mouse.current.leftButton, 0f );
-            if( over != null ) module.ClickOn( over, pointer.position );
+            InputSystem.QueueDeltaStateEvent( button, 0f );
+            if( over != null ) module.ClickOn( over, pointer.position, s_RightButton ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left );
             s_ClickStep = 0;
          }
          return true;
@@ -166,11 +170,11 @@ namespace Player {
 
       void ClickOn( GameObject target ) => ClickOn( target, InputScreen.ScreenCenter( target ) );
 
-      void ClickOn( GameObject target, Vector2 position ){
+      void ClickOn( GameObject target, Vector2 position, PointerEventData.InputButton button = PointerEventData.InputButton.Left ){
          PointerEventData pointer = Pointer;
          pointer.delta = position - pointer.position;
          pointer.position = position;
-         pointer.button = PointerEventData.InputButton.Left;
+         pointer.button = button;
          // the game reads the pointer from the mouse
          InputSystem.QueueDeltaStateEvent( Mouse.current.position, position );
 

@@ -26,7 +26,7 @@ namespace Components
     ///    5: ACTIVE (TIME_ENABLED)
     ///    6: SELECTED
     ///    7: MARKED_FOR_DESTRUCTION
-    ///    8: -
+    ///    8: LANDED(BU)
     ///    9: TIMER_PAUSED
     ///   10: DIRTY
     ///   11: HIDDEN
@@ -41,7 +41,7 @@ namespace Components
     ///   20: DONT_CREATE_GAMEOBJECTS*, STARTUP_ANIMATED*, HEBBUSH(BV)*, VEGETATION_FLAG(BV)*, HOUSE(B)*, PRODUCTION_LIMITED_DONE(B)*, SAVEGAME_PLACEHOLDER(B)*, VANISH(B)*
     ///   21: USE_ZONE_COLOR*, UNCLAIMABLE(BTV)*, INTERACTIVE(BV)*, ABANDONED(B)*, CREATOR_BUILDING(B)*, MAIN_NAV_GRAPH_CHECK(B)*, PRODUCTION_QUEUE_REFILLING(B)*, SAWMILL(B)*, WORKING_CHANGED(B)*
     ///   22: SPAWN_POOLED_INSTANTLY*, BERRY_BUSH(BV)*, BUILDING_STATE(B)*, DEPRECATED_BUILDING(B)*, MANUAL_PRODUCTION(B)*, PRODUCTION_SPEED_BUFF(B)*, SPAWN_BLOCKED(B)*, SPAWN_ENTITY(B)*, WORKING_ON_CURRENT_PRODUCTION(B)*
-    ///   23: SIMPLIFIED_INITIALIZATION*, BUSH(BV)*, LANDED(BU)*, COARSE_GRID_OUTLINE(B)*, ENTITY_REQUIREMENTS_DONE(B)*, NEW_PRODUCTION(B)*, REGULAR_BUILDING(B)*, START_BUILDING(B)*, WORLD_OCCUPATION(B)*
+    ///   23: SIMPLIFIED_INITIALIZATION*, BUSH(BV)*, COARSE_GRID_OUTLINE(B)*, ENTITY_REQUIREMENTS_DONE(B)*, NEW_PRODUCTION(B)*, REGULAR_BUILDING(B)*, START_BUILDING(B)*, WORLD_OCCUPATION(B)*
     ///   24: SELECTABLE_OBJECT*, COLONIST_ACCESSIBLE(BV)*, NUT_BUSH(BV)*, CONNECTED_TO_TOWN_CENTER(B)*, FALLBACK_BUILDING_TYPE(B)*, OPERATIONAL_DRAW_PAUSED(B)*, REQUEST_LOGISTIC_TRANSIT(B)*, STORAGE(B)*
     ///   25: IN_RUNNING_TIMELAPSE*, ENTITY_REQUIREMENTS(BV)*, SEEKING_PATH(BS)*, CONSTRUCTION_NECESSITIES_FULFILLED(B)*, HARVESTER(B)*, OPERATIONAL_DRAW_WARNING(B)*, ROAD_CONNECTION_REQUESTED(B)*, STORAGE_INIT_STEP2(B)*
     ///   26: GRAPHICS_SET_PREFAB*, HAS_ITERATIONS(BV)*, STRUCTURE(BV)*, CONSUMES(B)*, PRODUCING(B)*, RUBBLE(B)*, USE_INVENTORY(B)*
@@ -394,10 +394,9 @@ namespace Components
 
         /// <summary>
         /// Placed in the zone / landed unit. Used on zone buildings and their construction/upgrade
-        /// timers, units. No code sets it; it shares its bit with other such tags (see the layout
-        /// above).
+        /// timers, units. No code sets it: the vehicles' entity definitions carry it.
         /// </summary>
-        public const ulong LANDED = 1ul << 23;
+        public const ulong LANDED = 1ul << 8;
 
         /// <summary>
         /// A production that has not produced yet. Used on zone buildings and their

@@ -67,7 +67,11 @@ public static class Constants
         public const ulong Settler = EntityTagBits.CARRIES_SETTLERS;
         public const ulong Starter = EntityTagBits.STARTER;
         public const ulong Landed = EntityTagBits.LANDED;
-        public const ulong Walking = EntityTagBits.WALKING;
+        /// <summary>
+        /// With Landed, the selected-units filter's tags: the vehicles that the box selection finds
+        /// among the landed ones get the selection tag (SelectEntity), so this is that tag.
+        /// </summary>
+        public const ulong Walking = EntityTagBits.SELECTED;
         public const ulong ResourcesProcessor = EntityTagBits.RESOURCES_PROCESSOR;
         public const ulong RequiredWorker = EntityTagBits.WORKERS_MISSING;
         public const ulong BuildingCanHaveWorkers = EntityTagBits.ACTIVE;

@@ -68,9 +68,10 @@ namespace GentlyUI.ModularUI
         public virtual void BroadcastData(object data) { }
 
         /// <summary>
-        /// Runs when the definition is despawned, before its elements are returned.
+        /// Runs when the definition is despawned; the base returns its elements (pooled items
+        /// included), so an override that calls it first still has its own fields after that.
         /// </summary>
-        public virtual void OnDispose() { }
+        public virtual void OnDispose() { ReleaseCachedUIObjects(); }
 
         internal void Dispose()
         {

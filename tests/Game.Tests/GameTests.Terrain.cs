@@ -1,0 +1,127 @@
+using System.Threading.Tasks;
+using Data;
+using Framework.Services;
+using Gamestate;
+using Player;
+using Service.Asset;
+using Service.Terrain;
+using UnityEngine;
+using UserInterface;
+using Utils.DCEL;
+using Xunit;
+
+namespace Game.Tests {
+   // The terrain: the TerrainBuilder kernels through GPUBuilder, and a zone occupied on the built map.
+   public partial class GameTests {
+      // a large zone's asset laid on a map of one 512 pixel tile (a pixel a metre), turned a quarter
+      [Fact, Job( 40 )]
+      public void AZonePlacedOnTheMapGivesZoneGroundInsideItsOutlineAndNoneOutside() => game.Run( () => {
+         const float size = 400f, rotation = 90f, plateau = 60f;
+         Task<ZoneDefinition> load = game.Assets.GetZoneDefinitionByID( 84315610 );
+         game.Until( () => load.IsCompleted, "the zone definition" );
+         ZoneDefinition definition = load.Result;
+         GPUBuilder.ZoneData.SoilData[] soil = { new GPUBuilder.ZoneData.SoilData( EZ2EnumPool.SoilType.Standard ), new GPUBuilder.ZoneData.SoilData( EZ2EnumPool.SoilType.Pollution ) };
+         GPUBuilder.ZoneData zone = new GPUBuilder.ZoneData( definition.ID, Vector2.zero, size, rotation, soil, true, true, true, plateau, 1f );
+         Task<GPUBuilder.Result> build = new GPUBuilder().Build( 512, 512, new Vector2( 512, 512 ), 350f, new[]{ zone }, new Vector2[0], 10f, 75f );
+         game.Until( () => build.IsCompleted, "the terrain build" );
+         GPUBuilder.Result maps = build.Result;
+         GroundType[] groundOf = game.Assets.GetSettings().environmentFluff.smallDetail.MeshIDToGroundType;
+         Polygon outline = new DoublyConnectedEdgeList().CreatePolygon( definition.metaData.zoneOutline );
+         Polygon lake = new DoublyConnectedEdgeList().CreatePolygon( definition.metaData.waterOutlines[0] );
+         int inside = 0, outside = 0;
+         for( float u = 0.01f; u < 1f; u += 0.02f ){
+            for( float v = 0.01f; v < 1f; v += 0.02f ){
+               Vector2 uv = new Vector2( u, v );
+               // the zone's UV in the world as Zone.ZoneUVToWorldSpace turns it, then the map's pixel
+               Vector3 world = Quaternion.Euler( 0f, rotation, 0f ) * new Vector3( ( u - 0.5f ) * size, 0f, ( v - 0.5f ) * size );
+               int x = (int)( world.x + 256f ), y = (int)( world.z + 256f );
+               GroundType ground = groundOf[(int)( maps.normalMap.GetPixel( x, y ).a * 255f + 0.5f )];
+               float edge = outline.DistanceToNearestEdge( uv );
+               // zone ground (below Bio) inside the outline, past the plateau's edge, at the plateau's height
+               if( outline.ContainsPoint( ref uv ) && edge > 0.06f && lake.DistanceToNearestEdge( uv ) > 0.02f ){
+                  if( lake.ContainsPoint( ref uv ) ){
+                     Assert.Equal( GroundType.LAKE, ground );
+                     continue;
+                  }
+                  Assert.True( ground > GroundType.None && ground < GroundType.Bio, ground + " inside the outline at " + uv );
+                  Assert.InRange( maps.heightMap.GetPixel( x, y ).r * 350f, plateau * 0.94f, plateau + 0.1f );
+                  inside++;
+               } else if( !outline.ContainsPoint( ref uv ) && edge > 0.02f ){
+                  Assert.False( ground < GroundType.Bio, ground + " outside the outline at " + uv );
+                  outside++;
+               }
+            }
+         }
+         Assert.True( inside > 1000 && outside > 100 );
+         // the map beyond the zone's square is the intermediate area's valley
+         Assert.Equal( GroundType.interArea, groundOf[(int)( maps.normalMap.GetPixel( 5, 5 ).a * 255f + 0.5f )] );
+         Assert.Equal( 10f, maps.heightMap.GetPixel( 5, 5 ).r * 350f, 1 );
+         definition.Dispose();
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 80 )]
+      public void ZoneIsOccupiedFromTheStartingVehicle() => game.Run( () => {
+         ReturnToSession();
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "HUD" ), "the HUD", 30 );
+         game.Click( "VehicleMenu" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Vehicles" ), "the vehicle menu", 10 );
+         game.Click( "toggle_vehicleMenu(Clone)" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
+         // on seed 879947 the starting vehicle stands on the road along zone 0's western edge; it drives on up that road
+         Vector3 edge = new Vector3( -516f, 0f, 332f );
+         ClickAtWorld( edge, true );
+         int vehicle = Bus();
+         game.Until( () => Vector2.Distance( XZ( game.Entities.GetInterWorld().GetTransformComponent( vehicle )._position ), XZ( edge ) ) < 4f, "the vehicle at the zone's edge", 30 );
+         // the inspector's settle action: the landing stage is built where the preview stood, then the town centre is placed
+         game.Until( () => Services().IngameUI.CanZoneOccupationBeStarted( out _ ), "the settle action", 10 );
+         game.Frames( 2 );
+         game.Click( "button" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "OccupyZone" ), "the occupation", 10 );
+         game.Frames( 90 );
+         Assert.Equal( 1, Services().ZoneQueries.GetConstructedBuildingAmount( 0, ModIndexAccess.building_landingStage ) );
+         ClickAtWorld( new Vector3( -420f, 0f, 272f ), false );
+         game.Until( () => Services().Zones.GetZoneMetaData( 0 ).IsAlive(), "the zone to come alive", 30 );
+         Assert.True( Services().Zones.GetZoneMetaData( 0 ).IsZoneOccupiedByPlayer() );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "HUD" ), "the HUD", 10 );
+         // the game opens the build menu, and the build and road menus' buttons take clicks now
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Buildings" ), "the build menu", 10 );
+         foreach( string menu in new[]{ "BuildMenu", "RoadMenu" } ){
+            Assert.Contains( Object.FindObjectsOfType<GentlyUI.UIElements.GMToggle>(), t => t.name == menu && t.isActiveAndEnabled && t.Interactable );
+         }
+         NoErrors( errorsBefore );
+      } );
+
+      static Vector2 XZ( Vector3 v ) => new Vector2( v.x, v.z );
+
+      // the services of the terrain and the zones, injected as the game injects its own objects
+      class TerrainServices {
+         [InjectService] public ITerrainService Terrain;
+         [InjectService] public Service.Zone.IZoneService Zones;
+         [InjectService] public Service.ZoneQuery.IZoneQueryService ZoneQueries;
+         [InjectService] public Service.IngameUI.IIngameUIService IngameUI;
+      }
+
+      TerrainServices terrainServices;
+
+      TerrainServices Services(){
+         if( terrainServices == null ){
+            terrainServices = new TerrainServices();
+            Framework.Core.GetInstance().InjectServicesFor( terrainServices );
+         }
+         return terrainServices;
+      }
+
+      // a click of the Player's click @X,Y (right: the right button) at the screen point where the world point is seen
+      void ClickAtWorld( Vector3 world, bool right ){
+         world.y = Services().Terrain.GetHeight( XZ( world ) );
+         Vector3 screen = Camera.main.WorldToScreenPoint( world );
+         string point = (int)screen.x + "," + (int)screen.y;
+         Assert.True( InputPointer.PointAt( point, out string problem ), problem );
+         game.Frames( 2 );
+         Assert.True( InputPointer.ClickAt( point + ( right ? " right" : "" ), out problem ), problem );
+         game.Frames( 1 );
+         while( InputPointer.StepClickAt() ) game.Frames( 1 );
+      }
+   }
+}
