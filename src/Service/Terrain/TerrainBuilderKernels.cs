@@ -53,9 +53,7 @@ namespace Service.Terrain
             for (int i = 0; i < heights.Length; i++)
             {
                 heights[i] = valley;
-                Color32 normal = normals[i];
-                normal.a = MESHID_INTERAREA;
-                normals[i] = normal;
+                SetMeshID(normals, i, MESHID_INTERAREA);
             }
         }
 
@@ -68,33 +66,18 @@ namespace Service.Terrain
         {
             NativeArray<ushort> heights = outHeightmap.GetPixelData<ushort>(0);
             NativeArray<Color32> normals = outNormalmap.GetPixelData<Color32>(0);
-            int width = outHeightmap.width;
             float radius = riverHalfWidth * outputTextureSize.x;
             for (int i = 0; i < riverPointCount; i++)
             {
-                Vector2 center = ToTilePixel(riverPoints[i], tileOffset, outputTextureSize);
-                if (!TileRect(outHeightmap, center, radius, out RectInt rect))
-                    continue;
-
-                for (int y = rect.yMin; y < rect.yMax; y++)
+                ForDisc(outHeightmap, ToTilePixel(riverPoints[i], tileOffset, outputTextureSize), radius, (index, t) =>
                 {
-                    for (int x = rect.xMin; x < rect.xMax; x++)
+                    ushort height = ToHeight(riverDepth * t * t / maxHeight);
+                    if (height < heights[index])
                     {
-                        float t = Distance(x, y, center) / radius;
-                        if (t >= 1f)
-                            continue;
-
-                        ushort height = ToHeight(riverDepth * t * t / maxHeight);
-                        int index = y * width + x;
-                        if (height < heights[index])
-                        {
-                            heights[index] = height;
-                            Color32 normal = normals[index];
-                            normal.a = MESHID_LAKE;
-                            normals[index] = normal;
-                        }
+                        heights[index] = height;
+                        SetMeshID(normals, index, MESHID_LAKE);
                     }
-                }
+                });
             }
         }
 
@@ -159,9 +142,7 @@ namespace Service.Terrain
                         : pixel2.g > 127 && zoneHasResource.y > 0f ? MESHID_FOREST
                         : pixel2.r > 127 && zoneHasResource.x > 0f ? MESHID_STANDARD
                         : MESHID_GRASS;
-                    Color32 normal = normals[index];
-                    normal.a = meshID;
-                    normals[index] = normal;
+                    SetMeshID(normals, index, meshID);
                     splat[index] = pixel1;
                     resources[index] = pixel2;
                 });
@@ -201,22 +182,9 @@ namespace Service.Terrain
         /// </summary>
         public static void FlattenArea(Vector4 tileOffset, Vector4 outputTextureSize, Vector4 ruinSetData, RenderTexture outHeightmap)
         {
-            Vector2 center = ToTilePixel(new Vector2(ruinSetData.x, ruinSetData.y), tileOffset, outputTextureSize);
-            float radius = ruinSetData.z * outputTextureSize.x;
-            if (!TileRect(outHeightmap, center, radius, out RectInt rect))
-                return;
-
             NativeArray<ushort> heights = outHeightmap.GetPixelData<ushort>(0);
-            int width = outHeightmap.width;
-            for (int y = rect.yMin; y < rect.yMax; y++)
-            {
-                for (int x = rect.xMin; x < rect.xMax; x++)
-                {
-                    float t = Distance(x, y, center) / radius;
-                    if (t < 1f)
-                        heights[y * width + x] = ToHeight(Mathf.Lerp(heights[y * width + x] / 65535f, ruinSetData.w, Mathf.Clamp01((1f - t) * 4f)));
-                }
-            }
+            ForDisc(outHeightmap, ToTilePixel(new Vector2(ruinSetData.x, ruinSetData.y), tileOffset, outputTextureSize), ruinSetData.z * outputTextureSize.x, (index, t) =>
+                heights[index] = ToHeight(Mathf.Lerp(heights[index] / 65535f, ruinSetData.w, Mathf.Clamp01((1f - t) * 4f))));
         }
 
         /// <summary>
@@ -232,34 +200,17 @@ namespace Service.Terrain
 
             NativeArray<ushort> heights = outHeightmap.GetPixelData<ushort>(0);
             NativeArray<Color32> normals = outNormalmap.GetPixelData<Color32>(0);
-            int width = outHeightmap.width;
             float radius = roadHalfWidth * outputTextureSize.x;
             for (int i = 0; i < roadPointCount; i++)
             {
                 Vector3 point = roadPoints[i];
-                Vector2 center = ToTilePixel(new Vector2(point.x, point.z), tileOffset, outputTextureSize);
-                if (!TileRect(outHeightmap, center, radius, out RectInt rect))
-                    continue;
-
-                for (int y = rect.yMin; y < rect.yMax; y++)
+                ForDisc(outHeightmap, ToTilePixel(new Vector2(point.x, point.z), tileOffset, outputTextureSize), radius, (index, t) =>
                 {
-                    for (int x = rect.xMin; x < rect.xMax; x++)
-                    {
-                        float t = Distance(x, y, center) / radius;
-                        if (t >= 1f)
-                            continue;
-
-                        int index = y * width + x;
-                        float weight = Mathf.Clamp01((1f - t) * 4f);
-                        heights[index] = ToHeight(Mathf.Lerp(heights[index] / 65535f, point.y, weight));
-                        if (weight >= 1f)
-                        {
-                            Color32 normal = normals[index];
-                            normal.a = MESHID_INTERAREA;
-                            normals[index] = normal;
-                        }
-                    }
-                }
+                    float weight = Mathf.Clamp01((1f - t) * 4f);
+                    heights[index] = ToHeight(Mathf.Lerp(heights[index] / 65535f, point.y, weight));
+                    if (weight >= 1f)
+                        SetMeshID(normals, index, MESHID_INTERAREA);
+                });
             }
         }
 
@@ -341,6 +292,34 @@ namespace Service.Terrain
             Graphics.CopyTexture(input, 0, 0, (int)tileOffset.x, (int)tileOffset.y, output.width, output.height, output, 0, 0, 0, 0);
         }
 
+        /// <summary>
+        /// Runs pixel for each of the tile's pixels within radius of center (tile pixels), with the pixel's
+        /// index and its distance from the centre in radii (0..1).
+        /// </summary>
+        static void ForDisc(RenderTexture tile, Vector2 center, float radius, System.Action<int, float> pixel)
+        {
+            if (!TileRect(tile, center, radius, out RectInt rect))
+                return;
+
+            for (int y = rect.yMin; y < rect.yMax; y++)
+            {
+                for (int x = rect.xMin; x < rect.xMax; x++)
+                {
+                    float dx = x + 0.5f - center.x, dy = y + 0.5f - center.y;
+                    float t = Mathf.Sqrt(dx * dx + dy * dy) / radius;
+                    if (t < 1f)
+                        pixel(y * tile.width + x, t);
+                }
+            }
+        }
+
+        static void SetMeshID(NativeArray<Color32> normals, int index, byte meshID)
+        {
+            Color32 normal = normals[index];
+            normal.a = meshID;
+            normals[index] = normal;
+        }
+
         static Vector2 ToTilePixel(Vector2 uv, Vector4 tileOffset, Vector4 outputTextureSize)
         {
             return new Vector2(uv.x * outputTextureSize.x - tileOffset.x, uv.y * outputTextureSize.y - tileOffset.y);
@@ -363,12 +342,6 @@ namespace Service.Terrain
             int xMax = Mathf.Min(tile.width, Mathf.CeilToInt(center.x + radius)), yMax = Mathf.Min(tile.height, Mathf.CeilToInt(center.y + radius));
             rect = new RectInt(xMin, yMin, xMax - xMin, yMax - yMin);
             return xMin < xMax && yMin < yMax;
-        }
-
-        static float Distance(int x, int y, Vector2 center)
-        {
-            float dx = x + 0.5f - center.x, dy = y + 0.5f - center.y;
-            return Mathf.Sqrt(dx * dx + dy * dy);
         }
 
         static ushort ToHeight(float height)
