@@ -56,6 +56,12 @@ namespace Game.Tests {
       [InjectService] public Service.Timer.ITimerService Timers;
       [InjectService] public Service.Settler.ISettlerService Settlers;
       [InjectService] public Service.Audio.IAudioService Audio;
+      [InjectService] public Service.Terrain.ITerrainService Terrain;
+      [InjectService] public Service.Zone.IZoneService Zones;
+      [InjectService] public Service.ZoneQuery.IZoneQueryService ZoneQueries;
+      [InjectService] public Service.IngameUI.IIngameUIService IngameUI;
+      [InjectService] public Service.Statistics.IStatisticsService Statistics;
+      [InjectService] public Service.ZoneInventory.IZoneInventoryService Inventory;
 
       public GameFixture(){
          Environment.SetEnvironmentVariable( "PERSISTENT_DATA_PATH", PersistentPath );

@@ -60,7 +60,7 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
-      [Fact, Job( 80 )]
+      [Fact, Job( 77 )]
       public void ZoneIsOccupiedFromTheStartingVehicle() => game.Run( () => {
          ReturnToSession();
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "HUD" ), "the HUD", 30 );
@@ -74,15 +74,15 @@ namespace Game.Tests {
          int vehicle = Bus();
          game.Until( () => Vector2.Distance( XZ( game.Entities.GetInterWorld().GetTransformComponent( vehicle )._position ), XZ( edge ) ) < 4f, "the vehicle at the zone's edge", 30 );
          // the inspector's settle action: the landing stage is built where the preview stood, then the town centre is placed
-         game.Until( () => Services().IngameUI.CanZoneOccupationBeStarted( out _ ), "the settle action", 10 );
+         game.Until( () => game.IngameUI.CanZoneOccupationBeStarted( out _ ), "the settle action", 10 );
          game.Frames( 2 );
          game.Click( "button" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "OccupyZone" ), "the occupation", 10 );
          game.Frames( 90 );
-         Assert.Equal( 1, Services().ZoneQueries.GetConstructedBuildingAmount( 0, ModIndexAccess.building_landingStage ) );
+         Assert.Equal( 1, game.ZoneQueries.GetConstructedBuildingAmount( 0, ModIndexAccess.building_landingStage ) );
          ClickAtWorld( new Vector3( -420f, 0f, 272f ), false );
-         game.Until( () => Services().Zones.GetZoneMetaData( 0 ).IsAlive(), "the zone to come alive", 30 );
-         Assert.True( Services().Zones.GetZoneMetaData( 0 ).IsZoneOccupiedByPlayer() );
+         game.Until( () => game.Zones.GetZoneMetaData( 0 ).IsAlive(), "the zone to come alive", 30 );
+         Assert.True( game.Zones.GetZoneMetaData( 0 ).IsZoneOccupiedByPlayer() );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "HUD" ), "the HUD", 10 );
          // the game opens the build menu, and the build and road menus' buttons take clicks now
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Buildings" ), "the build menu", 10 );
@@ -94,27 +94,9 @@ namespace Game.Tests {
 
       static Vector2 XZ( Vector3 v ) => new Vector2( v.x, v.z );
 
-      // the services of the terrain and the zones, injected as the game injects its own objects
-      class TerrainServices {
-         [InjectService] public ITerrainService Terrain;
-         [InjectService] public Service.Zone.IZoneService Zones;
-         [InjectService] public Service.ZoneQuery.IZoneQueryService ZoneQueries;
-         [InjectService] public Service.IngameUI.IIngameUIService IngameUI;
-      }
-
-      TerrainServices terrainServices;
-
-      TerrainServices Services(){
-         if( terrainServices == null ){
-            terrainServices = new TerrainServices();
-            Framework.Core.GetInstance().InjectServicesFor( terrainServices );
-         }
-         return terrainServices;
-      }
-
       // a click of the Player's click @X,Y (right: the right button) at the screen point where the world point is seen
       void ClickAtWorld( Vector3 world, bool right ){
-         world.y = Services().Terrain.GetHeight( XZ( world ) );
+         world.y = game.Terrain.GetHeight( XZ( world ) );
          Vector3 screen = Camera.main.WorldToScreenPoint( world );
          string point = (int)screen.x + "," + (int)screen.y;
          Assert.True( InputPointer.PointAt( point, out string problem ), problem );

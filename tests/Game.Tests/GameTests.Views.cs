@@ -13,19 +13,6 @@ namespace Game.Tests {
    // The jobs of the views: the news in detail, the seed field, the options opened again, the in-game overviews and
    // the vehicle selection window.
    public partial class GameTests {
-      class ViewServices {
-         [InjectService] public Service.Zone.IZoneService Zones;
-         [InjectService] public Service.IngameUI.IIngameUIService IngameUI;
-         [InjectService] public Service.Statistics.IStatisticsService Statistics;
-         [InjectService] public Service.ZoneInventory.IZoneInventoryService Inventory;
-      }
-
-      ViewServices Services(){
-         ViewServices services = new ViewServices();
-         Framework.Core.GetInstance().InjectServicesFor( services );
-         return services;
-      }
-
       // the text shown by the object at the path below the view
       static string Shown( Component view, string path ) => view.transform.Find( path ).GetComponent<TMP_Text>().GetParsedText();
 
@@ -117,10 +104,8 @@ namespace Game.Tests {
       } );
 
       [Fact, Job( 70 )]
-      public void StatisticsAndZoneOverviewShowThePlayersZones() => game.Run( () => {
+      public void StatisticsAndZoneOverviewSayThatNoZoneIsThePlayers() => game.Run( () => {
          ReturnToHUD();
-         ViewServices services = Services();
-         // no zone is the player's yet: the views say so
          UIView_Statistics statistics = OpenFromHUD<UIView_Statistics>( "StatisticsButton", "Statistics" );
          Assert.True( statistics.transform.Find( "NoStatistics" ).gameObject.activeSelf );
          Assert.False( statistics.transform.Find( "Main" ).gameObject.activeSelf );
@@ -129,30 +114,28 @@ namespace Game.Tests {
          Assert.True( zones.transform.Find( "NoZones" ).gameObject.activeSelf );
          Assert.True( game.UI.IsViewOpen( CanvasType.Ingame, "LargeMap" ) );
          LeaveHub();
-         // a zone of the player's, as an occupation adds it with the resources it brings: its tab, its name and the
-         // resources of today's statistics; its row in the zone overview, with its state (not occupied: no clicks)
-         List<int> playerZones = services.Zones.GetAllPlayerZones().Value;
-         int zone = services.IngameUI.GetCurrentZoneForHUD().Value;
-         playerZones.Add( zone );
-         services.Inventory.AddResourceAmount( zone, ModIndexAccess.res_water, 10, true );
-         try {
-            statistics = OpenFromHUD<UIView_Statistics>( "StatisticsButton", "Statistics" );
-            Assert.True( statistics.transform.Find( "Main" ).gameObject.activeSelf );
-            Assert.Single( statistics.GetComponentsInChildren<UIZoneTab>() );
-            Assert.Equal( services.Zones.GetZoneMetaData( zone ).ZoneName, Shown( statistics, "Main/Zone/Name" ) );
-            int resources = services.Statistics.GetCurrentDailyStatisticsForZone( zone ).resourceStats.Keys.Count( r => !r.IsSettler() && !r.IsCorpse() );
-            Assert.NotEqual( 0, resources );
-            Assert.Equal( resources, statistics.GetComponentsInChildren<UIStatisticsItem>().Length );
-            LeaveHub();
-            zones = OpenFromHUD<UIView_ZoneOverview>( "ZoneOverviewButton", "ZoneOverview" );
-            Assert.False( zones.transform.Find( "NoZones" ).gameObject.activeSelf );
-            UIZoneOverviewOutput row = Assert.Single( zones.GetComponentsInChildren<UIZoneOverviewOutput>() );
-            Assert.False( row.transform.Find( "ZoneInfo/Zone" ).GetComponent<UIButton>().Interactable );
-            LeaveHub();
-         } finally {
-            playerZones.Remove( zone );
-            services.Inventory.RemoveResourceAmount( zone, ModIndexAccess.res_water, 10 );
-         }
+         NoErrors( errorsBefore );
+      } );
+
+      // after the occupation (job 77): the zone's tab, its name and the resources of today's statistics; its row in the
+      // zone overview
+      [Fact, Job( 78 )]
+      public void StatisticsAndZoneOverviewShowTheOccupiedZone() => game.Run( () => {
+         LeaveHub();
+         int zone = Assert.Single( game.Zones.GetAllPlayerZones().Value );
+         // the settlers' first use of a resource enters today's statistics
+         int Resources() => game.Statistics.GetCurrentDailyStatisticsForZone( zone ).resourceStats.Keys.Count( r => !r.IsSettler() && !r.IsCorpse() );
+         game.Until( () => Resources() > 0, "the zone's resource statistics", 60 );
+         UIView_Statistics statistics = OpenFromHUD<UIView_Statistics>( "StatisticsButton", "Statistics" );
+         Assert.True( statistics.transform.Find( "Main" ).gameObject.activeSelf );
+         Assert.Single( statistics.GetComponentsInChildren<UIZoneTab>() );
+         Assert.Equal( game.Zones.GetZoneMetaData( zone ).ZoneName, Shown( statistics, "Main/Zone/Name" ) );
+         Assert.Equal( Resources(), statistics.GetComponentsInChildren<UIStatisticsItem>().Length );
+         LeaveHub();
+         UIView_ZoneOverview zones = OpenFromHUD<UIView_ZoneOverview>( "ZoneOverviewButton", "ZoneOverview" );
+         Assert.False( zones.transform.Find( "NoZones" ).gameObject.activeSelf );
+         Assert.Single( zones.GetComponentsInChildren<UIZoneOverviewOutput>() );
+         LeaveHub();
          NoErrors( errorsBefore );
       } );
 
