@@ -29,28 +29,30 @@ namespace Service.Trade
 
 		/// ctor and Inject dependencies //-%}
 
-		private Dictionary<int, float> globalResourcePrices;
+		// The private state is kept in save games too (public fields alone are saved otherwise), so a
+		// loaded trader still has its ID, trust and prices.
+		[UnityEngine.SerializeField] private Dictionary<int, float> globalResourcePrices;
 		
-		private int traderId;
+		[UnityEngine.SerializeField] private int traderId;
 		
-		private float dealTrustThreshold;
+		[UnityEngine.SerializeField] private float dealTrustThreshold;
 
 		public TraderResource[] tradeResources;
-		private int[] possibleSlotElements;
-		private int currentSpecialSlotElement;
+		[UnityEngine.SerializeField] private int[] possibleSlotElements;
+		[UnityEngine.SerializeField] private int currentSpecialSlotElement;
 		
-		private float trust = 0f;
-		private float initialTrust;
-		private float maxTrust;
+		[UnityEngine.SerializeField] private float trust = 0f;
+		[UnityEngine.SerializeField] private float initialTrust;
+		[UnityEngine.SerializeField] private float maxTrust;
 		
 		/// <summary>
 		/// Factor by which the price should be reduced when doing deals.
 		/// </summary>
-		private float dealFactor = 1f;
+		[UnityEngine.SerializeField] private float dealFactor = 1f;
 
-		private float traderSpecificPriceFactor = 1.0f;
+		[UnityEngine.SerializeField] private float traderSpecificPriceFactor = 1.0f;
 
-		private bool isActive = false;
+		[UnityEngine.SerializeField] private bool isActive = false;
 
 		public int TraderId => traderId;
 		public float DealTrustThreshold => dealTrustThreshold;
