@@ -190,7 +190,7 @@ namespace EZ2EnumPool
         public const ulong CoarseGridOutline = EntityTagBits.COARSE_GRID_OUTLINE;
         public const ulong BuildingCreatesManyProductions = EntityTagBits.MANUAL_PRODUCTION;
         public const ulong UpgradingBuilding = EntityTagBits.UPGRADING;
-        public const ulong BuildingUpgradeStart = EntityTagBits.UPGRADING;
+        public const ulong BuildingUpgradeStart = EntityTagBits.UPGRADE_REQUESTED;
         public const ulong BuildingDestroyPlanned = EntityTagBits.DESTROYING;
         public const ulong PriorityBuildingSelected = EntityTagBits.PRIORITY;
 

@@ -10,8 +10,8 @@ using Random = UnityEngine.Random;
 namespace Systems
 {
     /// <summary>
-    /// Ends an upgrade once its timer entity is marked destroyed with requirements delivered:
-    /// finishes the upgrade, or rolls it back and refunds the cost when the upgrade was cancelled.
+    /// Ends an upgrade once its timer entity has run out with requirements delivered: finishes the
+    /// upgrade, or rolls it back and refunds the cost when the upgrade was cancelled.
     /// </summary>
     public partial class BuildingUpgradeSystem_Finish : DefaultSystem<EZEcsWorld>
     {
@@ -25,9 +25,10 @@ namespace Systems
             buildingMatProp = new MaterialPropertyBlock();
 
             // TagsSet with several flags is read here as requiring all of them, so only timer
-            // entities that are both destroyed and supplied are picked up.
+            // entities that have run out (the flag their timer sets on finishing) and are supplied
+            // are picked up.
             filterFinishedUpgrade = world.Filter<ParentComponent>().Inc<WorkersComponent>()
-                                   .TagsSet(EntityStateTags.destroyed |
+                                   .TagsSet(EntityStateTags.earlyFinalization |
                                             EntityStateTags.requirementsDelivered)
                                    .End(capacity: 512);
 
@@ -57,8 +58,10 @@ namespace Systems
                 var buildingEntity = world.GetParentComponent(timerEntity).parentEntity;
                 
                 // Read before the timer is marked for destruction, because the branch below
-                // depends on whether the upgrade was cancelled rather than completed.
-                var isDestroyed = world.HasTagAll(timerEntity, EntityStateTags.destroyed);
+                // depends on whether the upgrade was cancelled rather than completed: the
+                // cancellation (BuildingService.ToggleBuildingConstructionCancellation) marks the
+                // timer deconstructing and runs it back.
+                var isDestroyed = world.HasTagAll(timerEntity, EntityTagBits.DECONSTRUCTING);
                 
                 if (timerEntity != 0)
                 {
@@ -77,7 +80,7 @@ namespace Systems
                 // These tags are cleared on the building itself, not on the timer, so the building
                 // leaves the destroying state whichever way the upgrade ended.
                 world.RemoveTag(buildingEntity, EntityStateTags.destroying);
-                world.RemoveTag(buildingEntity, EntityStateTags.destroyed);
+                world.RemoveTag(buildingEntity, EZ2EnumPool.TagEnum.BuildingUpgradeStart | EntityTagBits.DECONSTRUCTING);
                 world.RemoveTag(buildingEntity, EntityStateTags.earlyFinalization);
 
                 // Removing the construction component lets the start filter, which excludes it,

@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Systems
 {
     /// <summary>
-    /// Starts an upgrade for each building that is completed and destroyed, has no missing
+    /// Starts an upgrade for each completed building whose upgrade was requested, has no missing
     /// requirements, and has no construction underway: it spawns a timer entity that carries the
     /// builders, debuff and visuals.
     /// </summary>
@@ -21,7 +21,7 @@ namespace Systems
 
         public override void PreInit(EcsSystems systems)
         {
-            filterBuildingsThatNeedsToBeBuilt = world.Filter<BuildingUpgradeComponent>().TagsSet(EntityStateTags.completed | EntityStateTags.destroyed)
+            filterBuildingsThatNeedsToBeBuilt = world.Filter<BuildingUpgradeComponent>().TagsSet(EntityStateTags.completed | EZ2EnumPool.TagEnum.BuildingUpgradeStart)
                                                      .TagsNotSet(EntityStateTags.constructionRequirementsMissing|EntityStateTags.destroying)
                                                      .Exc<BuildingConstructionComponent>().End(capacity: 512);
 

@@ -6,7 +6,8 @@ using Service.EntityManager;
 namespace Systems
 {
     /// <summary>
-    /// Sets up consumer buildings that have no timer yet: it starts a repeating work timer that
+    /// Sets up finished consumer buildings (created finished or once their construction ends)
+    /// that have no timer yet: it starts a repeating work timer that
     /// pauses on finish, marks them productive, and creates their production component.
     /// </summary>
     public partial class ConsumeEntitySystem_Init : DefaultSystem<EZEcsWorld>
@@ -29,7 +30,7 @@ namespace Systems
             // Excluding TimerComponent makes this a one-time setup, because CreateTimer gives the
             // entity a timer.
             filterConsumeEntityBuildings = world.Filter<ConsumeEntityComponent>().Exc<TimerComponent>().TagsSet(
-                EntityStateTags.built | EntityStateTags.persistent).End(capacity: 512);
+                EntityStateTags.built).End(capacity: 512);
 
         }
 

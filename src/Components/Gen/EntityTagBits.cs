@@ -66,7 +66,7 @@ namespace Components
     ///   45: NEEDS_ENTITIES(B), VEHICLE(U)*
     ///   46: LIMIT_REACHED(B), TRANSPORTER(U)*, TREE_GROWING(V)*
     ///   47: CONSTRUCTION_SITE(B), SPAWN_CHILD_COMPLETED(V)*, TRADE_ROUTE_ENTITY(U)*
-    ///   48: RESOURCE_REFERENCE(V)*, STARTER(U)*
+    ///   48: RESOURCE_REFERENCE(V)*, STARTER(U)*, UPGRADE_REQUESTED(B)
     ///   49: BUILDING_DEFINITION(B), RESOURCES_PROCESSOR(U)*, RESOURCE_NODE(V)*
     ///   50: PATHFIND(U)*, REPRODUCTION_ORIGIN(V)*, REQUEST_BUILDING_FLUFF(B)
     ///   51: BLUEPRINT(B), ON_TRADE_ROUTE(U)*, ORE(V)*
@@ -768,6 +768,12 @@ namespace Components
         /// One of the starting units. Used on units.
         /// </summary>
         public const ulong STARTER = 1ul << 48;
+
+        /// <summary>
+        /// The player asked for an upgrade (its costs are paid); the upgrade start takes it up.
+        /// Used on zone buildings.
+        /// </summary>
+        public const ulong UPGRADE_REQUESTED = 1ul << 48;
 
         /// <summary>
         /// Created from a building definition. Used on zone buildings and their
