@@ -43,6 +43,8 @@ namespace UserInterface
             // Pooled list; it is returned to the pool in OnDispose.
             resourceOutputs = CollectionPool<System.Collections.Generic.List<UIResourceOutput>, UIResourceOutput>.Get();
             currentZoneID = ingameUIService.GetCurrentZoneForHUD();
+            // The constructor's first UpdateUI reads the zone inventory, before PostCreateUI runs.
+            OnZoneIDUpdate(currentZoneID.Value);
         }
 
         public override void CreateUI(object data = null)
@@ -82,8 +84,7 @@ namespace UserInterface
             }
             else
             {
-                // The zone observable fires immediately, so the zone inventory is fetched before
-                // the first UpdateUI reads it.
+                // The zone observable fires immediately and subscribes to the zone's inventory.
                 currentZoneID.SubscribeTo(this, OnZoneIDUpdate, true);
             }
         }

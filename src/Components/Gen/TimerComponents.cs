@@ -278,7 +278,7 @@ namespace Components
 
             initialized = true;
             baseValue = 1f;
-            constructionMalusFactor = 1f;
+            constructionMalusFactor = 0f;
             zoneStateInfluenceFactor = 1f;
             cellProductionMalus = 0f;
             streetActive = false;
@@ -437,7 +437,8 @@ namespace Components
                 float factor = buff * CurrentMalusFactor * CurrentZoneStateInfluenceFactor;
                 if (initialized)
                 {
-                    factor *= constructionMalusFactor;
+                    // The construction malus is the share of speed lost (0 beside a storage).
+                    factor *= 1f - constructionMalusFactor;
                 }
 
                 if (cellProductionBuffEnabled)

@@ -53,7 +53,9 @@ namespace GentlyUI.Core
         }
 
         /// <summary>
-        /// Runs OnInitialize the first time it is called.
+        /// Runs OnInitialize the first time it is called, with the game's services injected first
+        /// (an element whose Initialize override injects them after this base call reads them in
+        /// OnInitialize).
         /// </summary>
         public virtual void Initialize()
         {
@@ -61,6 +63,7 @@ namespace GentlyUI.Core
                 return;
 
             initialized = true;
+            Framework.Core.GetInstance()?.InjectServicesFor(this, true);
             OnInitialize();
         }
 

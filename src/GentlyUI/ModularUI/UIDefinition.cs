@@ -9,8 +9,8 @@ using UnityEngine.EventSystems;
 namespace GentlyUI.ModularUI
 {
     /// <summary>
-    /// A piece of UI built by code into a UIDefinitionContainer. Constructing it runs PreCreateUI,
-    /// CreateUI and PostCreateUI, so a subclass's constructor reads what PostCreateUI set up. The Add* helpers spawn pooled elements
+    /// A piece of UI built by code into a UIDefinitionContainer. Constructing it runs PreCreateUI
+    /// and CreateUI; the spawner then runs PostCreateUI. The Add* helpers spawn pooled elements
     /// into the current container, AddContent/SetCurrentContainer step into a nested container and
     /// EndContent steps back out. Disposing returns every spawned element to its pool (newest
     /// first) and removes the objects the definition created.
@@ -42,7 +42,6 @@ namespace GentlyUI.ModularUI
 
             PreCreateUI(data);
             CreateUI(data);
-            PostCreateUI(data);
         }
 
         // ------------------------------------------------------------------
@@ -59,7 +58,7 @@ namespace GentlyUI.ModularUI
         public virtual void CreateUI(object data = null) { }
 
         /// <summary>
-        /// Runs after the definition is built, before a subclass's constructor goes on.
+        /// Runs after the definition is built and registered with its container.
         /// </summary>
         public virtual void PostCreateUI(object data = null) { }
 

@@ -13,7 +13,7 @@ namespace GentlyUI.ModularUI
     {
         /// <summary>
         /// Creates a definition of the given type (it needs a constructor taking the container and
-        /// the data) in the container and returns it.
+        /// the data) in the container and returns it after PostCreateUI.
         /// </summary>
         public static UIDefinition SpawnDefinition(this RectTransform container, Type definitionType, object data = null)
         {
@@ -48,6 +48,7 @@ namespace GentlyUI.ModularUI
             }
 
             definitionContainer.CurrentDefinition = definition;
+            definition.PostCreateUI(data);
             return definition;
         }
 
