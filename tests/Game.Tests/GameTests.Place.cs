@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.Linq;
+using Components;
+using Data;
+using Framework.Services;
+using Leopotam.EcsLite;
+using Service.Building;
+using UnityEngine;
+using UserInterface;
+using Xunit;
+
+namespace Game.Tests {
+   // Building in zone 0, occupied in job 77: placing from the build menu, roads, construction and workers. The town
+   // centre stands at (-422, 270); the houses go beside it, to the east.
+   public partial class GameTests {
+      sealed class PlaceServices {
+         [InjectService] public IBuildingService Buildings;
+         [InjectService] public Service.Roads.IRoadsService Roads;
+         [InjectService] public Service.ZoneProfession.IZoneProfessionService Professions;
+      }
+
+      PlaceServices place;
+      PlaceServices Place {
+         get {
+            if( place == null ){
+               place = new PlaceServices();
+               Framework.Core.GetInstance().InjectServicesFor( place );
+            }
+            return place;
+         }
+      }
+
+      const int Housing = 10545070;
+      static readonly Vector3 HouseSpot = new Vector3( -402f, 0f, 270f );
+
+      // the first building of a build menu category, in building mode; its definition. The category toggles follow
+      // the four speed toggles in the settings' order (the fifth floating toggle is the first category).
+      int ChooseBuilding( int category ){
+         if( !game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Buildings" ) ) game.Click( "BuildMenu" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Buildings" ), "the build menu", 10 );
+         game.Frames( 20 );
+         // the menu opens on the category chosen last
+         if( ( (UIView_ActionMenu_Buildings)game.UI.GetView( CanvasType.Ingame, "ActionMenu_Buildings" ) ).lastActiveBuildingCategory != category ){
+            game.Click( "toggle_icon_floating#" + ( 5 + System.Array.IndexOf( game.Assets.GetSettings().uiSettings.buildingCategorySorting, category ) ) );
+            game.Frames( 2 );
+         }
+         game.Click( "toggle_buildMenu(Clone)#1" );
+         BuildingModeData mode = default;
+         game.Until( () => Place.Buildings.GetBuildingModeData( ref mode ), "the building mode", 10 );
+         return mode.buildingDefinitionID;
+      }
+
+      int ChooseHouse() => ChooseBuilding( Housing );
+
+      static List<int> Constructions( EZEcsWorld zone ){
+         List<int> sites = new List<int>();
+         foreach( (int e, _) in zone.Filter<BuildingConstructionComponent>().End<NoFilterData>( 64 ) ) sites.Add( e );
+         return sites;
+      }
+
+      int Amount( int definition ) => game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value.TryGetValue( definition, out List<int> list ) ? list.Count : 0;
+
+      [Fact, Job( 79 )]
+      public void BuildMenuPlacesAHouseWhosePreviewFollowsThePointer() => game.Run( () => {
+         ReturnToSession();
+         int house = ChooseHouse();
+         BuildingModeData mode = default;
+         Place.Buildings.GetBuildingModeData( ref mode );
+         EcsWorld misc = game.Entities.GetMiscWorld();
+         foreach( float dx in new[]{ 10f, 30f } ){
+            Vector3 at = new Vector3( -422f + dx, 0f, 270f );
+            at.y = game.Terrain.GetHeight( XZ( at ) );
+            Vector3 screen = Camera.main.WorldToScreenPoint( at );
+            Assert.True( Player.InputPointer.PointAt( (int)screen.x + "," + (int)screen.y, out string problem ), problem );
+            game.Frames( 3 );
+            // snapped to the grid's cells
+            Assert.InRange( Vector2.Distance( XZ( misc.GetTransformComponent( mode.entity )._position ), XZ( at ) ), 0f, 6f );
+         }
+         int before = Amount( house );
+         ClickAtWorld( HouseSpot, false );
+         game.Until( () => Amount( house ) == before + 1, "the house placed", 10 );
+         Assert.False( Place.Buildings.GetBuildingModeData( ref mode ) );
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 80 )]
+      public void PlacementIsRefusedOnABuildingAndOutsideTheZone() => game.Run( () => {
+         ReturnToSession();
+         int house = ChooseHouse();
+         int before = Amount( house );
+         // on the town centre: the game's fly-up says why
+         game.UI.CloseView( CanvasType.Ingame, "OverlayFlyUp" );
+         ClickAtWorld( new Vector3( -422f, 0f, 270f ), false );
+         game.Frames( 5 );
+         Assert.True( game.UI.IsViewOpen( CanvasType.Ingame, "OverlayFlyUp" ) );
+         // outside the zone, on the lake west of it: the click places nothing, and the building mode goes on
+         ClickAtWorld( new Vector3( -586f, 0f, 434f ), false );
+         game.Frames( 5 );
+         Assert.Equal( before, Amount( house ) );
+         BuildingModeData mode = default;
+         Assert.True( Place.Buildings.GetBuildingModeData( ref mode ) );
+         // Escape closes the fly-up first, then ends the building mode
+         for( int i = 0; i < 3 && Place.Buildings.GetBuildingModeData( ref mode ); i++ ) game.Key( UnityEngine.InputSystem.Key.Escape );
+         Assert.False( Place.Buildings.GetBuildingModeData( ref mode ) );
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 81 )]
+      public void RoadMenuDrawsARoadThatIsBuilt() => game.Run( () => {
+         ReturnToSession();
+         game.Click( "RoadMenu" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Roads" ), "the road menu", 10 );
+         int cells = Place.Roads.GetNumberOfRoadCells( 0 );
+         // the second road type, which costs one of a resource for every four cells
+         game.Click( "toggle_roadMenu(Clone)#2" );
+         game.Frames( 5 );
+         int paid = game.Inventory._GetZoneInventory( 0 ).Value[733919085];
+         ClickAtWorld( new Vector3( -410f, 0f, 262f ), false );
+         game.Frames( 5 );
+         ClickAtWorld( new Vector3( -380f, 0f, 262f ), false );
+         game.Until( () => Place.Roads.GetNumberOfRoadCells( 0 ) > cells, "the road built", 10 );
+         Assert.True( game.Inventory._GetZoneInventory( 0 ).Value[733919085] < paid );
+         game.Key( UnityEngine.InputSystem.Key.Escape );
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 82 )]
+      public void BuildersFinishTheHouseWithTheCostsTakenFromTheZone() => game.Run( () => {
+         ReturnToSession();
+         EZEcsWorld zone = game.Entities.GetZoneWorld( 0 );
+         int house = Constructions( zone ).Single();
+         int timer = zone.GetBuildingConstructionComponent( house ).constructionTimerEntity;
+         game.Until( () => zone.GetWorkersComponent( timer ).currentWorkerAmount == 2, "the builders", 30 );
+         game.Until( () => !zone.HasBuildingConstructionComponent( house ), "the house built", 60 );
+         Assert.True( zone.HasTagAll( house, EntityTagBits.CONSTRUCTED ) );
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 83 )]
+      public void CancelledConstructionGivesTheCostsBack() => game.Run( () => {
+         ReturnToSession();
+         Dictionary<int, int> before = new Dictionary<int, int>( game.Inventory._GetZoneInventory( 0 ).Value );
+         int house = ChooseHouse();
+         BuildingCostsComponent costs = (BuildingCostsComponent)game.Assets.GetEntityDefinition( house ).Components.First( c => c is BuildingCostsComponent );
+         int amount = Amount( house );
+         Vector3 spot = new Vector3( -402f, 0f, 290f );
+         ClickAtWorld( spot, false );
+         game.Until( () => Amount( house ) == amount + 1, "the second house placed", 10 );
+         // the costs leave the zone's inventory when the construction starts
+         game.Until( () => costs.buildingCosts.All( c => game.Inventory._GetZoneInventory( 0 ).Value[c.ResourceID] == before[c.ResourceID] - c.Amount ), "the costs taken", 10 );
+         // the inspector's right button cancels: the construction runs back, then the house goes and the costs come back
+         ClickAtWorld( spot, false );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the house's inspector", 10 );
+         game.Click( "RightButton" );
+         game.Until( () => Amount( house ) == amount, "the house gone", 60 );
+         Assert.All( costs.buildingCosts, c => Assert.Equal( before[c.ResourceID], game.Inventory._GetZoneInventory( 0 ).Value[c.ResourceID] ) );
+         NoErrors( errorsBefore );
+      } );
+   }
+}
