@@ -136,7 +136,7 @@ namespace UserInterface
 
       private void UpdatePOIInventory()
       {
-         poiInventoryDefinition.OnTargetInventoryChanged();
+         poiInventoryDefinition?.OnTargetInventoryChanged();
       }
 
       /// <summary>

@@ -387,7 +387,8 @@ namespace Components
         public const ulong Drone = EntityTagBits.DRONE;
         public const ulong Explorer = EntityTagBits.TYPE_UNIT | EntityTagBits.EXPLORER;
         public const ulong FirstPersonHuman = EntityTagBits.FIRST_PERSON_HUMAN;
-        public const ulong MovingToPOIInteraction = EntityTagBits.MOVING_TO_POI_INTERACTION;
+        // an explorer sent to an interaction has arrived: its path's target is reached
+        public const ulong MovingToPOIInteraction = EntityTagBits.PATH_TARGET_REACHED;
         public const ulong SelectedByInput = EntityTagBits.SELECTED;
     }
 
