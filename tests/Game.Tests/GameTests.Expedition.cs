@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.Linq;
+using Framework.Services;
+using Gamestate;
+using Player;
+using Service.POI;
+using UnityEngine;
+using UserInterface;
+using Xunit;
+
+namespace Game.Tests {
+   // The expeditions: the camp POI of the base mod, its story at the shelter and its reward, in a session and in the
+   // expedition sandbox of the main menu.
+   public partial class GameTests {
+      class ExpeditionServices {
+         [InjectService] public IPOIService POIs;
+         [InjectService] public Service.Expedition.IExpeditionService Expeditions;
+         [InjectService] public Service.Pathfinding.IPathfindingService Paths;
+      }
+
+      [Fact, Job( 11 )]
+      public void ExpeditionSandboxOpensFromTheMainMenuWithTheShippedRuinSet() => game.Run( () => {
+         BackToMain();
+         game.Options.GetGameOptions().EnableExpeditionTesting.Value = true;
+         game.Options.SaveOptions();
+         // the main menu is laid out anew when the options close
+         game.Click( "mm_floatingButton_main#3" );
+         game.Until( () => game.IsOpen( "Options" ), "the options" );
+         game.Click( "Close" );
+         BackToMain();
+         game.Click( "Enter Expedition Sandbox" );
+         game.UntilGamestate<ExpeditionGS>();
+         ExpeditionServices s = new ExpeditionServices();
+         Framework.Core.GetInstance().InjectServicesFor( s );
+         Service.Expedition.ActiveExpedition expedition = s.Expeditions.GetActiveExpedition();
+         Assert.True( s.Expeditions.IsInSandboxMode() );
+         Assert.Equal( "poiset_camp01", expedition.expeditionMetaData.ingamePOISet.assetName );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 30 );
+         SendExplorerToTheShelter( expedition );
+         Assert.Equal( 15, game.Entities.GetInterWorld().GetPOIInventoryComponent( expedition.expeditionMetaData.entity ).GetResourceAmount( Reward ) );
+         game.Click( "EndExpedition" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "ENDEXPEDITION" ), "the end of the expedition", 10 );
+         game.Frames( 5 );
+         game.Click( "EndExpedition#2" );
+         game.UntilGamestate<MainMenuGS>();
+         BackToMain();
+         game.Options.GetGameOptions().EnableExpeditionTesting.Value = false;
+         game.Options.SaveOptions();
+         NoErrors( errorsBefore );
+      } );
+
+      // the resource that the camp's story gives at the shelter
+      const int Reward = -28786863;
+
+      // the explorer chosen in the expedition's info is sent with a right click to the shelter, where the story plays
+      void SendExplorerToTheShelter( Service.Expedition.ActiveExpedition expedition ){
+         var world = game.Entities.GetInterWorld();
+         game.Click( "characterOutput" );
+         Vector3 shelter = world.GetTransformComponent( expedition.expeditionMetaData.GetEntityByInteractableID( "shelter" ) )._position;
+         string point = ScreenPoint( shelter + Vector3.up * 1.5f );
+         Assert.True( InputPointer.PointAt( point, out string problem ), problem );
+         game.Frames( 2 );
+         Assert.True( InputPointer.ClickAt( point + " right", out problem ), problem );
+         game.Frames( 1 );
+         while( InputPointer.StepClickAt() ) game.Frames( 1 );
+         game.Until( () => expedition.expeditionMetaData.currentProgress.Value == 1, "the story at the shelter", 30 );
+      }
+
+      static string ScreenPoint( Vector3 world ){
+         Vector3 screen = Camera.main.WorldToScreenPoint( world );
+         return (int)screen.x + "," + (int)screen.y;
+      }
+   }
+}
