@@ -52,23 +52,20 @@ namespace Game.Tests {
       // the resource that the camp's story gives at the shelter
       const int Reward = -28786863;
 
-      // the explorer chosen in the expedition's info is sent with a right click to the shelter, where the story plays
+      // the explorer chosen in the expedition's info (the camera then rests on the explorer) is sent with a right click to
+      // the shelter, where the story plays
       void SendExplorerToTheShelter( Service.Expedition.ActiveExpedition expedition ){
          var world = game.Entities.GetInterWorld();
          game.Click( "characterOutput" );
-         Vector3 shelter = world.GetTransformComponent( expedition.expeditionMetaData.GetEntityByInteractableID( "shelter" ) )._position;
-         string point = ScreenPoint( shelter + Vector3.up * 1.5f );
+         game.Until( () => Vector2.Distance( Camera.main.WorldToScreenPoint( world.GetTransformComponent( expedition.explorerEntities[0] )._position ), new Vector2( 960f, 153f ) ) < 3f, "the camera on the explorer", 10 );
+         // the explorer gets out beside the shelter's middle, inside its bounds: the shelter's roof is seen above the explorer
+         string point = "960,265";
          Assert.True( InputPointer.PointAt( point, out string problem ), problem );
          game.Frames( 2 );
          Assert.True( InputPointer.ClickAt( point + " right", out problem ), problem );
          game.Frames( 1 );
          while( InputPointer.StepClickAt() ) game.Frames( 1 );
          game.Until( () => expedition.expeditionMetaData.currentProgress.Value == 1, "the story at the shelter", 30 );
-      }
-
-      static string ScreenPoint( Vector3 world ){
-         Vector3 screen = Camera.main.WorldToScreenPoint( world );
-         return (int)screen.x + "," + (int)screen.y;
       }
    }
 }
