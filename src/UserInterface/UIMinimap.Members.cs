@@ -13,13 +13,14 @@ namespace UserInterface
             RectTransformUtility.ScreenPointToLocalPointInRectangle(minimapViewport, screenPosition, GentlyUI.UIManager.UICamera, out Vector2 localPoint);
             Rect rect = minimapViewport.rect;
             Vector2 normalized = new Vector2((localPoint.x - rect.xMin) / rect.width, (localPoint.y - rect.yMin) / rect.height);
-            Vector2 worldXZ = Vector2.Scale(normalized, MapExtents);
+            // the world's centre lies at the minimap's centre, as the minimap items' anchors place it
+            Vector2 worldXZ = Vector2.Scale(normalized - 0.5f * Vector2.one, MapExtents);
             return new Vector3(worldXZ.x, terrainService.GetHeight(worldXZ), worldXZ.y);
         }
 
         /// <summary>
-        /// The size of the minimap in UI units; minimap positions run from (0, 0) at its bottom left
-        /// corner to this size at the top right.
+        /// The size of the minimap in UI units; minimap positions run from minus half this size at its
+        /// bottom left corner to half this size at the top right, (0, 0) at the world's centre.
         /// </summary>
         private Vector2 MinimapSize => minimapViewport.rect.size;
     }
