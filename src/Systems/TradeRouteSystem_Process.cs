@@ -28,7 +28,7 @@ namespace Systems
 
         public override void PreInit(EcsSystems systems)
         {
-            filter_newWaypoint = world.Filter<TradeRouteComponent>().Inc<PathComponent>().Inc<TransformComponent>().Inc<SlotBasedInventoryComponent>().TagsSet(TagID.s_EntityTypeVehicle | TagID.s_Transporter).TagsNotSet(TagID.s_PendingDeletion | TagID.s_NavmeshNotAvailable).End();
+            filter_newWaypoint = world.Filter<TradeRouteComponent>().Inc<PathComponent>().Inc<TransformComponent>().Inc<SlotBasedInventoryComponent>().TagsSet(TagID.s_EntityTypeVehicle | TagID.s_Transporter | MWATags.PATH_TARGET_REACHED).TagsNotSet(TagID.s_PendingDeletion | TagID.s_NavmeshNotAvailable | UnitTags.TradeRoutePausedTag).End();
         }
 
         public override void Run(EcsSystems systems, float deltaTime = 0)

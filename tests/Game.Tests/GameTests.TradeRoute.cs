@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Service.TradeRoute;
 using UnityEngine;
@@ -14,6 +15,7 @@ namespace Game.Tests {
          ReturnToHUD();
          int bus = Bus();
          int withErrors = game.TradeRoutes.GetTradeRouteWithErrorsCountObservable().Value;
+         Data.ResourceAmount carried = game.Entities.GetInterWorld().GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 );
          NewRouteInEditor( "minimap_buttonLarge", "minimap_buttonLarge" );
          game.Click( "Accept" );
          game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
@@ -29,9 +31,39 @@ namespace Game.Tests {
          LeaveHub();
          // the HUD's notifications tell of the route with errors
          Assert.True( Open<UIView_ZoneNotifications>().GetComponentsInChildren<Transform>().Any( t => t.name == "TradeRouteError" ) );
-         // it loads nothing
+         // it drives to the stop and loads nothing there
          game.Frames( 600 );
-         Assert.Equal( 0, game.Entities.GetInterWorld().GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 ).Amount );
+         Assert.Equal( carried.Amount, game.Entities.GetInterWorld().GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 ).Amount );
+         NoErrors( errorsBefore );
+      } );
+
+      // a vehicle on a valid route loads at its stop, on arrival, from the zone's inventory; with no next stop that it can
+      // reach (zone 1 has no landing stage) it waits
+      [Fact, Job( 90 )]
+      public void TradeRouteVehicleLoadsAtItsStopFromTheZonesInventory() => game.Run( () => {
+         ReturnToHUD();
+         var world = game.Entities.GetInterWorld();
+         int bus = Bus();
+         int water = Data.ModIndexAccess.res_water;
+         TradeRouteWaypoint Stop( int zone, int load ){
+            var stop = new TradeRouteWaypoint{ zoneID = zone, inputResources = new Data.ResourceAmount[8], outputResources = new Data.ResourceAmount[8] };
+            stop.inputResources[0] = new Data.ResourceAmount( water, load );
+            return stop;
+         }
+         TradeRouteData route = game.TradeRoutes.SaveTradeRoute( new TradeRouteData{ name = "water", waypoints = new List<TradeRouteWaypoint>{ Stop( 0, 20 ), Stop( 1, 0 ) }, vehicles = new List<int>{ bus } } );
+         Assert.True( game.TradeRoutes.IsTradeRouteValid( route ) );
+         int inZone = game.Inventory.GetResourceAmount( 0, water );
+         game.Units.StartTradeRoute( bus, route._id );
+         game.Frames( 2 );
+         // nothing is loaded before the vehicle is there
+         Assert.Equal( 0, world.GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 ).Amount );
+         game.Until( () => world.GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 ).Amount == 20, "the vehicle to load", 30 );
+         Assert.Equal( water, world.GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 ).ResourceID );
+         Assert.InRange( game.Inventory.GetResourceAmount( 0, water ), inZone - 25, inZone - 20 );
+         game.Until( () => world.HasTagAll( bus, Components.UnitTags.TradeRoutePausedTag ), "the vehicle to wait", 10 );
+         game.Frames( 300 );
+         Assert.Equal( 20, world.GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 ).Amount );
+         game.Units.StopTradeRoute( bus );
          NoErrors( errorsBefore );
       } );
 
