@@ -74,9 +74,14 @@ namespace Game.Tests {
          game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
          game.Click( "New" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteEditor" ), "the trade route editor", 10 );
-         foreach( string stop in stops ){
-            game.Click( stop );
-            game.Frames( 5 );
+         // the stop's button on the editor's map (an earlier opening of the editor may have left a map's buttons behind it)
+         var waypoints = UIView_TradeRouteEditor.instance.TempTradeRouteData.waypoints;
+         for( int i = 0; i < stops.Length; i++ ){
+            for( int n = 1; waypoints.Count == i && n <= 3; n++ ){
+               game.Click( stops[i] + "#" + n );
+               game.Frames( 10 );
+            }
+            Assert.Equal( i + 1, waypoints.Count );
          }
          game.Click( "SelectVehicles" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the vehicle selection", 10 );
