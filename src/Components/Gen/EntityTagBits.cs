@@ -734,7 +734,8 @@ namespace Components
         public const ulong LIMIT_REACHED = 1ul << 46;
 
         /// <summary>
-        /// Transports goods. Used on units.
+        /// Transports goods. Used on units. No code sets it: the vehicles' entity definitions carry
+        /// it, and TradeRouteSystem_Process takes only vehicles that carry it.
         /// </summary>
         public const ulong TRANSPORTER = 1ul << 46;
 
