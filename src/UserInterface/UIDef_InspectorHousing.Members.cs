@@ -4,7 +4,8 @@ namespace UserInterface
 {
     public partial class UIDef_InspectorHousing
     {
-        private string inhabitantOutputPath;
+        // set before the base constructor's CreateUI reads it (the constructor sets it again after)
+        private string inhabitantOutputPath = System.IO.Path.Join("UI", "Elements", "inhabitantsOutput");
         private UserInterface.UIInhabitantsOutput inhabitantsOutput;
         private StorageComponent storageComponent;
     }

@@ -115,11 +115,14 @@ namespace Game.Tests {
          game.Click( "toggle_roadMenu(Clone)#2" );
          game.Frames( 5 );
          int paid = game.Inventory._GetZoneInventory( 0 ).Value[733919085];
-         ClickAtWorld( new Vector3( -410f, 0f, 262f ), false );
+         ClickAtWorld( new Vector3( -418f, 0f, 262f ), false );
          game.Frames( 5 );
          ClickAtWorld( new Vector3( -380f, 0f, 262f ), false );
          game.Until( () => Place.Roads.GetNumberOfRoadCells( 0 ) > cells, "the road built", 10 );
          Assert.True( game.Inventory._GetZoneInventory( 0 ).Value[733919085] < paid );
+         // the road runs from the town centre's edge along the house: the house is connected (255: not on building ground)
+         int house = Constructions( game.Entities.GetZoneWorld( 0 ) ).Single();
+         Assert.InRange( Place.Roads.GetRoadConnectionToTownCenter( house, 0, false ), 1, 15 );
          game.Key( UnityEngine.InputSystem.Key.Escape );
          NoErrors( errorsBefore );
       } );

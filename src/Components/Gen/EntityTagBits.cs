@@ -41,9 +41,9 @@ namespace Components
     ///   20: DONT_CREATE_GAMEOBJECTS*, STARTUP_ANIMATED*, HEBBUSH(BV)*, VEGETATION_FLAG(BV)*, HOUSE(B)*, PRODUCTION_LIMITED_DONE(B)*, SAVEGAME_PLACEHOLDER(B)*, VANISH(B)*
     ///   21: USE_ZONE_COLOR*, UNCLAIMABLE(BTV)*, INTERACTIVE(BV)*, ABANDONED(B)*, CREATOR_BUILDING(B)*, MAIN_NAV_GRAPH_CHECK(B)*, PRODUCTION_QUEUE_REFILLING(B)*, SAWMILL(B)*, WORKING_CHANGED(B)*
     ///   22: SPAWN_POOLED_INSTANTLY*, BERRY_BUSH(BV)*, BUILDING_STATE(B)*, DEPRECATED_BUILDING(B)*, MANUAL_PRODUCTION(B)*, PRODUCTION_SPEED_BUFF(B)*, SPAWN_BLOCKED(B)*, SPAWN_ENTITY(B)*, WORKING_ON_CURRENT_PRODUCTION(B)*
-    ///   23: SIMPLIFIED_INITIALIZATION*, BUSH(BV)*, COARSE_GRID_OUTLINE(B)*, ENTITY_REQUIREMENTS_DONE(B)*, NEW_PRODUCTION(B)*, REGULAR_BUILDING(B)*, START_BUILDING(B)*, WORLD_OCCUPATION(B)*
+    ///   23: SIMPLIFIED_INITIALIZATION*, BUSH(BV)*, COARSE_GRID_OUTLINE(B)*, ENTITY_REQUIREMENTS_DONE(B)*, NEW_PRODUCTION(B)*, START_BUILDING(B)*, WORLD_OCCUPATION(B)*
     ///   24: SELECTABLE_OBJECT*, COLONIST_ACCESSIBLE(BV)*, NUT_BUSH(BV)*, CONNECTED_TO_TOWN_CENTER(B)*, FALLBACK_BUILDING_TYPE(B)*, OPERATIONAL_DRAW_PAUSED(B)*, REQUEST_LOGISTIC_TRANSIT(B)*, STORAGE(B)*
-    ///   25: IN_RUNNING_TIMELAPSE*, ENTITY_REQUIREMENTS(BV)*, SEEKING_PATH(BS)*, CONSTRUCTION_NECESSITIES_FULFILLED(B)*, HARVESTER(B)*, OPERATIONAL_DRAW_WARNING(B)*, ROAD_CONNECTION_REQUESTED(B)*, STORAGE_INIT_STEP2(B)*
+    ///   25: IN_RUNNING_TIMELAPSE*, ENTITY_REQUIREMENTS(BV)*, SEEKING_PATH(BS)*, HARVESTER(B)*, OPERATIONAL_DRAW_WARNING(B)*, STORAGE_INIT_STEP2(B)*
     ///   26: GRAPHICS_SET_PREFAB*, HAS_ITERATIONS(BV)*, STRUCTURE(BV)*, CONSUMES(B)*, PRODUCING(B)*, RUBBLE(B)*, USE_INVENTORY(B)*
     ///   27: HAS_PRODUCTION(B)
     ///   28: ADULT(S), CONSTRUCTION_STARTED(B), EXPEDITION_ASSET(P), EXPLORER(U), PLANT(V)
@@ -75,7 +75,7 @@ namespace Components
     ///   54: DRONE(U)*, HARVESTABLE(V)*, PRODUCTION_ON_HOLD(B), VISUALS_IN_INVENTORY(S)*
     ///   55: AGGRESSIVE(V)*, CARRIES_SETTLERS(U)*, NEEDS_RECIPE_ELEMENT_INITIALIZATION(B), STUCK(S)*
     ///   56: BANDIT(U)*, REQUEST_PATH(S)*, RESPAWN_DESTROYED_CHILD(V)
-    ///   57: PATHFINDER(SU)*, PREPARED(V)
+    ///   57: PATHFINDER(SU)*, PREPARED(V), CONSTRUCTION_NECESSITIES_FULFILLED(B), REGULAR_BUILDING(B), ROAD_CONNECTION_REQUESTED(B)
     ///   58: NAVMESH_NOT_AVAILABLE(SU)*, HAS_PRODUCTION_PIPELINE(B), PRECALC_AS_INSTANT(V), REMOVE_CORPSE(T)
     ///   59: INITIAL_HEALTH_VALUES(UP)*, DESTROY_ON_TIMER_END(T), HAS_CHILD_REQUEST(V), HAS_PRODUCED(B), JUST_ARRIVED(S)*
     ///   60: BUFF_PROXIMITY(B), COMPLEX_MESH_RENDERING(V), DEATH_CHILD(T), IMPORTANT_FOR_SETTLER_COUNT(S)*, TRANSFORM_DRIVEN(U)
@@ -406,10 +406,10 @@ namespace Components
         public const ulong NEW_PRODUCTION = 1ul << 23;
 
         /// <summary>
-        /// A regular building. Used on zone buildings and their construction/upgrade timers. No
-        /// code sets it; it shares its bit with other such tags (see the layout above).
+        /// A regular building: the ground plane system writes its ground. Used on zone buildings;
+        /// the building definitions set it, with the road connection request (bit 57).
         /// </summary>
-        public const ulong REGULAR_BUILDING = 1ul << 23;
+        public const ulong REGULAR_BUILDING = 1ul << 57;
 
         /// <summary>
         /// Re-initialise from the entity definition. Means the same on every entity. No code sets
@@ -483,11 +483,10 @@ namespace Components
         public const ulong STORAGE = 1ul << 24;
 
         /// <summary>
-        /// Everything its construction needs is there. Used on zone buildings and their
-        /// construction/upgrade timers. No code sets it; it shares its bit with other such tags
-        /// (see the layout above).
+        /// Everything its construction needs is there. Used on zone buildings; the building
+        /// definitions set it, with the road connection request (bit 57).
         /// </summary>
-        public const ulong CONSTRUCTION_NECESSITIES_FULFILLED = 1ul << 25;
+        public const ulong CONSTRUCTION_NECESSITIES_FULFILLED = 1ul << 57;
 
         /// <summary>
         /// Counts as an entity requirement target. Used on zone buildings and their
@@ -517,11 +516,10 @@ namespace Components
         public const ulong OPERATIONAL_DRAW_WARNING = 1ul << 25;
 
         /// <summary>
-        /// A road connection to the town center was requested. Used on zone buildings and their
-        /// construction/upgrade timers. No code sets it; it shares its bit with other such tags
-        /// (see the layout above).
+        /// A road connection to the town center was requested (the road connection system checks
+        /// it). Used on zone buildings; the building definitions set it.
         /// </summary>
-        public const ulong ROAD_CONNECTION_REQUESTED = 1ul << 25;
+        public const ulong ROAD_CONNECTION_REQUESTED = 1ul << 57;
 
         /// <summary>
         /// Seeking a path. Used on zone buildings and their construction/upgrade timers, settlers.
