@@ -159,5 +159,30 @@ namespace Game.Tests {
          Assert.All( costs.buildingCosts, c => Assert.Equal( before[c.ResourceID], game.Inventory._GetZoneInventory( 0 ).Value[c.ResourceID] ) );
          NoErrors( errorsBefore );
       } );
+
+      const int Woodcutting = 725911149;
+      static readonly Vector3 CutterSpot = new Vector3( -390f, 0f, 260f );
+
+      [Fact, Job( 84 )]
+      public void ProfessionsMenuGivesAFinishedWorkplaceItsWorkers() => game.Run( () => {
+         ReturnToSession();
+         EZEcsWorld zone = game.Entities.GetZoneWorld( 0 );
+         int cutter = ChooseBuilding( Woodcutting );
+         int amount = Amount( cutter );
+         ClickAtWorld( CutterSpot, false );
+         game.Until( () => Amount( cutter ) == amount + 1, "the wood cutter placed", 10 );
+         int site = Constructions( zone ).Single();
+         game.Until( () => !zone.HasBuildingConstructionComponent( site ), "the wood cutter built", 120 );
+         // it stands at the road of job 81: the road connection system gives it the road bonus
+         game.Until( () => zone.GetDeBuffComponent( site ).IsBuffActiveStreet(), "the road bonus", 10 );
+         Assert.Equal( 0, zone.GetWorkersComponent( site ).currentWorkerAmount );
+         game.Click( "ProfessionsMenu" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Professions" ), "the professions menu", 10 );
+         game.Frames( 10 );
+         // the wood cutters' slider, the only profession with open jobs
+         game.Click( "Max" );
+         game.Until( () => zone.GetWorkersComponent( site ).currentWorkerAmount > 0, "the workers", 60 );
+         NoErrors( errorsBefore );
+      } );
    }
 }
