@@ -446,9 +446,8 @@ namespace UserInterface
 
 		public void Tick(float unscaledDeltaTime)
 		{
-			// Skips the check once the planned entity is no longer valid: the inspector ticks until it has
-			// closed, and by then the destroyed building mode entity's id may hold another misc entity.
-			if (world.IsEntityValid(entity) == false || world.HasBuildingModeComponent(entity) == false) return;
+			// Skips the check once the planned entity is no longer valid.
+			if (world.IsEntityValid(entity) == false) return;
 			DoStreetBuffCheck(false);
 		}
 
