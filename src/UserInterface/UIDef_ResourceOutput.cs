@@ -43,7 +43,8 @@ namespace UserInterface
         public bool customizable;
 
         /// <summary>
-        /// The number of slots of a customizable row.
+        /// The most slots a customizable row shows; each slot shows one resource of the list, as
+        /// a slot takes a resource only by a swap within the list.
         /// </summary>
         public int numberOfSlots;
 
@@ -86,7 +87,7 @@ namespace UserInterface
             {
                 resourceData = outputData;
 
-                int count = outputData.customizable ? outputData.numberOfSlots : outputData.resources.Count;
+                int count = outputData.customizable ? Mathf.Min(outputData.numberOfSlots, outputData.resources.Count) : outputData.resources.Count;
                 for (int i = 0; i < count; i++)
                 {
                     UIResourceOutput output = AddResourceOutput(new ResourceAmount(GetResourceID(i), 0), outputData.showAmounts,
@@ -120,11 +121,11 @@ namespace UserInterface
         }
 
         /// <summary>
-        /// The resource of an output; -1 for a slot past the end of the list.
+        /// The resource of an output. Resource IDs are hashes and may be negative.
         /// </summary>
         private int GetResourceID(int index)
         {
-            return index < resourceData.resources.Count ? resourceData.resources[index] : -1;
+            return resourceData.resources[index];
         }
 
         private void OnZoneChanged(int newZoneID)
@@ -158,13 +159,6 @@ namespace UserInterface
             {
                 UIResourceOutput output = outputs[i];
                 int resourceID = GetResourceID(i);
-                if (resourceID < 0)
-                {
-                    output.gameObject.SetActive(false);
-                    continue;
-                }
-
-                output.gameObject.SetActive(true);
                 zoneInventory.Value.TryGetValue(resourceID, out int amount);
 
                 if (resourceData.showCapacities)

@@ -139,6 +139,30 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      class BarServices { [InjectService] public Service.CustomizableUI.ICustomizableUIService CustomUI; }
+
+      // the HUD's resource bar, opened with the occupied zone, shows the zone's resources in the zone's order with the
+      // stock that its inventory holds, and follows the stock as the settlers use it
+      [Fact, Job( 78 )]
+      public void ResourceBarShowsTheZoneInventory() => game.Run( () => {
+         ReturnToHUD();
+         int zone = Assert.Single( game.Zones.GetAllPlayerZones().Value );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "HUD_ResourceBar" ), "the resource bar", 10 );
+         BarServices s = new BarServices();
+         Framework.Core.GetInstance().InjectServicesFor( s );
+         List<int> order = s.CustomUI.GetCustomizedUIDataForZone( zone ).resourceBar;
+         UIResourceOutput[] bar = Open<UIView_ResourceBarHUD>().transform.Find( "ResourceOutputs" ).GetComponentsInChildren<UIResourceOutput>();
+         Assert.Equal( order.Take( 15 ), bar.Select( o => o.ResourceID ) );
+         int[] Stock() => bar.Select( o => game.Inventory.GetResourceAmount( zone, o.ResourceID ) ).ToArray();
+         void ShowsStock() => Assert.Equal( Stock().Select( a => game.IngameUI.FormatNumberToString( a, false, true ) ), bar.Select( o => Shown( o, "Label" ) ) );
+         ShowsStock();
+         int[] before = Stock();
+         game.Until( () => !Stock().SequenceEqual( before ), "the settlers to use a resource", 60 );
+         game.Frames( 1 );
+         ShowsStock();
+         NoErrors( errorsBefore );
+      } );
+
       [Fact, Job( 71 )]
       public void POIOverviewShowsTheSectorsProgressWithTheLargeMap() => game.Run( () => {
          ReturnToHUD();
