@@ -71,6 +71,131 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      // a route between two stops that the editor's map offers: zone 6's landing stage and zone 0's, zone 6 occupied from
+      // the starting vehicle with the claim costs it took from zone 0's inventory at zone 0's landing stage; the vehicle
+      // assigned in the editor carries goods from the one to the other
+      [Fact, Job( 94 )]
+      public void TradeRouteCarriesGoodsBetweenTwoOccupiedZones() => game.Run( () => {
+         ReturnToHUD();
+         var world = game.Entities.GetInterWorld();
+         int bus = Bus();
+         for( int i = 0; i < 3 && !TryClick( "toggle_vehicleMenu(Clone)" ); i++ ){
+            game.Click( "VehicleMenu" );
+            game.Frames( 20 );
+         }
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
+         game.Click( "Focus" );
+         game.Key( Key.Digit3 );
+         // what earlier jobs left in the vehicle goes back to zone 0, so that its slots take the claim costs
+         RouteServices s = new RouteServices();
+         Framework.Core.GetInstance().InjectServicesFor( s );
+         for( int i = 0; i < world.GetSlotBasedInventoryComponent( bus ).slotCount; i++ ){
+            int left = world.GetSlotBasedInventoryComponent( bus ).GetSlotData( i ).Amount;
+            if( left > 0 ) s.Transfer.SlotToZone( bus, i, 0, left, true );
+         }
+         // right clicks order the vehicle; it has arrived when it stands still
+         void Arrive(){
+            Vector3 last = world.GetTransformComponent( bus )._position;
+            for( int still = 0; still < 10; ){
+               game.Frames( 1 );
+               Vector3 at = world.GetTransformComponent( bus )._position;
+               still = Vector3.Distance( at, last ) < 0.01f ? still + 1 : 0;
+               last = at;
+            }
+         }
+         // to the landing stage: the inspector's transfer button opens zone 0's inventory, where the claim costs are taken
+         ClickAtWorld( new Vector3( -492f, 0f, 328f ), true );
+         Arrive();
+         game.Until( () => TryClick( "LeftButton" ), "the landing stage in reach", 10 );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TransferResources" ), "the transfer window", 10 );
+         game.Click( "toggle_icon_floating#2" );
+         Assert.Equal( 10, game.IngameUI.GetCurrentTransferAmount() );
+         foreach( int n in new[]{ 1, 2, 3, 6, 7 } ){
+            game.Click( "resourceOutput_detailed(Clone)#" + n );
+            game.Frames( 2 );
+         }
+         game.Key( Key.Escape );
+         foreach( Data.ResourceAmount cost in game.Assets.GetSettings().resources.claimZoneCosts ){
+            Components.SlotBasedInventoryComponent inventory = world.GetSlotBasedInventoryComponent( bus );
+            Assert.True( Enumerable.Range( 0, inventory.slotCount ).Where( i => inventory.GetSlotData( i ).ResourceID == cost.ResourceID ).Sum( i => inventory.GetSlotData( i ).Amount ) >= cost.Amount,
+               "the vehicle holds " + string.Join( " ", Enumerable.Range( 0, inventory.slotCount ).Select( i => inventory.GetSlotData( i ).ResourceID + "x" + inventory.GetSlotData( i ).Amount ) ) + ", zone 0 " + game.Inventory.GetResourceAmount( 0, cost.ResourceID ) + " of " + cost.ResourceID );
+         }
+         // up the road to zone 6's southern edge, a right click at the top right of the view at a time (the camera
+         // follows the vehicle), and settle there
+         for( int hop = 0; hop < 14 && game.Zones.GetZoneAtPosition( world.GetTransformComponent( bus )._position ) != 6; hop++ ){
+            Assert.True( Player.InputPointer.ClickAt( "1900,1060 right", out string problem ), problem );
+            game.Frames( 1 );
+            while( Player.InputPointer.StepClickAt() ) game.Frames( 1 );
+            Arrive();
+         }
+         game.Until( () => game.IngameUI.CanZoneOccupationBeStarted( out _ ), "the settle action", 10 );
+         game.Frames( 2 );
+         game.Click( "button" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "OccupyZone" ), "the occupation", 10 );
+         game.Frames( 90 );
+         ClickAtWorld( new Vector3( 324f, 0f, 1060f ), false );
+         game.Until( () => game.Zones.GetZoneMetaData( 6 ).IsAlive(), "zone 6 to come alive", 30 );
+         ReturnToHUD();
+         // the route in the editor, from the vehicle's place: zone 6 loads the first resource it offers, zone 0 unloads it
+         game.Click( "TradeRoutesButton" );
+         game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
+         game.Click( "New" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteEditor" ), "the trade route editor", 10 );
+         game.Click( ZoneOnEditorMap( 6 ) );
+         game.Click( ZoneOnEditorMap( 0 ) );
+         game.Click( "SelectVehicles" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the vehicle selection", 10 );
+         game.Click( "dropdown_icon" );
+         game.Click( "Option(Clone)#3" );
+         game.Click( "vehicleOutput_selectable(Clone)" );
+         game.Click( "button" );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the selection to close", 10 );
+         game.Click( "Input#1" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the resource selection", 10 );
+         game.Click( "resourceOutput_selectable(Clone)#1" );
+         game.Click( "button" );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the resource selection to close", 10 );
+         // the second stop's unload slot takes the editor's suggestion: what the first stop loads
+         game.Click( "Output#3" );
+         game.Frames( 10 );
+         game.Click( "Accept" );
+         game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
+         TradeRouteData route = game.TradeRoutes.GetTradeRouteData( game.TradeRoutes.GetTradeRoutes().Value.Last() );
+         Assert.Equal( new[]{ 6, 0 }, route.waypoints.Select( w => w.zoneID ) );
+         Assert.True( game.TradeRoutes.IsTradeRouteValid( route ) );
+         Assert.Equal( new[]{ bus }, route.vehicles );
+         LeaveHub();
+         // the vehicle loads at zone 6 (what the zone has, up to the load), drives to zone 0 and unloads there
+         Data.ResourceAmount load = route.waypoints[0].inputResources[0];
+         Assert.Equal( load, route.waypoints[1].outputResources[0] );
+         game.Until( () => world.GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 ).Amount > 0, "the vehicle to load at zone 6", 60 );
+         Data.ResourceAmount carried = world.GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 );
+         Assert.Equal( load.ResourceID, carried.ResourceID );
+         int inZone0 = game.Inventory.GetResourceAmount( 0, load.ResourceID );
+         game.Until( () => world.GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 ).Amount == 0, "the vehicle to unload at zone 0", 240 );
+         // the settlers of zone 0 use it on the way
+         Assert.InRange( game.Inventory.GetResourceAmount( 0, load.ResourceID ), inZone0 + carried.Amount - 10, inZone0 + carried.Amount );
+      } );
+
+      bool TryClick( string name ){
+         bool clicked = Player.InputPointer.Click( name, out _ );
+         game.Frames( 1 );
+         return clicked;
+      }
+
+      // the button of a zone on the trade route editor's map, by its place on the map, in the order the Player lists them
+      string ZoneOnEditorMap( int zone ){
+         System.Reflection.MethodInfo find = typeof( Player.InputScreen ).GetMethod( "FindClickTarget", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null, new[]{ typeof( string ), typeof( string ).MakeByRefType() }, null );
+         Vector3 center = game.Zones.GetZoneCenterPosition( zone );
+         Vector4 size = game.Terrain.GetTerrainSize();
+         Vector2 anchor = new Vector2( center.x / size.x, center.z / size.y ) + 0.5f * Vector2.one;
+         for( int n = 1; n <= 8; n++ ){
+            GameObject button = (GameObject)find.Invoke( null, new object[]{ "minimap_buttonLarge#" + n, null } );
+            if( button != null && Vector2.Distance( ( (RectTransform)button.transform ).anchorMin, anchor ) < 0.001f ) return "minimap_buttonLarge#" + n;
+         }
+         throw new Xunit.Sdk.XunitException( "zone " + zone + " is not on the editor's map" );
+      }
+
       class RouteServices {
          [Framework.Services.InjectService] public Service.InventoryTransfer.IInventoryTransferService Transfer;
       }
