@@ -11,9 +11,10 @@ namespace UserInterface
         [InjectService] protected Service.UIData.IUIDataService uiDataService;
         [InjectService] private Service.FieldOfInfluence.IFieldOfInfluenceService fieldOfInfluenceService;
 
-        private string warningPath;
-        private Dictionary<uint, UserInterface.UIValueOutput> warningOutputs;
-        private string inspectorTabbarPath;
+        // CreateUI and PostCreateUI run in the base constructor, before the constructor sets these
+        private string warningPath = System.IO.Path.Join("UI", "Elements", "valueOutput");
+        private Dictionary<uint, UserInterface.UIValueOutput> warningOutputs = new Dictionary<uint, UserInterface.UIValueOutput>();
+        private string inspectorTabbarPath = System.IO.Path.Join("UI", "Elements", "inspectorTabbar");
         private UserInterface.UIInspectorTabbar inspectorTabbar;
         private Components.BuildingUpgradeComponent? upgradeComponent;
         protected Service.UIBuildingAreaQuery.IUIBuildingAreaQueryService.BuildingAreaQueryServiceData.BuildingAreaQueryData workAreaQuery;

@@ -352,9 +352,13 @@ namespace Components
             cellProductionMalus = malus;
         }
 
-        public void SetConstructionMalusFactor(float factor)
+        /// <summary>
+        /// Takes the construction malus (0 near a storage, up to the settings' maximum far from
+        /// one); the timer runs at 1 minus it.
+        /// </summary>
+        public void SetConstructionMalusFactor(float malus)
         {
-            constructionMalusFactor = factor;
+            constructionMalusFactor = 1f - malus;
         }
 
         public void SetAdditiveBuff(DebuffMalusType.Kind kind, float value)

@@ -80,15 +80,16 @@ namespace UnityEngine {
          set {
             if( m_Enabled == value ) return;
             m_Enabled = value;
-            if( !m_Destroyed && m_GameObject != null && m_GameObject.activeInHierarchy ){
-               if( value ) Internal_Activate(); else Internal_Disable();
-            }
+            if( !m_Destroyed && m_GameObject != null && m_GameObject.activeInHierarchy && value ) Internal_Activate();
+            // also while its GameObject is being deactivated (an OnDisable can switch it off, or move it away, before
+            // the deactivation reaches it): a behaviour switched off leaves the frame loop
+            else if( !m_Destroyed && m_GameObject != null && !value ) Internal_Disable();
          }
       }
 
       public bool isActiveAndEnabled => !m_Destroyed && m_Enabled && m_GameObject.activeInHierarchy;
 
-      // the behaviour was switched off while its GameObject stays active
+      // the behaviour was switched off
       internal virtual void Internal_Disable(){ }
    }
 }

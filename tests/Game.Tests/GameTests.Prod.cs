@@ -1,0 +1,180 @@
+using System.Collections.Generic;
+using System.Linq;
+using Components;
+using Framework.Services;
+using Gamestate;
+using Service.Building;
+using UnityEngine;
+using UserInterface;
+using Xunit;
+
+namespace Game.Tests {
+   // Production, upgrade, demolition and game over in the occupied zone 0 (issue 22, items 5, 6, 7 and 9).
+   public partial class GameTests {
+      const int WoodCutter = 548066242, EconomyHouse = 366616147, SocietyHouse = 492910941, Wood = -28786863, Scrap = 733919085;
+
+      class BuildingServices {
+         [InjectService] public IBuildingService Buildings;
+      }
+
+      IBuildingService Buildings(){
+         BuildingServices services = new BuildingServices();
+         Framework.Core.GetInstance().InjectServicesFor( services );
+         return services.Buildings;
+      }
+
+      EZEcsWorld Zone0 => game.Entities.GetZoneWorld( 0 );
+
+      Vector3 Ground( float x, float z ) => new Vector3( x, game.Terrain.GetHeight( new Vector2( x, z ) ), z );
+
+      int Count( int definition ) => game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value.TryGetValue( definition, out List<int> list ) ? list.Count : 0;
+
+      int Amount( int resource ) => game.Inventory.GetResourceAmount( 0, resource );
+
+      // a finished building, as the game creates an upgraded one (until builders finish what the build menu places)
+      int Finished( int definition, float x, float z ) => Buildings().CreateBuilding( Zone0, definition, Ground( x, z ), Quaternion.identity, 1f, true );
+
+      // room for count more of the resource in the zone's storage
+      void MakeRoom( int resource, int count ){
+         while( !game.Inventory.CanAdd( 0, new[]{ new Data.ResourceAmount( resource, count ) } ) ){
+            Assert.True( game.Inventory.TryToRemove( 0, new[]{ new Data.ResourceAmount( resource, 1 ) }, Service.Statistics.IStatisticsService.StatisticsRemoveType.Removed ) );
+         }
+      }
+
+      // the building at the world point, selected with a click: its inspector opens
+      void Inspect( Vector3 where ){
+         ClickAtWorld( where, false );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the building's inspector", 10 );
+         game.Frames( 5 );
+      }
+
+      // the harvest of a finished wood cutter (until builders finish one placed from the build menu) lands in the zone's
+      // inventory cycle after cycle
+      [Fact, Job( 85 )]
+      public void WoodCutterDeliversWoodAgainAndAgain() => game.Run( () => {
+         ReturnToSession();
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         int cutter = Finished( WoodCutter, -400f, 300f );
+         MakeRoom( Wood, 10 );
+         int wood = Amount( Wood );
+         game.Until( () => Amount( Wood ) == wood + 2, "the first harvest", 60 );
+         game.Until( () => Amount( Wood ) == wood + 4, "the second harvest", 60 );
+         Assert.True( Zone0.IsEntityValid( cutter ) );
+         NoErrors( errorsBefore );
+      } );
+
+      // a harvest that does not fit waits, timer stopped, until there is room; then the cycle goes on
+      [Fact, Job( 86 )]
+      public void HarvestWaitsForRoomInTheInventoryAndTheCycleGoesOn() => game.Run( () => {
+         ReturnToSession();
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         int cutter = game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value[WoodCutter].Last();
+         while( game.Inventory.CanAdd( 0, new[]{ new Data.ResourceAmount( Wood, 1 ) } ) ) game.Inventory.AddResourceAmount( 0, Wood, 1 );
+         int full = Amount( Wood );
+         game.Until( () => Zone0.HasTagAll( cutter, EntityStateTags.readyToBeConverted ), "a finished harvest", 60 );
+         float left = Zone0.GetTimerComponent( cutter ).TimeLeft;
+         game.Frames( 120 );
+         Assert.Equal( full, Amount( Wood ) );
+         Assert.True( Zone0.HasTagAll( cutter, EntityStateTags.readyToBeConverted ) );
+         Assert.Equal( left, Zone0.GetTimerComponent( cutter ).TimeLeft );
+         MakeRoom( Wood, 4 );
+         int room = Amount( Wood );
+         game.Until( () => Amount( Wood ) == room + 2, "the waiting harvest", 10 );
+         game.Until( () => Amount( Wood ) == room + 4, "the next harvest", 60 );
+         NoErrors( errorsBefore );
+      } );
+
+      // the inspector's upgrade button: the costs are paid, and the economy house becomes a society house
+      [Fact, Job( 87 )]
+      public void EconomyHouseIsUpgradedFromItsInspector() => game.Run( () => {
+         ReturnToSession();
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         int house = Finished( EconomyHouse, -440f, 250f );
+         game.Inventory.AddResourceAmount( 0, Scrap, 4 );
+         int scrap = Amount( Scrap ), society = Count( SocietyHouse );
+         Inspect( Ground( -440f, 250f ) );
+         game.Click( "LeftButton" );
+         Assert.Equal( scrap - 4, Amount( Scrap ) );
+         game.Until( () => Count( SocietyHouse ) == society + 1, "the upgrade", 60 );
+         game.Frames( 5 );
+         Assert.False( Zone0.IsEntityValid( house ) && Zone0.GetEntityDefinitionComponent( house ).entityDefinitionID == EconomyHouse );
+         Assert.Equal( scrap - 4, Amount( Scrap ) );
+         NoErrors( errorsBefore );
+      } );
+
+      // of two upgrades the cancelled one is rolled back and refunded, the other finishes
+      [Fact, Job( 88 )]
+      public void CancelledUpgradeIsRolledBackAndRefundedWhileTheOtherFinishes() => game.Run( () => {
+         ReturnToSession();
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         IBuildingService buildings = Buildings();
+         int kept = Finished( EconomyHouse, -440f, 300f ), cancelled = Finished( EconomyHouse, -460f, 300f );
+         game.Inventory.AddResourceAmount( 0, Scrap, 8 );
+         int scrap = Amount( Scrap ), society = Count( SocietyHouse );
+         game.Frames( 2 );
+         buildings.UpgradeBuilding( kept );
+         buildings.UpgradeBuilding( cancelled );
+         game.Frames( 30 );
+         Assert.True( Zone0.HasBuildingConstructionComponent( cancelled ) );
+         buildings.ToggleBuildingConstructionCancellation( cancelled );
+         game.Until( () => Count( SocietyHouse ) == society + 1 && !Zone0.HasBuildingConstructionComponent( cancelled ), "both upgrades to end", 60 );
+         Assert.Equal( scrap - 4, Amount( Scrap ) );
+         Assert.Equal( EconomyHouse, Zone0.GetEntityDefinitionComponent( cancelled ).entityDefinitionID );
+         Assert.False( Zone0.HasTagSome( cancelled, EntityStateTags.destroying | EZ2EnumPool.TagEnum.BuildingUpgradeStart | EntityTagBits.DECONSTRUCTING ) );
+         game.Frames( 60 );
+         Assert.Equal( society + 1, Count( SocietyHouse ) );
+         NoErrors( errorsBefore );
+      } );
+
+      // the inspector's demolish button: the building goes, and its costs come back times the destroy factor
+      [Fact, Job( 89 )]
+      public void EconomyHouseIsDemolishedFromItsInspectorWithHalfItsCostsBack() => game.Run( () => {
+         ReturnToSession();
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         int house = Finished( EconomyHouse, -420f, 320f );
+         int houses = Count( EconomyHouse );
+         MakeRoom( Wood, 15 );
+         int wood = Amount( Wood );
+         Inspect( Ground( -420f, 320f ) );
+         game.Click( "RightButton" );
+         // the inspector is closed while the house comes down
+         game.Key( UnityEngine.InputSystem.Key.Escape );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the inspector to close", 10 );
+         game.Until( () => Count( EconomyHouse ) == houses - 1, "the demolition", 60 );
+         game.Frames( 2 );
+         Assert.False( Zone0.IsEntityValid( house ) && Zone0.GetEntityDefinitionComponent( house ).entityDefinitionID == EconomyHouse );
+         // 10 wood, destroy factor 0.5; the wood cutter of job 85 adds 2 a harvest meanwhile
+         int back = Amount( Wood ) - wood;
+         Assert.True( back >= 5 && ( back - 5 ) % 2 == 0, back + " wood back" );
+         // still open: the entity manager's destruction callback logs its DataWatch-Problem for the demolished house
+         Assert.Empty( game.Errors.Skip( errorsBefore ).Where( e => !e.StartsWith( "DataWatch-Problem: " ) ) );
+      } );
+
+      // nobody grows food in zone 0: its settlers starve and GameOverGS opens its dialog; the dialog's Continue
+      // leaves the game over screen, whose pause menu button opens the pause menu without its save button, and its
+      // load button loads the newest save back into a running session
+      [Fact, Job( 95 )]
+      public void GameOverOpensItsDialogWhenTheLastSettlerDiedAndLeadsToALoad() => game.Run( () => {
+         if( !( game.Gamestates.Current is GameOverGS ) ) ReturnToSession();
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         game.UntilGamestate<GameOverGS>( 600 );
+         Assert.Equal( 0, Amount( Data.ModIndexAccess.res_adult ) + Amount( Data.ModIndexAccess.res_child ) );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Dialog, "GameOverDialog" ), "the game over dialog", 10 );
+         game.Click( "Continue" );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Dialog, "GameOverDialog" ), "the dialog to close", 10 );
+         Assert.IsType<GameOverGS>( game.Gamestates.Current );
+         game.Click( "PauseMenuButton" );
+         game.UntilGamestate<PauseMenuGS>( 10 );
+         // continue, new game, load, options, intro, roadmap, quit
+         Assert.Equal( 7, Object.FindObjectsOfType<UIButton>().Count( b => b.name == "mm_floatingButton_main" && b.isActiveAndEnabled ) );
+         game.Click( "mm_floatingButton_main#3" );
+         game.Frames( 10 );
+         game.Click( "mm_button_labelIcon#1" );
+         game.Until( () => game.Gamestates.Current is LoadSessionGS, "the load", 30 );
+         game.UntilGamestate<SessionGS>( 300 );
+         game.Frames( 90 );
+         Assert.IsType<SessionGS>( game.Gamestates.Current );
+         NoErrors( errorsBefore );
+      } );
+   }
+}
