@@ -27,9 +27,7 @@ namespace Game.Tests {
 
       Vector3 Ground( float x, float z ) => new Vector3( x, game.Terrain.GetHeight( new Vector2( x, z ) ), z );
 
-      int Count( int definition ) => game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value.TryGetValue( definition, out List<int> list ) ? list.Count : 0;
-
-      int Amount( int resource ) => game.Inventory.GetResourceAmount( 0, resource );
+      int Stock( int resource ) => game.Inventory.GetResourceAmount( 0, resource );
 
       // a finished building, as the game creates an upgraded one (until builders finish what the build menu places)
       int Finished( int definition, float x, float z ) => Buildings().CreateBuilding( Zone0, definition, Ground( x, z ), Quaternion.identity, 1f, true );
@@ -56,9 +54,9 @@ namespace Game.Tests {
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
          int cutter = Finished( WoodCutter, -400f, 300f );
          MakeRoom( Wood, 10 );
-         int wood = Amount( Wood );
-         game.Until( () => Amount( Wood ) == wood + 2, "the first harvest", 60 );
-         game.Until( () => Amount( Wood ) == wood + 4, "the second harvest", 60 );
+         int wood = Stock( Wood );
+         game.Until( () => Stock( Wood ) == wood + 2, "the first harvest", 60 );
+         game.Until( () => Stock( Wood ) == wood + 4, "the second harvest", 60 );
          Assert.True( Zone0.IsEntityValid( cutter ) );
          NoErrors( errorsBefore );
       } );
@@ -70,17 +68,17 @@ namespace Game.Tests {
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
          int cutter = game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value[WoodCutter].Last();
          while( game.Inventory.CanAdd( 0, new[]{ new Data.ResourceAmount( Wood, 1 ) } ) ) game.Inventory.AddResourceAmount( 0, Wood, 1 );
-         int full = Amount( Wood );
+         int full = Stock( Wood );
          game.Until( () => Zone0.HasTagAll( cutter, EntityStateTags.readyToBeConverted ), "a finished harvest", 60 );
          float left = Zone0.GetTimerComponent( cutter ).TimeLeft;
          game.Frames( 120 );
-         Assert.Equal( full, Amount( Wood ) );
+         Assert.Equal( full, Stock( Wood ) );
          Assert.True( Zone0.HasTagAll( cutter, EntityStateTags.readyToBeConverted ) );
          Assert.Equal( left, Zone0.GetTimerComponent( cutter ).TimeLeft );
          MakeRoom( Wood, 4 );
-         int room = Amount( Wood );
-         game.Until( () => Amount( Wood ) == room + 2, "the waiting harvest", 10 );
-         game.Until( () => Amount( Wood ) == room + 4, "the next harvest", 60 );
+         int room = Stock( Wood );
+         game.Until( () => Stock( Wood ) == room + 2, "the waiting harvest", 10 );
+         game.Until( () => Stock( Wood ) == room + 4, "the next harvest", 60 );
          NoErrors( errorsBefore );
       } );
 
@@ -91,14 +89,14 @@ namespace Game.Tests {
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
          int house = Finished( EconomyHouse, -440f, 250f );
          game.Inventory.AddResourceAmount( 0, Scrap, 4 );
-         int scrap = Amount( Scrap ), society = Count( SocietyHouse );
+         int scrap = Stock( Scrap ), society = Amount( SocietyHouse );
          Inspect( Ground( -440f, 250f ) );
          game.Click( "LeftButton" );
-         Assert.Equal( scrap - 4, Amount( Scrap ) );
-         game.Until( () => Count( SocietyHouse ) == society + 1, "the upgrade", 60 );
+         Assert.Equal( scrap - 4, Stock( Scrap ) );
+         game.Until( () => Amount( SocietyHouse ) == society + 1, "the upgrade", 60 );
          game.Frames( 5 );
          Assert.False( Zone0.IsEntityValid( house ) && Zone0.GetEntityDefinitionComponent( house ).entityDefinitionID == EconomyHouse );
-         Assert.Equal( scrap - 4, Amount( Scrap ) );
+         Assert.Equal( scrap - 4, Stock( Scrap ) );
          NoErrors( errorsBefore );
       } );
 
@@ -110,19 +108,19 @@ namespace Game.Tests {
          IBuildingService buildings = Buildings();
          int kept = Finished( EconomyHouse, -440f, 300f ), cancelled = Finished( EconomyHouse, -460f, 300f );
          game.Inventory.AddResourceAmount( 0, Scrap, 8 );
-         int scrap = Amount( Scrap ), society = Count( SocietyHouse );
+         int scrap = Stock( Scrap ), society = Amount( SocietyHouse );
          game.Frames( 2 );
          buildings.UpgradeBuilding( kept );
          buildings.UpgradeBuilding( cancelled );
          game.Frames( 30 );
          Assert.True( Zone0.HasBuildingConstructionComponent( cancelled ) );
          buildings.ToggleBuildingConstructionCancellation( cancelled );
-         game.Until( () => Count( SocietyHouse ) == society + 1 && !Zone0.HasBuildingConstructionComponent( cancelled ), "both upgrades to end", 60 );
-         Assert.Equal( scrap - 4, Amount( Scrap ) );
+         game.Until( () => Amount( SocietyHouse ) == society + 1 && !Zone0.HasBuildingConstructionComponent( cancelled ), "both upgrades to end", 60 );
+         Assert.Equal( scrap - 4, Stock( Scrap ) );
          Assert.Equal( EconomyHouse, Zone0.GetEntityDefinitionComponent( cancelled ).entityDefinitionID );
          Assert.False( Zone0.HasTagSome( cancelled, EntityStateTags.destroying | EZ2EnumPool.TagEnum.BuildingUpgradeStart | EntityTagBits.DECONSTRUCTING ) );
          game.Frames( 60 );
-         Assert.Equal( society + 1, Count( SocietyHouse ) );
+         Assert.Equal( society + 1, Amount( SocietyHouse ) );
          NoErrors( errorsBefore );
       } );
 
@@ -132,19 +130,19 @@ namespace Game.Tests {
          ReturnToSession();
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
          int house = Finished( EconomyHouse, -420f, 320f );
-         int houses = Count( EconomyHouse );
+         int houses = Amount( EconomyHouse );
          MakeRoom( Wood, 15 );
-         int wood = Amount( Wood );
+         int wood = Stock( Wood );
          Inspect( Ground( -420f, 320f ) );
          game.Click( "RightButton" );
          // the inspector is closed while the house comes down
          game.Key( UnityEngine.InputSystem.Key.Escape );
          game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the inspector to close", 10 );
-         game.Until( () => Count( EconomyHouse ) == houses - 1, "the demolition", 60 );
+         game.Until( () => Amount( EconomyHouse ) == houses - 1, "the demolition", 60 );
          game.Frames( 2 );
          Assert.False( Zone0.IsEntityValid( house ) && Zone0.GetEntityDefinitionComponent( house ).entityDefinitionID == EconomyHouse );
          // 10 wood, destroy factor 0.5; the wood cutter of job 85 adds 2 a harvest meanwhile
-         int back = Amount( Wood ) - wood;
+         int back = Stock( Wood ) - wood;
          Assert.True( back >= 5 && ( back - 5 ) % 2 == 0, back + " wood back" );
          // still open: the entity manager's destruction callback logs its DataWatch-Problem for the demolished house
          Assert.Empty( game.Errors.Skip( errorsBefore ).Where( e => !e.StartsWith( "DataWatch-Problem: " ) ) );
@@ -158,7 +156,7 @@ namespace Game.Tests {
          if( !( game.Gamestates.Current is GameOverGS ) ) ReturnToSession();
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
          game.UntilGamestate<GameOverGS>( 600 );
-         Assert.Equal( 0, Amount( Data.ModIndexAccess.res_adult ) + Amount( Data.ModIndexAccess.res_child ) );
+         Assert.Equal( 0, Stock( Data.ModIndexAccess.res_adult ) + Stock( Data.ModIndexAccess.res_child ) );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Dialog, "GameOverDialog" ), "the game over dialog", 10 );
          game.Click( "Continue" );
          game.Until( () => !game.UI.IsViewOpen( CanvasType.Dialog, "GameOverDialog" ), "the dialog to close", 10 );

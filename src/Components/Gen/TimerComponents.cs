@@ -352,13 +352,9 @@ namespace Components
             cellProductionMalus = malus;
         }
 
-        /// <summary>
-        /// Takes the construction malus (0 near a storage, up to the settings' maximum far from
-        /// one); the timer runs at 1 minus it.
-        /// </summary>
-        public void SetConstructionMalusFactor(float malus)
+        public void SetConstructionMalusFactor(float factor)
         {
-            constructionMalusFactor = 1f - malus;
+            constructionMalusFactor = factor;
         }
 
         public void SetAdditiveBuff(DebuffMalusType.Kind kind, float value)
