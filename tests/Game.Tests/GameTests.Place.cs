@@ -115,11 +115,14 @@ namespace Game.Tests {
          game.Click( "toggle_roadMenu(Clone)#2" );
          game.Frames( 5 );
          int paid = game.Inventory._GetZoneInventory( 0 ).Value[733919085];
-         ClickAtWorld( new Vector3( -410f, 0f, 262f ), false );
+         ClickAtWorld( new Vector3( -418f, 0f, 262f ), false );
          game.Frames( 5 );
          ClickAtWorld( new Vector3( -380f, 0f, 262f ), false );
          game.Until( () => Place.Roads.GetNumberOfRoadCells( 0 ) > cells, "the road built", 10 );
          Assert.True( game.Inventory._GetZoneInventory( 0 ).Value[733919085] < paid );
+         // the road runs from the town centre's edge along the house: the house is connected (255: not on building ground)
+         int house = Constructions( game.Entities.GetZoneWorld( 0 ) ).Single();
+         Assert.InRange( Place.Roads.GetRoadConnectionToTownCenter( house, 0, false ), 1, 15 );
          game.Key( UnityEngine.InputSystem.Key.Escape );
          NoErrors( errorsBefore );
       } );
@@ -154,6 +157,31 @@ namespace Game.Tests {
          game.Click( "RightButton" );
          game.Until( () => Amount( house ) == amount, "the house gone", 60 );
          Assert.All( costs.buildingCosts, c => Assert.Equal( before[c.ResourceID], game.Inventory._GetZoneInventory( 0 ).Value[c.ResourceID] ) );
+         NoErrors( errorsBefore );
+      } );
+
+      const int Woodcutting = 725911149;
+      static readonly Vector3 CutterSpot = new Vector3( -390f, 0f, 260f );
+
+      [Fact, Job( 84 )]
+      public void ProfessionsMenuGivesAFinishedWorkplaceItsWorkers() => game.Run( () => {
+         ReturnToSession();
+         EZEcsWorld zone = game.Entities.GetZoneWorld( 0 );
+         int cutter = ChooseBuilding( Woodcutting );
+         int amount = Amount( cutter );
+         ClickAtWorld( CutterSpot, false );
+         game.Until( () => Amount( cutter ) == amount + 1, "the wood cutter placed", 10 );
+         int site = Constructions( zone ).Single();
+         game.Until( () => !zone.HasBuildingConstructionComponent( site ), "the wood cutter built", 120 );
+         // it stands at the road of job 81: the road connection system gives it the road bonus
+         game.Until( () => zone.GetDeBuffComponent( site ).IsBuffActiveStreet(), "the road bonus", 10 );
+         Assert.Equal( 0, zone.GetWorkersComponent( site ).currentWorkerAmount );
+         game.Click( "ProfessionsMenu" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Professions" ), "the professions menu", 10 );
+         game.Frames( 10 );
+         // the wood cutters' slider, the only profession with open jobs
+         game.Click( "Max" );
+         game.Until( () => zone.GetWorkersComponent( site ).currentWorkerAmount > 0, "the workers", 60 );
          NoErrors( errorsBefore );
       } );
    }
