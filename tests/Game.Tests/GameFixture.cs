@@ -62,6 +62,9 @@ namespace Game.Tests {
       [InjectService] public Service.IngameUI.IIngameUIService IngameUI;
       [InjectService] public Service.Statistics.IStatisticsService Statistics;
       [InjectService] public Service.ZoneInventory.IZoneInventoryService Inventory;
+      [InjectService] public Service.POI.IPOIService POIs;
+      [InjectService] public Service.Expedition.IExpeditionService Expeditions;
+      [InjectService] public Service.Trade.ITradeService Trade;
 
       public GameFixture(){
          Environment.SetEnvironmentVariable( "PERSISTENT_DATA_PATH", PersistentPath );

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using Framework.Services;
 using Gamestate;
 using Player;
-using Service.POI;
 using UnityEngine;
 using UserInterface;
 using Xunit;
@@ -12,12 +10,6 @@ namespace Game.Tests {
    // The expeditions: the camp POI of the base mod, its story at the shelter and its reward, in a session and in the
    // expedition sandbox of the main menu.
    public partial class GameTests {
-      class ExpeditionServices {
-         [InjectService] public IPOIService POIs;
-         [InjectService] public Service.Expedition.IExpeditionService Expeditions;
-         [InjectService] public Service.Pathfinding.IPathfindingService Paths;
-      }
-
       [Fact, Job( 11 )]
       public void ExpeditionSandboxOpensFromTheMainMenuWithTheShippedRuinSet() => game.Run( () => {
          BackToMain();
@@ -30,10 +22,8 @@ namespace Game.Tests {
          BackToMain();
          game.Click( "Enter Expedition Sandbox" );
          game.UntilGamestate<ExpeditionGS>();
-         ExpeditionServices s = new ExpeditionServices();
-         Framework.Core.GetInstance().InjectServicesFor( s );
-         Service.Expedition.ActiveExpedition expedition = s.Expeditions.GetActiveExpedition();
-         Assert.True( s.Expeditions.IsInSandboxMode() );
+         Service.Expedition.ActiveExpedition expedition = game.Expeditions.GetActiveExpedition();
+         Assert.True( game.Expeditions.IsInSandboxMode() );
          Assert.Equal( "poiset_camp01", expedition.expeditionMetaData.ingamePOISet.assetName );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 30 );
          SendExplorerToTheShelter( expedition );

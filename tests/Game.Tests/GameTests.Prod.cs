@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Components;
-using Framework.Services;
 using Gamestate;
 using Service.Building;
 using UnityEngine;
@@ -13,16 +12,6 @@ namespace Game.Tests {
    public partial class GameTests {
       const int WoodCutter = 548066242, EconomyHouse = 366616147, SocietyHouse = 492910941, Wood = -28786863, Scrap = 733919085;
 
-      class BuildingServices {
-         [InjectService] public IBuildingService Buildings;
-      }
-
-      IBuildingService Buildings(){
-         BuildingServices services = new BuildingServices();
-         Framework.Core.GetInstance().InjectServicesFor( services );
-         return services.Buildings;
-      }
-
       EZEcsWorld Zone0 => game.Entities.GetZoneWorld( 0 );
 
       Vector3 Ground( float x, float z ) => new Vector3( x, game.Terrain.GetHeight( new Vector2( x, z ) ), z );
@@ -30,7 +19,7 @@ namespace Game.Tests {
       int Stock( int resource ) => game.Inventory.GetResourceAmount( 0, resource );
 
       // a finished building, as the game creates an upgraded one (until builders finish what the build menu places)
-      int Finished( int definition, float x, float z ) => Buildings().CreateBuilding( Zone0, definition, Ground( x, z ), Quaternion.identity, 1f, true );
+      int Finished( int definition, float x, float z ) => Place.Buildings.CreateBuilding( Zone0, definition, Ground( x, z ), Quaternion.identity, 1f, true );
 
       // room for count more of the resource in the zone's storage
       void MakeRoom( int resource, int count ){
@@ -39,6 +28,18 @@ namespace Game.Tests {
          }
       }
 
+      // the session goes on as the jobs before left it, at the fastest speed, with at least 120 food and water in the zone:
+      // these jobs, and the trade route and trade jobs between them, spend game time, and its settlers are to outlive them
+      // (job 95 starves them)
+      void ReturnToFedSession(){
+         ReturnToSession();
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         foreach( int need in new[]{ Data.ModIndexAccess.res_food, Data.ModIndexAccess.res_water } ) game.Inventory.AddResourceAmount( 0, need, System.Math.Max( 0, 120 - Stock( need ) ) );
+      }
+
+      // the jobs between these (trade routes) spend their frames at the speed the session had
+      void LeaveAtDefaultSpeed() => game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.Default, true );
+
       // the building at the world point, selected with a click: its inspector opens
       void Inspect( Vector3 where ){
          ClickAtWorld( where, false );
@@ -46,26 +47,31 @@ namespace Game.Tests {
          game.Frames( 5 );
       }
 
+      // with its Close button, as the player closes it
+      void CloseInspector(){
+         if( game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ) ) game.Click( "Close" );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the inspector to close", 10 );
+      }
+
       // the harvest of a finished wood cutter (until builders finish one placed from the build menu) lands in the zone's
       // inventory cycle after cycle
-      [Fact, Job( 85 )]
+      [Fact, Job( 88 )]
       public void WoodCutterDeliversWoodAgainAndAgain() => game.Run( () => {
-         ReturnToSession();
-         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         ReturnToFedSession();
          int cutter = Finished( WoodCutter, -400f, 300f );
          MakeRoom( Wood, 10 );
          int wood = Stock( Wood );
          game.Until( () => Stock( Wood ) == wood + 2, "the first harvest", 60 );
          game.Until( () => Stock( Wood ) == wood + 4, "the second harvest", 60 );
          Assert.True( Zone0.IsEntityValid( cutter ) );
+         LeaveAtDefaultSpeed();
          NoErrors( errorsBefore );
       } );
 
       // a harvest that does not fit waits, timer stopped, until there is room; then the cycle goes on
-      [Fact, Job( 86 )]
+      [Fact, Job( 89 )]
       public void HarvestWaitsForRoomInTheInventoryAndTheCycleGoesOn() => game.Run( () => {
-         ReturnToSession();
-         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         ReturnToFedSession();
          int cutter = game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value[WoodCutter].Last();
          while( game.Inventory.CanAdd( 0, new[]{ new Data.ResourceAmount( Wood, 1 ) } ) ) game.Inventory.AddResourceAmount( 0, Wood, 1 );
          int full = Stock( Wood );
@@ -79,14 +85,14 @@ namespace Game.Tests {
          int room = Stock( Wood );
          game.Until( () => Stock( Wood ) == room + 2, "the waiting harvest", 10 );
          game.Until( () => Stock( Wood ) == room + 4, "the next harvest", 60 );
+         LeaveAtDefaultSpeed();
          NoErrors( errorsBefore );
       } );
 
       // the inspector's upgrade button: the costs are paid, and the economy house becomes a society house
-      [Fact, Job( 87 )]
+      [Fact, Job( 90 )]
       public void EconomyHouseIsUpgradedFromItsInspector() => game.Run( () => {
-         ReturnToSession();
-         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         ReturnToFedSession();
          int house = Finished( EconomyHouse, -440f, 250f );
          game.Inventory.AddResourceAmount( 0, Scrap, 4 );
          int scrap = Stock( Scrap ), society = Amount( SocietyHouse );
@@ -97,15 +103,17 @@ namespace Game.Tests {
          game.Frames( 5 );
          Assert.False( Zone0.IsEntityValid( house ) && Zone0.GetEntityDefinitionComponent( house ).entityDefinitionID == EconomyHouse );
          Assert.Equal( scrap - 4, Stock( Scrap ) );
+         // the trade jobs after this one click the Close of their own windows
+         CloseInspector();
+         LeaveAtDefaultSpeed();
          NoErrors( errorsBefore );
       } );
 
       // of two upgrades the cancelled one is rolled back and refunded, the other finishes
-      [Fact, Job( 88 )]
+      [Fact, Job( 91 )]
       public void CancelledUpgradeIsRolledBackAndRefundedWhileTheOtherFinishes() => game.Run( () => {
-         ReturnToSession();
-         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
-         IBuildingService buildings = Buildings();
+         ReturnToFedSession();
+         IBuildingService buildings = Place.Buildings;
          int kept = Finished( EconomyHouse, -440f, 300f ), cancelled = Finished( EconomyHouse, -460f, 300f );
          game.Inventory.AddResourceAmount( 0, Scrap, 8 );
          int scrap = Stock( Scrap ), society = Amount( SocietyHouse );
@@ -121,14 +129,14 @@ namespace Game.Tests {
          Assert.False( Zone0.HasTagSome( cancelled, EntityStateTags.destroying | EZ2EnumPool.TagEnum.BuildingUpgradeStart | EntityTagBits.DECONSTRUCTING ) );
          game.Frames( 60 );
          Assert.Equal( society + 1, Amount( SocietyHouse ) );
+         LeaveAtDefaultSpeed();
          NoErrors( errorsBefore );
       } );
 
       // the inspector's demolish button: the building goes, and its costs come back times the destroy factor
-      [Fact, Job( 89 )]
+      [Fact, Job( 92 )]
       public void EconomyHouseIsDemolishedFromItsInspectorWithHalfItsCostsBack() => game.Run( () => {
-         ReturnToSession();
-         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         ReturnToFedSession();
          int house = Finished( EconomyHouse, -420f, 320f );
          int houses = Amount( EconomyHouse );
          MakeRoom( Wood, 15 );
@@ -136,15 +144,15 @@ namespace Game.Tests {
          Inspect( Ground( -420f, 320f ) );
          game.Click( "RightButton" );
          // the inspector is closed while the house comes down
-         game.Key( UnityEngine.InputSystem.Key.Escape );
-         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the inspector to close", 10 );
+         CloseInspector();
          game.Until( () => Amount( EconomyHouse ) == houses - 1, "the demolition", 60 );
          game.Frames( 2 );
          Assert.False( Zone0.IsEntityValid( house ) && Zone0.GetEntityDefinitionComponent( house ).entityDefinitionID == EconomyHouse );
-         // 10 wood, destroy factor 0.5; the wood cutter of job 85 adds 2 a harvest meanwhile
+         // 10 wood, destroy factor 0.5; the wood cutter of job 88 adds 2 a harvest meanwhile
          int back = Stock( Wood ) - wood;
          Assert.True( back >= 5 && ( back - 5 ) % 2 == 0, back + " wood back" );
          // still open: the entity manager's destruction callback logs its DataWatch-Problem for the demolished house
+         LeaveAtDefaultSpeed();
          Assert.Empty( game.Errors.Skip( errorsBefore ).Where( e => !e.StartsWith( "DataWatch-Problem: " ) ) );
       } );
 

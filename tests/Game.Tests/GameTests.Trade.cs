@@ -1,5 +1,4 @@
 using System.Linq;
-using Framework.Services;
 using Service.POI;
 using UnityEngine;
 using UserInterface;
@@ -9,25 +8,19 @@ using Xunit;
 namespace Game.Tests {
    // Trading at the trading post that the base mod's trading post POI adds (its story's AddTradingPostEvent).
    public partial class GameTests {
-      class TradeServices {
-         [InjectService] public IPOIService POIs;
-         [InjectService] public Service.Expedition.IExpeditionService Expeditions;
-         [InjectService] public Service.Trade.ITradeService Trade;
-      }
-
       const int TradingPostPOISet = -1357763111, SusanMelfi = -1920177998;
       // the goods the POI's story rewards (1.5 a unit), and two of the trader's offers: 1.5 and 4 a unit
       const int Bricks = -1019629464, TraderGoods = -693934943, DearGoods = 952357052;
 
       // the trading post POI next to the starting vehicle's camp, its story run through the expedition service's
       // auto-solve (as the POI service autocompletes a POI); the reward goes into the vehicle in the transfer window
-      int TradingPost( TradeServices s ){
+      int TradingPost(){
          Components.EZInterWorld world = game.Entities.GetInterWorld();
          Vector3 bus = world.GetTransformComponent( Bus() )._position;
-         ExpeditionMetaData poi = s.POIs.GetAllPOIs().Where( p => p.poiSetId == TradingPostPOISet )
+         ExpeditionMetaData poi = game.POIs.GetAllPOIs().Where( p => p.poiSetId == TradingPostPOISet )
             .OrderBy( p => ( world.GetTransformComponent( p.entity )._position - bus ).sqrMagnitude ).First();
          if( !world.HasTradingPostComponent( poi.entity ) ){
-            s.Expeditions.InitExpedition( Bus(), poi, true, true );
+            game.Expeditions.InitExpedition( Bus(), poi, true, true );
             game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TransferResources" ), "the POI's loot", 10 );
             game.Click( "resourceOutput_drag(Clone)" );
             game.Frames( 5 );
@@ -37,32 +30,30 @@ namespace Game.Tests {
          return poi.entity;
       }
 
-      Service.Trade.TradeSession OpenTradeWindow( TradeServices s, int post ){
+      Service.Trade.TradeSession OpenTradeWindow( int post ){
          // what the vehicle inspector's and the world marker's StartTrade call for the trading post in proximity
-         Service.Trade.TradeSession session = s.Trade.StartTrading( Bus(), game.Entities.GetInterWorld().GetTradingPostComponent( post ).traderID );
+         Service.Trade.TradeSession session = game.Trade.StartTrading( Bus(), game.Entities.GetInterWorld().GetTradingPostComponent( post ).traderID );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeWindow" ), "the trade window", 10 );
          game.Frames( 5 );
          return session;
       }
 
       // the trader's offer of the resource, in the order of the trader's goods
-      string Offer( TradeServices s, int resource ) =>
-         "resourceOutput_drag#" + ( 1 + System.Array.FindIndex( s.Trade.GetTraderById( SusanMelfi ).tradeResources, r => r.resourceId == resource ) );
+      string Offer( int resource ) =>
+         "resourceOutput_drag#" + ( 1 + System.Array.FindIndex( game.Trade.GetTraderById( SusanMelfi ).tradeResources, r => r.resourceId == resource ) );
 
       [Fact, Job( 91 )]
       public void VehicleTradesWithTheTraderOfTheTradingPostPOI() => game.Run( () => {
          ReturnToSession();
-         TradeServices s = new TradeServices();
-         Framework.Core.GetInstance().InjectServicesFor( s );
-         int post = TradingPost( s );
+         int post = TradingPost();
          Assert.Equal( SusanMelfi, game.Entities.GetInterWorld().GetTradingPostComponent( post ).traderID );
          Components.SlotBasedInventoryComponent vehicle = game.Entities.GetInterWorld().GetSlotBasedInventoryComponent( Bus() );
          Assert.Equal( 10, vehicle.GetTotalResourceAmountInInventory( Bricks ) );
-         float trust = s.Trade.GetTraderById( SusanMelfi ).Trust;
-         OpenTradeWindow( s, post );
+         float trust = game.Trade.GetTraderById( SusanMelfi ).Trust;
+         OpenTradeWindow( post );
          // the trader's three offers show; one click takes 10 of an offer, one on the vehicle's bricks offers 10
          Assert.Equal( 3, Object.FindObjectOfType<UIView_TradeWindow>().GetComponentsInChildren<UIResourceOutput>().Count( o => o.name.StartsWith( "resourceOutput_drag" ) ) );
-         game.Click( Offer( s, TraderGoods ) );
+         game.Click( Offer( TraderGoods ) );
          // the vehicle's only goods: the first output in the window
          game.Click( "Output#1" );
          game.Click( "Trade" );
@@ -71,20 +62,18 @@ namespace Game.Tests {
          Assert.Equal( 0, vehicle.GetTotalResourceAmountInInventory( Bricks ) );
          Assert.Equal( 10, vehicle.GetTotalResourceAmountInInventory( TraderGoods ) );
          // a normal trade raises the trader's trust by what the vehicle paid: 10 bricks at 1.5
-         Assert.Equal( trust + 15, s.Trade.GetTraderById( SusanMelfi ).Trust );
+         Assert.Equal( trust + 15, game.Trade.GetTraderById( SusanMelfi ).Trust );
          NoErrors( errorsBefore );
       } );
 
       [Fact, Job( 91 )]
       public void TradeOfferingLessThanTheGoodsAreWorthIsRefused() => game.Run( () => {
          ReturnToSession();
-         TradeServices s = new TradeServices();
-         Framework.Core.GetInstance().InjectServicesFor( s );
-         int post = TradingPost( s );
-         float trust = s.Trade.GetTraderById( SusanMelfi ).Trust;
-         Service.Trade.TradeSession session = OpenTradeWindow( s, post );
+         int post = TradingPost();
+         float trust = game.Trade.GetTraderById( SusanMelfi ).Trust;
+         Service.Trade.TradeSession session = OpenTradeWindow( post );
          // 10 of the dear goods (4 a unit) for 10 bricks (1.5 a unit)
-         game.Click( Offer( s, DearGoods ) );
+         game.Click( Offer( DearGoods ) );
          game.Click( "Output#1" );
          Assert.Equal( 40, session.IncomingResourceWorth );
          Assert.Equal( 15, session.OutgoingResourceWorth );
@@ -94,7 +83,7 @@ namespace Game.Tests {
          Components.SlotBasedInventoryComponent vehicle = game.Entities.GetInterWorld().GetSlotBasedInventoryComponent( Bus() );
          Assert.Equal( 10, vehicle.GetTotalResourceAmountInInventory( Bricks ) );
          Assert.Equal( 0, vehicle.GetTotalResourceAmountInInventory( DearGoods ) );
-         Assert.Equal( trust, s.Trade.GetTraderById( SusanMelfi ).Trust );
+         Assert.Equal( trust, game.Trade.GetTraderById( SusanMelfi ).Trust );
          NoErrors( errorsBefore );
       } );
    }
