@@ -120,8 +120,7 @@ namespace Game.Tests {
          game.Frames( 2 );
          buildings.UpgradeBuilding( kept );
          buildings.UpgradeBuilding( cancelled );
-         game.Frames( 30 );
-         Assert.True( Zone0.HasBuildingConstructionComponent( cancelled ) );
+         game.Until( () => Zone0.HasBuildingConstructionComponent( cancelled ), "the upgrade's construction", 10 );
          buildings.ToggleBuildingConstructionCancellation( cancelled );
          game.Until( () => Amount( SocietyHouse ) == society + 1 && !Zone0.HasBuildingConstructionComponent( cancelled ), "both upgrades to end", 60 );
          Assert.Equal( scrap - 4, Stock( Scrap ) );
