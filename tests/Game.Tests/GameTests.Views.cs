@@ -153,11 +153,11 @@ namespace Game.Tests {
          List<int> order = s.CustomUI.GetCustomizedUIDataForZone( zone ).resourceBar;
          UIResourceOutput[] bar = Open<UIView_ResourceBarHUD>().transform.Find( "ResourceOutputs" ).GetComponentsInChildren<UIResourceOutput>();
          Assert.Equal( order.Take( 15 ), bar.Select( o => o.ResourceID ) );
-         int[] Stock() => bar.Select( o => game.Inventory.GetResourceAmount( zone, o.ResourceID ) ).ToArray();
-         void ShowsStock() => Assert.Equal( Stock().Select( a => game.IngameUI.FormatNumberToString( a, false, true ) ), bar.Select( o => Shown( o, "Label" ) ) );
+         int[] BarStock() => bar.Select( o => game.Inventory.GetResourceAmount( zone, o.ResourceID ) ).ToArray();
+         void ShowsStock() => Assert.Equal( BarStock().Select( a => game.IngameUI.FormatNumberToString( a, false, true ) ), bar.Select( o => Shown( o, "Label" ) ) );
          ShowsStock();
-         int[] before = Stock();
-         game.Until( () => !Stock().SequenceEqual( before ), "the settlers to use a resource", 60 );
+         int[] before = BarStock();
+         game.Until( () => !BarStock().SequenceEqual( before ), "the settlers to use a resource", 60 );
          game.Frames( 1 );
          ShowsStock();
          NoErrors( errorsBefore );
