@@ -65,6 +65,10 @@ namespace Game.Tests {
       [InjectService] public Service.POI.IPOIService POIs;
       [InjectService] public Service.Expedition.IExpeditionService Expeditions;
       [InjectService] public Service.Trade.ITradeService Trade;
+      [InjectService] public Service.Building.IBuildingService Buildings;
+      [InjectService] public Service.Roads.IRoadsService Roads;
+      [InjectService] public Service.InventoryTransfer.IInventoryTransferService Transfer;
+      [InjectService] public Service.CustomizableUI.ICustomizableUIService CustomUI;
 
       public GameFixture(){
          Environment.SetEnvironmentVariable( "PERSISTENT_DATA_PATH", PersistentPath );

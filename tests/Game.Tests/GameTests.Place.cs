@@ -13,23 +13,6 @@ namespace Game.Tests {
    // Building in zone 0, occupied in job 77: placing from the build menu, roads, construction and workers. The town
    // centre stands at (-422, 270); the houses go beside it, to the east.
    public partial class GameTests {
-      sealed class PlaceServices {
-         [InjectService] public IBuildingService Buildings;
-         [InjectService] public Service.Roads.IRoadsService Roads;
-         [InjectService] public Service.ZoneProfession.IZoneProfessionService Professions;
-      }
-
-      PlaceServices place;
-      PlaceServices Place {
-         get {
-            if( place == null ){
-               place = new PlaceServices();
-               Framework.Core.GetInstance().InjectServicesFor( place );
-            }
-            return place;
-         }
-      }
-
       const int Housing = 10545070;
       static readonly Vector3 HouseSpot = new Vector3( -402f, 0f, 270f );
 
@@ -46,7 +29,7 @@ namespace Game.Tests {
          }
          game.Click( "toggle_buildMenu(Clone)#1" );
          BuildingModeData mode = default;
-         game.Until( () => Place.Buildings.GetBuildingModeData( ref mode ), "the building mode", 10 );
+         game.Until( () => game.Buildings.GetBuildingModeData( ref mode ), "the building mode", 10 );
          return mode.buildingDefinitionID;
       }
 
@@ -65,7 +48,7 @@ namespace Game.Tests {
          ReturnToSession();
          int house = ChooseHouse();
          BuildingModeData mode = default;
-         Place.Buildings.GetBuildingModeData( ref mode );
+         game.Buildings.GetBuildingModeData( ref mode );
          EcsWorld misc = game.Entities.GetMiscWorld();
          foreach( float dx in new[]{ 10f, 30f } ){
             Vector3 at = new Vector3( -422f + dx, 0f, 270f );
@@ -79,7 +62,7 @@ namespace Game.Tests {
          int before = Amount( house );
          ClickAtWorld( HouseSpot, false );
          game.Until( () => Amount( house ) == before + 1, "the house placed", 10 );
-         Assert.False( Place.Buildings.GetBuildingModeData( ref mode ) );
+         Assert.False( game.Buildings.GetBuildingModeData( ref mode ) );
          NoErrors( errorsBefore );
       } );
 
@@ -98,10 +81,10 @@ namespace Game.Tests {
          game.Frames( 5 );
          Assert.Equal( before, Amount( house ) );
          BuildingModeData mode = default;
-         Assert.True( Place.Buildings.GetBuildingModeData( ref mode ) );
+         Assert.True( game.Buildings.GetBuildingModeData( ref mode ) );
          // Escape closes the fly-up first, then ends the building mode
-         for( int i = 0; i < 3 && Place.Buildings.GetBuildingModeData( ref mode ); i++ ) game.Key( UnityEngine.InputSystem.Key.Escape );
-         Assert.False( Place.Buildings.GetBuildingModeData( ref mode ) );
+         for( int i = 0; i < 3 && game.Buildings.GetBuildingModeData( ref mode ); i++ ) game.Key( UnityEngine.InputSystem.Key.Escape );
+         Assert.False( game.Buildings.GetBuildingModeData( ref mode ) );
          NoErrors( errorsBefore );
       } );
 
@@ -110,7 +93,7 @@ namespace Game.Tests {
          ReturnToSession();
          game.Click( "RoadMenu" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Roads" ), "the road menu", 10 );
-         int cells = Place.Roads.GetNumberOfRoadCells( 0 );
+         int cells = game.Roads.GetNumberOfRoadCells( 0 );
          // the second road type, which costs one of a resource for every four cells
          game.Click( "toggle_roadMenu(Clone)#2" );
          game.Frames( 5 );
@@ -118,11 +101,11 @@ namespace Game.Tests {
          ClickAtWorld( new Vector3( -418f, 0f, 262f ), false );
          game.Frames( 5 );
          ClickAtWorld( new Vector3( -380f, 0f, 262f ), false );
-         game.Until( () => Place.Roads.GetNumberOfRoadCells( 0 ) > cells, "the road built", 10 );
+         game.Until( () => game.Roads.GetNumberOfRoadCells( 0 ) > cells, "the road built", 10 );
          Assert.True( game.Inventory._GetZoneInventory( 0 ).Value[733919085] < paid );
          // the road runs from the town centre's edge along the house: the house is connected (255: not on building ground)
          int house = Constructions( game.Entities.GetZoneWorld( 0 ) ).Single();
-         Assert.InRange( Place.Roads.GetRoadConnectionToTownCenter( house, 0, false ), 1, 15 );
+         Assert.InRange( game.Roads.GetRoadConnectionToTownCenter( house, 0, false ), 1, 15 );
          game.Key( UnityEngine.InputSystem.Key.Escape );
          NoErrors( errorsBefore );
       } );

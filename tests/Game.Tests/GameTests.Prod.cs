@@ -19,7 +19,7 @@ namespace Game.Tests {
       int Stock( int resource ) => game.Inventory.GetResourceAmount( 0, resource );
 
       // a finished building, as the game creates an upgraded one (until builders finish what the build menu places)
-      int Finished( int definition, float x, float z ) => Place.Buildings.CreateBuilding( Zone0, definition, Ground( x, z ), Quaternion.identity, 1f, true );
+      int Finished( int definition, float x, float z ) => game.Buildings.CreateBuilding( Zone0, definition, Ground( x, z ), Quaternion.identity, 1f, true );
 
       // room for count more of the resource in the zone's storage
       void MakeRoom( int resource, int count ){
@@ -113,7 +113,7 @@ namespace Game.Tests {
       [Fact, Job( 91 )]
       public void CancelledUpgradeIsRolledBackAndRefundedWhileTheOtherFinishes() => game.Run( () => {
          ReturnToFedSession();
-         IBuildingService buildings = Place.Buildings;
+         IBuildingService buildings = game.Buildings;
          int kept = Finished( EconomyHouse, -440f, 300f ), cancelled = Finished( EconomyHouse, -460f, 300f );
          game.Inventory.AddResourceAmount( 0, Scrap, 8 );
          int scrap = Stock( Scrap ), society = Amount( SocietyHouse );

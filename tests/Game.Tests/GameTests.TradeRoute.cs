@@ -65,15 +65,10 @@ namespace Game.Tests {
          Assert.Equal( 20, world.GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 ).Amount );
          // the vehicle leaves the route, and its load goes back to the zone, as it was before
          game.Units.StopTradeRoute( bus );
-         RouteServices s = new RouteServices();
-         Framework.Core.GetInstance().InjectServicesFor( s );
-         Assert.Equal( 20, s.Transfer.SlotToZone( bus, 0, 0, 20, true ) );
+         Assert.Equal( 20, game.Transfer.SlotToZone( bus, 0, 0, 20, true ) );
          NoErrors( errorsBefore );
       } );
 
-      class RouteServices {
-         [Framework.Services.InjectService] public Service.InventoryTransfer.IInventoryTransferService Transfer;
-      }
 
       // a new route in the editor: the stops clicked on its map, the starting vehicle chosen in the selection window,
       // and the first stop loading a full slot of the first resource the zone offers

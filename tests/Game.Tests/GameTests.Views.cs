@@ -139,8 +139,6 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
-      class BarServices { [InjectService] public Service.CustomizableUI.ICustomizableUIService CustomUI; }
-
       // the HUD's resource bar, opened with the occupied zone, shows the zone's resources in the zone's order with the
       // stock that its inventory holds, and follows the stock as the settlers use it
       [Fact, Job( 78 )]
@@ -148,9 +146,7 @@ namespace Game.Tests {
          ReturnToHUD();
          int zone = Assert.Single( game.Zones.GetAllPlayerZones().Value );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "HUD_ResourceBar" ), "the resource bar", 10 );
-         BarServices s = new BarServices();
-         Framework.Core.GetInstance().InjectServicesFor( s );
-         List<int> order = s.CustomUI.GetCustomizedUIDataForZone( zone ).resourceBar;
+         List<int> order = game.CustomUI.GetCustomizedUIDataForZone( zone ).resourceBar;
          UIResourceOutput[] bar = Open<UIView_ResourceBarHUD>().transform.Find( "ResourceOutputs" ).GetComponentsInChildren<UIResourceOutput>();
          Assert.Equal( order.Take( 15 ), bar.Select( o => o.ResourceID ) );
          int[] BarStock() => bar.Select( o => game.Inventory.GetResourceAmount( zone, o.ResourceID ) ).ToArray();
