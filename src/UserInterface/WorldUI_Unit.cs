@@ -111,7 +111,7 @@ namespace UserInterface
                                 return;
                             }
                         }
-                        else if(otherWorld.HasTradeComponent(otherEntity))
+                        else if(otherWorld.HasTradingPostComponent(otherEntity))
                         {
                             SetupUnitRelevantUI(UIData.UIIcons.GetIconSprite("doubleArrow"), () => StartTrade(entity, otherEntity),  720953605, true);
                             return;
