@@ -1,0 +1,61 @@
+using System.Linq;
+using Framework.Services;
+using Gamestate;
+using Service.POI;
+using UnityEngine;
+using UserInterface;
+using Xunit;
+
+namespace Game.Tests {
+   // Points of interest met by the player: a vehicle driven to the camp POI starts the expedition from its world marker.
+   public partial class GameTests {
+      [Fact, Job( 93 )]
+      public void VehicleDrivenToTheCampStartsTheExpeditionFromItsWorldMarker() => game.Run( () => {
+         ReturnToSession();
+         ExpeditionServices s = new ExpeditionServices();
+         Framework.Core.GetInstance().InjectServicesFor( s );
+         Components.EZInterWorld world = game.Entities.GetInterWorld();
+         // on seed 879947 the road from zone 0 leads across the valley to the camp in the north-east
+         ExpeditionMetaData camp = s.POIs.GetAllPOIs().Where( p => p.ingamePOISet.assetName == "poiset_camp01" )
+            .OrderBy( p => ( world.GetTransformComponent( p.entity )._position - new Vector3( 1050f, 0f, 1280f ) ).sqrMagnitude ).First();
+         Vector3 at = world.GetTransformComponent( camp.entity )._position;
+         // the POI overview's map brings the camera to the camp
+         game.Click( "POIOverviewButton" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "POIOverview" ), "the POI overview", 10 );
+         game.Frames( 20 );
+         game.Click( "minimap_button#" + ( 1 + s.POIs.GetAllPOIs().IndexOf( camp ) ) );
+         game.Until( () => Vector2.Distance( Camera.main.WorldToScreenPoint( at ), new Vector2( 960f, 480f ) ) < 40f, "the camera on the camp", 10 );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Minimap" ), "the HUD", 10 );
+         game.Frames( 30 );
+         game.Click( "VehicleMenu" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Vehicles" ), "the vehicle menu", 10 );
+         game.Frames( 20 );
+         game.Click( "toggle_vehicleMenu(Clone)" );
+         game.Frames( 20 );
+         // a right click just before the camp (the vehicle's inspector covers the camp itself)
+         ClickAtWorld( at - new Vector3( 0f, 0f, 5f ), true );
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         WorldUI_Unit marker = null;
+         game.Until( () => ( marker = Object.FindObjectsOfType<WorldUI_Unit>().FirstOrDefault( m => m.GetComponent<CanvasGroup>().alpha == 1f ) ) != null, "the vehicle's world marker at the camp", 120 );
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.Default, true );
+         Assert.True( world.GetUnitProximityComponent( Bus() ).entitiesInProximity.Contains( camp.entity ) );
+         game.Click( "worldInfo_unit" );
+         game.UntilGamestate<ExpeditionGS>( 30 );
+         Service.Expedition.ActiveExpedition expedition = s.Expeditions.GetActiveExpedition();
+         Assert.Equal( camp.entity, expedition.expeditionMetaData.entity );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 60 );
+         SendExplorerToTheShelter( expedition );
+         // the end of the expedition: one click takes 10 of the reward from the POI into the vehicle
+         int before = world.GetSlotBasedInventoryComponent( Bus() ).GetTotalResourceAmountInInventory( Reward );
+         game.Click( "EndExpedition" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "ENDEXPEDITION" ), "the end of the expedition", 10 );
+         game.Frames( 5 );
+         game.Click( "resourceOutput_drag(Clone)#2" );
+         game.Frames( 5 );
+         game.Click( "EndExpedition#2" );
+         game.UntilGamestate<SessionGS>( 30 );
+         Assert.Equal( before + 10, world.GetSlotBasedInventoryComponent( Bus() ).GetTotalResourceAmountInInventory( Reward ) );
+         NoErrors( errorsBefore );
+      } );
+   }
+}
