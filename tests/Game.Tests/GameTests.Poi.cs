@@ -12,6 +12,8 @@ namespace Game.Tests {
       [Fact, Job( 93 )]
       public void VehicleDrivenToTheCampStartsTheExpeditionFromItsWorldMarker() => game.Run( () => {
          ReturnToSession();
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Minimap" ), "the HUD", 10 );
+         game.Frames( 10 );
          ExpeditionServices s = new ExpeditionServices();
          Framework.Core.GetInstance().InjectServicesFor( s );
          Components.EZInterWorld world = game.Entities.GetInterWorld();
@@ -38,7 +40,7 @@ namespace Game.Tests {
          WorldUI_Unit marker = null;
          game.Until( () => ( marker = Object.FindObjectsOfType<WorldUI_Unit>().FirstOrDefault( m => m.GetComponent<CanvasGroup>().alpha == 1f ) ) != null, "the vehicle's world marker at the camp", 120 );
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.Default, true );
-         Assert.True( world.GetUnitProximityComponent( Bus() ).entitiesInProximity.Contains( camp.entity ) );
+         Assert.Contains( camp.entity, world.GetUnitProximityComponent( Bus() ).entitiesInProximity );
          game.Click( "worldInfo_unit" );
          game.UntilGamestate<ExpeditionGS>( 30 );
          Service.Expedition.ActiveExpedition expedition = s.Expeditions.GetActiveExpedition();
