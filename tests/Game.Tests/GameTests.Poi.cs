@@ -14,6 +14,8 @@ namespace Game.Tests {
          ReturnToSession();
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Minimap" ), "the HUD", 10 );
          game.Frames( 10 );
+         // the drive takes minutes of game time: the zone's settlers get food and water to outlive it
+         foreach( int need in new[]{ Data.ModIndexAccess.res_food, Data.ModIndexAccess.res_water } ) game.Inventory.AddResourceAmount( 0, need, 100 );
          ExpeditionServices s = new ExpeditionServices();
          Framework.Core.GetInstance().InjectServicesFor( s );
          Components.EZInterWorld world = game.Entities.GetInterWorld();
