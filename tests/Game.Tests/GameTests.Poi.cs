@@ -1,5 +1,4 @@
 using System.Linq;
-using Framework.Services;
 using Gamestate;
 using Service.POI;
 using UnityEngine;
@@ -16,18 +15,16 @@ namespace Game.Tests {
          game.Frames( 10 );
          // the drive takes minutes of game time: the zone's settlers get food and water to outlive it
          foreach( int need in new[]{ Data.ModIndexAccess.res_food, Data.ModIndexAccess.res_water } ) game.Inventory.AddResourceAmount( 0, need, 100 );
-         ExpeditionServices s = new ExpeditionServices();
-         Framework.Core.GetInstance().InjectServicesFor( s );
          Components.EZInterWorld world = game.Entities.GetInterWorld();
          // on seed 879947 the road from zone 0 leads across the valley to the camp in the north-east
-         ExpeditionMetaData camp = s.POIs.GetAllPOIs().Where( p => p.ingamePOISet.assetName == "poiset_camp01" )
+         ExpeditionMetaData camp = game.POIs.GetAllPOIs().Where( p => p.ingamePOISet.assetName == "poiset_camp01" )
             .OrderBy( p => ( world.GetTransformComponent( p.entity )._position - new Vector3( 1050f, 0f, 1280f ) ).sqrMagnitude ).First();
          Vector3 at = world.GetTransformComponent( camp.entity )._position;
          // the POI overview's map brings the camera to the camp
          game.Click( "POIOverviewButton" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "POIOverview" ), "the POI overview", 10 );
          game.Frames( 20 );
-         game.Click( "minimap_button#" + ( 1 + s.POIs.GetAllPOIs().IndexOf( camp ) ) );
+         game.Click( "minimap_button#" + ( 1 + game.POIs.GetAllPOIs().IndexOf( camp ) ) );
          game.Until( () => Vector2.Distance( Camera.main.WorldToScreenPoint( at ), new Vector2( 960f, 480f ) ) < 40f, "the camera on the camp", 10 );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Minimap" ), "the HUD", 10 );
          game.Frames( 30 );
@@ -45,7 +42,7 @@ namespace Game.Tests {
          Assert.Contains( camp.entity, world.GetUnitProximityComponent( Bus() ).entitiesInProximity );
          game.Click( "worldInfo_unit" );
          game.UntilGamestate<ExpeditionGS>( 30 );
-         Service.Expedition.ActiveExpedition expedition = s.Expeditions.GetActiveExpedition();
+         Service.Expedition.ActiveExpedition expedition = game.Expeditions.GetActiveExpedition();
          Assert.Equal( camp.entity, expedition.expeditionMetaData.entity );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 60 );
          SendExplorerToTheShelter( expedition );
