@@ -34,7 +34,8 @@ public abstract partial class DataSubscriptionBase : IDataSubscription, IUnsubsc
 
         //REMARK:  not sure if this unsubscription is valid, because if the subscription bitmask is 0 the observer
         //         will also delete itself properly.
-        if (EcsWorld.IsEntityWorldAlive(entity) && EcsWorld.IsPackedEntityAlive(entity))
+        // A world cleared by a load keeps the entity alive without its watch component.
+        if (EcsWorld.IsEntityWorldAlive(entity) && EcsWorld.IsPackedEntityAlive(entity) && Components.MWAGlobal.HasDataWatchComponent(entity))
         {
             // The watch component is removed with its last subscription, so an entity with no
             // subscriptions is not watched any more.
