@@ -51,11 +51,7 @@ namespace Game.Tests {
       public void LoadFromTheMainMenuKeepsTheHUDOpen() => game.Run( () => {
          OpenPauseMenu();
          // the main menu's load list, newest first
-         game.Click( "mm_floatingButton_main#4" );
-         game.Frames( 10 );
-         game.Click( "mm_button_labelIcon#1" );
-         game.Until( () => game.Gamestates.Current is LoadSessionGS, "the load", 30 );
-         game.UntilGamestate<SessionGS>( 300 );
+         LoadNewestSave( "mm_floatingButton_main#4" );
          game.Frames( 30 );
          Assert.True( game.UI.IsViewOpen( CanvasType.Ingame, "HUD" ), "the HUD was closed again" );
          NoErrors( errorsBefore );

@@ -172,11 +172,7 @@ namespace Game.Tests {
          game.UntilGamestate<PauseMenuGS>( 10 );
          // continue, new game, load, options, intro, roadmap, quit
          Assert.Equal( 7, Object.FindObjectsOfType<UIButton>().Count( b => b.name == "mm_floatingButton_main" && b.isActiveAndEnabled ) );
-         game.Click( "mm_floatingButton_main#3" );
-         game.Frames( 10 );
-         game.Click( "mm_button_labelIcon#1" );
-         game.Until( () => game.Gamestates.Current is LoadSessionGS, "the load", 30 );
-         game.UntilGamestate<SessionGS>( 300 );
+         LoadNewestSave( "mm_floatingButton_main#3" );
          game.Frames( 90 );
          Assert.IsType<SessionGS>( game.Gamestates.Current );
          NoErrors( errorsBefore );

@@ -135,14 +135,19 @@ namespace Game.Tests {
          game.UntilGamestate<PauseMenuGS>( 60 );
          float saved = game.GameTime.GetTotalSeconds();
          // the load list, newest first: the game just saved
-         game.Click( "mm_floatingButton_main#4" );
+         LoadNewestSave( "mm_floatingButton_main#4" );
+         Assert.Equal( saved, game.GameTime.GetTotalSeconds(), 3 );
+         NoErrors( errorsBefore );
+      } );
+
+      // the load list (opened by the given button of the menu) is newest first: its first save is loaded
+      void LoadNewestSave( string loadButton ){
+         game.Click( loadButton );
          game.Frames( 10 );
          game.Click( "mm_button_labelIcon#1" );
          game.Until( () => game.Gamestates.Current is LoadSessionGS, "the load", 30 );
          game.UntilGamestate<SessionGS>( 300 );
-         Assert.Equal( saved, game.GameTime.GetTotalSeconds(), 3 );
-         NoErrors( errorsBefore );
-      } );
+      }
 
       // Escape closes the views open first, then opens the pause menu
       void OpenPauseMenu(){
