@@ -3,7 +3,6 @@ using System.Linq;
 using Gamestate;
 using Service.POI;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UserInterface;
 using Xunit;
 
@@ -14,19 +13,7 @@ namespace Game.Tests {
       public void NewGameWithBridgesRepairedAutoSolvesTheBridgePOIs() => game.Run( () => {
          // the pause menu's New game, the wizard as in job 60, the game settings' sixth toggle (bridges are repaired)
          OpenPauseMenu();
-         game.Click( "mm_floatingButton_main#2" );
-         game.Until( () => game.IsOpen( "SessionWizard" ), "the session wizard" );
-         game.Click( "SurvivalMode" );
-         game.Until( () => game.IsOpen( "SessionMenu" ), "the session menu" );
-         game.Click( "mm_toggle_45#1" );
-         game.Click( "mm_button_labelIcon2#1" );
-         game.Frames( 30 );
-         game.Click( "Field#1" );
-         game.Type( "879947" );
-         game.Key( Key.Enter, '\n' );
-         game.Frames( 30 );
-         game.Click( "mm_button_labelIcon2#2" );
-         game.Frames( 30 );
+         SurvivalWizardUpToTheGameSettings( "mm_floatingButton_main#2" );
          game.Click( "Toggle#6" );
          game.Click( "mm_button_labelIcon2#2" );
          // a session runs already: the prompt's first button starts the new one

@@ -11,21 +11,7 @@ namespace Game.Tests {
       [Fact, Job( 60 )]
       public void NewGameStartsASurvivalSessionWhoseTimeRuns() => game.Run( () => {
          BackToMain();
-         game.Click( "mm_floatingButton_main#1" );
-         game.Until( () => game.IsOpen( "SessionWizard" ), "the session wizard" );
-         game.Click( "SurvivalMode" );
-         game.Until( () => game.IsOpen( "SessionMenu" ), "the session menu" );
-         // the easy preset, which starts with tech points to research with
-         game.Click( "mm_toggle_45#1" );
-         game.Click( "mm_button_labelIcon2#1" );
-         game.Frames( 30 );
-         // a seed whose map the generator lays out quickly
-         game.Click( "Field#1" );
-         game.Type( "879947" );
-         game.Key( Key.Enter, '\n' );
-         game.Frames( 30 );
-         game.Click( "mm_button_labelIcon2#2" );
-         game.Frames( 30 );
+         SurvivalWizardUpToTheGameSettings( "mm_floatingButton_main#1" );
          game.Click( "mm_button_labelIcon2#2" );
          game.UntilGamestate<SessionGS>( 300 );
          float start = game.GameTime.GetTotalSeconds();
@@ -139,6 +125,25 @@ namespace Game.Tests {
          Assert.Equal( saved, game.GameTime.GetTotalSeconds(), 3 );
          NoErrors( errorsBefore );
       } );
+
+      // the new-game wizard (opened by the given button of the menu) for a survival game, up to its game settings page
+      void SurvivalWizardUpToTheGameSettings( string newGameButton ){
+         game.Click( newGameButton );
+         game.Until( () => game.IsOpen( "SessionWizard" ), "the session wizard" );
+         game.Click( "SurvivalMode" );
+         game.Until( () => game.IsOpen( "SessionMenu" ), "the session menu" );
+         // the easy preset, which starts with tech points to research with
+         game.Click( "mm_toggle_45#1" );
+         game.Click( "mm_button_labelIcon2#1" );
+         game.Frames( 30 );
+         // a seed whose map the generator lays out quickly
+         game.Click( "Field#1" );
+         game.Type( "879947" );
+         game.Key( Key.Enter, '\n' );
+         game.Frames( 30 );
+         game.Click( "mm_button_labelIcon2#2" );
+         game.Frames( 30 );
+      }
 
       // the load list (opened by the given button of the menu) is newest first: its first save is loaded
       void LoadNewestSave( string loadButton ){
