@@ -45,6 +45,7 @@ namespace Service.UIData
 
         IngameResource[] GetAllResourcesSorted();
         IngameProfession[] GetSortedProfessionsForCategory(int professionCategory);
+        int[] GetSortedBuildingsForCategory(int buildingCategory);
         Dictionary<int, Dictionary<int, List<TechnologyBase>>> GetTechsSorted();
         List<int> GetAllRadiationProtectionBuffResources();
 
