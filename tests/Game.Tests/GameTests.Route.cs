@@ -42,9 +42,17 @@ namespace Game.Tests {
                last = at;
             }
          }
-         // at zone 0's landing stage the inspector's left button opens the zone's inventory: the claim costs are taken
-         ClickAtWorld( new Vector3( -492f, 0f, 328f ), true );
+         // at zone 0's landing stage the inspector's left button opens the zone's inventory: the claim costs are taken;
+         // where earlier jobs left the vehicle far away, the camera keys bring the stage into view first
+         Vector3 stage = new Vector3( -492f, game.Terrain.GetHeight( new Vector2( -492f, 328f ) ), 328f );
+         for( int i = 0; i < 500; i++ ){
+            Vector3 s = Camera.main.WorldToScreenPoint( stage );
+            if( s.z > 0f && Mathf.Abs( s.x - 960f ) < 400f && Mathf.Abs( s.y - 480f ) < 250f ) break;
+            game.Key( s.z <= 0f || s.y < 230f ? Key.S : s.y > 730f ? Key.W : s.x < 560f ? Key.A : Key.D );
+         }
+         ClickAtWorld( stage, true );
          Arrive();
+         game.Click( "Focus" );
          game.Until( () => TryClick( "LeftButton" ), "the landing stage in reach", 10 );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TransferResources" ), "the transfer window", 10 );
          game.Click( "toggle_icon_floating#2" );
