@@ -10,7 +10,7 @@ namespace Game.Tests {
    public partial class GameTests {
       // zone 6 (up the road north of zone 0) is occupied from the starting vehicle with the claim costs taken from zone 0's
       // inventory at its landing stage; the route made in the editor loads water at zone 0 and unloads it at zone 6
-      [Fact, Job( 94 )]
+      [Fact, Job( 92 )]
       public void TradeRouteCarriesGoodsBetweenTwoOccupiedZones() => game.Run( () => {
          ReturnToFedSession();
          var world = game.Entities.GetInterWorld();
@@ -42,14 +42,8 @@ namespace Game.Tests {
                last = at;
             }
          }
-         // at zone 0's landing stage the inspector's left button opens the zone's inventory: the claim costs are taken;
-         // where earlier jobs left the vehicle far away, the camera keys bring the stage into view first
+         // at zone 0's landing stage the inspector's left button opens the zone's inventory: the claim costs are taken
          Vector3 stage = new Vector3( -492f, game.Terrain.GetHeight( new Vector2( -492f, 328f ) ), 328f );
-         for( int i = 0; i < 500; i++ ){
-            Vector3 s = Camera.main.WorldToScreenPoint( stage );
-            if( s.z > 0f && Mathf.Abs( s.x - 960f ) < 400f && Mathf.Abs( s.y - 480f ) < 250f ) break;
-            game.Key( s.z <= 0f || s.y < 230f ? Key.S : s.y > 730f ? Key.W : s.x < 560f ? Key.A : Key.D );
-         }
          ClickAtWorld( stage, true );
          Arrive();
          game.Click( "Focus" );
