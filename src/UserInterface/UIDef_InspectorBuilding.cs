@@ -165,7 +165,8 @@ namespace UserInterface
             }
             else
             {
-                this.uiService.OpenUIForEntity(entity);
+                // forced: the inspector shows this entity already, and its layout follows the finished construction
+                this.uiService.OpenUIForEntity(entity, false, true);
             }
         }
 

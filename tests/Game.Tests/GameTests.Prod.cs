@@ -103,6 +103,9 @@ namespace Game.Tests {
          game.Frames( 5 );
          Assert.False( Zone0.IsEntityValid( house ) && Zone0.GetEntityDefinitionComponent( house ).entityDefinitionID == EconomyHouse );
          Assert.Equal( scrap - 4, Stock( Scrap ) );
+         // the inspector, which the game turned to the new house, shows it finished (not its construction)
+         UIView_Inspector inspector = Object.FindObjectOfType<UIView_Inspector>();
+         Assert.IsType<UIDef_InspectorHousing>( typeof( UIView ).GetField( "currentDefinition", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( inspector ) );
          // the trade jobs after this one click the Close of their own windows
          CloseInspector();
          LeaveAtDefaultSpeed();
