@@ -2,6 +2,7 @@ using System.Linq;
 using Service.POI;
 using UnityEngine;
 using UserInterface;
+using Gamestate;
 using Player;
 using Xunit;
 
@@ -41,6 +42,12 @@ namespace Game.Tests {
       // the trader's offer of the resource, in the order of the trader's goods
       string Offer( int resource ) =>
          "resourceOutput_drag#" + ( 1 + System.Array.FindIndex( game.Trade.GetTraderById( SusanMelfi ).tradeResources, r => r.resourceId == resource ) );
+
+      bool TryClick( string name ){
+         bool clicked = Player.InputPointer.Click( name, out _ );
+         game.Frames( 1 );
+         return clicked;
+      }
 
       [Fact, Job( 91 )]
       public void VehicleTradesWithTheTraderOfTheTradingPostPOI() => game.Run( () => {
@@ -84,6 +91,90 @@ namespace Game.Tests {
          Assert.Equal( 10, vehicle.GetTotalResourceAmountInInventory( Bricks ) );
          Assert.Equal( 0, vehicle.GetTotalResourceAmountInInventory( DearGoods ) );
          Assert.Equal( trust, game.Trade.GetTraderById( SusanMelfi ).Trust );
+         NoErrors( errorsBefore );
+      } );
+
+      // the bus, left at the camp by job 93, is driven with a right click to the trading post POI beside it; its story,
+      // played from the vehicle's world marker, puts the post there (job 91's post stands elsewhere), and the vehicle
+      // inspector's action opens the trade window with the trader's offers
+      [Fact, Job( 94 )]
+      public void VehicleDrivenToTheTradingPostOpensTheTradeWindowFromItsInspector() => game.Run( () => {
+         ReturnToSession();
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Minimap" ), "the HUD", 10 );
+         Components.EZInterWorld world = game.Entities.GetInterWorld();
+         Vector3 bus = world.GetTransformComponent( Bus() )._position;
+         ExpeditionMetaData post = game.POIs.GetAllPOIs().Where( p => p.poiSetId == TradingPostPOISet )
+            .OrderBy( p => ( world.GetTransformComponent( p.entity )._position - bus ).sqrMagnitude ).First();
+         Vector3 at = world.GetTransformComponent( post.entity )._position;
+         Assert.False( world.HasTradingPostComponent( post.entity ) );
+         // the vehicle menu's bus opens its inspector
+         void OpenInspector(){
+            for( int i = 0; i < 3 && !TryClick( "toggle_vehicleMenu(Clone)" ); i++ ){
+               game.Click( "VehicleMenu" );
+               game.Frames( 20 );
+            }
+            game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
+            game.Frames( 20 );
+         }
+         OpenInspector();
+         // right clicks just before the post, on the side the bus comes from, each followed until the bus stands still
+         // (10 frames at one place): where job 93 left the bus in the camp's middle, the first takes it only to the
+         // camp's edge, and the next one on from there
+         Vector3 target = at + 8f * ( bus - at ).normalized;
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
+         bool AtPost() => world.HasUnitProximityComponent( Bus(), out Components.UnitProximityComponent near ) && near.entitiesInProximity.Contains( post.entity );
+         for( int i = 0; i < 3 && !AtPost(); i++ ){
+            ClickAtWorld( target, true );
+            game.Frames( 5 );
+            Vector3 last = bus;
+            int still = 0;
+            game.Until( () => {
+               Vector3 now = world.GetTransformComponent( Bus() )._position;
+               still = now == last ? still + 1 : 0;
+               last = now;
+               return still >= 10;
+            }, "the vehicle to stop", 120 );
+         }
+         game.Until( AtPost, "the vehicle at the trading post", 30 );
+         LeaveAtDefaultSpeed();
+         game.Until( () => Object.FindObjectsOfType<WorldUI_Unit>().Any( m => m.GetComponent<CanvasGroup>().alpha == 1f ), "the vehicle's world marker at the post", 10 );
+         game.Click( "worldInfo_unit" );
+         game.UntilGamestate<ExpeditionGS>( 30 );
+         Service.Expedition.ActiveExpedition expedition = game.Expeditions.GetActiveExpedition();
+         Assert.Equal( post.entity, expedition.expeditionMetaData.entity );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 60 );
+         // the explorer, chosen in the info, is sent to the post with a right click
+         game.Click( "characterOutput" );
+         game.Frames( 60 );
+         // the right click on the post's side, above its foot
+         Vector3 seen = Camera.main.WorldToScreenPoint( at + Vector3.up );
+         string point = (int)seen.x + "," + (int)seen.y;
+         Assert.True( InputPointer.PointAt( point, out string problem ), problem );
+         game.Frames( 2 );
+         Assert.True( InputPointer.ClickAt( point + " right", out problem ), problem );
+         game.Frames( 1 );
+         while( InputPointer.StepClickAt() ) game.Frames( 1 );
+         game.Until( () => expedition.expeditionMetaData.currentProgress.Value == 1, "the story at the post", 30 );
+         Assert.Equal( SusanMelfi, world.GetTradingPostComponent( post.entity ).traderID );
+         game.Click( "EndExpedition" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "ENDEXPEDITION" ), "the end of the expedition", 10 );
+         game.Frames( 5 );
+         game.Click( "EndExpedition#2" );
+         game.UntilGamestate<SessionGS>( 30 );
+         // back in the session beside the post: the vehicle inspector's action trades
+         OpenInspector();
+         game.Click( "button" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeWindow" ), "the trade window", 10 );
+         game.Frames( 5 );
+         // the trader's three offers
+         Assert.Equal( game.Trade.GetTraderById( SusanMelfi ).tradeResources.Select( r => r.resourceId ),
+            Object.FindObjectOfType<UIView_TradeWindow>().GetComponentsInChildren<UIResourceOutput>().Where( o => o.name.StartsWith( "resourceOutput_drag" ) ).Select( o => o.ResourceID ) );
+         // Escape closes what is open above the trade window first
+         for( int i = 0; i < 3 && game.UI.IsViewOpen( CanvasType.Ingame, "TradeWindow" ); i++ ){
+            game.Key( UnityEngine.InputSystem.Key.Escape );
+            game.Frames( 10 );
+         }
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "TradeWindow" ), "the trade window to close", 10 );
          NoErrors( errorsBefore );
       } );
    }
