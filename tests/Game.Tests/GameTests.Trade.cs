@@ -117,25 +117,21 @@ namespace Game.Tests {
             game.Frames( 20 );
          }
          OpenInspector();
-         // right clicks just before the post, on the side the bus comes from, each followed until the bus stands still
-         // (10 frames at one place): where job 93 left the bus in the camp's middle, the first takes it only to the
-         // camp's edge, and the next one on from there
+         // a right click just before the post, on the side the bus comes from; the bus has arrived when it stands still
+         // (10 frames at one place), the post then among what is in its proximity
          Vector3 target = at + 8f * ( bus - at ).normalized;
+         ClickAtWorld( target, true );
+         game.Frames( 5 );
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
-         bool AtPost() => world.HasUnitProximityComponent( Bus(), out Components.UnitProximityComponent near ) && near.entitiesInProximity.Contains( post.entity );
-         for( int i = 0; i < 3 && !AtPost(); i++ ){
-            ClickAtWorld( target, true );
-            game.Frames( 5 );
-            Vector3 last = bus;
-            int still = 0;
-            game.Until( () => {
-               Vector3 now = world.GetTransformComponent( Bus() )._position;
-               still = now == last ? still + 1 : 0;
-               last = now;
-               return still >= 10;
-            }, "the vehicle to stop", 120 );
-         }
-         game.Until( AtPost, "the vehicle at the trading post", 30 );
+         Vector3 last = bus;
+         int still = 0;
+         game.Until( () => {
+            Vector3 now = world.GetTransformComponent( Bus() )._position;
+            still = now == last ? still + 1 : 0;
+            last = now;
+            return still >= 10;
+         }, "the vehicle to stop", 120 );
+         game.Until( () => world.HasUnitProximityComponent( Bus(), out Components.UnitProximityComponent near ) && near.entitiesInProximity.Contains( post.entity ), "the vehicle at the trading post", 30 );
          LeaveAtDefaultSpeed();
          game.Until( () => Object.FindObjectsOfType<WorldUI_Unit>().Any( m => m.GetComponent<CanvasGroup>().alpha == 1f ), "the vehicle's world marker at the post", 10 );
          game.Click( "worldInfo_unit" );
