@@ -33,9 +33,8 @@ namespace Game.Tests {
          game.Frames( 20 );
          game.Click( "toggle_vehicleMenu(Clone)" );
          game.Frames( 20 );
-         // a right click just before the camp (the vehicle's inspector covers the camp itself), outside the camp's own
-         // navigation graph: a vehicle left in the camp's middle drives after the expedition only to the camp's edge
-         ClickAtWorld( at - new Vector3( 0f, 0f, 10f ), true );
+         // a right click just before the camp (the vehicle's inspector covers the camp itself)
+         ClickAtWorld( at - new Vector3( 0f, 0f, 5f ), true );
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
          WorldUI_Unit marker = null;
          game.Until( () => ( marker = Object.FindObjectsOfType<WorldUI_Unit>().FirstOrDefault( m => m.GetComponent<CanvasGroup>().alpha == 1f ) ) != null, "the vehicle's world marker at the camp", 120 );
