@@ -40,6 +40,15 @@ namespace Game.Tests {
          game.Until( () => ( marker = Object.FindObjectsOfType<WorldUI_Unit>().FirstOrDefault( m => m.GetComponent<CanvasGroup>().alpha == 1f ) ) != null, "the vehicle's world marker at the camp", 120 );
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.Default, true );
          Assert.Contains( camp.entity, world.GetUnitProximityComponent( Bus() ).entitiesInProximity );
+         // the bus has arrived when it stands still (10 frames at one place)
+         Vector3 last = world.GetTransformComponent( Bus() )._position;
+         int still = 0;
+         game.Until( () => {
+            Vector3 now = world.GetTransformComponent( Bus() )._position;
+            still = now == last ? still + 1 : 0;
+            last = now;
+            return still >= 10;
+         }, "the vehicle to stop", 60 );
          game.Click( "worldInfo_unit" );
          game.UntilGamestate<ExpeditionGS>( 30 );
          Service.Expedition.ActiveExpedition expedition = game.Expeditions.GetActiveExpedition();
