@@ -26,7 +26,7 @@ namespace Game.Tests {
          Assert.True( game.Expeditions.IsInSandboxMode() );
          Assert.Equal( "poiset_camp01", expedition.expeditionMetaData.ingamePOISet.assetName );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 30 );
-         SendExplorerToTheShelter( expedition );
+         SendExplorerToTheStory( expedition );
          Assert.Equal( 15, game.Entities.GetInterWorld().GetPOIInventoryComponent( expedition.expeditionMetaData.entity ).GetResourceAmount( Reward ) );
          game.Click( "EndExpedition" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "ENDEXPEDITION" ), "the end of the expedition", 10 );
@@ -43,19 +43,29 @@ namespace Game.Tests {
       const int Reward = -28786863;
 
       // the explorer chosen in the expedition's info (the camera then rests on the explorer) is sent with a right click to
-      // the shelter, where the story plays
-      void SendExplorerToTheShelter( Service.Expedition.ActiveExpedition expedition ){
+      // the story's interactable (the camp's shelter, the trading post), where the story plays
+      void SendExplorerToTheStory( Service.Expedition.ActiveExpedition expedition ){
          var world = game.Entities.GetInterWorld();
+         Vector3 explorer() => world.GetTransformComponent( expedition.explorerEntities[0] )._position;
          game.Click( "characterOutput" );
-         game.Until( () => Vector2.Distance( Camera.main.WorldToScreenPoint( world.GetTransformComponent( expedition.explorerEntities[0] )._position ), new Vector2( 960f, 153f ) ) < 3f, "the camera on the explorer", 10 );
-         // the explorer gets out beside the shelter's middle, inside its bounds: the shelter's roof is seen above the explorer
-         string point = "960,265";
+         game.Frames( 10 );
+         UntilStill( () => Camera.main.transform.position, "the camera on the explorer", 10 );
+         // the interactable's blank box takes clicks on the inside of its walls: the click aims into the box, high and
+         // towards its far side, on the side away from the explorer, so that the ray meets the far wall above the ground
+         MeshCollider box = Object.FindObjectsOfType<Components.UnityEntity>()
+            .First( u => Leopotam.EcsLite.EcsWorld.GetPackedWorld( u.GetEntity(), false ) == world && world.HasPOIInteractableComponent( u.GetEntity(), out var i ) && i.isClickable ).GetComponent<MeshCollider>();
+         Bounds bounds = box.sharedMesh.bounds;
+         Transform view = Camera.main.transform;
+         Vector3 centre = box.transform.TransformPoint( bounds.center ), far = new Vector3( view.forward.x, 0f, view.forward.z ).normalized;
+         float side = Vector3.Dot( centre - explorer(), view.right ) < 0f ? -0.25f : 0.25f;
+         Vector3 seen = Camera.main.WorldToScreenPoint( centre + bounds.size.x * ( 0.35f * far + side * view.right ) + 0.3f * bounds.size.y * Vector3.up );
+         string point = (int)seen.x + "," + (int)seen.y;
          Assert.True( InputPointer.PointAt( point, out string problem ), problem );
          game.Frames( 2 );
          Assert.True( InputPointer.ClickAt( point + " right", out problem ), problem );
          game.Frames( 1 );
          while( InputPointer.StepClickAt() ) game.Frames( 1 );
-         game.Until( () => expedition.expeditionMetaData.currentProgress.Value == 1, "the story at the shelter", 30 );
+         game.Until( () => expedition.expeditionMetaData.currentProgress.Value == 1, "the story", 30 );
       }
    }
 }

@@ -40,21 +40,13 @@ namespace Game.Tests {
          game.Until( () => ( marker = Object.FindObjectsOfType<WorldUI_Unit>().FirstOrDefault( m => m.GetComponent<CanvasGroup>().alpha == 1f ) ) != null, "the vehicle's world marker at the camp", 120 );
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.Default, true );
          Assert.Contains( camp.entity, world.GetUnitProximityComponent( Bus() ).entitiesInProximity );
-         // the bus has arrived when it stands still (10 frames at one place)
-         Vector3 last = world.GetTransformComponent( Bus() )._position;
-         int still = 0;
-         game.Until( () => {
-            Vector3 now = world.GetTransformComponent( Bus() )._position;
-            still = now == last ? still + 1 : 0;
-            last = now;
-            return still >= 10;
-         }, "the vehicle to stop", 60 );
+         UntilStill( () => world.GetTransformComponent( Bus() )._position, "the vehicle to stop", 60 );
          game.Click( "worldInfo_unit" );
          game.UntilGamestate<ExpeditionGS>( 30 );
          Service.Expedition.ActiveExpedition expedition = game.Expeditions.GetActiveExpedition();
          Assert.Equal( camp.entity, expedition.expeditionMetaData.entity );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 60 );
-         SendExplorerToTheShelter( expedition );
+         SendExplorerToTheStory( expedition );
          // the end of the expedition: one click takes 10 of the reward from the POI into the vehicle
          int before = world.GetSlotBasedInventoryComponent( Bus() ).GetTotalResourceAmountInInventory( Reward );
          game.Click( "EndExpedition" );
@@ -67,5 +59,17 @@ namespace Game.Tests {
          Assert.Equal( before + 10, world.GetSlotBasedInventoryComponent( Bus() ).GetTotalResourceAmountInInventory( Reward ) );
          NoErrors( errorsBefore );
       } );
+
+      // waits until what is watched stands still (10 frames at one place)
+      void UntilStill( System.Func<Vector3> position, string what, double seconds ){
+         Vector3 last = position();
+         int still = 0;
+         game.Until( () => {
+            Vector3 now = position();
+            still = now == last ? still + 1 : 0;
+            last = now;
+            return still >= 10;
+         }, what, seconds );
+      }
    }
 }

@@ -123,14 +123,7 @@ namespace Game.Tests {
          ClickAtWorld( target, true );
          game.Frames( 5 );
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
-         Vector3 last = bus;
-         int still = 0;
-         game.Until( () => {
-            Vector3 now = world.GetTransformComponent( Bus() )._position;
-            still = now == last ? still + 1 : 0;
-            last = now;
-            return still >= 10;
-         }, "the vehicle to stop", 120 );
+         UntilStill( () => world.GetTransformComponent( Bus() )._position, "the vehicle to stop", 120 );
          game.Until( () => world.HasUnitProximityComponent( Bus(), out Components.UnitProximityComponent near ) && near.entitiesInProximity.Contains( post.entity ), "the vehicle at the trading post", 30 );
          LeaveAtDefaultSpeed();
          game.Until( () => Object.FindObjectsOfType<WorldUI_Unit>().Any( m => m.GetComponent<CanvasGroup>().alpha == 1f ), "the vehicle's world marker at the post", 10 );
@@ -140,17 +133,7 @@ namespace Game.Tests {
          Assert.Equal( post.entity, expedition.expeditionMetaData.entity );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 60 );
          // the explorer, chosen in the info, is sent to the post with a right click
-         game.Click( "characterOutput" );
-         game.Frames( 60 );
-         // the right click on the post's side, above its foot
-         Vector3 seen = Camera.main.WorldToScreenPoint( at + Vector3.up );
-         string point = (int)seen.x + "," + (int)seen.y;
-         Assert.True( InputPointer.PointAt( point, out string problem ), problem );
-         game.Frames( 2 );
-         Assert.True( InputPointer.ClickAt( point + " right", out problem ), problem );
-         game.Frames( 1 );
-         while( InputPointer.StepClickAt() ) game.Frames( 1 );
-         game.Until( () => expedition.expeditionMetaData.currentProgress.Value == 1, "the story at the post", 30 );
+         SendExplorerToTheStory( expedition );
          Assert.Equal( SusanMelfi, world.GetTradingPostComponent( post.entity ).traderID );
          game.Click( "EndExpedition" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "ENDEXPEDITION" ), "the end of the expedition", 10 );
