@@ -93,12 +93,15 @@ namespace Game.Tests {
          return d.FullName;
       }
 
+      // what the run's first failing test threw: later tests that fail after it say so, as the log shows only its end
+      string firstFailure;
+
       // runs the action on the engine thread (frames, input and assertions), rethrowing what it throws
       public void Run( Action action ){
          ExceptionDispatchInfo error = null;
          using ManualResetEventSlim done = new ManualResetEventSlim();
          work.Add( () => {
-            try { action(); } catch( Exception e ){ error = ExceptionDispatchInfo.Capture( e ); } finally { done.Set(); }
+            try { action(); } catch( Exception e ){ error = ExceptionDispatchInfo.Capture( e ); firstFailure ??= e.Message.Split( '\n' )[0] + " at " + e.StackTrace?.Split( '\n' ).FirstOrDefault( l => l.Contains( "GameTests." ) )?.Trim(); } finally { done.Set(); }
          } );
          done.Wait();
          error?.Throw();
@@ -112,7 +115,7 @@ namespace Game.Tests {
       public void Until( Func<bool> condition, string what, double seconds = 60 ){
          Stopwatch clock = Stopwatch.StartNew();
          while( !condition() ){
-            if( clock.Elapsed.TotalSeconds > seconds ) throw new XunitException( "timed out waiting for " + what + "; errors logged: " + string.Join( "\n", Errors.TakeLast( 3 ) ) );
+            if( clock.Elapsed.TotalSeconds > seconds ) throw new XunitException( "timed out waiting for " + what + " (gamestate now " + Gamestates?.Current?.GetType().Name + "; the run's first failure: " + firstFailure + "); errors logged: " + string.Join( "\n", Errors.TakeLast( 3 ) ) );
             FrameLoop.RunFrame();
          }
       }

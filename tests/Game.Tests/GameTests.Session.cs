@@ -163,11 +163,13 @@ namespace Game.Tests {
          game.UntilGamestate<PauseMenuGS>( 10 );
       }
 
-      // back from the pause menu into the running session
+      // back from the pause menu into the running session, at its default speed (a test that failed midway may have left
+      // the fastest, at which the jobs after it would spend the settlers' food)
       void ReturnToSession(){
          // the pause menu's Continue
          if( game.Gamestates.Current is PauseMenuGS ) game.Click( "mm_floatingButton_main#1" );
          game.UntilGamestate<SessionGS>( 10 );
+         game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.Default, true );
       }
    }
 }
