@@ -83,8 +83,11 @@ namespace Game.Tests {
          Assert.Equal( left, Zone0.GetTimerComponent( cutter ).TimeLeft );
          MakeRoom( Wood, 4 );
          int room = Stock( Wood );
-         game.Until( () => Stock( Wood ) == room + 2, "the waiting harvest", 10 );
-         game.Until( () => Stock( Wood ) == room + 4, "the next harvest", 60 );
+         // the waiting harvest lands (job 84's wood cutter, waiting too, may deliver in the same frame)
+         game.Until( () => !Zone0.HasTagAll( cutter, EntityStateTags.readyToBeConverted ) && Stock( Wood ) >= room + 2, "the waiting harvest", 10 );
+         MakeRoom( Wood, 4 );
+         room = Stock( Wood );
+         game.Until( () => Stock( Wood ) >= room + 2, "the next harvest", 60 );
          LeaveAtDefaultSpeed();
          NoErrors( errorsBefore );
       } );
