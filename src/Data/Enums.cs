@@ -36,10 +36,11 @@ namespace Data
     }
 
     /// <summary>
-    /// The ground of a terrain cell or detail mesh. Soil grounds of the zones come first, then the
-    /// player's camp grounds, then the grounds outside the zones (from Bio on) and water (from
-    /// Water on); count is the number of values, not a ground. Values stay below 255, as the
-    /// ground is stored in a byte.
+    /// The ground of a terrain cell or detail mesh. Soil grounds of the zones lie below Bio (forest
+    /// aside), then come the player's camp grounds, then the grounds outside the zones (from Bio
+    /// on); count is a sentinel, not a ground. Forest, interArea, River, MOUNTAIN, Desert and LAKE
+    /// carry the numbers that the ground sound's lookup (AudioServiceImpl.FindGroundAudio) answers
+    /// with their sounds. Values stay below 255, as the ground is stored in a byte.
     /// </summary>
     public enum GroundType
     {
@@ -56,7 +57,7 @@ namespace Data
         RockyGround = 7,
         Sand = 8,
         PackedSand = 9,
-        Forest = 10,
+        Forest = 50,
         forest = Forest,
         Cliffs = 11,
         PlayerStartingZoneDirt = 12,
@@ -69,14 +70,14 @@ namespace Data
         PlayerCamp_Paving = 19,
         Bio = 20,
         Water = 21,
-        ShallowWater = 22,
+        ShallowWater = 29,
         River = 23,
-        LAKE = 24,
+        LAKE = 28,
         BEACH = 25,
         BEACH_MOUNTAIN = 26,
-        MOUNTAIN = 27,
-        interArea = 28,
-        Desert = 29,
+        MOUNTAIN = 24,
+        interArea = 22,
+        Desert = 27,
 
         /// <summary>
         /// Ground requirement that accepts every ground a building can be placed on.

@@ -6,6 +6,7 @@ using Player;
 using Service.Asset;
 using Service.Terrain;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using UserInterface;
 using Utils.DCEL;
 using Xunit;
@@ -37,13 +38,13 @@ namespace Game.Tests {
                int x = (int)( world.x + 256f ), y = (int)( world.z + 256f );
                GroundType ground = groundOf[(int)( maps.normalMap.GetPixel( x, y ).a * 255f + 0.5f )];
                float edge = outline.DistanceToNearestEdge( uv );
-               // zone ground (below Bio) inside the outline, past the plateau's edge, at the plateau's height
+               // zone ground (below Bio, or forest) inside the outline, past the plateau's edge, at the plateau's height
                if( outline.ContainsPoint( ref uv ) && edge > 0.06f && lake.DistanceToNearestEdge( uv ) > 0.02f ){
                   if( lake.ContainsPoint( ref uv ) ){
                      Assert.Equal( GroundType.LAKE, ground );
                      continue;
                   }
-                  Assert.True( ground > GroundType.None && ground < GroundType.Bio, ground + " inside the outline at " + uv );
+                  Assert.True( ground == GroundType.Forest || ground > GroundType.None && ground < GroundType.Bio, ground + " inside the outline at " + uv );
                   Assert.InRange( maps.heightMap.GetPixel( x, y ).r * 350f, plateau * 0.94f, plateau + 0.1f );
                   inside++;
                } else if( !outline.ContainsPoint( ref uv ) && edge > 0.02f ){
@@ -89,6 +90,15 @@ namespace Game.Tests {
          foreach( string menu in new[]{ "BuildMenu", "RoadMenu" } ){
             Assert.Contains( Object.FindObjectsOfType<GentlyUI.UIElements.GMToggle>(), t => t.name == menu && t.isActiveAndEnabled && t.Interactable );
          }
+         // the camera keys centre the view on the landing stage at the zone's desert edge: the ground sound's lookup knows that ground
+         Vector3 view = Camera.main.transform.position;
+         Key[] there = { Key.A, Key.A, Key.A, Key.A, Key.A, Key.A, Key.A, Key.A, Key.A, Key.W, Key.W, Key.W, Key.W, Key.W };
+         foreach( Key key in there ) game.Key( key );
+         game.Frames( 30 );
+         Assert.True( Physics.Raycast( Camera.main.ScreenPointToRay( new Vector3( Screen.width / 2f, Screen.height / 2f, 0f ) ), out RaycastHit centre ) );
+         Assert.Equal( (int)GroundType.Desert, game.Terrain.GetGroundTypeBlockAtPoint( centre.point ) );
+         foreach( Key key in there ) game.Key( key == Key.A ? Key.D : Key.S );
+         game.Until( () => Vector3.Distance( Camera.main.transform.position, view ) < 0.5f, "the camera back at its view", 10 );
          NoErrors( errorsBefore );
       } );
 

@@ -34,7 +34,7 @@ namespace Components
 
         /// <summary>
         /// Ground types the navigation graphs inside zones are built on: every ground of the zones
-        /// and the camps, none of the grounds outside the zones or water.
+        /// (forest among them) and the camps, none of the grounds outside the zones or water.
         /// </summary>
         public static readonly int[] ValidZoneGroundTypes = LandGroundTypes();
 
@@ -54,7 +54,7 @@ namespace Components
 
         private static int[] LandGroundTypes()
         {
-            var result = new List<int>();
+            var result = new List<int> { (int)GroundType.Forest };
             for (int groundType = (int)GroundType.Standard; groundType < (int)GroundType.Bio; groundType++)
             {
                 result.Add(groundType);
