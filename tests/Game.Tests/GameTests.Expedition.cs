@@ -42,6 +42,16 @@ namespace Game.Tests {
       // the resource that the camp's story gives at the shelter
       const int Reward = -28786863;
 
+      // the vehicle's world marker at the POI starts its expedition, and the explorer plays its story
+      void PlayTheStoryFromTheWorldMarker( Service.POI.ExpeditionMetaData poi ){
+         game.Click( "worldInfo_unit" );
+         game.UntilGamestate<ExpeditionGS>( 30 );
+         Service.Expedition.ActiveExpedition expedition = game.Expeditions.GetActiveExpedition();
+         Assert.Equal( poi.entity, expedition.expeditionMetaData.entity );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 60 );
+         SendExplorerToTheStory( expedition );
+      }
+
       // the explorer chosen in the expedition's info (the camera then rests on the explorer) is sent with a right click to
       // the story's interactable (the camp's shelter, the trading post), where the story plays
       void SendExplorerToTheStory( Service.Expedition.ActiveExpedition expedition ){

@@ -41,12 +41,7 @@ namespace Game.Tests {
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.Default, true );
          Assert.Contains( camp.entity, world.GetUnitProximityComponent( Bus() ).entitiesInProximity );
          UntilStill( () => world.GetTransformComponent( Bus() )._position, "the vehicle to stop", 60 );
-         game.Click( "worldInfo_unit" );
-         game.UntilGamestate<ExpeditionGS>( 30 );
-         Service.Expedition.ActiveExpedition expedition = game.Expeditions.GetActiveExpedition();
-         Assert.Equal( camp.entity, expedition.expeditionMetaData.entity );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 60 );
-         SendExplorerToTheStory( expedition );
+         PlayTheStoryFromTheWorldMarker( camp );
          // the end of the expedition: one click takes 10 of the reward from the POI into the vehicle
          int before = world.GetSlotBasedInventoryComponent( Bus() ).GetTotalResourceAmountInInventory( Reward );
          game.Click( "EndExpedition" );

@@ -127,13 +127,7 @@ namespace Game.Tests {
          game.Until( () => world.HasUnitProximityComponent( Bus(), out Components.UnitProximityComponent near ) && near.entitiesInProximity.Contains( post.entity ), "the vehicle at the trading post", 30 );
          LeaveAtDefaultSpeed();
          game.Until( () => Object.FindObjectsOfType<WorldUI_Unit>().Any( m => m.GetComponent<CanvasGroup>().alpha == 1f ), "the vehicle's world marker at the post", 10 );
-         game.Click( "worldInfo_unit" );
-         game.UntilGamestate<ExpeditionGS>( 30 );
-         Service.Expedition.ActiveExpedition expedition = game.Expeditions.GetActiveExpedition();
-         Assert.Equal( post.entity, expedition.expeditionMetaData.entity );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 60 );
-         // the explorer, chosen in the info, is sent to the post with a right click
-         SendExplorerToTheStory( expedition );
+         PlayTheStoryFromTheWorldMarker( post );
          Assert.Equal( SusanMelfi, world.GetTradingPostComponent( post.entity ).traderID );
          game.Click( "EndExpedition" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "ENDEXPEDITION" ), "the end of the expedition", 10 );
