@@ -46,19 +46,13 @@ namespace Game.Tests {
       // the story's interactable (the camp's shelter, the trading post), where the story plays
       void SendExplorerToTheStory( Service.Expedition.ActiveExpedition expedition ){
          var world = game.Entities.GetInterWorld();
-         Vector3 explorer() => world.GetTransformComponent( expedition.explorerEntities[0] )._position;
          game.Click( "characterOutput" );
          game.Frames( 10 );
          UntilStill( () => Camera.main.transform.position, "the camera on the explorer", 10 );
-         // the interactable's blank box takes clicks on the inside of its walls: the click aims into the box, high and
-         // towards its far side, on the side away from the explorer, so that the ray meets the far wall above the ground
+         // the click aims at the middle of the interactable's blank box, where the ray meets its near side
          MeshCollider box = Object.FindObjectsOfType<Components.UnityEntity>()
             .First( u => Leopotam.EcsLite.EcsWorld.GetPackedWorld( u.GetEntity(), false ) == world && world.HasPOIInteractableComponent( u.GetEntity(), out var i ) && i.isClickable ).GetComponent<MeshCollider>();
-         Bounds bounds = box.sharedMesh.bounds;
-         Transform view = Camera.main.transform;
-         Vector3 centre = box.transform.TransformPoint( bounds.center ), far = new Vector3( view.forward.x, 0f, view.forward.z ).normalized;
-         float side = Vector3.Dot( centre - explorer(), view.right ) < 0f ? -0.25f : 0.25f;
-         Vector3 seen = Camera.main.WorldToScreenPoint( centre + bounds.size.x * ( 0.35f * far + side * view.right ) + 0.3f * bounds.size.y * Vector3.up );
+         Vector3 seen = Camera.main.WorldToScreenPoint( box.transform.TransformPoint( box.sharedMesh.bounds.center ) );
          string point = (int)seen.x + "," + (int)seen.y;
          Assert.True( InputPointer.PointAt( point, out string problem ), problem );
          game.Frames( 2 );
