@@ -30,7 +30,7 @@ namespace Game.Tests {
 
       // the session goes on as the jobs before left it, at the fastest speed, with at least 120 food and water in the zone:
       // these jobs, and the trade route and trade jobs between them, spend game time, and its settlers are to outlive them
-      // (job 95 starves them)
+      // (job 96 starves them)
       void ReturnToFedSession(){
          ReturnToSession();
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
@@ -161,7 +161,7 @@ namespace Game.Tests {
       // nobody grows food in zone 0: its settlers starve and GameOverGS opens its dialog; the dialog's Continue
       // leaves the game over screen, whose pause menu button opens the pause menu without its save button, and its
       // load button loads the newest save back into a running session
-      [Fact, Job( 95 )]
+      [Fact, Job( 96 )]
       public void GameOverOpensItsDialogWhenTheLastSettlerDiedAndLeadsToALoad() => game.Run( () => {
          if( !( game.Gamestates.Current is GameOverGS ) ) ReturnToSession();
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );

@@ -1,0 +1,157 @@
+using System.Linq;
+using Service.TradeRoute;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UserInterface;
+using Xunit;
+
+namespace Game.Tests {
+   // A trade route between two stops that the editor's map offers carries goods from the one to the other.
+   public partial class GameTests {
+      // zone 6 (up the road north of zone 0) is occupied from the starting vehicle with the claim costs taken from zone 0's
+      // inventory at its landing stage; the route made in the editor loads water at zone 0 and unloads it at zone 6
+      [Fact, Job( 95 )]
+      public void TradeRouteCarriesGoodsBetweenTwoOccupiedZones() => game.Run( () => {
+         ReturnToFedSession();
+         var world = game.Entities.GetInterWorld();
+         int bus = Bus();
+         Data.ResourceAmount Slot() => world.GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 );
+         // setup: what earlier jobs left in the vehicle goes back to zone 0, and zone 0 holds the claim costs (earlier jobs
+         // build with its goods)
+         for( int i = 0; i < world.GetSlotBasedInventoryComponent( bus ).slotCount; i++ ){
+            int left = world.GetSlotBasedInventoryComponent( bus ).GetSlotData( i ).Amount;
+            if( left > 0 ) game.Transfer.SlotToZone( bus, i, 0, left, true );
+         }
+         foreach( Data.ResourceAmount cost in game.Assets.GetSettings().resources.claimZoneCosts ){
+            game.Inventory.AddResourceAmount( 0, cost.ResourceID, System.Math.Max( 0, cost.Amount - Stock( cost.ResourceID ) ) );
+         }
+         // right clicks order the vehicle; it has arrived when it stands still
+         void Arrive(){
+            Vector3 last = world.GetTransformComponent( bus )._position;
+            int still = 0;
+            game.Until( () => {
+               Vector3 at = world.GetTransformComponent( bus )._position;
+               still = Vector3.Distance( at, last ) < 0.01f ? still + 1 : 0;
+               last = at;
+               return still >= 10;
+            }, "the vehicle to stand still", 120 );
+         }
+         // zone 0's name in the zone overview brings the camera to its town centre, beside its landing stage (earlier jobs
+         // leave the vehicle far away, at the camp); a camera move still running (an expedition's end flies the camera back
+         // to its vehicle) ends where it was headed, and the player looks again. The vehicle chosen in the vehicle menu is
+         // then sent to the stage with a right click
+         Vector3 stage = Ground( -492f, 328f );
+         // the ground at the world point is seen well inside the view
+         bool InView( Vector3 point ){
+            Vector3 seen = Camera.main.WorldToScreenPoint( Ground( point.x, point.z ) );
+            return seen.z > 0f && Mathf.Abs( seen.x - 960f ) < 600f && Mathf.Abs( seen.y - 540f ) < 350f;
+         }
+         game.Until( () => {
+            if( InView( stage ) ) return true;
+            if( !InHub( "ZoneOverview" ) ) game.Click( "ZoneOverviewButton" );
+            else game.Click( game.Zones.GetZoneMetaData( 0 ).ZoneName );
+            game.Frames( 30 );
+            return false;
+         }, "zone 0's landing stage in view", 60 );
+         for( int i = 0; i < 3 && !TryClick( "toggle_vehicleMenu(Clone)" ); i++ ){
+            game.Click( "VehicleMenu" );
+            game.Frames( 20 );
+         }
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
+         ClickAtWorld( stage, true );
+         game.Until( () => Vector2.Distance( XZ( world.GetTransformComponent( bus )._position ), XZ( stage ) ) < 30f, "the vehicle at zone 0's landing stage", 300 );
+         Arrive();
+         // at the stage the inspector's left button opens the zone's inventory: the claim costs are taken
+         game.Click( "Focus" );
+         game.Until( () => TryClick( "LeftButton" ), "the landing stage in reach", 10 );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TransferResources" ), "the transfer window", 10 );
+         game.Click( "toggle_icon_floating#2" );
+         foreach( int n in new[]{ 1, 2, 3, 6, 7 } ){
+            game.Click( "resourceOutput_detailed(Clone)#" + n );
+            game.Frames( 2 );
+         }
+         game.Key( Key.Escape );
+         // on to zone 6 with a right click on the HUD's minimap at its town centre's spot (the camera follows the vehicle,
+         // whichever way an earlier expedition's end left it looking); the settle action comes as it enters zone 6
+         Vector3 spot = Ground( 324f, 1060f );
+         UIMinimap minimap = Object.FindObjectsOfType<UIMinimap>().Single( m => m.gameObject.activeInHierarchy && m.GetComponentInParent<UIView_Minimap>() != null );
+         Vector4 size = game.Terrain.GetTerrainSize();
+         Rect map = minimap.MinimapViewport.rect;
+         Vector2 onMap = Vector2.Scale( new Vector2( spot.x / size.x, spot.z / size.y ) + 0.5f * Vector2.one, map.size ) + map.min;
+         Vector2 seen = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, minimap.MinimapViewport.TransformPoint( onMap ) );
+         Assert.True( Player.InputPointer.ClickAt( (int)seen.x + "," + (int)seen.y + " right", out string problem ), problem );
+         game.Frames( 1 );
+         while( Player.InputPointer.StepClickAt() ) game.Frames( 1 );
+         game.Until( () => game.IngameUI.CanZoneOccupationBeStarted( out _ ), "the settle action", 300 );
+         game.Frames( 2 );
+         game.Click( "button" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "OccupyZone" ), "the occupation", 10 );
+         game.Frames( 90 );
+         ClickAtWorld( new Vector3( 324f, 0f, 1060f ), false );
+         game.Until( () => game.Zones.GetZoneMetaData( 6 ).IsAlive(), "zone 6 to come alive", 30 );
+         ReturnToHUD();
+         // the route in the editor: zone 0 then zone 6 from its map, the vehicle, zone 0 loading the first resource it
+         // offers (water), zone 6's unload slot taking the editor's suggestion (what zone 0 loads)
+         game.Click( "TradeRoutesButton" );
+         game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
+         game.Click( "New" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteEditor" ), "the trade route editor", 10 );
+         game.Click( ZoneOnEditorMap( 0 ) );
+         game.Click( ZoneOnEditorMap( 6 ) );
+         game.Click( "SelectVehicles" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the vehicle selection", 10 );
+         game.Click( "dropdown_icon" );
+         game.Click( "Option(Clone)#3" );
+         game.Click( "vehicleOutput_selectable(Clone)" );
+         game.Click( "button" );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the selection to close", 10 );
+         game.Click( "Input#1" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the resource selection", 10 );
+         game.Click( "resourceOutput_selectable(Clone)#1" );
+         game.Click( "button" );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the resource selection to close", 10 );
+         game.Click( "Output#3" );
+         game.Frames( 10 );
+         game.Click( "Accept" );
+         game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
+         TradeRouteData route = game.TradeRoutes.GetTradeRouteData( game.TradeRoutes.GetTradeRoutes().Value.Last() );
+         Assert.Equal( new[]{ 0, 6 }, route.waypoints.Select( w => w.zoneID ) );
+         Assert.True( game.TradeRoutes.IsTradeRouteValid( route ) );
+         Data.ResourceAmount load = route.waypoints[0].inputResources[0];
+         Assert.Equal( load, route.waypoints[1].outputResources[0] );
+         LeaveHub();
+         // the vehicle drives to zone 0 and loads there, then to zone 6 and unloads what zone 6 has room for; the stops'
+         // stock is read on the frame before (their settlers use water meanwhile)
+         int before = 0;
+         game.Until( () => { if( Slot().Amount > 0 ) return true; before = Stock( load.ResourceID ); return false; }, "the vehicle to load at zone 0", 400 );
+         Data.ResourceAmount carried = Slot();
+         Assert.Equal( load.ResourceID, carried.ResourceID );
+         Assert.InRange( Stock( load.ResourceID ), before - carried.Amount - 2, before - carried.Amount );
+         game.Until( () => { if( Slot().Amount < carried.Amount ) return true; before = game.Inventory.GetResourceAmount( 6, load.ResourceID ); return false; }, "the vehicle to unload at zone 6", 400 );
+         int unloaded = carried.Amount - Slot().Amount;
+         Assert.InRange( game.Inventory.GetResourceAmount( 6, load.ResourceID ), before + unloaded - 2, before + unloaded );
+         game.Units.StopTradeRoute( bus );
+         LeaveAtDefaultSpeed();
+      } );
+
+      bool TryClick( string name ){
+         bool clicked = Player.InputPointer.Click( name, out _ );
+         game.Frames( 1 );
+         return clicked;
+      }
+
+      // the button of a zone on the trade route editor's map, by its place on the map, in the order the Player finds them
+      // (an earlier opening of the editor may have left a map's buttons behind it)
+      string ZoneOnEditorMap( int zone ){
+         System.Reflection.MethodInfo find = typeof( Player.InputScreen ).GetMethod( "FindClickTarget", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, null, new[]{ typeof( string ), typeof( string ).MakeByRefType() }, null );
+         Vector3 center = game.Zones.GetZoneCenterPosition( zone );
+         Vector4 size = game.Terrain.GetTerrainSize();
+         Vector2 anchor = new Vector2( center.x / size.x, center.z / size.y ) + 0.5f * Vector2.one;
+         for( int n = 1; n <= 8; n++ ){
+            GameObject button = (GameObject)find.Invoke( null, new object[]{ "minimap_buttonLarge#" + n, null } );
+            if( button != null && Vector2.Distance( ( (RectTransform)button.transform ).anchorMin, anchor ) < 0.001f ) return "minimap_buttonLarge#" + n;
+         }
+         throw new Xunit.Sdk.XunitException( "zone " + zone + " is not on the editor's map" );
+      }
+   }
+}
