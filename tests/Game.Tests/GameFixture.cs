@@ -57,6 +57,7 @@ namespace Game.Tests {
       [InjectService] public Service.Settler.ISettlerService Settlers;
       [InjectService] public Service.Audio.IAudioService Audio;
       [InjectService] public Service.Terrain.ITerrainService Terrain;
+      [InjectService] public Service.GameplayCamera.IGameplayCameraService GameplayCamera;
       [InjectService] public Service.Zone.IZoneService Zones;
       [InjectService] public Service.ZoneQuery.IZoneQueryService ZoneQueries;
       [InjectService] public Service.IngameUI.IIngameUIService IngameUI;

@@ -13,6 +13,7 @@ namespace Game.Tests {
       [Fact, Job( 95 )]
       public void TradeRouteCarriesGoodsBetweenTwoOccupiedZones() => game.Run( () => {
          ReturnToFedSession();
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Minimap" ), "the HUD", 10 );
          var world = game.Entities.GetInterWorld();
          int bus = Bus();
          Data.ResourceAmount Slot() => world.GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 );
@@ -25,17 +26,7 @@ namespace Game.Tests {
          foreach( Data.ResourceAmount cost in game.Assets.GetSettings().resources.claimZoneCosts ){
             game.Inventory.AddResourceAmount( 0, cost.ResourceID, System.Math.Max( 0, cost.Amount - Stock( cost.ResourceID ) ) );
          }
-         // right clicks order the vehicle; it has arrived when it stands still
-         void Arrive(){
-            Vector3 last = world.GetTransformComponent( bus )._position;
-            int still = 0;
-            game.Until( () => {
-               Vector3 at = world.GetTransformComponent( bus )._position;
-               still = Vector3.Distance( at, last ) < 0.01f ? still + 1 : 0;
-               last = at;
-               return still >= 10;
-            }, "the vehicle to stand still", 120 );
-         }
+         Vector3 At() => world.GetTransformComponent( bus )._position;
          // zone 0's name in the zone overview brings the camera to its town centre, beside its landing stage (earlier jobs
          // leave the vehicle far away, at the camp); a camera move still running (an expedition's end flies the camera back
          // to its vehicle) ends where it was headed, and the player looks again. The vehicle chosen in the vehicle menu is
@@ -60,7 +51,7 @@ namespace Game.Tests {
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
          ClickAtWorld( stage, true );
          game.Until( () => Vector2.Distance( XZ( world.GetTransformComponent( bus )._position ), XZ( stage ) ) < 30f, "the vehicle at zone 0's landing stage", 300 );
-         Arrive();
+         UntilStill( At, "the vehicle to stop at the stage", 120 );
          // at the stage the inspector's left button opens the zone's inventory: the claim costs are taken
          game.Click( "Focus" );
          game.Until( () => TryClick( "LeftButton" ), "the landing stage in reach", 10 );
@@ -71,18 +62,37 @@ namespace Game.Tests {
             game.Frames( 2 );
          }
          game.Key( Key.Escape );
-         // on to zone 6 with a right click on the HUD's minimap at its town centre's spot (the camera follows the vehicle,
-         // whichever way an earlier expedition's end left it looking); the settle action comes as it enters zone 6
+         // on to zone 6: the camera keys move the view over the map (whichever way an earlier expedition's end left the
+         // camera looking), held until its town centre's spot will be seen near the middle of the view once the camera
+         // has caught up with its keys; a right click there sends the vehicle, again from where it stops until it is in
+         // zone 6, where the settle action comes
          Vector3 spot = Ground( 324f, 1060f );
-         UIMinimap minimap = Object.FindObjectsOfType<UIMinimap>().Single( m => m.gameObject.activeInHierarchy && m.GetComponentInParent<UIView_Minimap>() != null );
-         Vector4 size = game.Terrain.GetTerrainSize();
-         Rect map = minimap.MinimapViewport.rect;
-         Vector2 onMap = Vector2.Scale( new Vector2( spot.x / size.x, spot.z / size.y ) + 0.5f * Vector2.one, map.size ) + map.min;
-         Vector2 seen = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, minimap.MinimapViewport.TransformPoint( onMap ) );
-         Assert.True( Player.InputPointer.ClickAt( (int)seen.x + "," + (int)seen.y + " right", out string problem ), problem );
-         game.Frames( 1 );
-         while( Player.InputPointer.StepClickAt() ) game.Frames( 1 );
-         game.Until( () => game.IngameUI.CanZoneOccupationBeStarted( out _ ), "the settle action", 300 );
+         var held = new System.Collections.Generic.List<Key>();
+         void Hold( params Key[] keys ){
+            foreach( Key key in held.Except( keys ) ) InputSystem.QueueDeltaStateEvent( Keyboard.current[key], 0f );
+            foreach( Key key in keys.Except( held ) ) InputSystem.QueueDeltaStateEvent( Keyboard.current[key], 1f );
+            held = keys.ToList();
+         }
+         // the spot where it will be seen, and how far it lies to the right of the view
+         Vector3 Seen( out float across ){
+            Service.GameplayCamera.CameraRuntimeData camera = game.GameplayCamera.GetCameraRuntimeDataSnapshot();
+            Vector3 from = Camera.main.transform.position + camera.targetPosition - camera.smoothedPosition;
+            across = Vector3.Dot( spot - from, Camera.main.transform.right );
+            return Camera.main.WorldToScreenPoint( spot - camera.targetPosition + camera.smoothedPosition );
+         }
+         for( int hop = 0; hop < 4 && game.Zones.GetZoneAtPosition( At() ) != 6; hop++ ){
+            game.Until( () => {
+               Vector3 s = Seen( out float across );
+               Key[] keys = new[]{ across > 40f ? Key.D : across < -40f ? Key.A : Key.None, s.z <= 0f || s.y < 350f ? Key.S : s.y > 650f ? Key.W : Key.None };
+               Hold( keys.Where( k => k != Key.None ).ToArray() );
+               return held.Count == 0;
+            }, "zone 6's town centre in view", 180 );
+            UntilStill( () => Camera.main.transform.position, "the camera to stop", 30 );
+            ClickAtWorld( spot, true );
+            game.Frames( 30 );
+            UntilStill( At, "the vehicle to stop", 600 );
+         }
+         game.Until( () => game.IngameUI.CanZoneOccupationBeStarted( out _ ), "the settle action", 600 );
          game.Frames( 2 );
          game.Click( "button" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "OccupyZone" ), "the occupation", 10 );
@@ -123,22 +133,16 @@ namespace Game.Tests {
          // the vehicle drives to zone 0 and loads there, then to zone 6 and unloads what zone 6 has room for; the stops'
          // stock is read on the frame before (their settlers use water meanwhile)
          int before = 0;
-         game.Until( () => { if( Slot().Amount > 0 ) return true; before = Stock( load.ResourceID ); return false; }, "the vehicle to load at zone 0", 400 );
+         game.Until( () => { if( Slot().Amount > 0 ) return true; before = Stock( load.ResourceID ); return false; }, "the vehicle to load at zone 0", 900 );
          Data.ResourceAmount carried = Slot();
          Assert.Equal( load.ResourceID, carried.ResourceID );
          Assert.InRange( Stock( load.ResourceID ), before - carried.Amount - 2, before - carried.Amount );
-         game.Until( () => { if( Slot().Amount < carried.Amount ) return true; before = game.Inventory.GetResourceAmount( 6, load.ResourceID ); return false; }, "the vehicle to unload at zone 6", 400 );
+         game.Until( () => { if( Slot().Amount < carried.Amount ) return true; before = game.Inventory.GetResourceAmount( 6, load.ResourceID ); return false; }, "the vehicle to unload at zone 6", 900 );
          int unloaded = carried.Amount - Slot().Amount;
          Assert.InRange( game.Inventory.GetResourceAmount( 6, load.ResourceID ), before + unloaded - 2, before + unloaded );
          game.Units.StopTradeRoute( bus );
          LeaveAtDefaultSpeed();
       } );
-
-      bool TryClick( string name ){
-         bool clicked = Player.InputPointer.Click( name, out _ );
-         game.Frames( 1 );
-         return clicked;
-      }
 
       // the button of a zone on the trade route editor's map, by its place on the map, in the order the Player finds them
       // (an earlier opening of the editor may have left a map's buttons behind it)
