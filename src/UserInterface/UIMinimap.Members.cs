@@ -10,7 +10,10 @@ namespace UserInterface
         /// </summary>
         private Vector3 MinimapPointerPositionToWorldPosition(Vector2 screenPosition)
         {
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(minimapViewport, screenPosition, GentlyUI.UIManager.UICamera, out Vector2 localPoint);
+            // the camera that shows the minimap's canvas: none for a screen-space overlay canvas
+            Canvas canvas = minimapViewport.GetComponentInParent<Canvas>().rootCanvas;
+            Camera canvasCamera = canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(minimapViewport, screenPosition, canvasCamera, out Vector2 localPoint);
             Rect rect = minimapViewport.rect;
             Vector2 normalized = new Vector2((localPoint.x - rect.xMin) / rect.width, (localPoint.y - rect.yMin) / rect.height);
             // the world's centre lies at the minimap's centre, as the minimap items' anchors place it
