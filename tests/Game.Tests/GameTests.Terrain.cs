@@ -97,11 +97,7 @@ namespace Game.Tests {
       // a click of the Player's click @X,Y (right: the right button) at the screen point where the world point is seen
       void ClickAtWorld( Vector3 world, bool right ){
          world.y = game.Terrain.GetHeight( XZ( world ) );
-         ClickAtScreen( Camera.main.WorldToScreenPoint( world ), right );
-      }
-
-      // a click of the Player's click @X,Y at the screen point
-      void ClickAtScreen( Vector2 screen, bool right ){
+         Vector3 screen = Camera.main.WorldToScreenPoint( world );
          string point = (int)screen.x + "," + (int)screen.y;
          Assert.True( InputPointer.PointAt( point, out string problem ), problem );
          game.Frames( 2 );

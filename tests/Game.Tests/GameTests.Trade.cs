@@ -43,16 +43,6 @@ namespace Game.Tests {
       string Offer( int resource ) =>
          "resourceOutput_drag#" + ( 1 + System.Array.FindIndex( game.Trade.GetTraderById( SusanMelfi ).tradeResources, r => r.resourceId == resource ) );
 
-      // the vehicle menu's bus opens its inspector
-      void OpenVehicleInspector(){
-         for( int i = 0; i < 3 && !TryClick( "toggle_vehicleMenu(Clone)" ); i++ ){
-            game.Click( "VehicleMenu" );
-            game.Frames( 20 );
-         }
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
-         game.Frames( 20 );
-      }
-
       bool TryClick( string name ){
          bool clicked = Player.InputPointer.Click( name, out _ );
          game.Frames( 1 );
@@ -117,7 +107,16 @@ namespace Game.Tests {
             .OrderBy( p => ( world.GetTransformComponent( p.entity )._position - bus ).sqrMagnitude ).First();
          Vector3 at = world.GetTransformComponent( post.entity )._position;
          Assert.False( world.HasTradingPostComponent( post.entity ) );
-         OpenVehicleInspector();
+         // the vehicle menu's bus opens its inspector
+         void OpenInspector(){
+            for( int i = 0; i < 3 && !TryClick( "toggle_vehicleMenu(Clone)" ); i++ ){
+               game.Click( "VehicleMenu" );
+               game.Frames( 20 );
+            }
+            game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
+            game.Frames( 20 );
+         }
+         OpenInspector();
          // a right click just before the post, on the side the bus comes from; the bus has arrived when it stands still
          // (10 frames at one place), the post then among what is in its proximity
          Vector3 target = at + 8f * ( bus - at ).normalized;
@@ -142,7 +141,7 @@ namespace Game.Tests {
          game.Click( "EndExpedition#2" );
          game.UntilGamestate<SessionGS>( 30 );
          // back in the session beside the post: the vehicle inspector's action trades
-         OpenVehicleInspector();
+         OpenInspector();
          game.Click( "button" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeWindow" ), "the trade window", 10 );
          game.Frames( 5 );
