@@ -81,12 +81,17 @@ namespace Game.Tests {
             return Camera.main.WorldToScreenPoint( spot - camera.targetPosition + camera.smoothedPosition );
          }
          for( int hop = 0; hop < 4 && game.Zones.GetZoneAtPosition( At() ) != 6; hop++ ){
-            game.Until( () => {
-               Vector3 s = Seen( out float across );
-               Key[] keys = new[]{ across > 40f ? Key.D : across < -40f ? Key.A : Key.None, s.z <= 0f || s.y < 350f ? Key.S : s.y > 650f ? Key.W : Key.None };
-               Hold( keys.Where( k => k != Key.None ).ToArray() );
-               return held.Count == 0;
-            }, "zone 6's town centre in view", 180 );
+            // a key still held when the wait fails is let go, so that the jobs after this one keep their view
+            try {
+               game.Until( () => {
+                  Vector3 s = Seen( out float across );
+                  Key[] keys = new[]{ across > 40f ? Key.D : across < -40f ? Key.A : Key.None, s.z <= 0f || s.y < 350f ? Key.S : s.y > 650f ? Key.W : Key.None };
+                  Hold( keys.Where( k => k != Key.None ).ToArray() );
+                  return held.Count == 0;
+               }, "zone 6's town centre in view", 180 );
+            } finally {
+               Hold();
+            }
             UntilStill( () => Camera.main.transform.position, "the camera to stop", 30 );
             ClickAtWorld( spot, true );
             game.Frames( 30 );

@@ -110,7 +110,9 @@ namespace Game.Tests {
          Vector3 screen = Camera.main.WorldToScreenPoint( world );
          string point = (int)screen.x + "," + (int)screen.y;
          Assert.True( InputPointer.PointAt( point, out string problem ), problem );
-         game.Frames( 2 );
+         // the pointer rests there a moment before the click, as a player's does (two frames were too short for the
+         // building mode now and then: in full runs job 84's lodge was not placed, the mode left on)
+         game.Frames( 10 );
          Assert.True( InputPointer.ClickAt( point + ( right ? " right" : "" ), out problem ), problem );
          game.Frames( 1 );
          while( InputPointer.StepClickAt() ) game.Frames( 1 );
