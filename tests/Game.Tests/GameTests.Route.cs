@@ -107,24 +107,7 @@ namespace Game.Tests {
          ReturnToHUD();
          // the route in the editor: zone 0 then zone 6 from its map, the vehicle, zone 0 loading the first resource it
          // offers (water), zone 6's unload slot taking the editor's suggestion (what zone 0 loads)
-         game.Click( "TradeRoutesButton" );
-         game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
-         game.Click( "New" );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteEditor" ), "the trade route editor", 10 );
-         game.Click( ZoneOnEditorMap( 0 ) );
-         game.Click( ZoneOnEditorMap( 6 ) );
-         game.Click( "SelectVehicles" );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the vehicle selection", 10 );
-         game.Click( "dropdown_icon" );
-         game.Click( "Option(Clone)#3" );
-         game.Click( "vehicleOutput_selectable(Clone)" );
-         game.Click( "button" );
-         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the selection to close", 10 );
-         game.Click( "Input#1" );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the resource selection", 10 );
-         game.Click( "resourceOutput_selectable(Clone)#1" );
-         game.Click( "button" );
-         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the resource selection to close", 10 );
+         NewRouteInEditor( 0, 6 );
          game.Click( "Output#3" );
          game.Frames( 10 );
          game.Click( "Accept" );

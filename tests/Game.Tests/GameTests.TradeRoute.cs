@@ -16,7 +16,7 @@ namespace Game.Tests {
          int bus = Bus();
          int withErrors = game.TradeRoutes.GetTradeRouteWithErrorsCountObservable().Value;
          Data.ResourceAmount carried = game.Entities.GetInterWorld().GetSlotBasedInventoryComponent( bus ).GetSlotData( 0 );
-         NewRouteInEditor( "minimap_buttonLarge", "minimap_buttonLarge" );
+         NewRouteInEditor( 0, 0 );
          game.Click( "Accept" );
          game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
          TradeRouteData route = game.TradeRoutes.GetTradeRouteData( game.TradeRoutes.GetTradeRoutes().Value.Last() );
@@ -70,22 +70,14 @@ namespace Game.Tests {
       } );
 
 
-      // a new route in the editor: the stops clicked on its map, the starting vehicle chosen in the selection window,
+      // a new route in the editor: the stops' zones clicked on its map, the starting vehicle chosen in the selection window,
       // and the first stop loading a full slot of the first resource the zone offers
-      void NewRouteInEditor( params string[] stops ){
+      void NewRouteInEditor( params int[] zones ){
          game.Click( "TradeRoutesButton" );
          game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
          game.Click( "New" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteEditor" ), "the trade route editor", 10 );
-         // the stop's button on the editor's map (an earlier opening of the editor may have left a map's buttons behind it)
-         var waypoints = UIView_TradeRouteEditor.instance.TempTradeRouteData.waypoints;
-         for( int i = 0; i < stops.Length; i++ ){
-            for( int n = 1; waypoints.Count == i && n <= 3; n++ ){
-               game.Click( stops[i] + "#" + n );
-               game.Frames( 10 );
-            }
-            Assert.Equal( i + 1, waypoints.Count );
-         }
+         foreach( int zone in zones ) game.Click( ZoneOnEditorMap( zone ) );
          game.Click( "SelectVehicles" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the vehicle selection", 10 );
          game.Click( "dropdown_icon" );
