@@ -16,7 +16,8 @@
 //   quit         quits the game (at the end of this frame)
 // Blank lines and lines starting with # are skipped. Queued key and text events reach the game when it updates
 // the input system (InputSystem.Update). At the end of the input the Player quits, unless --frames gave it a
-// number of frames to run.
+// number of frames to run. With --input each frame advances the game's clocks by 1/60 s, however long it takes,
+// so that a script's waits mean the same game time on every machine.
 using System;
 using System.Globalization;
 using System.IO;
@@ -76,6 +77,7 @@ namespace Player {
                return;
             }
             s_Commands = new StreamReader( args[i + 1] );
+            Time.captureDeltaTime = 1f / 60f;
             return;
          }
          s_Commands = Console.In;

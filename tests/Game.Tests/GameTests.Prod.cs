@@ -102,6 +102,10 @@ namespace Game.Tests {
          Inspect( Ground( -440f, 250f ) );
          game.Click( "LeftButton" );
          Assert.Equal( scrap - 4, Stock( Scrap ) );
+         // opened again while the builders work, the inspector shows the upgrade's tab bar
+         CloseInspector();
+         Inspect( Ground( -440f, 250f ) );
+         Assert.NotNull( Object.FindObjectOfType<UIInspectorTabbar>() );
          game.Until( () => Amount( SocietyHouse ) == society + 1, "the upgrade", 60 );
          game.Frames( 5 );
          Assert.False( Zone0.IsEntityValid( house ) && Zone0.GetEntityDefinitionComponent( house ).entityDefinitionID == EconomyHouse );
