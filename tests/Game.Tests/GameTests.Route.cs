@@ -44,11 +44,7 @@ namespace Game.Tests {
             game.Frames( 30 );
             return false;
          }, "zone 0's landing stage in view", 60 );
-         for( int i = 0; i < 3 && !TryClick( "toggle_vehicleMenu(Clone)" ); i++ ){
-            game.Click( "VehicleMenu" );
-            game.Frames( 20 );
-         }
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
+         OpenVehicleInspector();
          ClickAtWorld( stage, true );
          game.Until( () => Vector2.Distance( XZ( world.GetTransformComponent( bus )._position ), XZ( stage ) ) < 30f, "the vehicle at zone 0's landing stage", 300 );
          UntilStill( At, "the vehicle to stop at the stage", 120 );

@@ -94,6 +94,16 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      // the vehicle menu's bus opens its inspector
+      void OpenVehicleInspector(){
+         for( int i = 0; i < 3 && !TryClick( "toggle_vehicleMenu(Clone)" ); i++ ){
+            game.Click( "VehicleMenu" );
+            game.Frames( 20 );
+         }
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
+         game.Frames( 20 );
+      }
+
       // the bus, left at the camp by job 93, is driven with a right click to the trading post POI beside it; its story,
       // played from the vehicle's world marker, puts the post there (job 91's post stands elsewhere), and the vehicle
       // inspector's action opens the trade window with the trader's offers
@@ -107,16 +117,7 @@ namespace Game.Tests {
             .OrderBy( p => ( world.GetTransformComponent( p.entity )._position - bus ).sqrMagnitude ).First();
          Vector3 at = world.GetTransformComponent( post.entity )._position;
          Assert.False( world.HasTradingPostComponent( post.entity ) );
-         // the vehicle menu's bus opens its inspector
-         void OpenInspector(){
-            for( int i = 0; i < 3 && !TryClick( "toggle_vehicleMenu(Clone)" ); i++ ){
-               game.Click( "VehicleMenu" );
-               game.Frames( 20 );
-            }
-            game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
-            game.Frames( 20 );
-         }
-         OpenInspector();
+         OpenVehicleInspector();
          // a right click just before the post, on the side the bus comes from; the bus has arrived when it stands still
          // (10 frames at one place), the post then among what is in its proximity
          Vector3 target = at + 8f * ( bus - at ).normalized;
@@ -135,7 +136,7 @@ namespace Game.Tests {
          game.Click( "EndExpedition#2" );
          game.UntilGamestate<SessionGS>( 30 );
          // back in the session beside the post: the vehicle inspector's action trades
-         OpenInspector();
+         OpenVehicleInspector();
          game.Click( "button" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeWindow" ), "the trade window", 10 );
          game.Frames( 5 );
