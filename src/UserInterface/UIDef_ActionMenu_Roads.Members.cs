@@ -17,5 +17,21 @@ namespace UserInterface
             toggleGroup = pooledScrollView.ItemContainer.AddToggleGroup(true);
             pooledScrollView.UpdateItemCount(allRoads.Length);
         }
+
+        /// <summary>
+        /// The group goes with the menu, as the build menu's does: its pooled scroll view is taken
+        /// again by the build menu, whose toggles must not reach the road build mode.
+        /// </summary>
+        public override void OnDispose()
+        {
+            base.OnDispose();
+            pooledScrollView = null;
+            if (toggleGroup != null)
+            {
+                toggleGroup.OnActiveToggleChanged.RemoveListener(ToggleRoadBuildingMode);
+                UnityEngine.Object.DestroyImmediate(toggleGroup);
+                toggleGroup = null;
+            }
+        }
     }
 }

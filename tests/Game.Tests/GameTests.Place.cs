@@ -110,6 +110,23 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      [Fact, Job( 81 )]
+      public void BuildMenuOpenedAfterTheRoadMenuStartsTheBuildingMode() => game.Run( () => {
+         ReturnToSession();
+         // the two menus take their pooled lists from one pool: a building's toggle must not reach the road build mode
+         BuildingModeData mode = default;
+         for( int i = 0; i < 3; i++ ){
+            game.Click( "RoadMenu" );
+            game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Roads" ), "the road menu", 10 );
+            game.Frames( 20 );
+            ChooseHouse();
+            // a right click in the world ends the building mode
+            ClickAtWorld( HouseSpot, true );
+            game.Until( () => !game.Buildings.GetBuildingModeData( ref mode ), "the building mode's end", 10 );
+         }
+         NoErrors( errorsBefore );
+      } );
+
       [Fact, Job( 82 )]
       public void BuildersFinishTheHouseWithTheCostsTakenFromTheZone() => game.Run( () => {
          ReturnToSession();
