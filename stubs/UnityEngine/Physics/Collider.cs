@@ -159,7 +159,7 @@ namespace UnityEngine {
             float best = float.PositiveInfinity;
             if( RayTriangle( o, direction, p00, p01, p11, out float t1 ) ) best = t1;
             if( RayTriangle( o, direction, p00, p11, p10, out float t2 ) ) best = Mathf.Min( best, t2 );
-            if( best <= maxDistance ){
+            if( best < float.PositiveInfinity && best <= maxDistance ){
                distance = best;
                return true;
             }
