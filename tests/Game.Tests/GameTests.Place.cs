@@ -161,7 +161,8 @@ namespace Game.Tests {
       } );
 
       const int Woodcutting = 725911149;
-      static readonly Vector3 CutterSpot = new Vector3( -390f, 0f, 260f );
+      // inside a grid cell beside job 81's road: a spot on a cell's edge there may snap the footprint onto the road
+      static readonly Vector3 CutterSpot = new Vector3( -390f, 0f, 258f );
 
       [Fact, Job( 84 )]
       public void ProfessionsMenuGivesAFinishedWorkplaceItsWorkers() => game.Run( () => {

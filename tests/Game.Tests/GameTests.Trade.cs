@@ -135,9 +135,10 @@ namespace Game.Tests {
          game.Frames( 5 );
          game.Click( "EndExpedition#2" );
          game.UntilGamestate<SessionGS>( 30 );
-         // back in the session beside the post: the vehicle inspector's action trades
+         // back in the session beside the post: the vehicle inspector's action trades, shown once the vehicle's
+         // proximity holds the post again
          OpenVehicleInspector();
-         game.Click( "button" );
+         game.Until( () => TryClick( "button" ), "the inspector's trade action", 30 );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeWindow" ), "the trade window", 10 );
          game.Frames( 5 );
          // the trader's three offers
