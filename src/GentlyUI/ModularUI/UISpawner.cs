@@ -44,7 +44,8 @@ namespace GentlyUI.ModularUI
                 }
             }
 
-            if (instance == null)
+            bool fromPool = instance != null;
+            if (!fromPool)
             {
                 GameObject prefab = UIPrefabLoader.LoadFromPath(path);
                 if (prefab == null)
@@ -72,8 +73,9 @@ namespace GentlyUI.ModularUI
             }
             // Spawned into a parent that is still hidden (a view that opens after its content is
             // spawned), the element gets no Awake yet; it is initialized here, so that it can be
-            // set up right away, as under an active parent.
-            if (!instance.activeInHierarchy)
+            // set up right away, as under an active parent. Handed out again from the pool, it is
+            // initialized again: ResetPooledUI took back what Initialize set up.
+            if (fromPool || !instance.activeInHierarchy)
             {
                 GentlyUI.Core.UIBase[] elements = instance.GetComponentsInChildren<GentlyUI.Core.UIBase>(true);
                 for (int i = 0; i < elements.Length; i++)
