@@ -42,6 +42,7 @@ namespace UnityEngine {
          t.m_LocalPosition = srcT.m_LocalPosition;
          t.m_LocalRotation = srcT.m_LocalRotation;
          t.m_LocalScale = srcT.m_LocalScale;
+         t.Moved();
          map[srcT] = t;
 
          foreach( Component c in original.m_Components ){

@@ -2,6 +2,7 @@
 // its place in the hierarchy (parent, children, sibling order). World values follow from the local ones.
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading;
 
 namespace UnityEngine {
    public enum Space { World = 0, Self = 1 }
@@ -12,24 +13,36 @@ namespace UnityEngine {
       internal Vector3 m_LocalScale = Vector3.one;
       internal Transform m_Parent;
       internal readonly List<Transform> m_Children = new List<Transform>();
+      // taken from one counter at each change of the local values or the parent: the newest stamp along a chain of
+      // parents changes whenever any of them moves (the physics queries keep their matrices until it does)
+      static long s_Stamp;
+      internal long m_Stamp = Interlocked.Increment( ref s_Stamp );
 
       protected Transform(){ }
+
+      internal void Moved() => m_Stamp = Interlocked.Increment( ref s_Stamp );
+
+      internal long NewestStamp(){
+         long newest = 0;
+         for( Transform t = this; t != null; t = t.m_Parent ) newest = System.Math.Max( newest, t.m_Stamp );
+         return newest;
+      }
 
       // ---------------- local values ----------------
 
       public Vector3 localPosition {
          get => m_LocalPosition;
-         set { m_LocalPosition = value; }
+         set { m_LocalPosition = value; Moved(); }
       }
 
       public Quaternion localRotation {
          get => m_LocalRotation;
-         set { m_LocalRotation = value.normalized; }
+         set { m_LocalRotation = value.normalized; Moved(); }
       }
 
       public Vector3 localScale {
          get => m_LocalScale;
-         set { m_LocalScale = value; }
+         set { m_LocalScale = value; Moved(); }
       }
 
       // ---------------- world values ----------------
@@ -130,9 +143,11 @@ namespace UnityEngine {
             position = worldPosition;
             if( p == null ){
                m_LocalScale = worldScale;
+               Moved();
             } else {
                Vector3 ps = p.lossyScale;
                m_LocalScale = new Vector3( ps.x == 0f ? 0f : worldScale.x / ps.x, ps.y == 0f ? 0f : worldScale.y / ps.y, ps.z == 0f ? 0f : worldScale.z / ps.z );
+               Moved();
             }
          }
 
@@ -150,6 +165,7 @@ namespace UnityEngine {
          m_Parent?.m_Children.Remove( this );
          m_Parent = p;
          p?.m_Children.Add( this );
+         Moved();
       }
 
       // this transform takes the place of another one of its GameObject (a RectTransform replacing the Transform)
@@ -163,6 +179,7 @@ namespace UnityEngine {
          foreach( Transform child in m_Children ) child.m_Parent = this;
          old.m_Children.Clear();
          old.m_Parent = null;
+         Moved();
       }
 
       public bool IsChildOf( Transform parent ){

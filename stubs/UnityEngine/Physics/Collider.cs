@@ -6,11 +6,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
    public class Collider : Component {
-      // every collider made (the physics queries go through the live ones)
+      // every collider made (the physics queries go through the live ones), and the same as an array, made again
+      // only after a collider was added
       static readonly List<Collider> s_All = new List<Collider>();
+      static Collider[] s_Made;
 
       public Collider(){
-         lock( s_All ) s_All.Add( this );
+         lock( s_All ){
+            s_All.Add( this );
+            s_Made = null;
+         }
       }
 
       public bool enabled { get; set; } = true;
@@ -18,15 +23,14 @@ namespace UnityEngine {
       // enabled, on an active object of the scene
       internal bool IsLive => !m_Destroyed && enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
 
-      internal static List<Collider> Live(){
-         List<Collider> result = new List<Collider>();
+      internal static Collider[] Made(){
          lock( s_All ){
-            s_All.RemoveAll( c => c.m_Destroyed );
-            foreach( Collider c in s_All ){
-               if( c.IsLive ) result.Add( c );
+            if( s_Made == null ){
+               s_All.RemoveAll( c => c.m_Destroyed );
+               s_Made = s_All.ToArray();
             }
+            return s_Made;
          }
-         return result;
       }
 
       public bool Raycast( Ray ray, out RaycastHit hitInfo, float maxDistance ){
@@ -45,9 +49,18 @@ namespace UnityEngine {
          return false;
       }
 
+      // the transform's world-to-local matrix, worked out again only once the transform or a parent moved
+      Matrix4x4 m_WorldToLocal;
+      long m_WorldToLocalStamp;
+
       // a world ray seen in the collider's local space: the same parameter t reaches the same point
       internal void ToLocal( Vector3 origin, Vector3 direction, out Vector3 localOrigin, out Vector3 localDirection ){
-         Matrix4x4 toLocal = transform.worldToLocalMatrix;
+         long stamp = transform.NewestStamp();
+         if( stamp != m_WorldToLocalStamp ){
+            m_WorldToLocal = transform.worldToLocalMatrix;
+            m_WorldToLocalStamp = stamp;
+         }
+         Matrix4x4 toLocal = m_WorldToLocal;
          localOrigin = toLocal.MultiplyPoint3x4( origin );
          localDirection = toLocal.MultiplyVector( direction );
       }

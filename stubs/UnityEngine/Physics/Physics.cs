@@ -22,9 +22,10 @@ namespace UnityEngine {
       static IEnumerable<(Collider collider, float distance)> Hits( Vector3 origin, Vector3 direction, float maxDistance ){
          if( direction.sqrMagnitude < 1e-12f ) yield break;
          direction = direction.normalized;
-         foreach( Collider c in Collider.Live() ){
-            if( c.gameObject.layer == k_IgnoreRaycastLayer ) continue;
-            if( c.RaycastShape( origin, direction, maxDistance, out float distance ) ) yield return (c, distance);
+         foreach( Collider c in Collider.Made() ){
+            // the shape first: most colliders lie off the ray, which is found sooner than whether they are live
+            if( c.m_Destroyed || c.m_GameObject is null || !c.RaycastShape( origin, direction, maxDistance, out float distance ) ) continue;
+            if( c.IsLive && c.gameObject.layer != k_IgnoreRaycastLayer ) yield return (c, distance);
          }
       }
 
