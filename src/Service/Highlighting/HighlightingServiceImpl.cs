@@ -38,6 +38,8 @@ namespace Service.Highlighting
 
         private HashSet<int> thisFrameSelectedEntities = new HashSet<int>();
         private List<int> lastFrameSelectedEntities = new List<int>();
+        // the same entities as lastFrameSelectedEntities, looked up in constant time
+        private HashSet<int> lastFrameSelectedLookup = new HashSet<int>();
 
         private HashSet<int> parentEntities = new HashSet<int>();
 
@@ -158,6 +160,7 @@ namespace Service.Highlighting
                     // Remove drops only the first match, so an entity listed twice loses one copy
                     // per pass.
                     lastFrameSelectedEntities.Remove(entity);
+                    lastFrameSelectedLookup.Remove(entity);
                 }
             }
 
@@ -207,9 +210,11 @@ namespace Service.Highlighting
 
                 // Only newly seen entities are highlighted, so an existing highlight colour is not
                 // rewritten every frame.
-                if (!lastFrameSelectedEntities.Contains(tuple.Item1))
+                if (!lastFrameSelectedLookup.Contains(tuple.Item1))
                 {
+                    int count = lastFrameSelectedEntities.Count;
                     AddHighlight(world, tuple.Item1, HighlightingComponent.HighlightingColor.Selected, lastFrameSelectedEntities);
+                    if (lastFrameSelectedEntities.Count > count) lastFrameSelectedLookup.Add(tuple.Item1);
                 }
             }
         }
