@@ -18,6 +18,9 @@ namespace UnityEngine {
       public static int frameCount { get; private set; }
       public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
       public static double realtimeSinceStartupAsDouble => s_Clock.Elapsed.TotalSeconds;
+      // the time stamp of an input event: the game's unscaled time while frames take a fixed step, so that a key held
+      // for some frames is held for the game time they take
+      internal static double inputEventTime => captureDeltaTime > 0f ? s_UnscaledTime : realtimeSinceStartupAsDouble;
       // when above zero, each frame advances the clocks by exactly this much, whatever real time passed
       public static float captureDeltaTime { get; set; }
 

@@ -19,7 +19,7 @@ namespace UnityEngine.InputSystem {
       internal static void Disable( InputAction action ){
          if( action.m_Phase == InputActionPhase.Started || action.m_Phase == InputActionPhase.Performed ){
             action.m_Phase = InputActionPhase.Canceled;
-            action.FireCallback( InputActionPhase.Canceled, action.m_ActiveBinding, action.m_ActiveControl, Time.realtimeSinceStartupAsDouble );
+            action.FireCallback( InputActionPhase.Canceled, action.m_ActiveBinding, action.m_ActiveControl, Time.inputEventTime );
          }
          if( action.m_Resolved != null ){
             foreach( BindingState b in action.m_Resolved ){

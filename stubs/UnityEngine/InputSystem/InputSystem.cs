@@ -63,13 +63,13 @@ namespace UnityEngine.InputSystem {
       // a new value for a control (a float for buttons and axes, a Vector2 for positions), applied by the next Update
       public static void QueueDeltaStateEvent<TDelta>( InputControl control, TDelta delta, double time = -1 ) where TDelta : struct {
          if( control == null ) throw new ArgumentNullException( nameof( control ) );
-         s_Queue.Add( new QueuedEvent{ control = control, value = delta, time = time < 0 ? Time.realtimeSinceStartupAsDouble : time } );
+         s_Queue.Add( new QueuedEvent{ control = control, value = delta, time = time < 0 ? Time.inputEventTime : time } );
       }
 
       // a typed character for the device's text input, reported by the next Update
       public static void QueueTextEvent( InputDevice device, char character, double time = -1 ){
          if( device == null ) throw new ArgumentNullException( nameof( device ) );
-         s_Queue.Add( new QueuedEvent{ textDevice = device, character = character, time = time < 0 ? Time.realtimeSinceStartupAsDouble : time } );
+         s_Queue.Add( new QueuedEvent{ textDevice = device, character = character, time = time < 0 ? Time.inputEventTime : time } );
       }
 
       // processes the queued events in order: controls change, bound actions run their interactions and callbacks
