@@ -332,6 +332,7 @@ namespace Service.Building
             var oldRecipe = convertResourceComp.currentRecipe;
             convertResourceComp.currentRecipeIdx = recipeIdx;
             var currentRecipe = convertResourceComp.recipes[recipeIdx];
+            convertResourceComp.currentRecipe = currentRecipe;
 
             if (world.HasCellProductionComponent(buildingEntity))
             {
@@ -598,7 +599,7 @@ namespace Service.Building
             
             ingameUIService.ShowGrid();
             ingameUIService.ShowFieldOfInfluenceForEntity(entity);
-            uiService.OpenView(CanvasType.Ingame, "Instructions", serviceData.buildingMode);
+            uiService.OpenView(CanvasType.Ingame, "Instructions", entityDef);
             if (entityDef.GetComponent<ConvertResourcesComponent>(out var convertRes) && convertRes.recipes.Length > 1)
             {
                 uiService.OpenView(CanvasType.Ingame, "Toolbar", new UIView_ToolbarData()
