@@ -109,9 +109,9 @@ namespace Systems
             {
                 foreach (int entity in buildingsWithoutWorkersInOut.removed)
                 {
-                    // Get, not GetOrAdd: the component should exist from the added path, but an
-                    // entity removed without having been added here would fail.
-                    ref var building = ref world.GetBuildingWarningComponent(entity);
+                    // GetOrAdd: a removal from another of these filters in this frame may have
+                    // deleted the component already (a demolished workplace leaves them at once).
+                    ref var building = ref world.GetOrAddBuildingWarningComponent(entity);
                     building.SetNoWorkers(false);
                     world.MarkDirtyBuildingWarningComponent(entity);
                     // The component is deleted only once every warning flag is cleared, so the UI
@@ -128,7 +128,7 @@ namespace Systems
             {
                 foreach (int entity in buildingsWithMissingRequirementsInOut.removed)
                 {
-                    ref var building = ref world.GetBuildingWarningComponent(entity);
+                    ref var building = ref world.GetOrAddBuildingWarningComponent(entity);
                     building.SetMissingRequirements(false);
                     world.MarkDirtyBuildingWarningComponent(entity);
                     if (!building.HasWarnings())
@@ -143,7 +143,7 @@ namespace Systems
             {
                 foreach (int entity in buildingsWithLimitReachedInOut.removed)
                 {
-                    ref var building = ref world.GetBuildingWarningComponent(entity);
+                    ref var building = ref world.GetOrAddBuildingWarningComponent(entity);
                     building.SetLimitReached(false);
                     world.MarkDirtyBuildingWarningComponent(entity);
                     if (!building.HasWarnings())
@@ -157,7 +157,7 @@ namespace Systems
             {
                 foreach (int entity in constructionSitesWithoutBuildersInOut.removed)
                 {
-                    ref var building = ref world.GetBuildingWarningComponent(entity);
+                    ref var building = ref world.GetOrAddBuildingWarningComponent(entity);
                     building.SetNoWorkers(false);
                     world.MarkDirtyBuildingWarningComponent(entity);
                     if (!building.HasWarnings())
