@@ -48,10 +48,16 @@ namespace Game.Tests {
          int house = ChooseHouse();
          BuildingCostsComponent costs = (BuildingCostsComponent)game.Assets.GetEntityDefinition( house ).Components.First( c => c is BuildingCostsComponent );
          int amount = Amount( house );
-         // enough for the costs (the jobs before may have spent the wood), and paused with the first speed toggle, as the
-         // player does: the zone's stocks then change only by the costs
-         foreach( Data.ResourceAmount c in costs.buildingCosts ) game.Inventory.AddResourceAmount( 0, c.ResourceID, System.Math.Max( 0, c.Amount - Stock( c.ResourceID ) ) );
+         // enough for the costs (the jobs before may have spent the wood) and room for as much again: a harvest held back
+         // while the inventory was full (job 84's wood cutter, after the recipe's job ran at the fastest speed) lands in the
+         // next frame, not when the costs make room. Then paused with the first speed toggle, as the player does: the
+         // zone's stocks then change only by the costs
+         foreach( Data.ResourceAmount c in costs.buildingCosts ){
+            game.Inventory.AddResourceAmount( 0, c.ResourceID, System.Math.Max( 0, c.Amount - Stock( c.ResourceID ) ) );
+            MakeRoom( c.ResourceID, c.Amount );
+         }
          game.Click( "toggle_icon_floating#1" );
+         game.Frames( 2 );
          Dictionary<int, int> before = Stocks();
          // the building mode's instructions show the blueprint toggle
          game.Click( "BlueprintMode" );
