@@ -143,6 +143,9 @@ namespace Game.Tests {
          game.Frames( 30 );
          game.Click( "mm_button_labelIcon2#2" );
          game.Frames( 30 );
+         // the new game button waits for the seed's map preview, whose generation takes its slices of real time
+         game.Until( () => !UIMapPreview.IsPreviewGenerating, "the map preview" );
+         game.Frames( 1 );
       }
 
       // the load list (opened by the given button of the menu) is newest first: its first save is loaded
