@@ -70,12 +70,14 @@ namespace Leopotam.EcsLite {
 
       /// <summary>
       /// Starts (or returns the already started) queues of entities entering and leaving this
-      /// filter. With addExistingEntities (the default) the entities already in the filter are
-      /// queued as entered, so a reader that starts late still sees every entity once.
+      /// filter. With addExistingEntities (the default) the queues start afresh and the entities
+      /// already in the filter are queued as entered, so a reader that starts late (or again, as
+      /// a reopened view) sees every entity once and nothing that came and went before.
       /// </summary>
       public FilterInOutData EnableInOut( bool addExistingEntities = true ) {
          _inOut ??= new FilterInOutData( this );
          if( addExistingEntities ) {
+            _inOut.ClearQueues();
             for( int i = 0; i < _entitiesCount; i++ ) {
                _inOut.OnAdded( _entities[i] );
             }
