@@ -10,9 +10,30 @@ namespace UnityEngine.InputSystem {
    internal static class InputActionState {
       static readonly List<InputAction> s_Enabled = new List<InputAction>();
 
+      // value actions enabled since the last update: their initial state check comes with the next one
+      static readonly List<InputAction> s_InitialCheck = new List<InputAction>();
+
       internal static void Enable( InputAction action ){
          if( action.m_Resolved == null ) Resolve( action );
          if( !s_Enabled.Contains( action ) ) s_Enabled.Add( action );
+         if( action.m_Type == InputActionType.Value && !s_InitialCheck.Contains( action ) ) s_InitialCheck.Add( action );
+      }
+
+      // a value action enabled while a bound control is already actuated (a key held while a window closes) is driven
+      // by it, as though the control had just changed
+      internal static void InitialStateChecks( double time ){
+         InputAction[] actions = s_InitialCheck.ToArray();
+         s_InitialCheck.Clear();
+         foreach( InputAction action in actions ){
+            if( !action.m_Enabled || action.m_Resolved == null ) continue;
+            BindingState strongest = Strongest( action, out float max );
+            if( max <= 0f || strongest.interactions.Count > 0 ) continue;
+            InputControl control = strongest.control;
+            foreach( var p in strongest.parts ){
+               if( p.control.EvaluateMagnitude() > 0f ) control = p.control;
+            }
+            ProcessDefault( action, strongest, control, time );
+         }
       }
 
       // an action in progress is canceled when it is disabled

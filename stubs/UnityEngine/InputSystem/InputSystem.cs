@@ -75,6 +75,7 @@ namespace UnityEngine.InputSystem {
       // processes the queued events in order: controls change, bound actions run their interactions and callbacks
       public static void Update(){
          s_UpdateCount++;
+         InputActionState.InitialStateChecks( Time.inputEventTime );
          QueuedEvent[] events = s_Queue.ToArray();
          s_Queue.Clear();
          List<InputControl> changed = new List<InputControl>();
