@@ -87,6 +87,15 @@ namespace Game.Tests {
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "HUD" ), "the HUD", 10 );
          // the game opens the build menu, and the build and road menus' buttons take clicks now
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Buildings" ), "the build menu", 10 );
+         // the build menu's help text pauses the game; its skip toggle and close end the help texts of this session
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Tutorial, "INFO" ), "the build menu's help text", 10 );
+         Assert.Equal( Service.GameTime.GameSpeedEnum.Paused, game.GameTime.GetGameSpeed() );
+         game.Click( "SkipTutorials" );
+         game.Click( "TutorialClose" );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Tutorial, "INFO" ), "the help text to close", 10 );
+         Assert.NotEqual( Service.GameTime.GameSpeedEnum.Paused, game.GameTime.GetGameSpeed() );
+         // the game runs again before the camera keys
+         game.Frames( 120 );
          foreach( string menu in new[]{ "BuildMenu", "RoadMenu" } ){
             Assert.Contains( Object.FindObjectsOfType<GentlyUI.UIElements.GMToggle>(), t => t.name == menu && t.isActiveAndEnabled && t.Interactable );
          }
