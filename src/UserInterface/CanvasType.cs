@@ -22,6 +22,5 @@ namespace UserInterface
         Tutorial,
         GameOver,
         ContextMenu,
-        Hud,
     }
 }
