@@ -22,5 +22,7 @@ namespace UserInterface
         Tutorial,
         GameOver,
         ContextMenu,
+        // the HUD: a second name for the Ingame canvas, which holds the HUD's views
+        Hud = Ingame,
     }
 }
