@@ -22,7 +22,6 @@ namespace UserInterface
         Tutorial,
         GameOver,
         ContextMenu,
-        // the HUD: a second name for the Ingame canvas, which holds the HUD's views
-        Hud = Ingame,
+        Hud,
     }
 }

@@ -159,7 +159,7 @@ namespace Service.Technology
 						(string, Color, string) specializationData = uiDataService.UnpackSpecializationData(specialization);
 						string colorHighlightedSpecializationName = (this.ingameUIservice.PutStringIntoQuotes(UIIcons.GetIcon(specializationData.Item3) + " " + specializationData.Item1, specializationData.Item2)) ?? "";
 
-						this.uiService.OpenView(CanvasType.Hud, "NotificationHighlight", new UIView_NotificationHighlightData
+						this.uiService.OpenView(CanvasType.Ingame, "NotificationHighlight", new UIView_NotificationHighlightData
 						{
 							titleLocaKey = -15366821,
 							audioHash = -2002877346,
