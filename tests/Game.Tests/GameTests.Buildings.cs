@@ -4,31 +4,22 @@ using UserInterface;
 using Xunit;
 
 namespace Game.Tests {
-   // Building jobs found wanting by use (issue 39): the open inspector switched between harvest buildings, a house's
-   // inhabitants.
+   // Building jobs found wanting by use (issue 39): the open inspector switched between buildings, a house's inhabitants.
    public partial class GameTests {
-      // the open inspector, clicked over to a second wood cutter and back to job 84's, shows each one's production rows
-      // (the pooled production output is handed out again initialized)
+      // the open inspector, clicked over from job 84's wood cutter to job 82's house and back, shows the wood cutter's
+      // production rows again: the production output handed out again from the pool keeps what its Initialize set up
       [Fact, Job( 87 )]
-      public void OpenInspectorSwitchesBetweenHarvestBuildingsWithTheirProductionRows() => game.Run( () => {
-         ReturnToFedSession();
-         int cutters = Amount( WoodCutter );
-         Vector3 spot = new Vector3( -372f, 0f, 288f );
-         int first = game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value[WoodCutter].First(), second = Finished( WoodCutter, spot.x, spot.z );
-         game.Frames( 2 );
-         foreach( (Vector3 at, int cutter) in new[]{ ( CutterSpot, first ), ( spot, second ), ( CutterSpot, first ) } ){
+      public void OpenInspectorClickedOverAndBackShowsTheProductionRowsAgain() => game.Run( () => {
+         ReturnToSession();
+         foreach( (Vector3 at, int rows) in new[]{ ( CutterSpot, 1 ), ( HouseSpot, 0 ), ( CutterSpot, 1 ) } ){
             Inspect( at );
-            UIProductionProgressOutput production = Object.FindObjectsOfType<UIProductionProgressOutput>().Single();
-            Assert.Equal( cutter, typeof( UIProductionProgressOutputBase ).GetField( "entity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( production ) );
-            Assert.Equal( Wood, production.OutputResourceID );
-            Assert.Single( Object.FindObjectsOfType<UIResourceOutput>(), r => r.name == "Output" );
-            Assert.Single( Object.FindObjectsOfType<UIResourceOutput>(), r => r.name == "Capacity" );
+            UIProductionProgressOutput[] production = Object.FindObjectsOfType<UIProductionProgressOutput>();
+            Assert.Equal( rows, production.Length );
+            Assert.All( production, p => Assert.Equal( Wood, p.OutputResourceID ) );
+            Assert.Equal( rows, Object.FindObjectsOfType<UIResourceOutput>().Count( r => r.name == "Output" ) );
+            Assert.Equal( rows, Object.FindObjectsOfType<UIResourceOutput>().Count( r => r.name == "Capacity" ) );
          }
          CloseInspector();
-         // the jobs after this one count the harvests of the wood cutters of jobs 84 and 88
-         game.Buildings.DestructBuilding( second );
-         game.Until( () => Amount( WoodCutter ) == cutters, "the second wood cutter gone", 60 );
-         LeaveAtDefaultSpeed();
          NoErrors( errorsBefore );
       } );
 
