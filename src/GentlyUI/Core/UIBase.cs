@@ -15,6 +15,13 @@ namespace GentlyUI.Core
         bool afterInitialized;
         bool registeredTickable;
 
+        /// <summary>
+        /// Above 0 while an OnInitialize or AfterInitialize runs: they run once in an element's
+        /// life, so the listeners they add to a pooled element stay when it goes back to its pool
+        /// (GMPooledEvent).
+        /// </summary>
+        internal static int runningOnce;
+
         public RectTransform RectTransform
         {
             get
@@ -48,7 +55,8 @@ namespace GentlyUI.Core
             if (!afterInitialized)
             {
                 afterInitialized = true;
-                AfterInitialize();
+                runningOnce++;
+                try { AfterInitialize(); } finally { runningOnce--; }
             }
         }
 
@@ -64,7 +72,8 @@ namespace GentlyUI.Core
 
             initialized = true;
             Framework.Core.GetInstance()?.InjectServicesFor(this, true);
-            OnInitialize();
+            runningOnce++;
+            try { OnInitialize(); } finally { runningOnce--; }
         }
 
         protected virtual void OnInitialize() { }

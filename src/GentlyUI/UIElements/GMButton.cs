@@ -9,7 +9,7 @@ namespace GentlyUI.UIElements
     /// </summary>
     public class GMButton : GMSelectableStyled
     {
-        public UnityEvent OnClick = new UnityEvent();
+        public GMPooledEvent OnClick = new GMPooledEvent();
 
         UnityAction currentClickCallback;
 
@@ -48,6 +48,7 @@ namespace GentlyUI.UIElements
         {
             base.ResetPooledUI();
             RemoveCurrentClickCallback();
+            OnClick.TakeBackListeners();
         }
     }
 }

@@ -31,7 +31,10 @@ namespace GentlyUI.UIElements
             }
         }
 
-        public TMP_InputField.SubmitEvent onSubmit => Field.onSubmit;
+        /// <summary>
+        /// Invoked with the text that the field submits.
+        /// </summary>
+        public GMPooledEvent<string> onSubmit { get; } = new GMPooledEvent<string>();
 
         public string Text
         {
@@ -103,6 +106,18 @@ namespace GentlyUI.UIElements
             {
                 placeholder.alignment = alignment;
             }
+        }
+
+        protected override void OnInitialize()
+        {
+            base.OnInitialize();
+            Field.onSubmit.AddListener(onSubmit.Invoke);
+        }
+
+        public override void ResetPooledUI()
+        {
+            base.ResetPooledUI();
+            onSubmit.TakeBackListeners();
         }
 
         public override void SetInteractable(bool interactable, bool forced = false, bool doHighlightTransition = true)
