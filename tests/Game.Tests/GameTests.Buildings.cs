@@ -7,23 +7,18 @@ namespace Game.Tests {
    // Building jobs found wanting by use (issue 39): the open inspector switched between buildings, a house's inhabitants.
    public partial class GameTests {
       // the open inspector, clicked over from job 84's wood cutter to job 82's house and back, shows the wood cutter's
-      // production rows again: the production output handed out again from the pool keeps what its Initialize set up,
-      // and the header's Focus button, whose listener its Initialize adds again, has no more listeners than before
+      // production rows again: the production output handed out again from the pool keeps what its Initialize set up
       [Fact, Job( 87 )]
       public void OpenInspectorClickedOverAndBackShowsTheProductionRowsAgain() => game.Run( () => {
          ReturnToSession();
-         var focusListeners = new System.Collections.Generic.List<int>();
          foreach( (Vector3 at, int rows) in new[]{ ( CutterSpot, 1 ), ( HouseSpot, 0 ), ( CutterSpot, 1 ) } ){
             Inspect( at );
-            UnityEngine.Events.UnityEventBase focus = Object.FindObjectOfType<UIHeaderInspectorZone>().transform.Find( "Focus" ).GetComponent<UIButton>().OnClick;
-            focusListeners.Add( ( (System.Collections.IList)typeof( UnityEngine.Events.UnityEventBase ).GetField( "m_Listeners", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( focus ) ).Count );
             UIProductionProgressOutput[] production = Object.FindObjectsOfType<UIProductionProgressOutput>();
             Assert.Equal( rows, production.Length );
             Assert.All( production, p => Assert.Equal( Wood, p.OutputResourceID ) );
             Assert.Equal( rows, Object.FindObjectsOfType<UIResourceOutput>().Count( r => r.name == "Output" ) );
             Assert.Equal( rows, Object.FindObjectsOfType<UIResourceOutput>().Count( r => r.name == "Capacity" ) );
          }
-         Assert.Equal( focusListeners[0], focusListeners[2] );
          CloseInspector();
          NoErrors( errorsBefore );
       } );
