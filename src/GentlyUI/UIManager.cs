@@ -127,6 +127,8 @@ namespace GentlyUI
             {
                 canvas = instance.AddComponent<Canvas>();
             }
+            // a canvas drawn by a camera (screen space, camera) is drawn by the UI camera
+            canvas.worldCamera = uiCamera;
             canvases[identifier] = canvas;
             instance.SetActive(entry.activeOnSpawn);
             return canvas;

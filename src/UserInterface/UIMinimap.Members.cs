@@ -1,3 +1,4 @@
+using GentlyUI;
 using UnityEngine;
 
 namespace UserInterface
@@ -10,10 +11,7 @@ namespace UserInterface
         /// </summary>
         private Vector3 MinimapPointerPositionToWorldPosition(Vector2 screenPosition)
         {
-            // the camera that shows the minimap's canvas: none for a screen-space overlay canvas
-            Canvas canvas = minimapViewport.GetComponentInParent<Canvas>().rootCanvas;
-            Camera canvasCamera = canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(minimapViewport, screenPosition, canvasCamera, out Vector2 localPoint);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(minimapViewport, screenPosition, UIManager.UICamera, out Vector2 localPoint);
             Rect rect = minimapViewport.rect;
             Vector2 normalized = new Vector2((localPoint.x - rect.xMin) / rect.width, (localPoint.y - rect.yMin) / rect.height);
             // the world's centre lies at the minimap's centre, as the minimap items' anchors place it

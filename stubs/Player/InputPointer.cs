@@ -80,7 +80,7 @@ namespace Player {
 
       // a left click (a right click with "X,Y right") at the screen point, as a person's: the pointer moves there
       // (this frame), the button goes down (next frame) and up (the frame after). The game's input actions see the
-      // mouse button; a UI object under the point takes the UI click as well
+      // mouse button; a UI object under the point takes the UI press and release (and click) in those frames as well
       public static bool ClickAt( string argument, out string problem ){
          s_RightButton = argument.EndsWith( " right" );
          if( !PointAt( s_RightButton ? argument.Substring( 0, argument.Length - 6 ) : argument, out problem ) ) return false;
@@ -97,10 +97,11 @@ namespace Player {
          ButtonControl button = s_RightButton ? Mouse.current.rightButton : Mouse.current.leftButton;
          if( s_ClickStep == 1 ){
             InputSystem.QueueDeltaStateEvent( button, 1f );
+            if( over != null ) module.Press( over, pointer.position, s_RightButton ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left );
             s_ClickStep = 2;
          } else {
             InputSystem.QueueDeltaStateEvent( button, 0f );
-            if( over != null ) module.ClickOn( over, pointer.position, s_RightButton ? PointerEventData.InputButton.Right : PointerEventData.InputButton.Left );
+            if( over != null && pointer.eligibleForClick ) Release( pointer, over );
             s_ClickStep = 0;
          }
          return true;
@@ -170,7 +171,12 @@ namespace Player {
 
       void ClickOn( GameObject target ) => ClickOn( target, InputScreen.ScreenCenter( target ) );
 
-      void ClickOn( GameObject target, Vector2 position, PointerEventData.InputButton button = PointerEventData.InputButton.Left ){
+      void ClickOn( GameObject target, Vector2 position ){
+         Press( target, position, PointerEventData.InputButton.Left );
+         Release( Pointer, target );
+      }
+
+      void Press( GameObject target, Vector2 position, PointerEventData.InputButton button ){
          PointerEventData pointer = Pointer;
          pointer.delta = position - pointer.position;
          pointer.position = position;
@@ -191,7 +197,9 @@ namespace Player {
          pointer.clickCount = pressed == pointer.pointerPress && time - pointer.clickTime < 0.3f ? pointer.clickCount + 1 : 1;
          pointer.clickTime = time;
          pointer.pointerPress = pressed;
+      }
 
+      static void Release( PointerEventData pointer, GameObject target ){
          // release: up to the pressed object, and a click when it is also the click handler under the pointer
          ExecuteEvents.Execute( pointer.pointerPress, pointer, ExecuteEvents.pointerUpHandler );
          GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>( target );

@@ -173,6 +173,9 @@ namespace UnityEngine {
       public static bool ScreenPointToWorldPointInRectangle( RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint ){
          worldPoint = Vector3.zero;
          if( rect == null ) return false;
+         // a canvas drawn by a camera (screen space, camera) fills the camera's view as the screen: the stand-in keeps
+         // it where an overlay canvas lies, so the screen point meets it as it does an overlay canvas
+         if( cam != null && rect.GetComponentInParent<Canvas>( true )?.rootCanvas.renderMode == RenderMode.ScreenSpaceCamera ) cam = null;
          Ray ray = cam == null ? new Ray( new Vector3( screenPoint.x, screenPoint.y, -100f ), Vector3.forward ) : cam.ScreenPointToRay( new Vector3( screenPoint.x, screenPoint.y, 0f ) );
          Plane plane = new Plane( rect.rotation * Vector3.back, rect.position );
          if( !plane.Raycast( ray, out float distance ) ) return false;

@@ -1,0 +1,63 @@
+using System.Linq;
+using Player;
+using UnityEngine;
+using UserInterface;
+using Xunit;
+
+namespace Game.Tests {
+   // The HUD in the occupied zone as the player meets it: the trade routes view closed, a left click on the minimap, a
+   // building's tooltip in the build menu.
+   public partial class GameTests {
+      [Fact, Job( 85 )]
+      public void TradeRoutesViewClosesWithTheHubsCloseButtonAndWithEscape() => game.Run( () => {
+         ReturnToHUD();
+         foreach( bool escape in new[]{ false, true } ){
+            game.Click( "TradeRoutesButton" );
+            game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
+            if( escape ) LeaveHub();
+            else game.Click( "HubCloseButton" );
+            game.Until( () => !Object.FindObjectsOfType<UIView_TradeRouteOverview>().Any( v => v.gameObject.activeInHierarchy ) && !game.UI.IsViewOpen( CanvasType.Ingame, "LargeMap" ), "the trade routes view to close", 10 );
+            ReturnToHUD();
+         }
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 85 )]
+      public void MinimapLeftClickMovesTheCameraThere() => game.Run( () => {
+         ReturnToHUD();
+         // a quarter of the minimap from its lower left corner: a quarter of the world from its lower left corner
+         RectTransform map = Open<UIView_Minimap>().GetComponentInChildren<UIMinimap>().MinimapViewport;
+         Vector3[] corners = new Vector3[4];
+         map.GetWorldCorners( corners );
+         Vector3 point = Vector3.Lerp( corners[0], corners[2], 0.25f );
+         Assert.True( InputPointer.PointAt( (int)point.x + "," + (int)point.y, out string problem ), problem );
+         game.Frames( 2 );
+         Assert.True( InputPointer.ClickAt( (int)point.x + "," + (int)point.y, out problem ), problem );
+         game.Frames( 1 );
+         while( InputPointer.StepClickAt() ) game.Frames( 1 );
+         Vector2 size = game.Terrain.GetTerrainSize();
+         Vector3 camera = game.GameplayCamera.GetCurrentCameraDollyPosition();
+         Assert.InRange( camera.x, -size.x / 4 - 10, -size.x / 4 + 10 );
+         Assert.InRange( camera.z, -size.y / 4 - 10, -size.y / 4 + 10 );
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 85 )]
+      public void BuildingsTooltipStaysOpenUnderThePointer() => game.Run( () => {
+         ReturnToHUD();
+         if( !game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Buildings" ) ) game.Click( "BuildMenu" );
+         game.Until( () => Object.FindObjectsOfType<RectTransform>().Any( t => t.name == "toggle_buildMenu(Clone)" && t.gameObject.activeInHierarchy ), "the build menu's buildings", 10 );
+         game.Frames( 20 );
+         RectTransform building = Object.FindObjectsOfType<RectTransform>().First( t => t.name == "toggle_buildMenu(Clone)" && t.gameObject.activeInHierarchy );
+         Vector3 point = building.TransformPoint( building.rect.center );
+         Assert.True( InputPointer.PointAt( (int)point.x + "," + (int)point.y, out string problem ), problem );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Tooltip, "tooltip" ), "the building's tooltip", 10 );
+         game.Frames( 120 );
+         Assert.True( game.UI.IsViewOpen( CanvasType.Tooltip, "tooltip" ) );
+         // the pointer leaves it for the game view: the tooltip closes
+         Assert.True( InputPointer.PointAt( "960,540", out problem ), problem );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Tooltip, "tooltip" ), "the tooltip to close", 10 );
+         NoErrors( errorsBefore );
+      } );
+   }
+}
