@@ -75,7 +75,7 @@ namespace UserInterface
             [VIEWS_INGAME.HUD] = new List<string>{ VIEWS_INGAME.OccupyZone, VIEWS_INGAME.Hub },
             [VIEWS_INGAME.TradeWindow] = new List<string>{ VIEWS_INGAME.HUD, VIEWS_INGAME.Hub },
             [VIEWS_INGAME.OccupyZone] = new List<string>{ VIEWS_INGAME.HUD, VIEWS_INGAME.Hub },
-            [VIEWS_INGAME.Hub] = new List<string>{ VIEWS_INGAME.HUD },
+            [VIEWS_INGAME.Hub] = new List<string>{ VIEWS_INGAME.HUD, VIEWS_INGAME.Inspector },
             [VIEWS_INGAME.ActionMenu_Buildings] = new List<string>{ VIEWS_INGAME.ActionMenu_Vehicles, VIEWS_INGAME.ActionMenu_Roads },
             [VIEWS_INGAME.ActionMenu_Vehicles] = new List<string>{ VIEWS_INGAME.ActionMenu_Buildings, VIEWS_INGAME.ActionMenu_Roads },
             [VIEWS_INGAME.ActionMenu_Roads] = new List<string>{ VIEWS_INGAME.ActionMenu_Buildings, VIEWS_INGAME.ActionMenu_Vehicles },

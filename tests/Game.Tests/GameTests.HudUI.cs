@@ -11,9 +11,13 @@ namespace Game.Tests {
       [Fact, Job( 85 )]
       public void TradeRoutesViewClosesWithTheHubsCloseButtonAndWithEscape() => game.Run( () => {
          ReturnToHUD();
+         // the vehicle's inspector, open before, does not stay over the view
+         game.Click( "VehicleMenu" );
+         game.Until( () => InputPointer.Click( "toggle_vehicleMenu(Clone)", out _ ), "the vehicle menu's vehicle", 10 );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
          foreach( bool escape in new[]{ false, true } ){
             game.Click( "TradeRoutesButton" );
-            game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
+            game.Until( () => InHub( "TradeRouteOverview" ) && !game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the trade route overview alone", 10 );
             if( escape ) LeaveHub();
             else game.Click( "HubCloseButton" );
             game.Until( () => !Object.FindObjectsOfType<UIView_TradeRouteOverview>().Any( v => v.gameObject.activeInHierarchy ) && !game.UI.IsViewOpen( CanvasType.Ingame, "LargeMap" ), "the trade routes view to close", 10 );
