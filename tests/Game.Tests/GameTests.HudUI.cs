@@ -29,20 +29,30 @@ namespace Game.Tests {
       [Fact, Job( 85 )]
       public void MinimapLeftClickMovesTheCameraThere() => game.Run( () => {
          ReturnToHUD();
-         // a quarter of the minimap from its lower left corner: a quarter of the world from its lower left corner
          RectTransform map = Open<UIView_Minimap>().GetComponentInChildren<UIMinimap>().MinimapViewport;
          Vector3[] corners = new Vector3[4];
          map.GetWorldCorners( corners );
-         Vector3 point = Vector3.Lerp( corners[0], corners[2], 0.25f );
-         Assert.True( InputPointer.PointAt( (int)point.x + "," + (int)point.y, out string problem ), problem );
-         game.Frames( 2 );
-         Assert.True( InputPointer.ClickAt( (int)point.x + "," + (int)point.y, out problem ), problem );
-         game.Frames( 1 );
-         while( InputPointer.StepClickAt() ) game.Frames( 1 );
          Vector2 size = game.Terrain.GetTerrainSize();
-         Vector3 camera = game.GameplayCamera.GetCurrentCameraDollyPosition();
-         Assert.InRange( camera.x, -size.x / 4 - 10, -size.x / 4 + 10 );
-         Assert.InRange( camera.z, -size.y / 4 - 10, -size.y / 4 + 10 );
+         // a click on the minimap at a world point (the world's centre at the map's centre); the camera then stands there,
+         // to a map pixel
+         float pixel = size.x / ( corners[2].x - corners[0].x ) + 1f;
+         void ClickMapAt( Vector3 world ){
+            Vector3 point = corners[0] + Vector3.Scale( corners[2] - corners[0], new Vector3( world.x / size.x + 0.5f, world.z / size.y + 0.5f, 0f ) );
+            Assert.True( InputPointer.PointAt( (int)point.x + "," + (int)point.y, out string problem ), problem );
+            game.Frames( 2 );
+            Assert.True( InputPointer.ClickAt( (int)point.x + "," + (int)point.y, out problem ), problem );
+            game.Frames( 1 );
+            while( InputPointer.StepClickAt() ) game.Frames( 1 );
+            Vector3 camera = game.GameplayCamera.GetCurrentCameraDollyPosition();
+            Assert.InRange( camera.x, world.x - pixel, world.x + pixel );
+            Assert.InRange( camera.z, world.z - pixel, world.z + pixel );
+         }
+         Vector3 before = game.GameplayCamera.GetCurrentCameraDollyPosition();
+         int zone = game.Zones.GetCurrentZoneUnderDollyObservable().Value;
+         ClickMapAt( new Vector3( -size.x / 4, 0f, -size.y / 4 ) );
+         // the later jobs find the camera over zone 0 again
+         game.GameplayCamera.SetCameraDollyPosition( before );
+         game.Until( () => game.Zones.GetCurrentZoneUnderDollyObservable().Value == zone, "the camera back over the zone", 10 );
          NoErrors( errorsBefore );
       } );
 

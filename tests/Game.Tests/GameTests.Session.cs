@@ -38,8 +38,9 @@ namespace Game.Tests {
          ReturnToSession();
          game.Frames( 30 );
          game.Click( "TradeRoutesButton" );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteOverview" ), "the trade route overview", 10 );
-         game.Click( "New" );
+         // the overview's buttons show once its window has opened
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteOverview" ) && Player.InputPointer.Click( "New", out _ ), "the trade route overview", 10 );
+         game.Frames( 1 );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteEditor" ), "the trade route editor", 10 );
          UIView_TradeRouteEditor editor = UIView_TradeRouteEditor.instance;
          editor.AddZoneWaypoint( 0 );

@@ -176,8 +176,9 @@ namespace Game.Tests {
       public void VehiclesChosenInTheSelectionWindowJoinTheTradeRoute() => game.Run( () => {
          ReturnToHUD();
          game.Click( "TradeRoutesButton" );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteOverview" ), "the trade route overview", 10 );
-         game.Click( "New" );
+         // the overview's buttons show once its window has opened
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteOverview" ) && Player.InputPointer.Click( "New", out _ ), "the trade route overview", 10 );
+         game.Frames( 1 );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "TradeRouteEditor" ), "the trade route editor", 10 );
          game.Click( "SelectVehicles" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the vehicle selection", 10 );
