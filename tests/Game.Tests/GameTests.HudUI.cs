@@ -59,8 +59,11 @@ namespace Game.Tests {
       [Fact, Job( 85 )]
       public void BuildingsTooltipStaysOpenUnderThePointer() => game.Run( () => {
          ReturnToHUD();
-         if( !game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Buildings" ) ) game.Click( "BuildMenu" );
-         game.Until( () => Object.FindObjectsOfType<RectTransform>().Any( t => t.name == "toggle_buildMenu(Clone)" && t.gameObject.activeInHierarchy ), "the build menu's buildings", 10 );
+         game.Until( () => {
+            // (the professions menu may have taken the action menu's place: the build menu's toggle is then switched off and on)
+            if( !game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu" ) ) game.Click( "BuildMenu" );
+            return Object.FindObjectsOfType<RectTransform>().Any( t => t.name == "toggle_buildMenu(Clone)" && t.gameObject.activeInHierarchy );
+         }, "the build menu's buildings", 10 );
          game.Frames( 20 );
          RectTransform building = Object.FindObjectsOfType<RectTransform>().First( t => t.name == "toggle_buildMenu(Clone)" && t.gameObject.activeInHierarchy );
          Vector3 point = building.TransformPoint( building.rect.center );
