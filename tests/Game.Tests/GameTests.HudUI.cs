@@ -1,0 +1,80 @@
+using System.Linq;
+using Player;
+using UnityEngine;
+using UserInterface;
+using Xunit;
+
+namespace Game.Tests {
+   // The HUD in the occupied zone as the player meets it: the trade routes view closed, a left click on the minimap, a
+   // building's tooltip in the build menu.
+   public partial class GameTests {
+      [Fact, Job( 85 )]
+      public void TradeRoutesViewClosesWithTheHubsCloseButtonAndWithEscape() => game.Run( () => {
+         ReturnToHUD();
+         // the vehicle's inspector, open before, does not stay over the view
+         game.Click( "VehicleMenu" );
+         game.Until( () => InputPointer.Click( "toggle_vehicleMenu(Clone)", out _ ), "the vehicle menu's vehicle", 10 );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the vehicle's inspector", 10 );
+         foreach( bool escape in new[]{ false, true } ){
+            game.Click( "TradeRoutesButton" );
+            game.Until( () => InHub( "TradeRouteOverview" ) && !game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the trade route overview alone", 10 );
+            if( escape ) LeaveHub();
+            else game.Click( "HubCloseButton" );
+            game.Until( () => !Object.FindObjectsOfType<UIView_TradeRouteOverview>().Any( v => v.gameObject.activeInHierarchy ) && !game.UI.IsViewOpen( CanvasType.Ingame, "LargeMap" ), "the trade routes view to close", 10 );
+            ReturnToHUD();
+         }
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 85 )]
+      public void MinimapLeftClickMovesTheCameraThere() => game.Run( () => {
+         ReturnToHUD();
+         RectTransform map = Open<UIView_Minimap>().GetComponentInChildren<UIMinimap>().MinimapViewport;
+         Vector3[] corners = new Vector3[4];
+         map.GetWorldCorners( corners );
+         Vector2 size = game.Terrain.GetTerrainSize();
+         // a click on the minimap at a world point (the world's centre at the map's centre); the camera then stands there,
+         // to a map pixel
+         float pixel = size.x / ( corners[2].x - corners[0].x ) + 1f;
+         void ClickMapAt( Vector3 world ){
+            Vector3 point = corners[0] + Vector3.Scale( corners[2] - corners[0], new Vector3( world.x / size.x + 0.5f, world.z / size.y + 0.5f, 0f ) );
+            Assert.True( InputPointer.PointAt( (int)point.x + "," + (int)point.y, out string problem ), problem );
+            game.Frames( 2 );
+            Assert.True( InputPointer.ClickAt( (int)point.x + "," + (int)point.y, out problem ), problem );
+            game.Frames( 1 );
+            while( InputPointer.StepClickAt() ) game.Frames( 1 );
+            Vector3 camera = game.GameplayCamera.GetCurrentCameraDollyPosition();
+            Assert.InRange( camera.x, world.x - pixel, world.x + pixel );
+            Assert.InRange( camera.z, world.z - pixel, world.z + pixel );
+         }
+         Vector3 before = game.GameplayCamera.GetCurrentCameraDollyPosition();
+         int zone = game.Zones.GetCurrentZoneUnderDollyObservable().Value;
+         ClickMapAt( new Vector3( -size.x / 4, 0f, -size.y / 4 ) );
+         // the later jobs find the camera over zone 0 again
+         game.GameplayCamera.SetCameraDollyPosition( before );
+         game.Until( () => game.Zones.GetCurrentZoneUnderDollyObservable().Value == zone, "the camera back over the zone", 10 );
+         NoErrors( errorsBefore );
+      } );
+
+      [Fact, Job( 85 )]
+      public void BuildingsTooltipStaysOpenUnderThePointer() => game.Run( () => {
+         ReturnToHUD();
+         game.Until( () => {
+            // (the professions menu may have taken the action menu's place: the build menu's toggle is then switched off and on)
+            if( !game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu" ) ) game.Click( "BuildMenu" );
+            return Object.FindObjectsOfType<RectTransform>().Any( t => t.name == "toggle_buildMenu(Clone)" && t.gameObject.activeInHierarchy );
+         }, "the build menu's buildings", 10 );
+         game.Frames( 20 );
+         RectTransform building = Object.FindObjectsOfType<RectTransform>().First( t => t.name == "toggle_buildMenu(Clone)" && t.gameObject.activeInHierarchy );
+         Vector3 point = building.TransformPoint( building.rect.center );
+         Assert.True( InputPointer.PointAt( (int)point.x + "," + (int)point.y, out string problem ), problem );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Tooltip, "tooltip" ), "the building's tooltip", 10 );
+         game.Frames( 120 );
+         Assert.True( game.UI.IsViewOpen( CanvasType.Tooltip, "tooltip" ) );
+         // the pointer leaves it for the game view: the tooltip closes
+         Assert.True( InputPointer.PointAt( "960,540", out problem ), problem );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Tooltip, "tooltip" ), "the tooltip to close", 10 );
+         NoErrors( errorsBefore );
+      } );
+   }
+}
