@@ -20,7 +20,18 @@ namespace UnityEngine {
 
       protected Transform(){ }
 
-      internal void Moved() => m_Stamp = Interlocked.Increment( ref s_Stamp );
+      // the colliders that this transform places (its own and those below it): a move makes them work out their world
+      // boxes again (Collider.PlaceBox fills it)
+      internal HashSet<Collider> m_Colliders;
+
+      internal void Moved(){
+         m_Stamp = Interlocked.Increment( ref s_Stamp );
+         HashSet<Collider> colliders = m_Colliders;
+         if( colliders == null ) return;
+         lock( colliders ){
+            foreach( Collider c in colliders ) c.m_BoxKnown = false;
+         }
+      }
 
       internal long NewestStamp(){
          long newest = 0;
@@ -179,6 +190,7 @@ namespace UnityEngine {
          foreach( Transform child in m_Children ) child.m_Parent = this;
          old.m_Children.Clear();
          old.m_Parent = null;
+         m_Colliders = old.m_Colliders;
          Moved();
       }
 

@@ -47,7 +47,11 @@ namespace UnityEngine {
 
       public TerrainData(){ }
 
-      public Vector3 size { get; set; } = new Vector3( 1000f, 600f, 1000f );
+      Vector3 m_Size = new Vector3( 1000f, 600f, 1000f );
+      public Vector3 size {
+         get => m_Size;
+         set { m_Size = value; Collider.ShapesChanged(); }
+      }
       public int baseMapResolution { get; set; } = 1024;
 
       // samples along a side: a power of two plus one, 33 to 4097; setting it clears the heights

@@ -3,6 +3,7 @@
 // faces, as the engine's queries see them by default) or a terrain's height field.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 
 namespace UnityEngine {
    public class Collider : Component {
@@ -28,6 +29,10 @@ namespace UnityEngine {
             if( s_Made == null ){
                s_All.RemoveAll( c => c.m_Destroyed );
                s_Made = s_All.ToArray();
+            }
+            if( s_ShapesSeen != s_Shapes ){
+               s_ShapesSeen = s_Shapes;
+               foreach( Collider c in s_Made ) c.m_BoxKnown = false;
             }
             return s_Made;
          }
@@ -63,6 +68,82 @@ namespace UnityEngine {
          Matrix4x4 toLocal = m_WorldToLocal;
          localOrigin = toLocal.MultiplyPoint3x4( origin );
          localDirection = toLocal.MultiplyVector( direction );
+      }
+
+      // the box in the collider's space that the shape test first passes the ray through (none: no box is known)
+      internal virtual bool ShapeBox( out Bounds box ){
+         box = default;
+         return false;
+      }
+
+      // the matrix that places the shape box in the world
+      internal virtual Matrix4x4 Placement() => transform.localToWorldMatrix;
+
+      // the world box around the shape box, a little wider so that rounding never hides a hit that the shape test
+      // finds; looked at again once the transform or a parent moved (they tell it) or the shape changed
+      [NonSerialized] internal bool m_BoxKnown;
+      [NonSerialized] bool m_Unbounded = true;
+      [NonSerialized] Bounds m_PlacedBox;
+      [NonSerialized] Matrix4x4 m_Placement;
+      [NonSerialized] Vector3 m_WorldMin, m_WorldMax;
+
+      // a mesh's bounds or a terrain's size changed: every collider looks at its box again
+      static int s_Shapes, s_ShapesSeen;
+      internal static void ShapesChanged() => Interlocked.Increment( ref s_Shapes );
+
+      void PlaceBox(){
+         // the transforms tell of a move from now on, this one included
+         for( Transform t = transform; t != null; t = t.m_Parent ){
+            if( t.m_Colliders == null ) Interlocked.CompareExchange( ref t.m_Colliders, new HashSet<Collider>(), null );
+            lock( t.m_Colliders ) t.m_Colliders.Add( this );
+         }
+         m_BoxKnown = true;
+         bool wasUnbounded = m_Unbounded;
+         m_Unbounded = true;
+         if( !ShapeBox( out Bounds box ) ) return;
+         Matrix4x4 placement = Placement();
+         // set again to the same place (as the renderers do each frame)
+         if( !wasUnbounded && box.Equals( m_PlacedBox ) && placement.Equals( m_Placement ) ){
+            m_Unbounded = false;
+            return;
+         }
+         m_PlacedBox = box;
+         m_Placement = placement;
+         Vector3 min = box.min, max = box.max;
+         float reach = 0f;
+         bool finite = true;
+         for( int corner = 0; corner < 8; corner++ ){
+            Vector3 p = placement.MultiplyPoint3x4( new Vector3( ( corner & 1 ) == 0 ? min.x : max.x, ( corner & 2 ) == 0 ? min.y : max.y, ( corner & 4 ) == 0 ? min.z : max.z ) );
+            finite &= float.IsFinite( p.x ) && float.IsFinite( p.y ) && float.IsFinite( p.z );
+            m_WorldMin = corner == 0 ? p : Vector3.Min( m_WorldMin, p );
+            m_WorldMax = corner == 0 ? p : Vector3.Max( m_WorldMax, p );
+            reach = Mathf.Max( reach, Mathf.Max( Mathf.Max( Mathf.Abs( p.x ), Mathf.Abs( p.y ) ), Mathf.Abs( p.z ) ) );
+         }
+         float pad = 1e-3f + 1e-4f * reach;
+         m_WorldMin -= new Vector3( pad, pad, pad );
+         m_WorldMax += new Vector3( pad, pad, pad );
+         // a transform that cannot be inverted (a zero scale) gives the shape test rays that no box holds
+         m_Unbounded = !finite || reach > 1e30f || placement.inverse == Matrix4x4.zero;
+      }
+
+      // whether the ray (unit direction, finite) can reach the shape: the queries' broad phase, before the shape
+      // test; slack widens the box for the rounding that grows with the ray's origin
+      internal bool MayHit( Vector3 origin, Vector3 direction, float slack ){
+         if( !m_BoxKnown ) PlaceBox();
+         if( m_Unbounded ) return true;
+         float tMin = 0f, tMax = float.PositiveInfinity;
+         return Slab( origin.x, direction.x, m_WorldMin.x - slack, m_WorldMax.x + slack, ref tMin, ref tMax ) &&
+            Slab( origin.y, direction.y, m_WorldMin.y - slack, m_WorldMax.y + slack, ref tMin, ref tMax ) &&
+            Slab( origin.z, direction.z, m_WorldMin.z - slack, m_WorldMax.z + slack, ref tMin, ref tMax );
+      }
+
+      static bool Slab( float o, float d, float min, float max, ref float tMin, ref float tMax ){
+         if( Math.Abs( d ) < 1e-12f ) return o >= min && o <= max;
+         float t1 = ( min - o ) / d, t2 = ( max - o ) / d;
+         if( t1 > t2 ){ float s = t1; t1 = t2; t2 = s; }
+         if( t1 > tMin ) tMin = t1;
+         if( t2 < tMax ) tMax = t2;
+         return tMin <= tMax;
       }
 
       // the ray's entry into a box (slab test); tMin is 0 when it starts inside
@@ -105,8 +186,17 @@ namespace UnityEngine {
    }
 
    public class BoxCollider : Collider {
-      public Vector3 center { get; set; } = Vector3.zero;
-      public Vector3 size { get; set; } = Vector3.one;
+      Vector3 m_Center = Vector3.zero, m_Size = Vector3.one;
+
+      public Vector3 center {
+         get => m_Center;
+         set { m_Center = value; m_BoxKnown = false; }
+      }
+
+      public Vector3 size {
+         get => m_Size;
+         set { m_Size = value; m_BoxKnown = false; }
+      }
 
       internal override bool RaycastShape( Vector3 origin, Vector3 direction, float maxDistance, out float distance ){
          ToLocal( origin, direction, out Vector3 o, out Vector3 d );
@@ -115,11 +205,31 @@ namespace UnityEngine {
          return RayBox( o, d, min, max, maxDistance, out distance );
       }
 
+      internal override bool ShapeBox( out Bounds box ){
+         Vector3 half = size * 0.5f;
+         box = new Bounds();
+         box.SetMinMax( center - Abs( half ), center + Abs( half ) );
+         return true;
+      }
+
       static Vector3 Abs( Vector3 v ) => new Vector3( Mathf.Abs( v.x ), Mathf.Abs( v.y ), Mathf.Abs( v.z ) );
    }
 
    public class MeshCollider : Collider {
-      public Mesh sharedMesh { get; set; }
+      Mesh m_SharedMesh;
+
+      public Mesh sharedMesh {
+         get => m_SharedMesh;
+         set { m_SharedMesh = value; m_BoxKnown = false; }
+      }
+
+      internal override bool ShapeBox( out Bounds box ){
+         box = default;
+         Mesh mesh = sharedMesh;
+         if( mesh == null ) return false;
+         box = mesh.bounds;
+         return true;
+      }
 
       internal override bool RaycastShape( Vector3 origin, Vector3 direction, float maxDistance, out float distance ){
          distance = 0f;
@@ -142,7 +252,22 @@ namespace UnityEngine {
    }
 
    public class TerrainCollider : Collider {
-      public TerrainData terrainData { get; set; }
+      TerrainData m_TerrainData;
+
+      public TerrainData terrainData {
+         get => m_TerrainData;
+         set { m_TerrainData = value; m_BoxKnown = false; }
+      }
+
+      internal override bool ShapeBox( out Bounds box ){
+         box = new Bounds();
+         TerrainData data = terrainData;
+         if( data == null ) return false;
+         box.SetMinMax( Vector3.zero, data.size );
+         return true;
+      }
+
+      internal override Matrix4x4 Placement() => Matrix4x4.Translate( transform.position );
 
       // the height field lies at the transform's position (a terrain is neither rotated nor scaled); each cell is
       // two triangles, the cells are walked along the ray

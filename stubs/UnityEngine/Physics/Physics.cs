@@ -22,9 +22,15 @@ namespace UnityEngine {
       static IEnumerable<(Collider collider, float distance)> Hits( Vector3 origin, Vector3 direction, float maxDistance ){
          if( direction.sqrMagnitude < 1e-12f ) yield break;
          direction = direction.normalized;
+         // the rounding of the shape tests grows with the distance from the origin of the world
+         float slack = 1e-4f * ( 1f + Mathf.Max( Mathf.Max( Mathf.Abs( origin.x ), Mathf.Abs( origin.y ) ), Mathf.Abs( origin.z ) ) );
+         bool broadPhase = float.IsFinite( origin.x ) && float.IsFinite( origin.y ) && float.IsFinite( origin.z ) &&
+            float.IsFinite( direction.x ) && float.IsFinite( direction.y ) && float.IsFinite( direction.z );
          foreach( Collider c in Collider.Made() ){
-            // the shape first: most colliders lie off the ray, which is found sooner than whether they are live
-            if( c.m_Destroyed || c.m_GameObject is null || !c.RaycastShape( origin, direction, maxDistance, out float distance ) ) continue;
+            // the shape first, its world box before it: most colliders lie off the ray, which is found sooner than
+            // whether they are live
+            if( c.m_Destroyed || c.m_GameObject is null || ( broadPhase && !c.MayHit( origin, direction, slack ) ) ) continue;
+            if( !c.RaycastShape( origin, direction, maxDistance, out float distance ) ) continue;
             if( c.IsLive && c.gameObject.layer != k_IgnoreRaycastLayer ) yield return (c, distance);
          }
       }

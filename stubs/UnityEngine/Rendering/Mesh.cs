@@ -27,7 +27,11 @@ namespace UnityEngine {
 
       public Mesh(){ }
 
-      public Bounds bounds { get; set; }
+      Bounds m_Bounds;
+      public Bounds bounds {
+         get => m_Bounds;
+         set { m_Bounds = value; Collider.ShapesChanged(); }
+      }
       public int vertexCount => m_Layout != null ? m_VertexCount : m_Vertices.Length;
 
       bool CheckReadable( string what ){
