@@ -29,7 +29,7 @@ namespace UnityEngine {
          HashSet<Collider> colliders = m_Colliders;
          if( colliders == null ) return;
          lock( colliders ){
-            foreach( Collider c in colliders ) c.m_BoxKnown = false;
+            foreach( Collider c in colliders ) c.BoxChanged();
          }
       }
 

@@ -8,15 +8,28 @@ using System.Threading;
 namespace UnityEngine {
    public class Collider : Component {
       // every collider made (the physics queries go through the live ones), and the same as an array, made again
-      // only after a collider was added
+      // only after a collider was added; m_Serial is a collider's place in that order
       static readonly List<Collider> s_All = new List<Collider>();
       static Collider[] s_Made;
+      static int s_Serials, s_Kept;
+      [NonSerialized] internal int m_Serial;
 
       public Collider(){
          lock( s_All ){
             s_All.Add( this );
+            m_Serial = s_Serials++;
             s_Made = null;
+            // the queries through the grid do not call Made(): the destroyed colliders leave the list here too
+            if( s_All.Count >= 2 * s_Kept + 1024 ){
+               s_All.RemoveAll( c => {
+                  if( !c.m_Destroyed ) return false;
+                  c.BoxChanged();
+                  return true;
+               } );
+               s_Kept = s_All.Count;
+            }
          }
+         BoxChanged();
       }
 
       public bool enabled { get; set; } = true;
@@ -30,12 +43,17 @@ namespace UnityEngine {
                s_All.RemoveAll( c => c.m_Destroyed );
                s_Made = s_All.ToArray();
             }
-            if( s_ShapesSeen != s_Shapes ){
-               s_ShapesSeen = s_Shapes;
-               foreach( Collider c in s_Made ) c.m_BoxKnown = false;
-            }
+            SeeShapes();
             return s_Made;
          }
+      }
+
+      // a mesh's bounds or a terrain's size changed since the last query (under the lock on s_All): every collider
+      // looks at its box again
+      static void SeeShapes(){
+         if( s_ShapesSeen == s_Shapes ) return;
+         s_ShapesSeen = s_Shapes;
+         foreach( Collider c in s_All ) c.BoxChanged();
       }
 
       public bool Raycast( Ray ray, out RaycastHit hitInfo, float maxDistance ){
@@ -137,6 +155,132 @@ namespace UnityEngine {
             Slab( origin.z, direction.z, m_WorldMin.z - slack, m_WorldMax.z + slack, ref tMin, ref tMax );
       }
 
+      // the ray queries' grid over the world's x and z: a cell holds the colliders whose world box, widened by
+      // k_Margin, reaches into it; those without a box or over more than k_WideCells cells a side (a terrain) are
+      // in s_Wide, which every ray meets. A collider whose box changed is put in its cells again before the next ray
+      const float k_Cell = 8f, k_Margin = 1f;
+      const int k_WideCells = 64;
+      static readonly Dictionary<long, HashSet<Collider>> s_Cells = new Dictionary<long, HashSet<Collider>>();
+      static readonly List<Collider> s_Wide = new List<Collider>();
+      static List<Collider> s_Dirty = new List<Collider>();
+      static readonly object s_DirtyLock = new object();
+      // around every box put in the cells (it only grows)
+      static Vector3 s_GridMin = new Vector3( float.MaxValue, float.MaxValue, float.MaxValue ), s_GridMax = -s_GridMin;
+      static int s_Walks;
+      [NonSerialized] bool m_Dirty, m_InCells, m_InWide;
+      [NonSerialized] int m_X0, m_Z0, m_X1, m_Z1, m_Walk;
+
+      internal void BoxChanged(){
+         m_BoxKnown = false;
+         if( m_Dirty ) return;
+         lock( s_DirtyLock ){
+            if( m_Dirty ) return;
+            m_Dirty = true;
+            s_Dirty.Add( this );
+         }
+      }
+
+      static HashSet<Collider> CellAt( int x, int z, bool make ){
+         long key = ( (long)x << 32 ) | (uint)z;
+         if( !s_Cells.TryGetValue( key, out HashSet<Collider> cell ) && make ) s_Cells.Add( key, cell = new HashSet<Collider>() );
+         return cell;
+      }
+
+      static int CellOf( float v ) => (int)Math.Floor( v / k_Cell );
+
+      void Unbin(){
+         if( m_InWide ) s_Wide.Remove( this );
+         if( m_InCells ){
+            for( int x = m_X0; x <= m_X1; x++ ){
+               for( int z = m_Z0; z <= m_Z1; z++ ) CellAt( x, z, false )?.Remove( this );
+            }
+         }
+         m_InWide = m_InCells = false;
+      }
+
+      // puts the collider in the cells its box reaches into now; false: it has no object yet
+      bool Bin(){
+         if( m_Destroyed ){
+            Unbin();
+            return true;
+         }
+         if( m_GameObject is null ) return false;
+         if( !m_BoxKnown ) PlaceBox();
+         Vector3 min = m_WorldMin - new Vector3( k_Margin, k_Margin, k_Margin ), max = m_WorldMax + new Vector3( k_Margin, k_Margin, k_Margin );
+         bool wide = m_Unbounded || Math.Max( Math.Max( Math.Abs( min.x ), Math.Abs( max.x ) ), Math.Max( Math.Abs( min.z ), Math.Abs( max.z ) ) ) > 1e6f;
+         int x0 = wide ? 0 : CellOf( min.x ), z0 = wide ? 0 : CellOf( min.z ), x1 = wide ? 0 : CellOf( max.x ), z1 = wide ? 0 : CellOf( max.z );
+         wide |= x1 - x0 >= k_WideCells || z1 - z0 >= k_WideCells;
+         if( wide ){
+            if( m_InWide ) return true;
+            Unbin();
+            s_Wide.Add( this );
+            m_InWide = true;
+            return true;
+         }
+         s_GridMin = Vector3.Min( s_GridMin, min );
+         s_GridMax = Vector3.Max( s_GridMax, max );
+         if( m_InCells && x0 == m_X0 && z0 == m_Z0 && x1 == m_X1 && z1 == m_Z1 ) return true;
+         Unbin();
+         for( int x = x0; x <= x1; x++ ){
+            for( int z = z0; z <= z1; z++ ) CellAt( x, z, true ).Add( this );
+         }
+         m_X0 = x0; m_Z0 = z0; m_X1 = x1; m_Z1 = z1;
+         m_InCells = true;
+         return true;
+      }
+
+      // the colliders that a ray (finite, unit direction) may hit, in the order of Made(): those in the cells it
+      // passes through within the boxes put in the cells, and the wide ones
+      internal static List<Collider> Along( Vector3 origin, Vector3 direction ){
+         List<Collider> found = new List<Collider>();
+         lock( s_All ) SeeShapes();
+         lock( s_Cells ){
+            List<Collider> dirty;
+            lock( s_DirtyLock ){
+               dirty = s_Dirty;
+               s_Dirty = new List<Collider>();
+               foreach( Collider c in dirty ) c.m_Dirty = false;
+            }
+            foreach( Collider c in dirty ){
+               if( !c.Bin() ) c.BoxChanged();
+            }
+            int walk = ++s_Walks;
+            s_Wide.RemoveAll( c => c.m_Destroyed );
+            foreach( Collider c in s_Wide ){
+               c.m_Walk = walk;
+               found.Add( c );
+            }
+            float t0 = 0f, t1 = float.PositiveInfinity;
+            if( s_GridMin.x <= s_GridMax.x && Slab( origin.x, direction.x, s_GridMin.x, s_GridMax.x, ref t0, ref t1 ) && Slab( origin.y, direction.y, s_GridMin.y, s_GridMax.y, ref t0, ref t1 ) &&
+               Slab( origin.z, direction.z, s_GridMin.z, s_GridMax.z, ref t0, ref t1 ) ){
+               // the cells along the ray's path over x and z, from where it enters those boxes to where it leaves them
+               int x = CellOf( origin.x + direction.x * t0 ), z = CellOf( origin.z + direction.z * t0 );
+               int stepX = direction.x > 0f ? 1 : -1, stepZ = direction.z > 0f ? 1 : -1;
+               float nextX = Math.Abs( direction.x ) < 1e-12f ? float.PositiveInfinity : ( ( x + ( stepX > 0 ? 1 : 0 ) ) * k_Cell - origin.x ) / direction.x;
+               float nextZ = Math.Abs( direction.z ) < 1e-12f ? float.PositiveInfinity : ( ( z + ( stepZ > 0 ? 1 : 0 ) ) * k_Cell - origin.z ) / direction.z;
+               float deltaX = k_Cell / Math.Abs( direction.x ), deltaZ = k_Cell / Math.Abs( direction.z );
+               int cellsLeft = CellOf( s_GridMax.x ) - CellOf( s_GridMin.x ) + CellOf( s_GridMax.z ) - CellOf( s_GridMin.z ) + 2;
+               List<Collider> destroyed = null;
+               while( cellsLeft-- > 0 ){
+                  HashSet<Collider> cell = CellAt( x, z, false );
+                  if( cell != null ){
+                     foreach( Collider c in cell ){
+                        if( c.m_Walk == walk ) continue;
+                        c.m_Walk = walk;
+                        if( c.m_Destroyed ) ( destroyed ??= new List<Collider>() ).Add( c );
+                        else found.Add( c );
+                     }
+                  }
+                  if( Math.Min( nextX, nextZ ) > t1 ) break;
+                  if( nextX < nextZ ){ x += stepX; nextX += deltaX; } else { z += stepZ; nextZ += deltaZ; }
+               }
+               if( destroyed != null ) foreach( Collider c in destroyed ) c.Unbin();
+            }
+         }
+         found.Sort( ( a, b ) => a.m_Serial.CompareTo( b.m_Serial ) );
+         return found;
+      }
+
       static bool Slab( float o, float d, float min, float max, ref float tMin, ref float tMax ){
          if( Math.Abs( d ) < 1e-12f ) return o >= min && o <= max;
          float t1 = ( min - o ) / d, t2 = ( max - o ) / d;
@@ -190,12 +334,12 @@ namespace UnityEngine {
 
       public Vector3 center {
          get => m_Center;
-         set { m_Center = value; m_BoxKnown = false; }
+         set { m_Center = value; BoxChanged(); }
       }
 
       public Vector3 size {
          get => m_Size;
-         set { m_Size = value; m_BoxKnown = false; }
+         set { m_Size = value; BoxChanged(); }
       }
 
       internal override bool RaycastShape( Vector3 origin, Vector3 direction, float maxDistance, out float distance ){
@@ -220,7 +364,7 @@ namespace UnityEngine {
 
       public Mesh sharedMesh {
          get => m_SharedMesh;
-         set { m_SharedMesh = value; m_BoxKnown = false; }
+         set { m_SharedMesh = value; BoxChanged(); }
       }
 
       internal override bool ShapeBox( out Bounds box ){
@@ -256,7 +400,7 @@ namespace UnityEngine {
 
       public TerrainData terrainData {
          get => m_TerrainData;
-         set { m_TerrainData = value; m_BoxKnown = false; }
+         set { m_TerrainData = value; BoxChanged(); }
       }
 
       internal override bool ShapeBox( out Bounds box ){

@@ -26,7 +26,9 @@ namespace UnityEngine {
          float slack = 1e-4f * ( 1f + Mathf.Max( Mathf.Max( Mathf.Abs( origin.x ), Mathf.Abs( origin.y ) ), Mathf.Abs( origin.z ) ) );
          bool broadPhase = float.IsFinite( origin.x ) && float.IsFinite( origin.y ) && float.IsFinite( origin.z ) &&
             float.IsFinite( direction.x ) && float.IsFinite( direction.y ) && float.IsFinite( direction.z );
-         foreach( Collider c in Collider.Made() ){
+         // the colliders along the ray in the grid, unless the rounding could reach past the margin of its cells
+         IEnumerable<Collider> colliders = broadPhase && slack < 0.5f ? Collider.Along( origin, direction ) : Collider.Made();
+         foreach( Collider c in colliders ){
             // the shape first, its world box before it: most colliders lie off the ray, which is found sooner than
             // whether they are live
             if( c.m_Destroyed || c.m_GameObject is null || ( broadPhase && !c.MayHit( origin, direction, slack ) ) ) continue;
