@@ -905,7 +905,8 @@ namespace Components
         public const ulong BANDIT = 1ul << 56;
 
         /// <summary>
-        /// A settler figure that walks paths. Used on settlers.
+        /// A settler figure that walks paths. Used on settlers. No code sets it: the adult settlers'
+        /// entity definitions carry it, and SettlerVisualsSystem_Init counts the figures by it.
         /// </summary>
         public const ulong REQUEST_PATH = 1ul << 56;
 
