@@ -77,7 +77,7 @@ namespace Player {
                return;
             }
             s_Commands = new StreamReader( args[i + 1] );
-            Time.captureDeltaTime = 1f / 60f;
+            Time.captureDeltaTime = FrameStep;
             return;
          }
          s_Commands = Console.In;

@@ -9,6 +9,9 @@ using UnityEngine;
 
 namespace Player {
    public static partial class Program {
+      // the game time that a frame takes under a command script (and in the tests): one 60 Hz frame
+      public const float FrameStep = 1f / 60f;
+
       public static int Main( string[] args ){
          int frames = -1;
          for( int i = 0; i < args.Length; i++ ){

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -27,7 +26,9 @@ namespace Game.Tests {
    public class GameCollection : ICollectionFixture<GameFixture> {}
 
    // The game as the Player starts it (its [RuntimeInitializeOnLoadMethod]s, Endzone2Core.Startup first), with a fresh
-   // persistent data folder, run unpaced on one engine thread until the main menu gamestate is entered.
+   // persistent data folder, run on one engine thread until the main menu gamestate is entered. As under a command
+   // script, each frame advances the game's clocks by the Player's fixed step, however long it takes, so that a run
+   // on a slow or busy machine reaches the same states as one on a fast machine.
    public sealed class GameFixture : IDisposable {
       readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
       public readonly string PersistentPath = Path.Combine( Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString( "N" ) );
@@ -76,7 +77,12 @@ namespace Game.Tests {
          // Application finds src/ from the working directory: the repository's root
          Directory.SetCurrentDirectory( RepoRoot() );
          new Thread( () => { foreach( Action a in work.GetConsumingEnumerable() ) a(); } ){ IsBackground = true, Name = "engine" }.Start();
+         timersBefore = Timer.ActiveCount;
+         ThreadPool.GetAvailableThreads( out int available, out _ );
+         ThreadPool.GetMaxThreads( out int max, out _ );
+         workersBefore = max - available;
          Run( () => {
+            Time.captureDeltaTime = Program.FrameStep;
             Application.logMessageReceived += ( condition, stack, type ) => {
                if( type == LogType.Error || type == LogType.Exception ) Errors.Add( condition );
             };
@@ -109,15 +115,34 @@ namespace Game.Tests {
       }
 
       public void Frames( int n ){
-         for( int i = 0; i < n; i++ ) FrameLoop.RunFrame();
+         for( int i = 0; i < n; i++ ) Frame();
       }
 
-      // runs frames until the condition holds (real time: the game waits in seconds)
+      // the timers (Task.Delay) and thread pool workers that the test host itself runs
+      readonly long timersBefore;
+      readonly int workersBefore;
+
+      // One frame. While the game waits on other threads (a Task.Delay, work on the thread pool), the frame lasts at
+      // least its step in real time, as the Player's 60 Hz frames do, so that the game time passing meanwhile is that
+      // which the Player's frames would give, not as many frames as the engine thread can run.
+      void Frame(){
+         double start = Time.realtimeSinceStartupAsDouble;
+         FrameLoop.RunFrame();
+         while( Time.realtimeSinceStartupAsDouble - start < Program.FrameStep && WaitsOnOtherThreads() ) Thread.Sleep( 1 );
+      }
+
+      bool WaitsOnOtherThreads(){
+         ThreadPool.GetAvailableThreads( out int available, out _ );
+         ThreadPool.GetMaxThreads( out int max, out _ );
+         return Timer.ActiveCount > timersBefore || ThreadPool.PendingWorkItemCount > 0 || max - available > workersBefore;
+      }
+
+      // runs frames until the condition holds, for at most the given seconds of the game's unscaled time
       public void Until( Func<bool> condition, string what, double seconds = 60 ){
-         Stopwatch clock = Stopwatch.StartNew();
+         double end = Time.unscaledTime + seconds;
          while( !condition() ){
-            if( clock.Elapsed.TotalSeconds > seconds ) throw new XunitException( "timed out waiting for " + what + " (gamestate now " + Gamestates?.Current?.GetType().Name + "; the run's first failure: " + firstFailure + "); errors logged: " + string.Join( "\n", Errors.TakeLast( 3 ) ) );
-            FrameLoop.RunFrame();
+            if( Time.unscaledTime > end ) throw new XunitException( "timed out waiting for " + what + " (gamestate now " + Gamestates?.Current?.GetType().Name + "; the run's first failure: " + firstFailure + "); errors logged: " + string.Join( "\n", Errors.TakeLast( 3 ) ) );
+            Frame();
          }
       }
 
