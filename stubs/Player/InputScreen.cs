@@ -146,7 +146,7 @@ namespace Player {
       internal static Vector2 ScreenCenter( GameObject go ){
          if( !( go.transform is RectTransform rect ) ) return Vector2.zero;
          Canvas canvas = go.GetComponentInParent<Canvas>();
-         Camera cam = canvas != null && canvas.rootCanvas.renderMode == RenderMode.WorldSpace ? canvas.rootCanvas.worldCamera : null;
+         Camera cam = canvas != null && canvas.rootCanvas.renderMode != RenderMode.ScreenSpaceOverlay ? canvas.rootCanvas.worldCamera : null;
          return RectTransformUtility.WorldToScreenPoint( cam, rect.TransformPoint( rect.rect.center ) );
       }
 

@@ -32,6 +32,7 @@ namespace Game.Tests {
          RectTransform map = Open<UIView_Minimap>().GetComponentInChildren<UIMinimap>().MinimapViewport;
          Vector3[] corners = new Vector3[4];
          map.GetWorldCorners( corners );
+         for( int i = 0; i < 4; i++ ) corners[i] = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, corners[i] );
          Vector2 size = game.Terrain.GetTerrainSize();
          // a click on the minimap at a world point (the world's centre at the map's centre); the camera then stands there,
          // to a map pixel
@@ -66,11 +67,17 @@ namespace Game.Tests {
          }, "the build menu's buildings", 10 );
          game.Frames( 20 );
          RectTransform building = Object.FindObjectsOfType<RectTransform>().First( t => t.name == "toggle_buildMenu(Clone)" && t.gameObject.activeInHierarchy );
-         Vector3 point = building.TransformPoint( building.rect.center );
+         Vector2 point = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, building.TransformPoint( building.rect.center ) );
          Assert.True( InputPointer.PointAt( (int)point.x + "," + (int)point.y, out string problem ), problem );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Tooltip, "tooltip" ), "the building's tooltip", 10 );
          game.Frames( 120 );
          Assert.True( game.UI.IsViewOpen( CanvasType.Tooltip, "tooltip" ) );
+         // it stands on the screen (its place is worked out through the UI camera)
+         RectTransform tooltip = (RectTransform)Object.FindObjectsOfType<UIView_Tooltip>().First( t => t.gameObject.activeInHierarchy ).transform;
+         Vector3[] corners = new Vector3[4];
+         tooltip.GetWorldCorners( corners );
+         Vector2 min = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, corners[0] ), max = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, corners[2] );
+         Assert.True( min.x >= 0f && min.y >= 0f && max.x <= Screen.width && max.y <= Screen.height, "the tooltip at " + min + "-" + max );
          // the pointer leaves it for the game view: the tooltip closes
          Assert.True( InputPointer.PointAt( "960,540", out problem ), problem );
          game.Until( () => !game.UI.IsViewOpen( CanvasType.Tooltip, "tooltip" ), "the tooltip to close", 10 );

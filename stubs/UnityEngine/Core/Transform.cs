@@ -58,13 +58,17 @@ namespace UnityEngine {
 
       // ---------------- world values ----------------
 
+      // brings the local values up to date before the world values are read (a root canvas drawn by a camera
+      // stands in front of the camera: RectTransform)
+      internal virtual void Follow(){ }
+
       public Vector3 position {
-         get => m_Parent == null ? m_LocalPosition : m_Parent.localToWorldMatrix.MultiplyPoint3x4( m_LocalPosition );
+         get { Follow(); return m_Parent == null ? m_LocalPosition : m_Parent.localToWorldMatrix.MultiplyPoint3x4( m_LocalPosition ); }
          set => localPosition = m_Parent == null ? value : m_Parent.worldToLocalMatrix.MultiplyPoint3x4( value );
       }
 
       public Quaternion rotation {
-         get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
+         get { Follow(); return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
          set => localRotation = m_Parent == null ? value : Quaternion.Inverse( m_Parent.rotation ) * value;
       }
 
@@ -73,7 +77,9 @@ namespace UnityEngine {
          set => rotation = Quaternion.Euler( value );
       }
 
-      public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale( m_Parent.lossyScale, m_LocalScale );
+      public Vector3 lossyScale {
+         get { Follow(); return m_Parent == null ? m_LocalScale : Vector3.Scale( m_Parent.lossyScale, m_LocalScale ); }
+      }
 
       public Vector3 right => rotation * Vector3.right;
 
@@ -84,6 +90,7 @@ namespace UnityEngine {
 
       public Matrix4x4 localToWorldMatrix {
          get {
+            Follow();
             Matrix4x4 local = Matrix4x4.TRS( m_LocalPosition, m_LocalRotation, m_LocalScale );
             return m_Parent == null ? local : m_Parent.localToWorldMatrix * local;
          }

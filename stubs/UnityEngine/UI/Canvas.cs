@@ -22,7 +22,7 @@ namespace UnityEngine {
 
       public Camera worldCamera {
          get => m_Camera;
-         set => m_Camera = value;
+         set { m_Camera = value; DriveRootRect(); }
       }
 
       public int sortingOrder {
@@ -61,10 +61,10 @@ namespace UnityEngine {
          DriveRootRect();
       }
 
-      // a root screen-space canvas covers the screen
+      // a root screen-space canvas covers the screen, or the view of the camera that draws it
       void DriveRootRect(){
          if( m_RenderMode == RenderMode.WorldSpace || !isRootCanvas ) return;
-         if( transform is RectTransform rt ) rt.DriveAsRootCanvas( m_ScaleFactor );
+         if( transform is RectTransform rt ) rt.DriveAsRootCanvas( m_ScaleFactor, m_RenderMode == RenderMode.ScreenSpaceCamera && m_Camera != null ? this : null );
       }
    }
 

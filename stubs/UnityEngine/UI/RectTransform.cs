@@ -150,14 +150,50 @@ namespace UnityEngine {
       }
 
       // the rectangle of a root canvas: the screen, divided by the canvas's scale
-      internal void DriveAsRootCanvas( float scaleFactor ){
+      internal void DriveAsRootCanvas( float scaleFactor, Canvas cameraCanvas ){
          float s = scaleFactor > 0f ? scaleFactor : 1f;
          m_AnchorMin = Vector2.zero;
          m_AnchorMax = Vector2.zero;
          m_Pivot = new Vector2( 0.5f, 0.5f );
          m_SizeDelta = new Vector2( Screen.width / s, Screen.height / s );
+         m_CameraCanvas = cameraCanvas;
+         m_CanvasScale = s;
+         m_FollowedStamp = -1;
+         if( cameraCanvas != null ) return;
          localScale = new Vector3( s, s, s );
          localPosition = new Vector3( Screen.width * 0.5f, Screen.height * 0.5f, m_LocalPosition.z );
+      }
+
+      // a root canvas drawn by its camera (screen space, camera) stands at the engine's default plane distance in
+      // front of the camera, facing it, and fills its view: a canvas unit is a pixel at scale 1. It follows the
+      // camera whenever its world values are read.
+      const float k_PlaneDistance = 100f;
+      Canvas m_CameraCanvas;
+      float m_CanvasScale = 1f, m_FollowedUnit;
+      long m_FollowedStamp = -1;
+      bool m_Following;
+
+      internal override void Follow(){
+         if( m_Following || m_CameraCanvas == null || m_CameraCanvas.renderMode != RenderMode.ScreenSpaceCamera ) return;
+         Camera cam = m_CameraCanvas.worldCamera;
+         if( cam == null ) return;
+         Transform view = cam.transform;
+         float height = cam.orthographic ? 2f * cam.orthographicSize : 2f * k_PlaneDistance * Mathf.Tan( cam.fieldOfView * 0.5f * Mathf.Deg2Rad );
+         float unit = height / Mathf.Max( 1, cam.pixelHeight ) * m_CanvasScale;
+         long stamp = view.NewestStamp();
+         if( stamp == m_FollowedStamp && unit == m_FollowedUnit ) return;
+         m_Following = true;
+         try {
+            Quaternion facing = view.rotation;
+            rotation = facing;
+            position = view.position + facing * new Vector3( 0f, 0f, k_PlaneDistance );
+            Vector3 parentScale = m_Parent == null ? Vector3.one : m_Parent.lossyScale;
+            localScale = new Vector3( unit / parentScale.x, unit / parentScale.y, unit / parentScale.z );
+         } finally {
+            m_Following = false;
+         }
+         m_FollowedStamp = stamp;
+         m_FollowedUnit = unit;
       }
    }
 
@@ -173,9 +209,6 @@ namespace UnityEngine {
       public static bool ScreenPointToWorldPointInRectangle( RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint ){
          worldPoint = Vector3.zero;
          if( rect == null ) return false;
-         // a canvas drawn by a camera (screen space, camera) fills the camera's view as the screen: the stand-in keeps
-         // it where an overlay canvas lies, so the screen point meets it as it does an overlay canvas
-         if( cam != null && rect.GetComponentInParent<Canvas>( true )?.rootCanvas.renderMode == RenderMode.ScreenSpaceCamera ) cam = null;
          Ray ray = cam == null ? new Ray( new Vector3( screenPoint.x, screenPoint.y, -100f ), Vector3.forward ) : cam.ScreenPointToRay( new Vector3( screenPoint.x, screenPoint.y, 0f ) );
          Plane plane = new Plane( rect.rotation * Vector3.back, rect.position );
          if( !plane.Raycast( ray, out float distance ) ) return false;
