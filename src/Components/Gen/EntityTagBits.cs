@@ -17,9 +17,10 @@ namespace Components
     /// <para>
     /// The zone buildings use more distinct tags than the word holds: 20 bits are fixed by the
     /// game's numbers, 16 are shared by every kind, and the tags named on buildings need about 90
-    /// more. Tags marked * are set by no code (only tested or cleared), so they are always zero.
-    /// Those of the zone buildings share bits 20 to 26 with each other, which changes nothing as
-    /// long as nothing sets them; every tag some code sets has a bit of its own on its kind.
+    /// more. Tags marked * are set by no code (only tested or cleared), and share bits 20 to 26
+    /// with each other; every tag some code sets has a bit of its own on its kind. The entity
+    /// definitions set some of them (bits 20 and 23 to 26: STORAGE, USE_INVENTORY, HARVESTER on
+    /// buildings), so a tag that is only tested sits on bit 21 or 22, which no definition sets.
     /// </para>
     /// <code>
     ///    4: CHANGED
@@ -39,10 +40,10 @@ namespace Components
     ///   18: FINISHED
     ///   19: TEMPORARY
     ///   20: DONT_CREATE_GAMEOBJECTS*, STARTUP_ANIMATED*, HEBBUSH(BV)*, VEGETATION_FLAG(BV)*, HOUSE(B)*, PRODUCTION_LIMITED_DONE(B)*, SAVEGAME_PLACEHOLDER(B)*, VANISH(B)*
-    ///   21: USE_ZONE_COLOR*, UNCLAIMABLE(BTV)*, INTERACTIVE(BV)*, ABANDONED(B)*, CREATOR_BUILDING(B)*, MAIN_NAV_GRAPH_CHECK(B)*, PRODUCTION_QUEUE_REFILLING(B)*, SAWMILL(B)*, WORKING_CHANGED(B)*
+    ///   21: SELECTABLE_OBJECT*, USE_ZONE_COLOR*, UNCLAIMABLE(BTV)*, INTERACTIVE(BV)*, ABANDONED(B)*, CREATOR_BUILDING(B)*, MAIN_NAV_GRAPH_CHECK(B)*, PRODUCTION_QUEUE_REFILLING(B)*, SAWMILL(B)*, WORKING_CHANGED(B)*
     ///   22: SPAWN_POOLED_INSTANTLY*, BERRY_BUSH(BV)*, BUILDING_STATE(B)*, DEPRECATED_BUILDING(B)*, MANUAL_PRODUCTION(B)*, PRODUCTION_SPEED_BUFF(B)*, SPAWN_BLOCKED(B)*, SPAWN_ENTITY(B)*, WORKING_ON_CURRENT_PRODUCTION(B)*
     ///   23: SIMPLIFIED_INITIALIZATION*, BUSH(BV)*, COARSE_GRID_OUTLINE(B)*, ENTITY_REQUIREMENTS_DONE(B)*, NEW_PRODUCTION(B)*, START_BUILDING(B)*, WORLD_OCCUPATION(B)*
-    ///   24: SELECTABLE_OBJECT*, COLONIST_ACCESSIBLE(BV)*, NUT_BUSH(BV)*, CONNECTED_TO_TOWN_CENTER(B)*, FALLBACK_BUILDING_TYPE(B)*, OPERATIONAL_DRAW_PAUSED(B)*, REQUEST_LOGISTIC_TRANSIT(B)*, STORAGE(B)*
+    ///   24: COLONIST_ACCESSIBLE(BV)*, NUT_BUSH(BV)*, CONNECTED_TO_TOWN_CENTER(B)*, FALLBACK_BUILDING_TYPE(B)*, OPERATIONAL_DRAW_PAUSED(B)*, REQUEST_LOGISTIC_TRANSIT(B)*, STORAGE(B)*
     ///   25: IN_RUNNING_TIMELAPSE*, ENTITY_REQUIREMENTS(BV)*, SEEKING_PATH(BS)*, HARVESTER(B)*, OPERATIONAL_DRAW_WARNING(B)*, STORAGE_INIT_STEP2(B)*
     ///   26: GRAPHICS_SET_PREFAB*, HAS_ITERATIONS(BV)*, STRUCTURE(BV)*, CONSUMES(B)*, PRODUCING(B)*, RUBBLE(B)*, USE_INVENTORY(B)*
     ///   27: HAS_PRODUCTION(B)
@@ -296,6 +297,13 @@ namespace Components
         public const ulong SAWMILL = 1ul << 21;
 
         /// <summary>
+        /// Selectable object (gets SEL without becoming the single selection). Means the same on
+        /// every entity. No code sets it; it shares its bit with other such tags (see the layout
+        /// above).
+        /// </summary>
+        public const ulong SELECTABLE_OBJECT = 1ul << 21;
+
+        /// <summary>
         /// Cannot be claimed by a building's area. Used on zone buildings and their
         /// construction/upgrade timers, settler zone timers and resource slots, vegetation-world
         /// entities. No code sets it; it shares its bit with other such tags (see the layout
@@ -468,13 +476,6 @@ namespace Components
         /// No code sets it; it shares its bit with other such tags (see the layout above).
         /// </summary>
         public const ulong REQUEST_LOGISTIC_TRANSIT = 1ul << 24;
-
-        /// <summary>
-        /// Selectable object (gets SEL without becoming the single selection). Means the same on
-        /// every entity. No code sets it; it shares its bit with other such tags (see the layout
-        /// above).
-        /// </summary>
-        public const ulong SELECTABLE_OBJECT = 1ul << 24;
 
         /// <summary>
         /// A storage building. Used on zone buildings and their construction/upgrade timers. No
