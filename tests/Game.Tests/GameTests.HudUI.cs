@@ -1,12 +1,13 @@
 using System.Linq;
 using Player;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using UserInterface;
 using Xunit;
 
 namespace Game.Tests {
-   // The HUD in the occupied zone as the player meets it: the trade routes view closed, a left click on the minimap, a
-   // building's tooltip in the build menu.
+   // The HUD in the occupied zone as the player meets it: the trade routes view closed, a left click at the centre, a
+   // left click on the minimap, a building's tooltip in the build menu.
    public partial class GameTests {
       [Fact, Job( 85 )]
       public void TradeRoutesViewClosesWithTheHubsCloseButtonAndWithEscape() => game.Run( () => {
@@ -23,6 +24,30 @@ namespace Game.Tests {
             game.Until( () => !Object.FindObjectsOfType<UIView_TradeRouteOverview>().Any( v => v.gameObject.activeInHierarchy ) && !game.UI.IsViewOpen( CanvasType.Ingame, "LargeMap" ), "the trade routes view to close", 10 );
             ReturnToHUD();
          }
+         NoErrors( errorsBefore );
+      } );
+
+      // the Home key brings the town centre under the screen's centre, where a left click selects it (a storage building:
+      // its inspector opens)
+      [Fact, Job( 85 )]
+      public void CentreClickSelectsTheTownCentreThere() => game.Run( () => {
+         ReturnToHUD();
+         Vector3 before = game.GameplayCamera.GetCurrentCameraDollyPosition();
+         void HomeAndClick(){
+            game.Key( Key.Home );
+            game.Frames( 30 );
+            Assert.True( InputPointer.PointAt( "960,540", out string problem ), problem );
+            game.Frames( 5 );
+            Assert.True( InputPointer.ClickAt( "960,540", out problem ), problem );
+            game.Frames( 1 );
+            while( InputPointer.StepClickAt() ) game.Frames( 1 );
+         }
+         // (while the vehicle is selected, Home brings it, not the town centre, and the click drops its selection)
+         HomeAndClick();
+         HomeAndClick();
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the town centre's inspector", 10 );
+         CloseInspector();
+         game.GameplayCamera.SetCameraDollyPosition( before );
          NoErrors( errorsBefore );
       } );
 
