@@ -825,7 +825,7 @@ namespace Service.Building
 
         public void RemoveTargetEntitygroup(int entityWithGroup)
         {
-            var groupComp = GetEntityGroupComponent(entityWithGroup);
+            var groupComp = MWAGlobal.GetEntityGroupComponent(entityWithGroup);
             for (int i = 0, c = groupComp.EntityAmount; i < c; i++)
             {
                 var entity = groupComp.Entities[i];
@@ -840,7 +840,7 @@ namespace Service.Building
                 }
             }
 
-            DelEntityGroupComponent(entityWithGroup);
+            MWAGlobal.DelEntityGroupComponent(entityWithGroup);
         }
 
         public void RemoveTargetFromBuilding(int buildingEntity, EZEcsWorld world)
