@@ -165,6 +165,24 @@ namespace Game.Tests {
          Assert.Empty( game.Errors.Skip( errorsBefore ).Where( e => !e.StartsWith( "DataWatch-Problem: " ) ) );
       } );
 
+      // a wood cutter beside a wood cuts a tree down: the tree falls once its iterations are used up, and the cutter
+      // goes on to the next tree (not to the fallen one again)
+      [Fact, Job( 92 )]
+      public void TreeUsedUpByTheWoodCutterFallsAndTheCutterGoesOn() => game.Run( () => {
+         ReturnToFedSession();
+         int cutter = Finished( WoodCutter, -262f, 8f ), tree = -1;
+         EZVegetationWorld vegetation = game.Entities.GetVegetationWorld( 0 );
+         bool Cuts( System.Func<int, bool> which ){
+            MakeRoom( Wood, 4 );
+            return Zone0.HasTargetComponent( cutter, out TargetComponent target ) && which( target.targetEntity );
+         }
+         game.Until( () => Cuts( t => ( tree = t ) >= 0 ), "the first tree", 60 );
+         game.Until( () => Cuts( t => t != tree ), "the next tree", 120 );
+         Assert.False( vegetation.IsEntityValid( tree ) );
+         LeaveAtDefaultSpeed();
+         NoErrors( errorsBefore );
+      } );
+
       // nobody grows food in zone 0: its settlers starve and GameOverGS opens its dialog; the dialog's Continue
       // leaves the game over screen, whose pause menu button opens the pause menu without its save button, and its
       // load button loads the newest save back into a running session
