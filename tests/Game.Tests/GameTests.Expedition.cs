@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Gamestate;
-using Player;
 using UnityEngine;
 using UserInterface;
 using Xunit;
@@ -62,13 +61,7 @@ namespace Game.Tests {
          // the click aims at the middle of the interactable's blank box, where the ray meets its near side
          MeshCollider box = Object.FindObjectsOfType<Components.UnityEntity>()
             .First( u => Leopotam.EcsLite.EcsWorld.GetPackedWorld( u.GetEntity(), false ) == world && world.HasPOIInteractableComponent( u.GetEntity(), out var i ) && i.isClickable ).GetComponent<MeshCollider>();
-         Vector3 seen = Camera.main.WorldToScreenPoint( box.transform.TransformPoint( box.sharedMesh.bounds.center ) );
-         string point = (int)seen.x + "," + (int)seen.y;
-         Assert.True( InputPointer.PointAt( point, out string problem ), problem );
-         game.Frames( 2 );
-         Assert.True( InputPointer.ClickAt( point + " right", out problem ), problem );
-         game.Frames( 1 );
-         while( InputPointer.StepClickAt() ) game.Frames( 1 );
+         ClickAtScreen( Camera.main.WorldToScreenPoint( box.transform.TransformPoint( box.sharedMesh.bounds.center ) ), true );
          game.Until( () => expedition.expeditionMetaData.currentProgress.Value == 1, "the story", 30 );
       }
    }

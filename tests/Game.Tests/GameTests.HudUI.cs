@@ -36,11 +36,7 @@ namespace Game.Tests {
          void HomeAndClick(){
             game.Key( Key.Home );
             game.Frames( 30 );
-            Assert.True( InputPointer.PointAt( "960,540", out string problem ), problem );
-            game.Frames( 5 );
-            Assert.True( InputPointer.ClickAt( "960,540", out problem ), problem );
-            game.Frames( 1 );
-            while( InputPointer.StepClickAt() ) game.Frames( 1 );
+            ClickAtScreen( new Vector2( 960f, 540f ), false );
          }
          // (while the vehicle is selected, Home brings it, not the town centre, and the click drops its selection)
          HomeAndClick();
@@ -63,12 +59,7 @@ namespace Game.Tests {
          // to a map pixel
          float pixel = size.x / ( corners[2].x - corners[0].x ) + 1f;
          void ClickMapAt( Vector3 world ){
-            Vector3 point = corners[0] + Vector3.Scale( corners[2] - corners[0], new Vector3( world.x / size.x + 0.5f, world.z / size.y + 0.5f, 0f ) );
-            Assert.True( InputPointer.PointAt( (int)point.x + "," + (int)point.y, out string problem ), problem );
-            game.Frames( 2 );
-            Assert.True( InputPointer.ClickAt( (int)point.x + "," + (int)point.y, out problem ), problem );
-            game.Frames( 1 );
-            while( InputPointer.StepClickAt() ) game.Frames( 1 );
+            ClickAtScreen( corners[0] + Vector3.Scale( corners[2] - corners[0], new Vector3( world.x / size.x + 0.5f, world.z / size.y + 0.5f, 0f ) ), false );
             Vector3 camera = game.GameplayCamera.GetCurrentCameraDollyPosition();
             Assert.InRange( camera.x, world.x - pixel, world.x + pixel );
             Assert.InRange( camera.z, world.z - pixel, world.z + pixel );

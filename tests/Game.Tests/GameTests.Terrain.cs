@@ -116,11 +116,14 @@ namespace Game.Tests {
       // a click of the Player's click @X,Y (right: the right button) at the screen point where the world point is seen
       void ClickAtWorld( Vector3 world, bool right ){
          world.y = game.Terrain.GetHeight( XZ( world ) );
-         Vector3 screen = Camera.main.WorldToScreenPoint( world );
+         ClickAtScreen( Camera.main.WorldToScreenPoint( world ), right );
+      }
+
+      // a click at the screen point, after the pointer rests there a moment, as a player's does (two frames were too
+      // short for the building mode now and then: in full runs job 84's lodge was not placed, the mode left on)
+      void ClickAtScreen( Vector2 screen, bool right ){
          string point = (int)screen.x + "," + (int)screen.y;
          Assert.True( InputPointer.PointAt( point, out string problem ), problem );
-         // the pointer rests there a moment before the click, as a player's does (two frames were too short for the
-         // building mode now and then: in full runs job 84's lodge was not placed, the mode left on)
          game.Frames( 10 );
          Assert.True( InputPointer.ClickAt( point + ( right ? " right" : "" ), out problem ), problem );
          game.Frames( 1 );
