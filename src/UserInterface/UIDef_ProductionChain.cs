@@ -65,6 +65,95 @@ namespace UserInterface
 
         public UIDef_ProductionChain(UIDefinitionContainer container, object data = null) : base(container, data) {}
 
+        /// <summary>
+        /// Lays the chain out in layers from left to right: first the building itself with the
+        /// recipe's inputs, then for each input of the layer before the zone's stock of it and the
+        /// building that best produces it, linked to the building it feeds, whose own inputs make
+        /// the next layer. A resource no building produces, or a building already in the chain,
+        /// ends its branch.
+        /// </summary>
+        public override void CreateUI(object data = null)
+        {
+            base.CreateUI(data);
+
+            toggles = new List<UIBuildingModeToggle>();
+            resourceOutputs = new List<UIResourceOutput>();
+            layerContainers = new List<RectTransform>();
+            toggleGroup = rootContainer.AddToggleGroup();
+
+            var productionChainData = (UIDef_ProductionChainData)data;
+            initialBuildingID = productionChainData.buildingID;
+            recipeID = productionChainData.recipeID;
+
+            var layer = new List<LayerResourceData>();
+            AddLayer();
+            var buildingToggle = AddBuildingToggle(buildModeToggleHighlightPath, initialBuildingID);
+            if (uiDataService.GetInputResourcesForResource(initialBuildingID, productionChainData.outputResourceID, out var startPoint, recipeID))
+            {
+                layer.Add(new LayerResourceData() { connectionTarget = buildingToggle.RectTransform, resources = startPoint.inputResources });
+            }
+
+            while (layer.Count > 0)
+            {
+                AddLayer();
+                var nextLayer = new List<LayerResourceData>();
+                foreach (var layerResourceData in layer)
+                {
+                    foreach (int resourceID in layerResourceData.resources)
+                    {
+                        resourceOutputs.Add(AddResourceOutput(new Data.ResourceAmount(resourceID, 0)));
+
+                        var buildings = uiDataService.GetProductionBuildingsForResource(resourceID);
+                        if (buildings == null)
+                        {
+                            continue;
+                        }
+
+                        int buildingID = GetBestMatchingBuildingIDFromCollection(buildings);
+                        bool inChain = toggles.Exists(_toggle => _toggle.EntityID == buildingID);
+                        var toggle = AddBuildingToggle(buildModeTogglePath, buildingID);
+                        toggle.LineConnection.SetConnection(layerResourceData.connectionTarget);
+
+                        if (!inChain && uiDataService.HasResourceProductionChains(buildingID) && uiDataService.GetInputResourcesForResource(buildingID, resourceID, out startPoint))
+                        {
+                            nextLayer.Add(new LayerResourceData() { connectionTarget = toggle.RectTransform, resources = startPoint.inputResources });
+                        }
+                    }
+                }
+                layer = nextLayer;
+            }
+        }
+
+        /// <summary>
+        /// A column of one cell per output or toggle, placed after the layers before it; it is the
+        /// current container until the next layer is added.
+        /// </summary>
+        private void AddLayer()
+        {
+            if (layerContainers.Count > 0)
+            {
+                LeaveCurrentContainer();
+            }
+
+            var layerContainer = (RectTransform)new GameObject("Layer", typeof(RectTransform)).transform;
+            layerContainer.SetParent(rootContainer.RectTransform, false);
+            var grid = layerContainer.gameObject.AddComponent<FlexibleGridLayout>();
+            grid.cellWidth = grid.cellHeight = 75f;
+            grid.spacing = new Vector2(0f, 4f);
+
+            layerContainers.Add(layerContainer);
+            SetCurrentContainer(layerContainer);
+        }
+
+        private UIBuildingModeToggle AddBuildingToggle(string prefabPath, int buildingID)
+        {
+            var toggle = UISpawner<UIBuildingModeToggle>.SpawnUI(prefabPath, currentContainer);
+            toggle.Setup(assetService.GetEntityDefinition(buildingID), false, null, uiDataService.GetIconForBuilding(buildingID));
+            toggle.Group = toggleGroup;
+            toggles.Add(toggle);
+            return toggle;
+        }
+
         public override void PostCreateUI(object data = null)
         {
             base.PostCreateUI(data);

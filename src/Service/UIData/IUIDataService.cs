@@ -52,6 +52,7 @@ namespace Service.UIData
         bool GetProducedResourcesForBuilding(int buildingID, out List<ResourceAmount> producedResources);
         List<int> GetProductionBuildingsForResource(int resourceID);
         bool HasResourceProductionChains(int buildingID);
+        bool GetInputResourcesForResource(int buildingID, int resourceID, out UIDataServiceImpl.ProductionChainStartPoint productionChainStartPoint, int recipeIndex = 0);
         void OnTechnologyUnlocked(int technolgoyID);
 
         Sprite GetIconForBuilding(int buildingID, EntityDefinition entityDefinition = null);
