@@ -19,6 +19,14 @@ namespace Game.Tests {
       // the first building of a build menu category, in building mode; its definition. The category toggles follow
       // the four speed toggles in the settings' order (the fifth floating toggle is the first category).
       int ChooseBuilding( int category ){
+         OpenBuildCategory( category );
+         game.Click( "toggle_buildMenu(Clone)#1" );
+         BuildingModeData mode = default;
+         game.Until( () => game.Buildings.GetBuildingModeData( ref mode ), "the building mode", 10 );
+         return mode.buildingDefinitionID;
+      }
+
+      void OpenBuildCategory( int category ){
          if( !game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Buildings" ) ) game.Click( "BuildMenu" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Buildings" ), "the build menu", 10 );
          game.Frames( 20 );
@@ -27,10 +35,6 @@ namespace Game.Tests {
             game.Click( "toggle_icon_floating#" + ( 5 + System.Array.IndexOf( game.Assets.GetSettings().uiSettings.buildingCategorySorting, category ) ) );
             game.Frames( 2 );
          }
-         game.Click( "toggle_buildMenu(Clone)#1" );
-         BuildingModeData mode = default;
-         game.Until( () => game.Buildings.GetBuildingModeData( ref mode ), "the building mode", 10 );
-         return mode.buildingDefinitionID;
       }
 
       int ChooseHouse() => ChooseBuilding( Housing );
