@@ -172,37 +172,37 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
-      // the water point's chain button opens its production chain: the water point, the wood of its second recipe (the
-      // zone's stock) and the wood cutter; the wood cutter's toggle starts its building mode and closes the window
-      [Fact, Job( 99 )]
-      public void ProductionChainOfTheWaterPointShowsTheWoodAndTheWoodCutter(){
-         // job 98 started a new session: its zone 0 is occupied as job 77 occupies it
-         bool occupied = false;
-         game.Run( () => occupied = game.Zones.GetZoneMetaData( 0 ).IsZoneOccupiedByPlayer() );
-         if( !occupied ) ZoneIsOccupiedFromTheStartingVehicle();
-         game.Run( () => {
-            ReturnToSession();
-            CloseProfessionsMenu();
-            OpenBuildCategory( WaterCategory );
-            // paused, so that the zone's stocks stay as the window shows them
-            game.Click( "toggle_icon_floating#1" );
-            game.Click( "ProductionChain" );
-            game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the production chain", 10 );
-            game.Frames( 5 );
-            Transform window = ( (UIView_DynamicWindow)game.UI.GetView( CanvasType.Ingame, "DynamicWindow" ) ).transform;
-            UIBuildingModeToggle[] toggles = window.GetComponentsInChildren<UIBuildingModeToggle>();
-            Assert.Equal( new[]{ ( "toggle_buildMenu_highlight", WaterPoint ), ( "toggle_buildMenu", WoodCutter ) }, toggles.Select( t => ( t.name, t.EntityID ) ) );
-            UIResourceOutput wood = Assert.Single( window.GetComponentsInChildren<UIResourceOutput>() );
-            Assert.Equal( ( Wood, Stock( Wood ).ToString() ), ( wood.ResourceID, wood.LabelOutput.text ) );
-            game.Click( "toggle_buildMenu" );
-            BuildingModeData mode = default;
-            game.Until( () => game.Buildings.GetBuildingModeData( ref mode ) && mode.buildingDefinitionID == WoodCutter, "the wood cutter's building mode", 10 );
-            game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the window closed", 10 );
-            for( int i = 0; i < 3 && game.Buildings.GetBuildingModeData( ref mode ); i++ ) game.Key( UnityEngine.InputSystem.Key.Escape );
-            Assert.False( game.Buildings.GetBuildingModeData( ref mode ) );
-            LeaveAtDefaultSpeed();
-            NoErrors( errorsBefore );
-         } );
-      }
+      // the water point's chain button opens its production chain, docked over the button: the water point, the wood of
+      // its second recipe (the zone's stock) and the wood cutter; the wood cutter's toggle starts its building mode and
+      // closes the window
+      [Fact, Job( 86 )]
+      public void ProductionChainOfTheWaterPointShowsTheWoodAndTheWoodCutter() => game.Run( () => {
+         ReturnToSession();
+         CloseProfessionsMenu();
+         OpenBuildCategory( WaterCategory );
+         // paused, so that the zone's stocks stay as the window shows them
+         game.Click( "toggle_icon_floating#1" );
+         game.Click( "ProductionChain" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the production chain", 10 );
+         game.Frames( 5 );
+         Transform window = ( (UIView_DynamicWindow)game.UI.GetView( CanvasType.Ingame, "DynamicWindow" ) ).transform;
+         // docked over its button, as UIViewDocked places it, not at the screen's centre
+         Vector2 at = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, window.position );
+         Vector2 button = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, Object.FindObjectsOfType<UIButton>().First( b => b.name == "ProductionChain" ).transform.position );
+         Assert.InRange( at.x - button.x, -1f, 1f );
+         Assert.InRange( at.y - button.y, 1f, 100f );
+         UIBuildingModeToggle[] toggles = window.GetComponentsInChildren<UIBuildingModeToggle>();
+         Assert.Equal( new[]{ ( "toggle_buildMenu_highlight", WaterPoint ), ( "toggle_buildMenu", WoodCutter ) }, toggles.Select( t => ( t.name, t.EntityID ) ) );
+         UIResourceOutput wood = Assert.Single( window.GetComponentsInChildren<UIResourceOutput>() );
+         Assert.Equal( ( Wood, Stock( Wood ).ToString() ), ( wood.ResourceID, wood.LabelOutput.text ) );
+         game.Click( "toggle_buildMenu" );
+         BuildingModeData mode = default;
+         game.Until( () => game.Buildings.GetBuildingModeData( ref mode ) && mode.buildingDefinitionID == WoodCutter, "the wood cutter's building mode", 10 );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the window closed", 10 );
+         for( int i = 0; i < 3 && game.Buildings.GetBuildingModeData( ref mode ); i++ ) game.Key( UnityEngine.InputSystem.Key.Escape );
+         Assert.False( game.Buildings.GetBuildingModeData( ref mode ) );
+         LeaveAtDefaultSpeed();
+         NoErrors( errorsBefore );
+      } );
    }
 }

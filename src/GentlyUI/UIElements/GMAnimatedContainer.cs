@@ -26,6 +26,7 @@ namespace GentlyUI.UIElements
 
         CanvasGroup canvasGroup;
         Vector2 shownPosition;
+        Vector2 appliedPosition;
         Vector3 shownScale = Vector3.one;
         bool shown = true;
         bool transitionRunning;
@@ -41,7 +42,7 @@ namespace GentlyUI.UIElements
             {
                 canvasGroup = gameObject.AddComponent<CanvasGroup>();
             }
-            shownPosition = RectTransform.anchoredPosition;
+            shownPosition = appliedPosition = RectTransform.anchoredPosition;
             shownScale = RectTransform.localScale;
         }
 
@@ -160,7 +161,13 @@ namespace GentlyUI.UIElements
         void Apply(float t)
         {
             float eased = 1f - (1f - t) * (1f - t);
-            RectTransform.anchoredPosition = shownPosition + preset.hiddenOffset * (1f - eased);
+            // A place given from outside since the last step (a docked view placed at its target)
+            // is where the container shows.
+            if (RectTransform.anchoredPosition != appliedPosition)
+            {
+                shownPosition = RectTransform.anchoredPosition;
+            }
+            RectTransform.anchoredPosition = appliedPosition = shownPosition + preset.hiddenOffset * (1f - eased);
             RectTransform.localScale = shownScale * Mathf.Lerp(preset.hiddenScale, 1f, eased);
             if (canvasGroup != null)
             {
