@@ -99,5 +99,42 @@ namespace Game.Tests {
          game.Until( () => !game.UI.IsViewOpen( CanvasType.Tooltip, "tooltip" ), "the tooltip to close", 10 );
          NoErrors( errorsBefore );
       } );
+
+      // the build menu's categories clicked where they show (they lay under the buildings' toggles), then the town
+      // centre's building mode: the pointer's context shows the storage query with its icon, and nothing throws
+      [Fact, Job( 101 )]
+      public void BuildMenuCategoriesTakeClicksAndTheTownCentresBuildingModeOpens() => game.Run( () => {
+         ReturnToHUD();
+         UIToggle[] categories = null;
+         game.Until( () => {
+            if( !game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu" ) ) game.Click( "BuildMenu" );
+            UIView_ActionMenu_Buildings menu = Object.FindObjectsOfType<UIView_ActionMenu_Buildings>().FirstOrDefault( v => v.gameObject.activeInHierarchy );
+            categories = menu == null ? null : menu.tabbarContent.GetComponentsInChildren<UIToggle>();
+            return categories != null && categories.Length > 1;
+         }, "the build menu's categories", 10 );
+         foreach( UIToggle category in new[]{ categories[1], categories[0] } ){
+            RectTransform rect = (RectTransform)category.transform;
+            ClickAtScreen( RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, rect.TransformPoint( rect.rect.center ) ), false );
+            Assert.True( category.IsOn );
+         }
+         game.Click( "toggle_buildMenu(Clone)#1" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "PointerContext" ), "the building mode's pointer context", 10 );
+         Service.Building.BuildingModeData data = default;
+         Assert.True( game.Buildings.GetBuildingModeData( ref data ) );
+         ClickAtScreen( new Vector2( 960f, 700f ), true );
+         game.Until( () => !game.Buildings.GetBuildingModeData( ref data ), "the building mode to end", 10 );
+         NoErrors( errorsBefore );
+      } );
+
+      // the HUD's pause menu button, clicked where it shows (it lay under the events and notifications tabs)
+      [Fact, Job( 102 )]
+      public void PauseMenuButtonTakesAClickWhereItShows() => game.Run( () => {
+         ReturnToHUD();
+         RectTransform button = (RectTransform)Object.FindObjectsOfType<UIView_GlobalInfo>().Single( v => v.gameObject.activeInHierarchy ).transform.Find( "PauseMenuButton" );
+         ClickAtScreen( RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, button.TransformPoint( button.rect.center ) ), false );
+         game.UntilGamestate<Gamestate.PauseMenuGS>( 10 );
+         ReturnToSession();
+         NoErrors( errorsBefore );
+      } );
    }
 }
