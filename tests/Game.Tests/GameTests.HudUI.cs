@@ -102,7 +102,7 @@ namespace Game.Tests {
 
       // the build menu's categories clicked where they show (they lay under the buildings' toggles), then the town
       // centre's building mode: the pointer's context shows the storage query with its icon, and nothing throws
-      [Fact, Job( 101 )]
+      [Fact, Job( 85 )]
       public void BuildMenuCategoriesTakeClicksAndTheTownCentresBuildingModeOpens() => game.Run( () => {
          ReturnToHUD();
          UIToggle[] categories = null;
@@ -127,7 +127,7 @@ namespace Game.Tests {
       } );
 
       // the HUD's pause menu button, clicked where it shows (it lay under the events and notifications tabs)
-      [Fact, Job( 102 )]
+      [Fact, Job( 85 )]
       public void PauseMenuButtonTakesAClickWhereItShows() => game.Run( () => {
          ReturnToHUD();
          RectTransform button = (RectTransform)Object.FindObjectsOfType<UIView_GlobalInfo>().Single( v => v.gameObject.activeInHierarchy ).transform.Find( "PauseMenuButton" );
