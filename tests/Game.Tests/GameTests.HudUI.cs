@@ -136,5 +136,24 @@ namespace Game.Tests {
          ReturnToSession();
          NoErrors( errorsBefore );
       } );
+
+      // the inspector header's Close, clicked where it shows (it lay under the header's other buttons and the inspector's body)
+      [Fact, Job( 85 )]
+      public void InspectorsCloseTakesAClickWhereItShows() => game.Run( () => {
+         ReturnToHUD();
+         Vector3 before = game.GameplayCamera.GetCurrentCameraDollyPosition();
+         game.Until( () => {
+            game.Key( Key.Home );
+            game.Frames( 30 );
+            ClickAtScreen( new Vector2( 960f, 540f ), false );
+            return game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" );
+         }, "the town centre's inspector", 10 );
+         game.Frames( 30 );
+         RectTransform close = (RectTransform)Object.FindObjectsOfType<UIHeaderInspectorZone>().Single( h => h.gameObject.activeInHierarchy ).transform.Find( "Close" );
+         ClickAtScreen( RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, close.TransformPoint( close.rect.center ) ), false );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the inspector to close", 10 );
+         game.GameplayCamera.SetCameraDollyPosition( before );
+         NoErrors( errorsBefore );
+      } );
    }
 }
