@@ -172,7 +172,7 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
-      // the water point's chain button opens its production chain, docked over the button: the water point, the wood of
+      // the water point's chain button opens its production chain, docked over its toggle: the water point, the wood of
       // its second recipe (the zone's stock) and the wood cutter; the wood cutter's toggle starts its building mode and
       // closes the window
       [Fact, Job( 86 )]
@@ -186,9 +186,9 @@ namespace Game.Tests {
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the production chain", 10 );
          game.Frames( 5 );
          Transform window = ( (UIView_DynamicWindow)game.UI.GetView( CanvasType.Ingame, "DynamicWindow" ) ).transform;
-         // docked over its button, as UIViewDocked places it, not at the screen's centre
+         // docked over the button's building toggle, as UIViewDocked places it, not at the screen's centre
          Vector2 at = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, window.position );
-         Vector2 button = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, Object.FindObjectsOfType<UIButton>().First( b => b.name == "ProductionChain" ).transform.position );
+         Vector2 button = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, Object.FindObjectsOfType<UIButton>().First( b => b.name == "ProductionChain" ).GetComponentInParent<UIBuildingModeToggle>().transform.position );
          Assert.InRange( at.x - button.x, -1f, 1f );
          Assert.InRange( at.y - button.y, 1f, 100f );
          UIBuildingModeToggle[] toggles = window.GetComponentsInChildren<UIBuildingModeToggle>();
