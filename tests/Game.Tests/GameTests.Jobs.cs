@@ -134,7 +134,7 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
-      [Fact, Job( 100 )]
+      [Fact, Job( 104 )]
       public void QuitFromThePauseMenuAsksTheApplicationToQuit() => game.Run( () => {
          OpenPauseMenu();
          game.Click( "mm_floatingButton_main#8" );

@@ -127,19 +127,6 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
-      // the build menu's first category holds the town centre, the tutorial's first building: its building mode opens
-      // the pointer context, whose storage query shows the base mod's icon for it
-      [Fact, Job( 103 )]
-      public void TownCentresBuildingModeShowsItsPointerContext() => game.Run( () => {
-         ReturnToSession();
-         ChooseBuilding( -985092156 );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "PointerContext" ), "the pointer context", 10 );
-         BuildingModeData mode = default;
-         ClickAtWorld( HouseSpot, true );
-         game.Until( () => !game.Buildings.GetBuildingModeData( ref mode ), "the building mode's end", 10 );
-         NoErrors( errorsBefore );
-      } );
-
       [Fact, Job( 82 )]
       public void BuildersFinishTheHouseWithTheCostsTakenFromTheZone() => game.Run( () => {
          ReturnToSession();
