@@ -2,6 +2,7 @@
 // position relative to its parent's rectangle), RectTransformUtility (screen/rectangle conversions),
 // RectOffset (layout padding) and TextAnchor (the nine alignments of layouts).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine {
    public enum TextAnchor {
@@ -34,7 +35,8 @@ namespace UnityEngine {
 
    // The rectangle follows Unity's rules: its size is the parent's size times (anchorMax - anchorMin) plus
    // sizeDelta; the pivot sits at anchoredPosition from the anchor reference point in the parent's rectangle.
-   // localPosition stays the one truth of the position (anchoredPosition is read from and written to it).
+   // localPosition stays the one truth of the position (anchoredPosition is read from and written to it); a change of
+   // the rectangle keeps its children's anchored positions, as in Unity.
    public sealed class RectTransform : Transform {
       public enum Axis { Horizontal = 0, Vertical = 1 }
 
@@ -47,22 +49,22 @@ namespace UnityEngine {
 
       public Vector2 anchorMin {
          get => m_AnchorMin;
-         set { Vector2 ap = anchoredPosition; m_AnchorMin = value; anchoredPosition = ap; }
+         set { Vector2 ap = anchoredPosition; Resize( () => m_AnchorMin = value ); anchoredPosition = ap; }
       }
 
       public Vector2 anchorMax {
          get => m_AnchorMax;
-         set { Vector2 ap = anchoredPosition; m_AnchorMax = value; anchoredPosition = ap; }
+         set { Vector2 ap = anchoredPosition; Resize( () => m_AnchorMax = value ); anchoredPosition = ap; }
       }
 
       public Vector2 pivot {
          get => m_Pivot;
-         set { Vector2 ap = anchoredPosition; m_Pivot = value; anchoredPosition = ap; }
+         set { Vector2 ap = anchoredPosition; Resize( () => m_Pivot = value ); anchoredPosition = ap; }
       }
 
       public Vector2 sizeDelta {
          get => m_SizeDelta;
-         set { Vector2 ap = anchoredPosition; m_SizeDelta = value; anchoredPosition = ap; }
+         set { Vector2 ap = anchoredPosition; Resize( () => m_SizeDelta = value ); anchoredPosition = ap; }
       }
 
       public Vector2 anchoredPosition {
@@ -109,7 +111,7 @@ namespace UnityEngine {
          Vector2 ap = anchoredPosition;
          Vector2 delta = m_SizeDelta;
          delta[i] = size - ParentRect().size[i] * ( m_AnchorMax[i] - m_AnchorMin[i] );
-         m_SizeDelta = delta;
+         Resize( () => m_SizeDelta = delta );
          anchoredPosition = ap;
       }
 
@@ -133,6 +135,27 @@ namespace UnityEngine {
          }
          GetLocalCorners( fourCornersArray );
          for( int i = 0; i < 4; i++ ) fourCornersArray[i] = TransformPoint( fourCornersArray[i] );
+      }
+
+      // as in Unity, a change of this rectangle's size keeps the children's anchored positions (a child anchored to an
+      // edge moves with it), and those of the children's children whose size follows (stretched)
+      void Resize( Action change ){
+         if( childCount == 0 ){
+            change();
+            return;
+         }
+         List<(RectTransform child, Vector2 anchoredPosition)> kept = new List<(RectTransform, Vector2)>();
+         Keep( this, kept );
+         change();
+         foreach( (RectTransform child, Vector2 anchoredPosition) in kept ) child.anchoredPosition = anchoredPosition;
+      }
+
+      static void Keep( RectTransform rect, List<(RectTransform, Vector2)> kept ){
+         foreach( Transform t in rect ){
+            if( !( t is RectTransform child ) ) continue;
+            kept.Add( ( child, child.anchoredPosition ) );
+            if( child.m_AnchorMin != child.m_AnchorMax ) Keep( child, kept );
+         }
       }
 
       Vector2 Size() => Vector2.Scale( ParentRect().size, m_AnchorMax - m_AnchorMin ) + m_SizeDelta;
