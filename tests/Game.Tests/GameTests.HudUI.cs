@@ -155,5 +155,24 @@ namespace Game.Tests {
          game.GameplayCamera.SetCameraDollyPosition( before );
          NoErrors( errorsBefore );
       } );
+
+      // the statistics view's producers tab and the hub's close button, clicked where they show (they lay with the view's
+      // other parts on one rectangle at the screen's centre, under its lists)
+      [Fact, Job( 85 )]
+      public void StatisticsTabAndHubCloseTakeClicksWhereTheyShow() => game.Run( () => {
+         ReturnToHUD();
+         UIView_Statistics statistics = OpenFromHUD<UIView_Statistics>( "StatisticsButton", "Statistics" );
+         game.Frames( 30 );
+         void ClickOn( Transform t ){
+            RectTransform rect = (RectTransform)t;
+            ClickAtScreen( RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, rect.TransformPoint( rect.rect.center ) ), false );
+         }
+         ClickOn( statistics.transform.Find( "Main/Tabs/ProducersTab" ) );
+         game.Until( () => statistics.transform.Find( "Main/Buildings" ).gameObject.activeSelf, "the producers' list", 10 );
+         ClickOn( Open<UIView_Hub>().transform.Find( "HubCloseButton" ) );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "Hub" ) && !game.UI.IsViewOpen( CanvasType.Ingame, "Statistics" ), "the hub to close", 10 );
+         ReturnToHUD();
+         NoErrors( errorsBefore );
+      } );
    }
 }
