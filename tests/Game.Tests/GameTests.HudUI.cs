@@ -83,7 +83,7 @@ namespace Game.Tests {
          }, "the build menu's buildings", 10 );
          game.Frames( 20 );
          RectTransform building = Object.FindObjectsOfType<RectTransform>().First( t => t.name == "toggle_buildMenu(Clone)" && t.gameObject.activeInHierarchy );
-         Vector2 point = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, building.TransformPoint( building.rect.center ) );
+         Vector2 point = ShownAt( building );
          Assert.True( InputPointer.PointAt( (int)point.x + "," + (int)point.y, out string problem ), problem );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Tooltip, "tooltip" ), "the building's tooltip", 10 );
          game.Frames( 120 );
@@ -113,8 +113,7 @@ namespace Game.Tests {
             return categories != null && categories.Length > 1;
          }, "the build menu's categories", 10 );
          foreach( UIToggle category in new[]{ categories[1], categories[0] } ){
-            RectTransform rect = (RectTransform)category.transform;
-            ClickAtScreen( RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, rect.TransformPoint( rect.rect.center ) ), false );
+            ClickAtScreen( ShownAt( category.transform ), false );
             Assert.True( category.IsOn );
          }
          game.Click( "toggle_buildMenu(Clone)#1" );
@@ -130,8 +129,8 @@ namespace Game.Tests {
       [Fact, Job( 85 )]
       public void PauseMenuButtonTakesAClickWhereItShows() => game.Run( () => {
          ReturnToHUD();
-         RectTransform button = (RectTransform)Object.FindObjectsOfType<UIView_GlobalInfo>().Single( v => v.gameObject.activeInHierarchy ).transform.Find( "PauseMenuButton" );
-         ClickAtScreen( RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, button.TransformPoint( button.rect.center ) ), false );
+         Transform button = Object.FindObjectsOfType<UIView_GlobalInfo>().Single( v => v.gameObject.activeInHierarchy ).transform.Find( "PauseMenuButton" );
+         ClickAtScreen( ShownAt( button ), false );
          game.UntilGamestate<Gamestate.PauseMenuGS>( 10 );
          ReturnToSession();
          NoErrors( errorsBefore );
@@ -149,8 +148,8 @@ namespace Game.Tests {
             return game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" );
          }, "the town centre's inspector", 10 );
          game.Frames( 30 );
-         RectTransform close = (RectTransform)Object.FindObjectsOfType<UIHeaderInspectorZone>().Single( h => h.gameObject.activeInHierarchy ).transform.Find( "Close" );
-         ClickAtScreen( RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, close.TransformPoint( close.rect.center ) ), false );
+         Transform close = Object.FindObjectsOfType<UIHeaderInspectorZone>().Single( h => h.gameObject.activeInHierarchy ).transform.Find( "Close" );
+         ClickAtScreen( ShownAt( close ), false );
          game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ), "the inspector to close", 10 );
          game.GameplayCamera.SetCameraDollyPosition( before );
          NoErrors( errorsBefore );
@@ -163,13 +162,9 @@ namespace Game.Tests {
          ReturnToHUD();
          UIView_Statistics statistics = OpenFromHUD<UIView_Statistics>( "StatisticsButton", "Statistics" );
          game.Frames( 30 );
-         void ClickOn( Transform t ){
-            RectTransform rect = (RectTransform)t;
-            ClickAtScreen( RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, rect.TransformPoint( rect.rect.center ) ), false );
-         }
-         ClickOn( statistics.transform.Find( "Main/Tabs/ProducersTab" ) );
+         ClickAtScreen( ShownAt( statistics.transform.Find( "Main/Tabs/ProducersTab" ) ), false );
          game.Until( () => statistics.transform.Find( "Main/Buildings" ).gameObject.activeSelf, "the producers' list", 10 );
-         ClickOn( Open<UIView_Hub>().transform.Find( "HubCloseButton" ) );
+         ClickAtScreen( ShownAt( Open<UIView_Hub>().transform.Find( "HubCloseButton" ) ), false );
          game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "Hub" ) && !game.UI.IsViewOpen( CanvasType.Ingame, "Statistics" ), "the hub to close", 10 );
          ReturnToHUD();
          NoErrors( errorsBefore );

@@ -121,6 +121,12 @@ namespace Game.Tests {
 
       // a click at the screen point, after the pointer rests there a moment, as a player's does (two frames were too
       // short for the building mode now and then: in full runs job 84's lodge was not placed, the mode left on)
+      // where a UI element shows on the screen: its rectangle's centre, as the UI camera draws it
+      static Vector2 ShownAt( Transform element ){
+         RectTransform rect = (RectTransform)element;
+         return RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, rect.TransformPoint( rect.rect.center ) );
+      }
+
       void ClickAtScreen( Vector2 screen, bool right ){
          string point = (int)screen.x + "," + (int)screen.y;
          Assert.True( InputPointer.PointAt( point, out string problem ), problem );
