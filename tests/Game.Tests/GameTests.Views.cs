@@ -159,6 +159,21 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      // the base mod's opening chain, solved once zone 0 is occupied, goes on in that zone, where its next goal counts the
+      // zone's houses (none yet); in the intermediate area that goal was met at once and its reward was lost
+      [Fact, Job( 78 )]
+      public void OpeningEventChainGoesOnInTheOccupiedZone() => game.Run( () => {
+         int zone = Assert.Single( game.Zones.GetAllPlayerZones().Value );
+         int opening = game.Assets.GetSettings().eventContainerSettings.sessionStartEvents[0];
+         bool Opening( Service.EventService.Events.GeneralEvent e ) => e.parentChain.eventChainData.id == opening;
+         game.Until( () => game.Events.GetActiveZoneEvents( zone ).Value.Any( Opening ), "the opening chain in the zone", 60 );
+         Assert.DoesNotContain( game.Events.GetActiveIntermediateEvents().Value, Opening );
+         Service.EventService.Events.ZoneEvent next = game.Events.GetActiveZoneEvents( zone ).Value.First( Opening );
+         game.Frames( 300 );
+         Assert.Contains( next, game.Events.GetActiveZoneEvents( zone ).Value );
+         Assert.False( game.Events.IsGoalFulfilled( Assert.Single( next.currentEvent.goals ) ) );
+      } );
+
       [Fact, Job( 71 )]
       public void POIOverviewShowsTheSectorsProgressWithTheLargeMap() => game.Run( () => {
          ReturnToHUD();
