@@ -140,6 +140,8 @@ namespace Game.Tests {
          game.Until( () => zone.GetWorkersComponent( timer ).currentWorkerAmount == 2, "the builders", 30 );
          game.Until( () => !zone.HasBuildingConstructionComponent( house ), "the house built", 60 );
          Assert.True( zone.HasTagAll( house, EntityTagBits.CONSTRUCTED ) );
+         // counted as a constructed building of its type (the events' building goals, the zone queries)
+         Assert.Equal( 1, game.ZoneQueries.GetConstructedBuildingAmount( 0, zone.GetEntityDefinitionComponent( house ).entityDefinitionID ) );
          NoErrors( errorsBefore );
       } );
 

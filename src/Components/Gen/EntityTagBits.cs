@@ -19,8 +19,8 @@ namespace Components
     /// game's numbers, 16 are shared by every kind, and the tags named on buildings need about 90
     /// more. Tags marked * are set by no code (only tested or cleared), and share bits 20 to 26
     /// with each other; every tag some code sets has a bit of its own on its kind. The entity
-    /// definitions set some of them (bits 20 and 23 to 26: STORAGE, USE_INVENTORY, HARVESTER on
-    /// buildings), so a tag that is only tested sits on bit 21 or 22, which no definition sets.
+    /// definitions set some of them (bits 20 and 23 to 26: STORAGE, USE_INVENTORY, HARVESTER,
+    /// STRUCTURE on buildings), so a tag that is only tested sits on bit 21 or 22, which no definition sets.
     /// </para>
     /// <code>
     ///    4: CHANGED
@@ -41,11 +41,11 @@ namespace Components
     ///   19: TEMPORARY
     ///   20: DONT_CREATE_GAMEOBJECTS*, STARTUP_ANIMATED*, HEBBUSH(BV)*, VEGETATION_FLAG(BV)*, HOUSE(B)*, PRODUCTION_LIMITED_DONE(B)*, SAVEGAME_PLACEHOLDER(B)*, VANISH(B)*
     ///   21: SELECTABLE_OBJECT*, USE_ZONE_COLOR*, UNCLAIMABLE(BTV)*, INTERACTIVE(BV)*, ABANDONED(B)*, CREATOR_BUILDING(B)*, MAIN_NAV_GRAPH_CHECK(B)*, PRODUCTION_QUEUE_REFILLING(B)*, SAWMILL(B)*, WORKING_CHANGED(B)*
-    ///   22: IN_RUNNING_TIMELAPSE*, SPAWN_POOLED_INSTANTLY*, BERRY_BUSH(BV)*, BUILDING_STATE(B)*, DEPRECATED_BUILDING(B)*, MANUAL_PRODUCTION(B)*, PRODUCTION_SPEED_BUFF(B)*, SPAWN_BLOCKED(B)*, SPAWN_ENTITY(B)*, WORKING_ON_CURRENT_PRODUCTION(B)*
+    ///   22: IN_RUNNING_TIMELAPSE*, SPAWN_POOLED_INSTANTLY*, BERRY_BUSH(BV)*, BUILDING_STATE(B)*, CONSUMES(B)*, DEPRECATED_BUILDING(B)*, MANUAL_PRODUCTION(B)*, PRODUCING(B)*, PRODUCTION_SPEED_BUFF(B)*, RUBBLE(B)*, SPAWN_BLOCKED(B)*, SPAWN_ENTITY(B)*, WORKING_ON_CURRENT_PRODUCTION(B)*
     ///   23: SIMPLIFIED_INITIALIZATION*, BUSH(BV)*, COARSE_GRID_OUTLINE(B)*, ENTITY_REQUIREMENTS_DONE(B)*, NEW_PRODUCTION(B)*, START_BUILDING(B)*, WORLD_OCCUPATION(B)*
     ///   24: COLONIST_ACCESSIBLE(BV)*, NUT_BUSH(BV)*, CONNECTED_TO_TOWN_CENTER(B)*, FALLBACK_BUILDING_TYPE(B)*, OPERATIONAL_DRAW_PAUSED(B)*, REQUEST_LOGISTIC_TRANSIT(B)*, STORAGE(B)*
     ///   25: ENTITY_REQUIREMENTS(BV)*, SEEKING_PATH(BS)*, HARVESTER(B)*, OPERATIONAL_DRAW_WARNING(B)*, STORAGE_INIT_STEP2(B)*
-    ///   26: GRAPHICS_SET_PREFAB*, HAS_ITERATIONS(BV)*, STRUCTURE(BV)*, CONSUMES(B)*, PRODUCING(B)*, RUBBLE(B)*, USE_INVENTORY(B)*
+    ///   26: GRAPHICS_SET_PREFAB*, HAS_ITERATIONS(BV)*, STRUCTURE(BV)*, USE_INVENTORY(B)*
     ///   27: HAS_PRODUCTION(B)
     ///   28: ADULT(S), CONSTRUCTION_STARTED(B), EXPEDITION_ASSET(P), EXPLORER(U), PLANT(V)
     ///   29: CONSTRUCTED(B), TREE(V)
@@ -539,7 +539,7 @@ namespace Components
         /// The building consumes resources. Used on zone buildings and their construction/upgrade
         /// timers. No code sets it; it shares its bit with other such tags (see the layout above).
         /// </summary>
-        public const ulong CONSUMES = 1ul << 26;
+        public const ulong CONSUMES = 1ul << 22;
 
         /// <summary>
         /// Graphics were set from a prefab. Means the same on every entity. No code sets it; it
@@ -559,18 +559,19 @@ namespace Components
         /// construction/upgrade timers. No code sets it; it shares its bit with other such tags
         /// (see the layout above).
         /// </summary>
-        public const ulong PRODUCING = 1ul << 26;
+        public const ulong PRODUCING = 1ul << 22;
 
         /// <summary>
         /// Rubble. Used on zone buildings and their construction/upgrade timers. No code sets it;
         /// it shares its bit with other such tags (see the layout above).
         /// </summary>
-        public const ulong RUBBLE = 1ul << 26;
+        public const ulong RUBBLE = 1ul << 22;
 
         /// <summary>
         /// A structure. Used on zone buildings and their construction/upgrade timers,
-        /// vegetation-world entities. No code sets it; it shares its bit with other such tags (see
-        /// the layout above).
+        /// vegetation-world entities. No code sets it: the building definitions carry it (the zone
+        /// queries and the building amount count only structures); it shares its bit with other
+        /// such tags (see the layout above).
         /// </summary>
         public const ulong STRUCTURE = 1ul << 26;
 
