@@ -27,17 +27,19 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      // the Home key brings the camera to the town centre (or to the selected vehicle), then a left click at the screen's centre
+      void HomeAndClick(){
+         game.Key( Key.Home );
+         game.Frames( 30 );
+         ClickAtScreen( new Vector2( 960f, 540f ), false );
+      }
+
       // the Home key brings the town centre under the screen's centre, where a left click selects it (a storage building:
       // its inspector opens)
       [Fact, Job( 85 )]
       public void CentreClickSelectsTheTownCentreThere() => game.Run( () => {
          ReturnToHUD();
          Vector3 before = game.GameplayCamera.GetCurrentCameraDollyPosition();
-         void HomeAndClick(){
-            game.Key( Key.Home );
-            game.Frames( 30 );
-            ClickAtScreen( new Vector2( 960f, 540f ), false );
-         }
          // (while the vehicle is selected, Home brings it, not the town centre, and the click drops its selection)
          HomeAndClick();
          HomeAndClick();
@@ -142,9 +144,7 @@ namespace Game.Tests {
          ReturnToHUD();
          Vector3 before = game.GameplayCamera.GetCurrentCameraDollyPosition();
          game.Until( () => {
-            game.Key( Key.Home );
-            game.Frames( 30 );
-            ClickAtScreen( new Vector2( 960f, 540f ), false );
+            HomeAndClick();
             return game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" );
          }, "the town centre's inspector", 10 );
          game.Frames( 30 );

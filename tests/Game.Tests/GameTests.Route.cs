@@ -93,11 +93,7 @@ namespace Game.Tests {
             game.Frames( 30 );
             UntilStill( At, "the vehicle to stop", 600 );
          }
-         game.Until( () => game.IngameUI.CanZoneOccupationBeStarted( out _ ), "the settle action", 600 );
-         game.Frames( 2 );
-         game.Click( "button" );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "OccupyZone" ), "the occupation", 10 );
-         game.Frames( 90 );
+         StartSettling( 600 );
          ClickAtWorld( new Vector3( 324f, 0f, 1060f ), false );
          game.Until( () => game.Zones.GetZoneMetaData( 6 ).IsAlive(), "zone 6 to come alive", 30 );
          ReturnToHUD();

@@ -61,6 +61,16 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      // the selected vehicle's settle action, once the game offers it (waited for up to the given seconds), opens the
+      // occupation, whose landing stage stands 90 frames later
+      void StartSettling( float seconds ){
+         game.Until( () => game.IngameUI.CanZoneOccupationBeStarted( out _ ), "the settle action", seconds );
+         game.Frames( 2 );
+         game.Click( "button" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "OccupyZone" ), "the occupation", 10 );
+         game.Frames( 90 );
+      }
+
       [Fact, Job( 77 )]
       public void ZoneIsOccupiedFromTheStartingVehicle() => game.Run( () => {
          ReturnToSession();
@@ -75,11 +85,7 @@ namespace Game.Tests {
          int vehicle = Bus();
          game.Until( () => Vector2.Distance( XZ( game.Entities.GetInterWorld().GetTransformComponent( vehicle )._position ), XZ( edge ) ) < 4f, "the vehicle at the zone's edge", 30 );
          // the inspector's settle action: the landing stage is built where the preview stood, then the town centre is placed
-         game.Until( () => game.IngameUI.CanZoneOccupationBeStarted( out _ ), "the settle action", 10 );
-         game.Frames( 2 );
-         game.Click( "button" );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "OccupyZone" ), "the occupation", 10 );
-         game.Frames( 90 );
+         StartSettling( 10 );
          Assert.Equal( 1, game.ZoneQueries.GetConstructedBuildingAmount( 0, ModIndexAccess.building_landingStage ) );
          ClickAtWorld( new Vector3( -420f, 0f, 272f ), false );
          game.Until( () => game.Zones.GetZoneMetaData( 0 ).IsAlive(), "the zone to come alive", 30 );

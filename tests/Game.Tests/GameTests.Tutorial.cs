@@ -25,10 +25,7 @@ namespace Game.Tests {
          game.Click( "VehicleMenu" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Vehicles" ), "the vehicle menu", 10 );
          game.Click( "toggle_vehicleMenu(Clone)" );
-         game.Until( () => game.IngameUI.CanZoneOccupationBeStarted( out _ ), "the settle action", 10 );
-         game.Click( "button" );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "OccupyZone" ), "the occupation", 10 );
-         game.Frames( 90 );
+         StartSettling( 10 );
          ClickAtScreen( new Vector2( 960, 540 ), false );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Tutorial, "INFO" ), "the build menu's help text", 30 );
          game.Click( "TutorialClose" );
