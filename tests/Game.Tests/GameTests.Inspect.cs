@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UserInterface;
 using Xunit;
@@ -13,6 +14,27 @@ namespace Game.Tests {
          UIProductionProgressOutput production = Object.FindObjectOfType<UIProductionProgressOutput>();
          Assert.NotNull( production );
          Assert.Equal( Wood, production.OutputResourceID );
+         CloseInspector();
+         LeaveAtDefaultSpeed();
+         NoErrors( errorsBefore );
+      } );
+
+      // two production inspectors opened one after the other, two water points' (converters, finished and taken back
+      // here): each shows its recipe's output, four water, although the production output that the first inspector
+      // returned to the pool is handed out again (issue 48, item 2)
+      [Fact, Job( 89 )]
+      public void ProductionInspectorsOpenedOneAfterTheOtherEachShowTheirOutput() => game.Run( () => {
+         ReturnToFedSession();
+         int amount = Amount( WaterPoint );
+         Vector3[] spots = { Ground( -380f, 295f ), Ground( -380f, 320f ) };
+         foreach( Vector3 spot in spots ) Finished( WaterPoint, spot.x, spot.z );
+         foreach( Vector3 spot in spots ){
+            Inspect( spot );
+            Assert.Equal( "4", Shown( Object.FindObjectsOfType<UIResourceOutput>().Single( r => r.name == "Output" ), "Label" ) );
+            CloseInspector();
+         }
+         foreach( Vector3 spot in spots ) RemoveWithTheInspector( spot );
+         game.Until( () => Amount( WaterPoint ) == amount, "the water points demolished", 60 );
          CloseInspector();
          LeaveAtDefaultSpeed();
          NoErrors( errorsBefore );
