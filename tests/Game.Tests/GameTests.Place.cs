@@ -191,5 +191,20 @@ namespace Game.Tests {
          game.Until( () => zone.GetWorkersComponent( site ).currentWorkerAmount > 0, "the workers", 60 );
          NoErrors( errorsBefore );
       } );
+
+      [Fact, Job( 80 )]
+      public void EscapeEndsTheBuildingMode() => game.Run( () => {
+         ReturnToSession();
+         int house = ChooseHouse();
+         int before = Amount( house );
+         // one Escape ends the mode, as a right click does; the next world click places nothing
+         game.Key( UnityEngine.InputSystem.Key.Escape );
+         BuildingModeData mode = default;
+         game.Until( () => !game.Buildings.GetBuildingModeData( ref mode ), "the building mode's end", 1 );
+         ClickAtWorld( new Vector3( -402f, 0f, 290f ), false );
+         game.Frames( 10 );
+         Assert.Equal( before, Amount( house ) );
+         NoErrors( errorsBefore );
+      } );
    }
 }
