@@ -169,5 +169,23 @@ namespace Game.Tests {
          ReturnToHUD();
          NoErrors( errorsBefore );
       } );
+
+      // the selected bus's marker (worldUnitMarker) goes when a click beside the bus drops the selection: its hide ends
+      // and gives it back to its pool
+      [Fact, Job( 85 )]
+      public void SelectionMarkerGoesWhenTheBusIsDeselected() => game.Run( () => {
+         ReturnToHUD();
+         Vector3 before = game.GameplayCamera.GetCurrentCameraDollyPosition();
+         bool Marked() => Object.FindObjectsOfType<WorldUI>().Any( w => w.name == "worldUnitMarker" && w.gameObject.activeInHierarchy );
+         OpenVehicleInspector();
+         game.Until( Marked, "the bus's selection marker", 10 );
+         // Home brings the selected bus under the screen's centre; a click on the ground beside it drops the selection
+         game.Key( Key.Home );
+         game.Frames( 30 );
+         ClickAtWorld( game.Entities.GetInterWorld().GetTransformComponent( Bus() )._position + new Vector3( -15f, 0f, 0f ), false );
+         game.Until( () => !Marked(), "the selection marker to go", 10 );
+         game.GameplayCamera.SetCameraDollyPosition( before );
+         NoErrors( errorsBefore );
+      } );
    }
 }
