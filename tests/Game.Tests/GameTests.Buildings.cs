@@ -1,10 +1,14 @@
 using System.Linq;
+using Assets;
+using Components;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using UserInterface;
 using Xunit;
 
 namespace Game.Tests {
-   // Building jobs found wanting by use (issue 39): the open inspector switched between buildings, a house's inhabitants.
+   // Building jobs found wanting by use (issues 39, 48): the open inspector switched between buildings, a house's inhabitants,
+   // the inspectors of the gathering hut and the depots.
    public partial class GameTests {
       // the open inspector, clicked over from job 84's wood cutter to job 82's house and back, shows the wood cutter's
       // production rows again: the production output handed out again from the pool keeps what its Initialize set up
@@ -41,6 +45,39 @@ namespace Game.Tests {
          Assert.InRange( inhabitants.childSettlerCount, 0, settlers.distributedChildren );
          Assert.InRange( settlers.distributedAdults, 0, Stock( Data.ModIndexAccess.res_adult ) );
          CloseInspector();
+         NoErrors( errorsBefore );
+      } );
+
+      const int Gathering = 1113809751;
+      // east of job 84's wood cutter, clear of the other jobs' buildings
+      static readonly Vector3 HutSpot = new Vector3( -360f, 0f, 280f );
+
+      // the gathering hut, placed from the build menu and built, and the landing stage (a depot): their inspectors show
+      // the rows with the icons of their own query types (the bushes the hut needs, the workplaces whose goods the stage
+      // stores), and nothing throws (the UI data listed the value of QueryType's alias Tree twice, so that from
+      // Vegetation_Aggressive on each type found the entry before its own, whose icon the base mod lacked)
+      [Fact, Job( 92 )]
+      public void GatheringHutsAndLandingStagesInspectorsShowTheirRows() => game.Run( () => {
+         ReturnToFedSession();
+         Vector3 before = game.GameplayCamera.GetCurrentCameraDollyPosition();
+         // the Home key brings the town centre into view, the hut's spot and the landing stage beside it
+         game.Key( Key.Home );
+         game.Frames( 30 );
+         int hut = ChooseBuilding( Gathering );
+         int amount = Amount( hut );
+         ClickAtWorld( HutSpot, false );
+         game.Until( () => Amount( hut ) == amount + 1, "the gathering hut placed", 10 );
+         int built = game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value[hut].Last();
+         game.Until( () => !Zone0.HasBuildingConstructionComponent( built ), "the gathering hut built", 120 );
+         Sprite Icon( QueryType type ) => game.Assets.GetSprite( EZ2EnumPool.EZ2EnumPoolUIData.GenerateBaseStringIdentifierForEnum( typeof( QueryType ), type ).ToID() );
+         Inspect( HutSpot );
+         Assert.Contains( Object.FindObjectsOfType<UIResourceOutput>(), r => r.name == "resourceOutput_required" && r.IconOutput.sprite == Icon( QueryType.Bush ) );
+         CloseInspector();
+         Inspect( Ground( -492f, 328f ) );
+         Assert.Contains( Object.FindObjectsOfType<UIValueOutput>(), v => v.IconOutput.sprite == Icon( QueryType.QTSlow ) );
+         CloseInspector();
+         game.GameplayCamera.SetCameraDollyPosition( before );
+         LeaveAtDefaultSpeed();
          NoErrors( errorsBefore );
       } );
    }

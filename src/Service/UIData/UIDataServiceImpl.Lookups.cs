@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Assets;
 
 namespace Service.UIData
@@ -16,7 +17,16 @@ namespace Service.UIData
                 return GetUIDataForEnum<T>(Convert.ToUInt32(enumValue));
             }
 
-            return GetUIDataForEnum<T>(Array.IndexOf(Enum.GetValues(typeof(T)), enumValue));
+            return GetUIDataForEnum<T>(Array.IndexOf(DistinctEnumValues(typeof(T)), enumValue));
+        }
+
+        /// <summary>
+        /// The enum's values in Enum.GetValues order, each once: an alias (QueryType.Tree) shares
+        /// its value with another member, and Enum.GetValues lists that value once for each name.
+        /// </summary>
+        private static object[] DistinctEnumValues(Type enumType)
+        {
+            return Enum.GetValues(enumType).Cast<object>().Distinct().ToArray();
         }
 
         /// <summary>

@@ -54,9 +54,9 @@ namespace Service.UIData
 
         public EnumUIData GetUIDataForEnum<T>(int intEnumIndex)
         {
-            // The list index is the position of the value in Enum.GetValues order. It matches the
-            // enum value only while values run from 0 without gaps. Unknown types or indices
-            // throw.
+            // The list index is the position of the value in Enum.GetValues order, an alias left
+            // out (DistinctEnumValues). It matches the enum value only while values run from 0
+            // without gaps. Unknown types or indices throw.
             return uiDataLUT[typeof(T)][intEnumIndex];
         }
 
@@ -340,7 +340,7 @@ namespace Service.UIData
 
             List<EnumUIData> uiData = new();
 
-            var _enumValues = Enum.GetValues(typeof(T));
+            var _enumValues = DistinctEnumValues(typeof(T));
             for (int i = 0, count = _enumValues.Length; i < count; i++)
             {
                 // Icon and localisation hashes are derived from this base identifier, so renaming
