@@ -20,17 +20,11 @@ namespace Game.Tests {
          ClickAtScreen( ShownAt( row.GetComponentsInChildren<Transform>().First( t => t.name == button ) ), false );
       }
 
-      void ToggleProfessionsMenu( bool open ){
-         game.Click( "ProfessionsMenu" );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Professions" ) == open, "the professions menu", 10 );
-         game.Frames( 10 );
-      }
-
       // with the clay pit and the brick kiln researched and tools for the pit in stock, a brick kiln is placed by the town
       // centre, and the zone panel's clay slot button brings the camera to one of zone 0's clay slots, where the clay pit
       // chosen in the build menu is placed; once the builders have finished both, the professions menu's Max staffs the
       // pit, whose clay goes into the zone, and the kiln, which makes bricks of it. The jobs after this one find the camera
-      // where it was and the workers free again (the menu's Clear)
+      // where it was, the workers free again (the menu's Clear) and the build menu open
       [Fact, Job( 87 )]
       public void ClayPitPlacedOnTheClaySlotDeliversClayThatABrickKilnMakesBricksOf() => game.Run( () => {
          ReturnToFedSession();
@@ -67,7 +61,9 @@ namespace Game.Tests {
          game.GameplayCamera.SetCameraDollyPosition( camera );
          game.Until( () => !Zone0.HasBuildingConstructionComponent( pit ) && !Zone0.HasBuildingConstructionComponent( kiln ), "the clay pit and the kiln built", 240 );
          // Max gives the pit its workers, then its clay, then the kiln its workers, who take the clay (and a wood) for bricks
-         ToggleProfessionsMenu( true );
+         game.Click( "ProfessionsMenu" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Professions" ), "the professions menu", 10 );
+         game.Frames( 10 );
          ClickProfession( ClayDigger, "Max" );
          game.Until( () => Zone0.GetWorkersComponent( pit ).currentWorkerAmount > 0, "the clay pit's workers", 60 );
          int clay = Stock( Clay );
@@ -78,7 +74,7 @@ namespace Game.Tests {
          ClickProfession( BrickMaker, "Clear" );
          ClickProfession( ClayDigger, "Clear" );
          game.Until( () => Zone0.GetWorkersComponent( pit ).currentWorkerAmount == 0 && Zone0.GetWorkersComponent( kiln ).currentWorkerAmount == 0, "the workers free again", 60 );
-         ToggleProfessionsMenu( false );
+         CloseProfessionsMenu();
          LeaveAtDefaultSpeed();
          NoErrors( errorsBefore );
       } );
