@@ -101,9 +101,12 @@ namespace Systems
                 }
             }
 
-            // The backup is recreated on every call, so it holds whatever detail sat under the
-            // building in the last frame.
-            changeGroundTypeComp.backupData = new byte[width * height];
+            // The backup is taken once, when the building's ground is first written: its cells then keep the
+            // backed up flag until RecoverDetailMeshIDs writes the backup back, so it holds what lay there before.
+            CellPosition centreCell = gridService.WorldToCell(transform._position);
+            bool backedUp = gridService.HasCellFlagsAll(centreCell.x, centreCell.y, (uint)OutpostCellFlags.DetailMeshIDCopied);
+            if (!backedUp)
+                changeGroundTypeComp.backupData = new byte[width * height];
 
             var buildingCount = 0;
             var transformMatrix = Matrix4x4.TRS(transform._position, transform._rotation, Vector3.one);
@@ -117,7 +120,8 @@ namespace Systems
                     var squarePosition = new Vector2(point.x, point.z);
 
                     var id = this.terrainService.GetDetailMeshIDAtPosition(squarePosition);
-                    changeGroundTypeComp.backupData[buildingCount] = id;
+                    if (!backedUp)
+                        changeGroundTypeComp.backupData[buildingCount] = id;
 
                     // The stored IDs must hold at least width*height entries, or this index runs
                     // out of range.

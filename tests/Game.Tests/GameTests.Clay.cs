@@ -30,7 +30,7 @@ namespace Game.Tests {
       // centre, and the zone panel's clay slot button brings the camera to one of zone 0's clay slots, where the clay pit
       // chosen in the build menu is placed; once the builders have finished both, the professions menu's Max staffs the
       // pit, whose clay goes into the zone, and the kiln, which makes bricks of it. The jobs after this one find the camera
-      // where it was and the workers free again (the menu's Clear)
+      // where it was, the workers free again (the menu's Clear) and the build menu open
       [Fact, Job( 87 )]
       public void ClayPitPlacedOnTheClaySlotDeliversClayThatABrickKilnMakesBricksOf() => game.Run( () => {
          ReturnToFedSession();
@@ -78,7 +78,7 @@ namespace Game.Tests {
          ClickProfession( BrickMaker, "Clear" );
          ClickProfession( ClayDigger, "Clear" );
          game.Until( () => Zone0.GetWorkersComponent( pit ).currentWorkerAmount == 0 && Zone0.GetWorkersComponent( kiln ).currentWorkerAmount == 0, "the workers free again", 60 );
-         ToggleProfessionsMenu( false );
+         CloseProfessionsMenu();
          LeaveAtDefaultSpeed();
          NoErrors( errorsBefore );
       } );

@@ -183,6 +183,35 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      // the society house that job 91 upgraded, demolished from its inspector: a house is placed from the build menu where it
+      // stood, and again where that one's construction was cancelled. The ground plane system backs up the ground once, when
+      // a building is placed, and the demolition or the cancellation writes it back (the backup taken anew each frame held
+      // the building's own ground, so the placement there was refused as wrong ground)
+      [Fact, Job( 92 )]
+      public void HouseIsPlacedAgainWhereADemolishedHouseAndACancelledConstructionStood() => game.Run( () => {
+         ReturnToFedSession();
+         int society = Amount( SocietyHouse );
+         RemoveWithTheInspector( Ground( -440f, 300f ) );
+         CloseInspector();
+         game.Until( () => Amount( SocietyHouse ) == society - 1, "the demolition", 60 );
+         int house = ChooseHouse();
+         foreach( Data.ResourceAmount c in ( (BuildingCostsComponent)game.Assets.GetEntityDefinition( house ).Components.First( c => c is BuildingCostsComponent ) ).buildingCosts ){
+            game.Inventory.AddResourceAmount( 0, c.ResourceID, System.Math.Max( 0, c.Amount - Stock( c.ResourceID ) ) );
+         }
+         int houses = Amount( house );
+         foreach( string where in new[]{ "where the society house stood", "where the construction stood" } ){
+            if( where != "where the society house stood" ) ChooseHouse();
+            ClickAtWorld( Ground( -440f, 300f ), false );
+            game.Until( () => Amount( house ) == houses + 1, "the house placed " + where, 10 );
+            RemoveWithTheInspector( Zone0.GetTransformComponent( Constructions( Zone0 ).Single() )._position );
+            CloseInspector();
+            game.Until( () => Amount( house ) == houses, "the construction cancelled", 60 );
+         }
+         LeaveAtDefaultSpeed();
+         // the entity manager's destruction callback logs its DataWatch-Problem for the demolished house (see above)
+         Assert.Empty( game.Errors.Skip( errorsBefore ).Where( e => !e.StartsWith( "DataWatch-Problem: " ) ) );
+      } );
+
       // nobody grows food in zone 0: its settlers starve and GameOverGS opens its dialog; the dialog's Continue
       // leaves the game over screen, whose pause menu button opens the pause menu without its save button, and its
       // load button loads the newest save back into a running session
