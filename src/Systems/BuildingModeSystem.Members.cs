@@ -124,7 +124,10 @@ namespace Systems
                 return;
             }
 
-            CreateBuilding(entityManagerService.GetZoneWorld(zoneID), definitionID, transformComponent, buildingModeData);
+            int building = CreateBuilding(entityManagerService.GetZoneWorld(zoneID), definitionID, transformComponent, buildingModeData);
+            // The building (a blueprint too) takes its slot until it is demolished or cancelled.
+            if (entityDefinition.HasComponent<ResourceSlotRequirementComponent>())
+                buildingService.OccupyEntity(buildingAreaQueryService.GetCurrentQueryData().resourceSlotQuery.ClosestResult.Value.entity, building);
 
             if (!keepPlacing)
             {

@@ -28,6 +28,11 @@ namespace Game.Tests {
          if( !game.UI.IsViewOpen( CanvasType.Ingame, "Professions" ) ) return;
          game.Click( "ProfessionsMenu" );
          game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "Professions" ), "the professions menu closed", 10 );
+         ReopenBuildMenu();
+      }
+
+      // the build menu, closed under another view with its toggle left on, opened with its toggle (off and on)
+      void ReopenBuildMenu(){
          if( !game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu" ) ){
             if( Object.FindObjectsOfType<UIToggle>().First( t => t.name == "BuildMenu" ).IsOn ){
                game.Click( "BuildMenu" );

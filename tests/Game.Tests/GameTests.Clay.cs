@@ -82,5 +82,53 @@ namespace Game.Tests {
          LeaveAtDefaultSpeed();
          NoErrors( errorsBefore );
       } );
+
+      // job 87's clay pit takes its clay slot: the zone panel's clay slot button (each click goes on to the next slot)
+      // selects the pit, whose inspector opens, and a second pit beside it, with the slot in reach, is refused with a
+      // fly-up; once the pit is demolished from its inspector the slot is free again and a pit is placed beside the old
+      // one, whose construction, cancelled from its inspector, frees the slot for the later jobs
+      [Fact, Job( 88 )]
+      public void ClayPitTakesItsSlotUntilItIsDemolished() => game.Run( () => {
+         ReturnToFedSession();
+         Vector3 camera = game.GameplayCamera.GetCurrentCameraDollyPosition();
+         game.Inventory.AddResourceAmount( 0, Tools, 2 );
+         game.Inventory.AddResourceAmount( 0, Wood, System.Math.Max( 0, 20 - Stock( Wood ) ) );
+         int pit = game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value[ClayPit].Single();
+         // in the grid cell two cells east of the pit's corner: clear of its ground, with the slot in reach
+         Vector3 beside = Zone0.GetTransformComponent( pit )._position + new Vector3( 10f, 0f, 2f );
+         // the pointer rests beside the pit while the building mode's slot query refreshes
+         void PlaceBeside(){
+            ReopenBuildMenu();
+            Assert.Equal( ClayPit, ChooseBuilding( Mining ) );
+            Vector3 seen = Camera.main.WorldToScreenPoint( Ground( beside.x, beside.z ) );
+            Assert.True( Player.InputPointer.PointAt( (int)seen.x + "," + (int)seen.y, out string problem ), problem );
+            game.Frames( 20 );
+            ClickAtWorld( beside, false );
+            game.Frames( 5 );
+         }
+         for( int i = 0; i < 2 && !game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ); i++ ){
+            game.Click( "button_valueOutput#1" );
+            game.Frames( 30 );
+         }
+         Assert.True( Zone0.HasTagAll( pit, MWAGlobal.TAG_SEL ) );
+         game.UI.CloseView( CanvasType.Ingame, "OverlayFlyUp" );
+         PlaceBeside();
+         Assert.True( game.UI.IsViewOpen( CanvasType.Ingame, "OverlayFlyUp" ) );
+         Assert.Equal( 1, Amount( ClayPit ) );
+         BuildingModeData mode = default;
+         for( int i = 0; i < 3 && game.Buildings.GetBuildingModeData( ref mode ); i++ ) game.Key( UnityEngine.InputSystem.Key.Escape );
+         RemoveWithTheInspector( Zone0.GetTransformComponent( pit )._position );
+         game.Until( () => Amount( ClayPit ) == 0, "the clay pit demolished", 240 );
+         CloseInspector();
+         PlaceBeside();
+         game.Until( () => Amount( ClayPit ) == 1, "the clay pit placed again", 10 );
+         RemoveWithTheInspector( beside );
+         game.Until( () => Amount( ClayPit ) == 0, "the construction cancelled", 60 );
+         Assert.Equal( 0, Zone0.Filter<EntityOccupiedByComponent>().End<NoFilterData>( 8 ).GetEntitiesCount() );
+         CloseInspector();
+         game.GameplayCamera.SetCameraDollyPosition( camera );
+         LeaveAtDefaultSpeed();
+         NoErrors( errorsBefore );
+      } );
    }
 }
