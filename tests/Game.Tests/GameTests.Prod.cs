@@ -142,7 +142,9 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
-      // the inspector's demolish button: the building goes, and its costs come back times the destroy factor
+      // the inspector's demolish button: the building goes, and its costs come back times the destroy factor. The inspector,
+      // left open, closes as the building goes; open at the deletion, its destruction callback's close unsubscribed the
+      // subscriptions the entity manager's destruction loop still walked, which logged DataWatch-Problem
       [Fact, Job( 92 )]
       public void EconomyHouseIsDemolishedFromItsInspectorWithHalfItsCostsBack() => game.Run( () => {
          ReturnToFedSession();
@@ -152,17 +154,16 @@ namespace Game.Tests {
          int wood = Stock( Wood );
          Inspect( Ground( -420f, 320f ) );
          game.Click( "RightButton" );
-         // the inspector is closed while the house comes down
-         CloseInspector();
+         // the inspector is left open while the house comes down
          game.Until( () => Amount( EconomyHouse ) == houses - 1, "the demolition", 60 );
          game.Frames( 2 );
+         Assert.False( game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ) );
          Assert.False( Zone0.IsEntityValid( house ) && Zone0.GetEntityDefinitionComponent( house ).entityDefinitionID == EconomyHouse );
          // 10 wood, destroy factor 0.5; the wood cutter of job 88 adds 2 a harvest meanwhile
          int back = Stock( Wood ) - wood;
          Assert.True( back >= 5 && ( back - 5 ) % 2 == 0, back + " wood back" );
-         // still open: the entity manager's destruction callback logs its DataWatch-Problem for the demolished house
          LeaveAtDefaultSpeed();
-         Assert.Empty( game.Errors.Skip( errorsBefore ).Where( e => !e.StartsWith( "DataWatch-Problem: " ) ) );
+         NoErrors( errorsBefore );
       } );
 
       // a wood cutter beside a wood cuts a tree down: the tree falls once its iterations are used up, and the cutter
@@ -208,8 +209,7 @@ namespace Game.Tests {
             game.Until( () => Amount( house ) == houses, "the construction cancelled", 60 );
          }
          LeaveAtDefaultSpeed();
-         // the entity manager's destruction callback logs its DataWatch-Problem for the demolished house (see above)
-         Assert.Empty( game.Errors.Skip( errorsBefore ).Where( e => !e.StartsWith( "DataWatch-Problem: " ) ) );
+         NoErrors( errorsBefore );
       } );
 
       // nobody grows food in zone 0: its settlers starve and GameOverGS opens its dialog; the dialog's Continue
