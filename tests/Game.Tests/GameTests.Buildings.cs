@@ -2,7 +2,6 @@ using System.Linq;
 using Assets;
 using Components;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using UserInterface;
 using Xunit;
 
@@ -61,8 +60,7 @@ namespace Game.Tests {
          ReturnToFedSession();
          Vector3 before = game.GameplayCamera.GetCurrentCameraDollyPosition();
          // the Home key brings the town centre into view, the hut's spot and the landing stage beside it
-         game.Key( Key.Home );
-         game.Frames( 30 );
+         Home();
          int hut = ChooseBuilding( Gathering );
          int amount = Amount( hut );
          ClickAtWorld( HutSpot, false );

@@ -20,6 +20,16 @@ namespace Game.Tests {
          ClickAtScreen( ShownAt( row.GetComponentsInChildren<Transform>().First( t => t.name == button ) ), false );
       }
 
+      // a click at the world point once the pointer has rested there while the clay pit's building mode refreshes its slot
+      // query (every 0.2 s)
+      void ClickAfterTheSlotQuery( Vector3 where ){
+         where.y = game.Terrain.GetHeight( XZ( where ) );
+         Vector3 seen = Camera.main.WorldToScreenPoint( where );
+         Assert.True( Player.InputPointer.PointAt( (int)seen.x + "," + (int)seen.y, out string problem ), problem );
+         game.Frames( 20 );
+         ClickAtWorld( where, false );
+      }
+
       // with the clay pit and the brick kiln researched and tools for the pit in stock, a brick kiln is placed by the town
       // centre, and the zone panel's clay slot button brings the camera to one of zone 0's clay slots, where the clay pit
       // chosen in the build menu is placed; once the builders have finished both, the professions menu's Max staffs the
@@ -50,11 +60,7 @@ namespace Game.Tests {
          game.Until( () => slots.Any( Focused ), "the camera on a clay slot", 10 );
          Vector3 slot = slots.First( Focused );
          Assert.Equal( ClayPit, ChooseBuilding( Mining ) );
-         // the pointer rests on the slot while the building mode's slot query refreshes (every 0.2 s)
-         Vector3 seen = Camera.main.WorldToScreenPoint( slot );
-         Assert.True( Player.InputPointer.PointAt( (int)seen.x + "," + (int)seen.y, out string problem ), problem );
-         game.Frames( 20 );
-         ClickAtWorld( slot, false );
+         ClickAfterTheSlotQuery( slot );
          game.Until( () => Amount( ClayPit ) == 1, "the clay pit placed", 10 );
          int pit = game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value[ClayPit].Single();
          Assert.InRange( Vector2.Distance( XZ( Zone0.GetTransformComponent( pit )._position ), XZ( slot ) ), 0f, 10f );
@@ -92,14 +98,10 @@ namespace Game.Tests {
          int pit = game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value[ClayPit].Single();
          // in the grid cell two cells east of the pit's corner: clear of its ground, with the slot in reach
          Vector3 beside = Zone0.GetTransformComponent( pit )._position + new Vector3( 10f, 0f, 2f );
-         // the pointer rests beside the pit while the building mode's slot query refreshes
          void PlaceBeside(){
             ReopenBuildMenu();
             Assert.Equal( ClayPit, ChooseBuilding( Mining ) );
-            Vector3 seen = Camera.main.WorldToScreenPoint( Ground( beside.x, beside.z ) );
-            Assert.True( Player.InputPointer.PointAt( (int)seen.x + "," + (int)seen.y, out string problem ), problem );
-            game.Frames( 20 );
-            ClickAtWorld( beside, false );
+            ClickAfterTheSlotQuery( beside );
             game.Frames( 5 );
          }
          for( int i = 0; i < 2 && !game.UI.IsViewOpen( CanvasType.Ingame, "Inspector" ); i++ ){
@@ -111,8 +113,10 @@ namespace Game.Tests {
          PlaceBeside();
          Assert.True( game.UI.IsViewOpen( CanvasType.Ingame, "OverlayFlyUp" ) );
          Assert.Equal( 1, Amount( ClayPit ) );
+         // Escape ends the building mode (job 80)
+         game.Key( UnityEngine.InputSystem.Key.Escape );
          BuildingModeData mode = default;
-         for( int i = 0; i < 3 && game.Buildings.GetBuildingModeData( ref mode ); i++ ) game.Key( UnityEngine.InputSystem.Key.Escape );
+         game.Until( () => !game.Buildings.GetBuildingModeData( ref mode ), "the building mode's end", 1 );
          RemoveWithTheInspector( Zone0.GetTransformComponent( pit )._position );
          game.Until( () => Amount( ClayPit ) == 0, "the clay pit demolished", 240 );
          CloseInspector();

@@ -27,10 +27,15 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
-      // the Home key brings the camera to the town centre (or to the selected vehicle), then a left click at the screen's centre
-      void HomeAndClick(){
+      // the Home key brings the camera to the town centre (or to the selected vehicle)
+      void Home(){
          game.Key( Key.Home );
          game.Frames( 30 );
+      }
+
+      // Home, then a left click at the screen's centre
+      void HomeAndClick(){
+         Home();
          ClickAtScreen( new Vector2( 960f, 540f ), false );
       }
 
@@ -180,8 +185,7 @@ namespace Game.Tests {
          OpenVehicleInspector();
          game.Until( Marked, "the bus's selection marker", 10 );
          // Home brings the selected bus under the screen's centre; a click on the ground beside it drops the selection
-         game.Key( Key.Home );
-         game.Frames( 30 );
+         Home();
          ClickAtWorld( game.Entities.GetInterWorld().GetTransformComponent( Bus() )._position + new Vector3( -15f, 0f, 0f ), false );
          game.Until( () => !Marked(), "the selection marker to go", 10 );
          game.GameplayCamera.SetCameraDollyPosition( before );
