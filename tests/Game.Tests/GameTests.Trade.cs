@@ -10,8 +10,8 @@ namespace Game.Tests {
    // Trading at the trading post that the base mod's trading post POI adds (its story's AddTradingPostEvent).
    public partial class GameTests {
       const int TradingPostPOISet = -1357763111, SusanMelfi = -1920177998;
-      // the goods the POI's story rewards (1.5 a unit), and two of the trader's offers: 1.5 and 4 a unit
-      const int Bricks = -1019629464, TraderGoods = -693934943, DearGoods = 952357052;
+      // the goods the POI's story rewards (food, 1.5 a unit), and two of the trader's offers: 1.5 and 4 a unit
+      const int Food = -1019629464, TraderGoods = -693934943, DearGoods = 952357052;
 
       // the trading post POI next to the starting vehicle's camp, its story run through the expedition service's
       // auto-solve (as the POI service autocompletes a POI); the reward goes into the vehicle in the transfer window
@@ -55,10 +55,10 @@ namespace Game.Tests {
          int post = TradingPost();
          Assert.Equal( SusanMelfi, game.Entities.GetInterWorld().GetTradingPostComponent( post ).traderID );
          Components.SlotBasedInventoryComponent vehicle = game.Entities.GetInterWorld().GetSlotBasedInventoryComponent( Bus() );
-         Assert.Equal( 10, vehicle.GetTotalResourceAmountInInventory( Bricks ) );
+         Assert.Equal( 10, vehicle.GetTotalResourceAmountInInventory( Food ) );
          float trust = game.Trade.GetTraderById( SusanMelfi ).Trust;
          OpenTradeWindow( post );
-         // the trader's three offers show; one click takes 10 of an offer, one on the vehicle's bricks offers 10
+         // the trader's three offers show; one click takes 10 of an offer, one on the vehicle's food offers 10
          Assert.Equal( 3, Object.FindObjectOfType<UIView_TradeWindow>().GetComponentsInChildren<UIResourceOutput>().Count( o => o.name.StartsWith( "resourceOutput_drag" ) ) );
          game.Click( Offer( TraderGoods ) );
          // the vehicle's only goods: the first output in the window
@@ -66,9 +66,9 @@ namespace Game.Tests {
          game.Click( "Trade" );
          game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "TradeWindow" ), "the trade window to close", 10 );
          vehicle = game.Entities.GetInterWorld().GetSlotBasedInventoryComponent( Bus() );
-         Assert.Equal( 0, vehicle.GetTotalResourceAmountInInventory( Bricks ) );
+         Assert.Equal( 0, vehicle.GetTotalResourceAmountInInventory( Food ) );
          Assert.Equal( 10, vehicle.GetTotalResourceAmountInInventory( TraderGoods ) );
-         // a normal trade raises the trader's trust by what the vehicle paid: 10 bricks at 1.5
+         // a normal trade raises the trader's trust by what the vehicle paid: 10 food at 1.5
          Assert.Equal( trust + 15, game.Trade.GetTraderById( SusanMelfi ).Trust );
          NoErrors( errorsBefore );
       } );
@@ -79,7 +79,7 @@ namespace Game.Tests {
          int post = TradingPost();
          float trust = game.Trade.GetTraderById( SusanMelfi ).Trust;
          Service.Trade.TradeSession session = OpenTradeWindow( post );
-         // 10 of the dear goods (4 a unit) for 10 bricks (1.5 a unit)
+         // 10 of the dear goods (4 a unit) for 10 food (1.5 a unit)
          game.Click( Offer( DearGoods ) );
          game.Click( "Output#1" );
          Assert.Equal( 40, session.IncomingResourceWorth );
@@ -88,7 +88,7 @@ namespace Game.Tests {
          game.Key( UnityEngine.InputSystem.Key.Escape );
          game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "TradeWindow" ), "the trade window to close", 10 );
          Components.SlotBasedInventoryComponent vehicle = game.Entities.GetInterWorld().GetSlotBasedInventoryComponent( Bus() );
-         Assert.Equal( 10, vehicle.GetTotalResourceAmountInInventory( Bricks ) );
+         Assert.Equal( 10, vehicle.GetTotalResourceAmountInInventory( Food ) );
          Assert.Equal( 0, vehicle.GetTotalResourceAmountInInventory( DearGoods ) );
          Assert.Equal( trust, game.Trade.GetTraderById( SusanMelfi ).Trust );
          NoErrors( errorsBefore );
