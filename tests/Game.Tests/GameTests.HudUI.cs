@@ -23,6 +23,9 @@ namespace Game.Tests {
             else game.Click( "HubCloseButton" );
             game.Until( () => !Object.FindObjectsOfType<UIView_TradeRouteOverview>().Any( v => v.gameObject.activeInHierarchy ) && !game.UI.IsViewOpen( CanvasType.Ingame, "LargeMap" ), "the trade routes view to close", 10 );
             ReturnToHUD();
+            // the world overlay's warnings view, given its zone's filters again, marks no building as paused
+            game.Frames( 5 );
+            Assert.DoesNotContain( Object.FindObjectsOfType<WorldUI>(), w => w.name == "worldInfo" && w.gameObject.activeInHierarchy );
          }
          NoErrors( errorsBefore );
       } );
