@@ -93,7 +93,7 @@ public class DebugHelper
         {
             var (entityName, entityDefName, components, tags, entityData, world) = GetDebugInfo(entity, force);
 
-            return $"[{entity}|{entityName}] Name:{entityDefName} Tags:[{GetAllTags(tags)}]({(ulong)tags}) WorldIdx:{world.WorldArrayIdx} WorldType:{world.GetType()}] Components:[{string.Join(", ", components.Where(c => c is not null).Select(o => o.GetType().Name))}]";
+            return $"[{entity}|{entityName}] Name:{entityDefName} Tags:[{GetAllTags(tags)}]({(ulong)tags}) WorldIdx:{world?.WorldArrayIdx} WorldType:{world?.GetType()}] Components:[{string.Join(", ", components.Where(c => c is not null).Select(o => o.GetType().Name))}]";
         }
         
         
