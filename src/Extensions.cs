@@ -14,7 +14,7 @@ public static class Extensions {
       // Adds the changed component if it is missing, so entities that were never marked before are
       // handled too.
       ref var changedComponent = ref world.GetOrAddChangedComponent( entity );
-      changedComponent.MarkAsChanged( BitTag.CHANGED_OTHER_1 );
+      changedComponent.MarkAsChanged( tags );
    }
 
    /// Inline it!
