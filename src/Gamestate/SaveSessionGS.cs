@@ -125,7 +125,9 @@ namespace Gamestate
 				if (dataService.SaveData(context, true))
 				{
 					OnSaveSessionSuccess();
+					return true;
 				}
+				return false;
 			});
 
 			// this also will tick at 60 fps _or less_ depending on the editor framerate settings!
@@ -138,7 +140,10 @@ namespace Gamestate
 				await Task.Yield();
 			}
 
-			mainMenu.UpdateLastSaveTime();
+			if (taskSaveGame.IsCompletedSuccessfully && taskSaveGame.Result)
+				mainMenu.UpdateLastSaveTime();
+			else if (taskSaveGame.IsFaulted)
+				Logger.Error("Saving the session failed: " + taskSaveGame.Exception);
 		}
 
         protected override void OnTick(float unscaledDeltaTime)
