@@ -49,7 +49,7 @@ public class LoadingSpinner : MonoBehaviour
         loadingProgressImage.fillAmount = currentAssetsLoadCount * oneOverCurrentAssetsToLoad;
     }
 
-    void Start(){
+    void Awake(){
         // Starts visible with an empty bar and no message count.
         StartProgress(0, null);
     }
