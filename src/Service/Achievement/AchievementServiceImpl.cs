@@ -140,8 +140,8 @@ namespace Service.Achievement
 	    get 
 	    {
 		if (vehicleTypeIDs == null) {
-		    vehicleTypeIDs = new int[0];
-		    achievementSettings.AchievementMappingLUT.TryGetValue("vehicles1", out vehicleTypeIDs);
+		    if (!achievementSettings.AchievementMappingLUT.TryGetValue("vehicles1", out vehicleTypeIDs))
+			return new int[0];
 		}
 		return vehicleTypeIDs;
 	    }
@@ -152,8 +152,8 @@ namespace Service.Achievement
 	    get 
 	    {
 		if (validMineTypes == null) {
-		    validMineTypes = new int[0];
-		    achievementSettings.AchievementMappingLUT.TryGetValue("mine", out validMineTypes);
+		    if (!achievementSettings.AchievementMappingLUT.TryGetValue("mine", out validMineTypes))
+			return new int[0];
 		}
 		return validMineTypes;
 	    }
@@ -164,8 +164,8 @@ namespace Service.Achievement
 	    get 
 	    {
 		if (validLandingStageTypes == null) {
-		    validLandingStageTypes = new int[0];
-		    achievementSettings.AchievementMappingLUT.TryGetValue("landingStage", out validLandingStageTypes);
+		    if (!achievementSettings.AchievementMappingLUT.TryGetValue("landingStage", out validLandingStageTypes))
+			return new int[0];
 		}
 		return validLandingStageTypes;
 	    }
@@ -176,8 +176,8 @@ namespace Service.Achievement
 	    get 
 	    {
 		if (validRainCollectorTypes == null) {
-		    validRainCollectorTypes = new int[0];
-		    achievementSettings.AchievementMappingLUT.TryGetValue("rainCollector", out validRainCollectorTypes);
+		    if (!achievementSettings.AchievementMappingLUT.TryGetValue("rainCollector", out validRainCollectorTypes))
+			return new int[0];
 		}
 		return validRainCollectorTypes;
 	    }
@@ -188,8 +188,8 @@ namespace Service.Achievement
 	    get 
 	    {
 		if (validWellTypes == null) {
-		    validWellTypes = new int[0];
-		    achievementSettings.AchievementMappingLUT.TryGetValue("well", out validWellTypes);
+		    if (!achievementSettings.AchievementMappingLUT.TryGetValue("well", out validWellTypes))
+			return new int[0];
 		}
 		return validWellTypes;
 	    }
@@ -200,8 +200,8 @@ namespace Service.Achievement
 	    get 
 	    {
 		if (validSwampFarmTypes == null) {
-		    validSwampFarmTypes = new int[0];
-		    achievementSettings.AchievementMappingLUT.TryGetValue("swampFarm", out validSwampFarmTypes);
+		    if (!achievementSettings.AchievementMappingLUT.TryGetValue("swampFarm", out validSwampFarmTypes))
+			return new int[0];
 		}
 		return validSwampFarmTypes;
 	    }
@@ -211,8 +211,8 @@ namespace Service.Achievement
 		    get 
 		    {
 			if (validVehicleWorkshopTypes == null) {
-			    validVehicleWorkshopTypes = new int[0];
-			    achievementSettings.AchievementMappingLUT.TryGetValue("vehicleWorkshop", out validVehicleWorkshopTypes);
+			    if (!achievementSettings.AchievementMappingLUT.TryGetValue("vehicleWorkshop", out validVehicleWorkshopTypes))
+				return new int[0];
 			}
 			return validVehicleWorkshopTypes;
 		    }
@@ -258,9 +258,9 @@ namespace Service.Achievement
 	
 	private bool UnlockBuildingAmountAchievement(int[] validIds, Achievement achievement)
 	{
-		// Called for its side effect of refreshing zoneIDs; the -1 result is ignored, so zoneIDs
-		// keeps its previous list, or is still null before the first successful call.
-		GetPlayerZonesCount();
+		// Refreshes zoneIDs; a negative count means the zone list is unavailable, and returning
+		// false keeps this check in the rotation for a later tick.
+		if (GetPlayerZonesCount() < 0) return false;
 		
 		int sum = 0;
 		for (int i=0; i<zoneIDs.Count; i++)
@@ -471,7 +471,7 @@ namespace Service.Achievement
 	//Have any mine built
 	private bool UnlockMine()
 	{
-		GetPlayerZonesCount();
+		if (GetPlayerZonesCount() < 0) return false;
 		for (int i = 0; i < zoneIDs.Count; i++)
 		{
 		    int zoneID = zoneIDs[i];
@@ -529,7 +529,7 @@ namespace Service.Achievement
 	
 	private bool UnlockGardenEden()
 	{
-		GetPlayerZonesCount();
+		if (GetPlayerZonesCount() < 0) return false;
 		for (int i = 0; i < zoneIDs.Count; i++) 
 		{
 		    // Happiness is compared to exactly 1, so only a zone at full happiness unlocks
