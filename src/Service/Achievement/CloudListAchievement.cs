@@ -48,7 +48,7 @@ namespace Service.Achievement {
                 }
 
                 // Store local flags in case they were different and progress was made while signed
-                storeFlags(attachedStatIdentifier, currentProgress);
+                storeFlags(attachedStatIdentifier, flags.Int);
             }
         }
 
@@ -66,8 +66,7 @@ namespace Service.Achievement {
                 } else if(currentIndicator > lastIndicator) {
                     indicateProgress.Invoke(this, currentIndicator * indicateInterval);
                 }
-                // The item index is passed here, not the count, unlike the merge path.
-                storeFlags(attachedStatIdentifier, item);
+                storeFlags(attachedStatIdentifier, flags.Int);
                 LogProgress(item);
             }
         }
