@@ -633,6 +633,14 @@ namespace Service.Asset
                     }
                 }
 
+                traderCategories = new List<int>();
+                foreach (var kv in tradersByCategoryHashed)
+                {
+                    traderCategories.Add(kv.Key);
+                    tradersByCategory[kv.Key] = traderLUT.Values
+                        .Where(trader => kv.Value.Contains(trader.traderID)).ToList();
+                }
+
                 Logger.Log("Setting up buildings");
                 await SetupBuildings(buildingsAllHash, buildingsCategoriesHash, buildingsByCategoryHashed);
 
@@ -708,9 +716,9 @@ namespace Service.Asset
                 }
 
                 // Rebuilt from the full table on every call, so it always reflects all mods loaded
-                // so far. It is taken before the ID 0 alias below is added, so it does not contain
-                // that alias.
-                allResources = resourcesLUT.Values.ToList();
+                // so far. The ID 0 alias below, which an earlier mod may already have added, is
+                // left out.
+                allResources = resourcesLUT.Where(kv => kv.Key != 0).Select(kv => kv.Value).ToList();
 
                 // the 0-id represents water
                 int waterID = Assets.StringToID.ToID("resource_water_water");
@@ -1704,7 +1712,8 @@ namespace Service.Asset
                                     settlerDefinitionIDsHashed[2].Add(id);
 
                                 // This is a substring test on the lower-cased string ID.
-                                if (asset.stringID.ToLowerInvariant().Contains("male"))
+                                if (asset.stringID.ToLowerInvariant().Contains("male") &&
+                                    !asset.stringID.ToLowerInvariant().Contains("female"))
                                     settlerDefinitionIDsHashed[3].Add(id);
                                 else
                                     settlerDefinitionIDsHashed[4].Add(id);
@@ -1787,8 +1796,7 @@ namespace Service.Asset
 
         /// <summary>
         /// Collects music file names for the given mod. Existing lists are cleared when the mod's
-        /// settings ask to override in-game music. Directory.GetFiles throws if one of the music
-        /// folders is missing.
+        /// settings ask to override in-game music. A missing music folder counts as empty.
         /// </summary>
         protected virtual async Task LoadMusicFilenames(ModSettings settings, string modPath)
         {
@@ -1797,15 +1805,15 @@ namespace Service.Asset
             string expeditionPath = Path.GetFullPath(Path.Combine(modPath, FOLDER_AUDIO_MUSIC_INGAME_DROUGHT));
             string menuPath = Path.GetFullPath(Path.Combine(modPath, FOLDER_AUDIO_MUSIC_MENU));
 
-            string[] ingameMusicFilenames = await Task.Run(() =>
+            string[] ingameMusicFilenames = await Task.Run(() => !Directory.Exists(ingameMusicPath) ? new string[0] :
                 Directory.GetFiles($"{ingameMusicPath}/")
                     .Where(name => !name.EndsWith(".meta")).ToArray());
 
-            string[] ingameDroughtMusicFilenames = await Task.Run(() =>
+            string[] ingameDroughtMusicFilenames = await Task.Run(() => !Directory.Exists(ingameDroughtPath) ? new string[0] :
                 Directory.GetFiles($"{ingameDroughtPath}/")
                     .Where(name => !name.EndsWith(".meta")).ToArray());
 
-            string[] ingameExpeditionFilenames = await Task.Run(() =>
+            string[] ingameExpeditionFilenames = await Task.Run(() => !Directory.Exists(ingameDroughtPath) ? new string[0] :
                 Directory.GetFiles($"{ingameDroughtPath}/")
                     .Where(name => !name.EndsWith(".meta")).ToArray());
 
@@ -1820,7 +1828,7 @@ namespace Service.Asset
             string musicMenuFilename_Loop =
                 CheckMusicFileExists(Path.GetFullPath(Path.Combine(modPath, FILE_AUDIO_MUSIC_MENU_LOOP)));
 
-            if (settings.audioSettings.overwriteIngameMusic)
+            if (settings != null && settings.audioSettings.overwriteIngameMusic)
             {
                 musicIngameFilenames.Clear();
                 musicIngameDroughtFilenames.Clear();
@@ -1830,7 +1838,7 @@ namespace Service.Asset
             // Menu music is only replaced if the loop clip exists. The intro may be null. When the
             // loop is missing, the method returns early and no in-game tracks from this mod are
             // added.
-            if (settings.audioSettings.overwriteMenuMusic)
+            if (settings != null && settings.audioSettings.overwriteMenuMusic)
             {
                 if (musicMenuFilename_Loop == null)
                 {
@@ -1899,6 +1907,8 @@ namespace Service.Asset
         public static string[] GetAllValidSoundFiles(ref string modPath, string audioType)
         {
             string audioPath = Path.GetFullPath(Path.Combine(modPath, audioType));
+            if (!Directory.Exists(audioPath))
+                return new string[0];
 
             return Directory.GetFiles(audioPath, "*.*", SearchOption.AllDirectories).Where(filename =>
                 filename.EndsWith("ogg") || filename.EndsWith("wav")).ToArray<string>();
@@ -2906,6 +2916,7 @@ namespace Service.Asset
                 if (edValue.GetComponent(out Components.BuildingUpgradeComponent upgrade))
                 {
                     var upgradedTo = upgrade.upgradeToEntityDef;
+                    upgradeTypes.TryGetValue(edKey, out var ownSet);
 
                     if (upgradeTypes.TryGetValue(upgradedTo, out var hashSet))
                     {
@@ -2917,6 +2928,13 @@ namespace Service.Asset
                         hashSet.Add(ed.Key);
                         hashSet.Add(upgradedTo);
                         upgradeTypes[upgradedTo] = hashSet;
+                    }
+
+                    if (ownSet != null && ownSet != hashSet)
+                    {
+                        hashSet.UnionWith(ownSet);
+                        foreach (var member in ownSet)
+                            upgradeTypes[member] = hashSet;
                     }
 
                     upgradeTypes[edKey] = hashSet;
@@ -2944,7 +2962,7 @@ namespace Service.Asset
             resourcesBySlotType = new Dictionary<Assets.ZoneAsset.MetaData.ResourceSlot.ResourceSlotType, List<IngameResource>>();
             resourceID2ResourceSlotEntityDefinition = new Dictionary<int, int>();
 
-            var resources = resourcesLUT.Values.ToList();
+            var resources = resourcesLUT.Where(kv => kv.Key != 0).Select(kv => kv.Value).ToList();
             for (int i = 0, iC = resources.Count; i < iC; i++)
             {
                 var resource = resources[i];
