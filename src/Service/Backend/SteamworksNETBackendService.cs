@@ -233,6 +233,7 @@ namespace Service.Backend
                     Log("Requesting global stats from the Steam cloud");
                     SteamAPICall_t handle = SteamUserStats.RequestGlobalStats(1);
                     onGlobalStatsReceivedCallResult.Set(handle);
+                    requestGlobalStats = false;
                     return;
                 }
 
@@ -273,11 +274,11 @@ namespace Service.Backend
             }
             else
             {
+                requestGlobalStats = false;
                 if (!receivedGlobalStats)
                 {
                     Log("Request GLOBAL stats: Received global stats from Steam");
                     receivedGlobalStats = true;
-                    requestGlobalStats = false;
                     onReceivedUserStats?.Invoke(); //Wait for both stats to be received
                 }
             }
