@@ -115,14 +115,18 @@ namespace Service.CameraAnimation
                 var callback = currentAnimationData.onFinish;
                 currentAnimationData = null;
                 callback?.Invoke();
-                // Input is turned back on after the callback, so the callback cannot leave it off.
-                inputService.ActivateIngameInputMap();
-                inputService.ActivateCameraInputMap();
+                // Input is turned back on after the callback, so the callback cannot leave it off,
+                // unless the callback started another move.
+                if (currentAnimationData == null)
+                {
+                    inputService.ActivateIngameInputMap();
+                    inputService.ActivateCameraInputMap();
+                }
                 #endregion
             }
             if (clearQueue)
                 cameraAnimationQueue.Clear();
-            else
+            else if (currentAnimationData == null)
                 TryStartNextCameraAnimation();
         }
 
