@@ -79,6 +79,7 @@ namespace Service.ControlMapping
 
             CacheAllRebindableInputActionStates();
             LoadRebinds();
+            CheckForDuplicates();
 
             await Task.Yield();
         }
@@ -136,7 +137,8 @@ namespace Service.ControlMapping
         }
 
         /// <summary>
-        /// Rejects listed controls and lets the operation keep listening for another key.
+        /// Rejects listed controls: Reset cancels the operation, whose OnCancel closes the dialog,
+        /// so Escape (a listed control) leaves it without a new binding.
         /// </summary>
         void OnPotentialMatch(InputActionRebindingExtensions.RebindingOperation rebindingOperation)
         {

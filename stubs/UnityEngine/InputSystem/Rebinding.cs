@@ -66,7 +66,7 @@ namespace UnityEngine.InputSystem {
 
       public sealed class RebindingOperation : IDisposable {
          readonly List<string> m_Excluded = new List<string>();
-         // m_OnCancel runs if the operation is canceled, which no control here is set up to do
+         // m_OnCancel runs if the operation is canceled (Reset)
          Action<RebindingOperation> m_OnPotentialMatch, m_OnComplete, m_OnCancel;
          int m_TargetBinding = -1;
          bool m_Started;
@@ -113,9 +113,13 @@ namespace UnityEngine.InputSystem {
             return this;
          }
 
-         // drops the control found so far; the operation keeps listening
+         // cancels an operation in progress (its OnCancel runs) and drops the control found so far
          public RebindingOperation Reset(){
             selectedControl = null;
+            if( !m_Started ) return this;
+            m_Started = false;
+            RebindingRunner.Remove( this );
+            m_OnCancel?.Invoke( this );
             return this;
          }
 
