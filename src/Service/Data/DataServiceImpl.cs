@@ -148,8 +148,12 @@ namespace Service.Data
 			try
 			{
 				watch.Restart();
-				// Always read as binary, whatever format the save was written in.
-				data = serializerService.DeserializeFromDisk<DataServiceData>(filename, true, OdinSerializer.DataFormat.Binary, useStream);
+				// Read as binary first; a save that cannot be read that way is read as JSON.
+				DataServiceData loadedData = null;
+				try { loadedData = serializerService.DeserializeFromDisk<DataServiceData>(filename, true, OdinSerializer.DataFormat.Binary, useStream); }
+				catch (Exception) { loadedData = null; }
+				if (loadedData == null) loadedData = serializerService.DeserializeFromDisk<DataServiceData>(filename, false, OdinSerializer.DataFormat.JSON, useStream);
+				data = loadedData;
 				watch.Stop();
 				UnityEngine.Debug.Log($"LoadData: Data-Deserialization took:{watch.Elapsed.TotalSeconds} seconds");
 
