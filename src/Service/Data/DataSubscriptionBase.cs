@@ -19,6 +19,7 @@ public abstract partial class DataSubscriptionBase : IDataSubscription, IUnsubsc
     {
         Owner         = owner;
         watchedEntity = entity;
+        this.options  = options;
         state         = 1;
     }
 
