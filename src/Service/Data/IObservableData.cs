@@ -100,9 +100,9 @@ namespace Service.Data
             get { return this.value; }
             set
             {
-                // Throws NullReferenceException when the current value is null; for reference
+                // A null current value is handled; for reference
                 // types this compares with Equals, not identity.
-                if (this.value.Equals(value) == false)
+                if (EqualityComparer<T>.Default.Equals(this.value, value) == false)
                     MarkDirty();
                 this.value = value;
             }
