@@ -139,12 +139,11 @@ namespace Service.ECSFilter
 					.TagsSet(Constants.UnitTag.Landed | Constants.UnitTag.OperationalDrawWarning)
 					.TagsNotSet(Constants.UnitTag.Blueprint | Constants.UnitTag.OperationalDrawPaused | Constants.UnitTag.HiddenByUnplayableEvent)
 					.End<Systems.FilterTransformComponent>();
-				// Paused buildings that also carry the warning tag are left out, so such a
-				// building is in neither the warning nor the paused filter.
+				// Paused buildings are listed here even when they also carry the warning tag.
 				zoneBuildingPausedFilters[i] = _zoneWorld.Filter<Components.BuildingCategoryComponent>()
 					.Inc<Components.TransformComponent>()
 					.TagsSet(Constants.UnitTag.Landed | Constants.UnitTag.OperationalDrawPaused)
-					.TagsNotSet(Constants.UnitTag.Blueprint | Constants.UnitTag.OperationalDrawWarning)
+					.TagsNotSet(Constants.UnitTag.Blueprint)
 					.End<Systems.FilterTransformComponent>();
 				// Creator buildings are excluded from the blueprint list even when tagged as
 				// blueprints.
