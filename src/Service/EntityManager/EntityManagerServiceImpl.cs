@@ -322,7 +322,7 @@ namespace Service.EntityManager
 
 		public void ResetAllFiltersFromChangedFlags()
 		{
-			var amountWorlds = GetZoneAmount() + 2;
+			var amountWorlds = GetZoneAmount() * 2 + 2;
 			for(int i = 0; i < amountWorlds; i++)
 				EcsWorld.worlds[i].ClearFiltersFromChangedFlag();
 		}
@@ -371,7 +371,7 @@ namespace Service.EntityManager
 			if (world_basics != null)
 				return Unity.Collections.LowLevel.Unsafe.UnsafeUtility.As<EcsWorld,T>(ref world_basics);
 
-			return CreateWorld<T>(idx);
+			return CreateWorld<T>(idx >= WORLDIDX_FIRST_ZONEWORLD ? (idx - WORLDIDX_FIRST_ZONEWORLD) / 2 : -1, idx);
 		}
 		
 		
