@@ -209,6 +209,8 @@ namespace Service.EventService
                 if (event_.parentChain.eventChainData == null)
                 {
                     KillEvent(event_);
+                    i--;
+                    count--;
                     continue;
                 }
                 //generate this data artificially
@@ -220,6 +222,8 @@ namespace Service.EventService
                 if (event_.currentEvent == null || event_.currentEvent.locaPacks.Count <= event_.localizationPackIndex || event_.localizationPackIndex < 0)
                 {
                     KillEvent(event_);
+                    i--;
+                    count--;
                     continue;
                 }
                 event_.currenLocalizationPack = event_.currentEvent.locaPacks[event_.localizationPackIndex];
@@ -1419,7 +1423,7 @@ namespace Service.EventService
         {
             // A pack without acceptance text is accepted automatically, so the event continues
             // without waiting for the player.
-            if (eventToChange.currenLocalizationPack.acceptance == 0)
+            if (eventToChange.currenLocalizationPack == null || eventToChange.currenLocalizationPack.acceptance == 0)
             {
                 AcceptEvent(eventToChange);
             }
@@ -1470,7 +1474,7 @@ namespace Service.EventService
             ExecuteConsequences(eventToChange, eventToChange.currentEvent.initialConsequences);
 
             // Without intro text the event goes straight to Running.
-            if (eventToChange.currenLocalizationPack.intro == 0)
+            if (eventToChange.currenLocalizationPack == null || eventToChange.currenLocalizationPack.intro == 0)
             {
                 SetEventRunning(eventToChange);
             }
@@ -1508,7 +1512,7 @@ namespace Service.EventService
             // Cancelled events always move on to Ending. Solved or uncompleted events move on only
             // when their pack has no solved or failed text to show; otherwise the UI is expected
             // to call EndEvent.
-            if (eventToChange.IsCancelled || (eventToChange.IsSolved && eventToChange.currenLocalizationPack.solved == 0) || (eventToChange.IsNotCompleted && eventToChange.currenLocalizationPack.failed == 0))
+            if (eventToChange.IsCancelled || (eventToChange.IsSolved && (eventToChange.currenLocalizationPack == null || eventToChange.currenLocalizationPack.solved == 0)) || (eventToChange.IsNotCompleted && (eventToChange.currenLocalizationPack == null || eventToChange.currenLocalizationPack.failed == 0)))
             {
                 EndEvent(eventToChange);
             }
