@@ -1044,7 +1044,8 @@ namespace Service.Expedition
             if (poiEvent is RandomEvent randomEvent)
             {
                 // An empty eventsToPickFrom list throws here.
-                return this.IsInteractionPointProgressAdvancing(randomEvent.eventsToPickFrom[0]);
+                return this.IsInteractionPointProgressAdvancing(randomEvent.eventsToPickFrom[0]) ||
+                    this.IsInteractionPointProgressAdvancing(randomEvent.nextEvent);
             }
 
             if (poiEvent is null)
