@@ -141,15 +141,15 @@ namespace Service.ExpeditionInput
                 }
             }
 
-            // Still hovering some entity while a cursor is cached: keep the current cursor rather
+            // Still hovering the cached entity: keep the current cursor rather
             // than clearing it.
-            if (lastInteractable != null && entity != lastInteractable && belowPointer)
+            if (lastInteractable != null && entity == lastInteractable && belowPointer && !currentInput.isPointerOverUI)
             {
                 return;
             }
 
-            // Reached when nothing is hovered, the pointer is over UI, or the hovered entity
-            // matches the cache; the cache is reset so the next hover recomputes.
+            // Reached when nothing is hovered or the pointer is over UI;
+            // the cache is reset so the next hover recomputes.
             cursorService.ClearOverrideCursor();
             lastInteractable = null;
         }
