@@ -134,11 +134,14 @@ namespace Service.FieldOfInfluence
 
         public void StopMoveFieldOfInfluenceMode()
         {
-            // Does nothing unless the mode is active and the moved entity is still valid.
-            if (serviceData.moveFOIData.isModeActive.Value == true && MWAGlobal.IsEntityValid(serviceData.moveFOIData.entity) == true)
+            // Does nothing unless the mode is active.
+            if (serviceData.moveFOIData.isModeActive.Value == true)
             {
-                // Puts the overlay back to the entity's stored centre.
-                ingameUIService.ShowFieldOfInfluenceForEntity(serviceData.moveFOIData.entity);
+                // Puts the overlay back to the entity's stored centre, if the entity still exists.
+                if (MWAGlobal.IsEntityValid(serviceData.moveFOIData.entity) == true)
+                {
+                    ingameUIService.ShowFieldOfInfluenceForEntity(serviceData.moveFOIData.entity);
+                }
                 ingameUIService.HideBuffArea();
                 serviceData.moveFOIData.isModeActive.Value = false;
 
@@ -168,7 +171,7 @@ namespace Service.FieldOfInfluence
                 if (inputState.place.performed == true)
                 {
                     //UI Over? then Discard!
-                    if (inputState.isPointerOverUI == false)
+                    if (inputState.isPointerOverUI == false && MWAGlobal.IsEntityValid(serviceData.moveFOIData.entity) == true)
                     {
                         OnUpdateFieldOfInfluenceForEntity();
                     }
