@@ -236,7 +236,7 @@ namespace Service.FluffRequest
         {
             Dictionary<int, int> requestLUT = serviceData.requestLUT[zoneID];
             int requestIndex;
-            if (requestLUT.TryGetValue(requestID, out requestIndex))
+            if (requestLUT.TryGetValue(requestID, out requestIndex) && serviceData.requests[zoneID][requestIndex].requestID == requestID)
             {
                 request = serviceData.requests[zoneID][requestIndex];
                 requestLUT.Remove(request.requestID);
