@@ -27,23 +27,53 @@ namespace Game.Tests {
             game.Inventory.AddResourceAmount( 0, cost.ResourceID, System.Math.Max( 0, cost.Amount - Stock( cost.ResourceID ) ) );
          }
          Vector3 At() => world.GetTransformComponent( bus )._position;
+         // the camera keys move the view over the map (whichever way an earlier expedition's end left the camera looking),
+         // held until the target's spot will be seen near the middle of the view once the camera has caught up with its keys
+         var held = new System.Collections.Generic.List<Key>();
+         void Hold( params Key[] keys ){
+            foreach( Key key in held.Except( keys ) ) InputSystem.QueueDeltaStateEvent( Keyboard.current[key], 0f );
+            foreach( Key key in keys.Except( held ) ) InputSystem.QueueDeltaStateEvent( Keyboard.current[key], 1f );
+            held = keys.ToList();
+         }
+         // where the target will be seen, and how far it lies to the right of the view
+         Vector3 Seen( Vector3 target, out float across ){
+            Service.GameplayCamera.CameraRuntimeData camera = game.GameplayCamera.GetCameraRuntimeDataSnapshot();
+            Vector3 from = Camera.main.transform.position + camera.targetPosition - camera.smoothedPosition;
+            across = Vector3.Dot( target - from, Camera.main.transform.right );
+            return Camera.main.WorldToScreenPoint( target - camera.targetPosition + camera.smoothedPosition );
+         }
+         void LookAt( Vector3 target, string what ){
+            // a key still held when the wait fails is let go, so that the jobs after this one keep their view
+            try {
+               game.Until( () => {
+                  Vector3 s = Seen( target, out float across );
+                  Key[] keys = new[]{ across > 40f ? Key.D : across < -40f ? Key.A : Key.None, s.z <= 0f || s.y < 350f ? Key.S : s.y > 650f ? Key.W : Key.None };
+                  Hold( keys.Where( k => k != Key.None ).ToArray() );
+                  return held.Count == 0;
+               }, what, 180 );
+            } finally {
+               Hold();
+            }
+            UntilStill( () => Camera.main.transform.position, "the camera to stop", 30 );
+         }
          // zone 0's name in the zone overview brings the camera to its town centre, beside its landing stage (earlier jobs
          // leave the vehicle far away, at the camp); a camera move still running (an expedition's end flies the camera back
-         // to its vehicle) ends where it was headed, and the player looks again. The vehicle chosen in the vehicle menu is
-         // then sent to the stage with a right click
+         // to its vehicle) ends where it was headed, and the player looks again. The camera keys bring the stage near the
+         // middle of the view, and the vehicle chosen in the vehicle menu is then sent to it with a right click
          Vector3 stage = Ground( -492f, 328f );
-         // the ground at the world point is seen well inside the view
-         bool InView( Vector3 point ){
+         // the ground at the world point is on the screen
+         bool OnScreen( Vector3 point ){
             Vector3 seen = Camera.main.WorldToScreenPoint( Ground( point.x, point.z ) );
-            return seen.z > 0f && Mathf.Abs( seen.x - 960f ) < 600f && Mathf.Abs( seen.y - 540f ) < 350f;
+            return seen.z > 0f && seen.x > 0f && seen.x < 1920f && seen.y > 0f && seen.y < 1080f;
          }
          game.Until( () => {
-            if( InView( stage ) ) return true;
+            if( OnScreen( stage ) ) return true;
             if( !InHub( "ZoneOverview" ) ) game.Click( "ZoneOverviewButton" );
             else game.Click( game.Zones.GetZoneMetaData( 0 ).ZoneName );
             game.Frames( 30 );
             return false;
-         }, "zone 0's landing stage in view", 60 );
+         }, "zone 0's landing stage on the screen", 60 );
+         LookAt( stage, "zone 0's landing stage in view" );
          OpenVehicleInspector();
          ClickAtWorld( stage, true );
          game.Until( () => Vector2.Distance( XZ( world.GetTransformComponent( bus )._position ), XZ( stage ) ) < 30f, "the vehicle at zone 0's landing stage", 300 );
@@ -58,37 +88,11 @@ namespace Game.Tests {
             game.Frames( 2 );
          }
          game.Key( Key.Escape );
-         // on to zone 6: the camera keys move the view over the map (whichever way an earlier expedition's end left the
-         // camera looking), held until its town centre's spot will be seen near the middle of the view once the camera
-         // has caught up with its keys; a right click there sends the vehicle, again from where it stops until it is in
-         // zone 6, where the settle action comes
+         // on to zone 6: the camera keys bring its town centre's spot into view; a right click there sends the vehicle,
+         // again from where it stops until it is in zone 6, where the settle action comes
          Vector3 spot = Ground( 324f, 1060f );
-         var held = new System.Collections.Generic.List<Key>();
-         void Hold( params Key[] keys ){
-            foreach( Key key in held.Except( keys ) ) InputSystem.QueueDeltaStateEvent( Keyboard.current[key], 0f );
-            foreach( Key key in keys.Except( held ) ) InputSystem.QueueDeltaStateEvent( Keyboard.current[key], 1f );
-            held = keys.ToList();
-         }
-         // the spot where it will be seen, and how far it lies to the right of the view
-         Vector3 Seen( out float across ){
-            Service.GameplayCamera.CameraRuntimeData camera = game.GameplayCamera.GetCameraRuntimeDataSnapshot();
-            Vector3 from = Camera.main.transform.position + camera.targetPosition - camera.smoothedPosition;
-            across = Vector3.Dot( spot - from, Camera.main.transform.right );
-            return Camera.main.WorldToScreenPoint( spot - camera.targetPosition + camera.smoothedPosition );
-         }
          for( int hop = 0; hop < 4 && game.Zones.GetZoneAtPosition( At() ) != 6; hop++ ){
-            // a key still held when the wait fails is let go, so that the jobs after this one keep their view
-            try {
-               game.Until( () => {
-                  Vector3 s = Seen( out float across );
-                  Key[] keys = new[]{ across > 40f ? Key.D : across < -40f ? Key.A : Key.None, s.z <= 0f || s.y < 350f ? Key.S : s.y > 650f ? Key.W : Key.None };
-                  Hold( keys.Where( k => k != Key.None ).ToArray() );
-                  return held.Count == 0;
-               }, "zone 6's town centre in view", 180 );
-            } finally {
-               Hold();
-            }
-            UntilStill( () => Camera.main.transform.position, "the camera to stop", 30 );
+            LookAt( spot, "zone 6's town centre in view" );
             ClickAtWorld( spot, true );
             game.Frames( 30 );
             UntilStill( At, "the vehicle to stop", 600 );

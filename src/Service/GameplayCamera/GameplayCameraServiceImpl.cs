@@ -677,9 +677,9 @@ namespace Service.GameplayCamera
             cameraTransform = camera.transform;
             camera.nearClipPlane    = Settings.nearClipPlane;
             camera.farClipPlane     = Settings.farClipPlane;
-            // XOR toggles the UI layer rather than clearing it, so calling this on a camera where
-            // UI is already off turns it back on.
-            camera.cullingMask ^= 1 << LayerMask.NameToLayer("UI");
+            // The UI layer is cleared from the mask, so calling this on a camera where UI is
+            // already off leaves it off.
+            camera.cullingMask &= ~(1 << LayerMask.NameToLayer("UI"));
         }
 
         public void SetCameraRadiusBounds(CameraRadiusBounds bounds)
@@ -733,6 +733,8 @@ namespace Service.GameplayCamera
             cameraRuntimeData.currentShakeStrength     = 1f;
             cameraRuntimeData.currentShakeOffset       = Vector3.zero;
             cameraRuntimeData.targetShakeOffset        = Vector3.zero;
+            cameraRuntimeData.currentShakeRotation     = 0f;
+            cameraRuntimeData.targetShakeRotation      = 0f;
         }
 
 		public Vector3 GetCurrentCameraDollyPosition()
@@ -868,10 +870,10 @@ namespace Service.GameplayCamera
 
                 SetCameraDollyPosition(position);
                 SetCameraZoom(Settings.expEnterZoomLevelStart);
-                SetCameraDollyRotation(explorer._rotation.y - Settings.expEnterRotationOffset);
+                SetCameraDollyRotation(explorer._rotation.eulerAngles.y - Settings.expEnterRotationOffset);
                 cameraAnimationService.StartCameraAnimation(position,
                                                             Settings.expEnterZoomLevelEnd,
-                                                            explorer._rotation.y,
+                                                            explorer._rotation.eulerAngles.y,
                                                             Settings.tiltRange.x,
                                                             2f,
                                                             onCameraAnimationFinished,
@@ -888,10 +890,10 @@ namespace Service.GameplayCamera
             
                 SetCameraDollyPosition(position);
                 SetCameraZoom(Settings.expExitZoomLevelStart);
-                SetCameraDollyRotation(vehicleData._rotation.y - Settings.expExitRotationOffset);
+                SetCameraDollyRotation(vehicleData._rotation.eulerAngles.y - Settings.expExitRotationOffset);
                 cameraAnimationService.StartCameraAnimation(position,
                                                             Settings.expExitZoomLevelEnd,
-                                                            vehicleData._rotation.y,
+                                                            vehicleData._rotation.eulerAngles.y,
                                                             Settings.tiltRange.x,
                                                             2f,
                                                             onCameraAnimationFinished,
