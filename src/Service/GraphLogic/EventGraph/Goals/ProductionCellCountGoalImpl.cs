@@ -73,13 +73,16 @@ namespace Service.GraphLogic.EventGraph.Goals
 
                 ConvertResourceRecipe currentRecipe = world.GetConvertResourcesComponent(buildingEId).currentRecipe;
 
-                // Cells are added once per matching output, so a recipe that outputs two target
-                // resources counts its cells twice. Example: 3 cells and 2 matching outputs add 6.
+                // Cells are added once when any output matches, so a recipe that outputs two target
+                // resources counts its cells once. Example: 3 cells and 2 matching outputs add 3.
                 for (int j = 0, innerCnt = currentRecipe.outputResources.Length; j < innerCnt; j++)
                 {
                     ResourceAmount output = currentRecipe.outputResources[j];
                     if (data.targetResources.Contains(output.ResourceID))
+                    {
                         currentAmount += world.GetCellProductionComponent(buildingEId).cellCount;
+                        break;
+                    }
                 }
             }
 
