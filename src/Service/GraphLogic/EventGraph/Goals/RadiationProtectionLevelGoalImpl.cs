@@ -29,7 +29,7 @@ namespace Service.GraphLogic.EventGraph.Goals
 
         protected override bool ExecuteFulfillmentLogic(int zoneId)
         {
-            int fulfilledProtectionLevel = Mathf.CeilToInt(radiationService.GetSettlerProtection(zoneId) / maxRadiationProtectionValue) * 4;
+            int fulfilledProtectionLevel = Mathf.CeilToInt(radiationService.GetSettlerProtection(zoneId) / maxRadiationProtectionValue * 4);
 
             eventService.SetGoalCurrentValue(data, fulfilledProtectionLevel);
             return data.Compare(fulfilledProtectionLevel, data.targetLevel);
