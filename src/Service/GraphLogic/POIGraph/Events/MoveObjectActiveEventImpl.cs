@@ -99,7 +99,7 @@ namespace Service.GraphLogic.POIGraph.Events
                     var sum = diff1 + diff2;
                     // The start rotation lies between A and B when the angle from A to start plus
                     // start to B matches the angle from A to B, within 0.15 degrees.
-                    hit = Math.Abs(diff - sum) < 0.15f;
+                    hit = Math.Abs(diff - sum) < 0.15f && startPosition == B;
 
                     if (movingForward)
                     {
