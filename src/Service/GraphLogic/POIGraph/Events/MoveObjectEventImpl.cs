@@ -48,6 +48,11 @@ namespace Service.GraphLogic.POIGraph.Events
             Vector3 endPosition = ingamePOITransformComponent._rotation * (data.targetTransform.position) + ingamePOITransformComponent._position;
             Quaternion endRotation = ingamePOITransformComponent._rotation * Quaternion.Euler(data.targetTransform.rotation);
 
+            // The start is stored relative to the POI as well, so it holds for every placement of
+            // the POI.
+            Vector3 storedStartPosition = ingamePOITransformComponent._rotation * data.startPosition + ingamePOITransformComponent._position;
+            Quaternion storedStartRotation = ingamePOITransformComponent._rotation * data.startRotation;
+
             // Whether the object is at its stored start (or no start has been stored yet)
             bool isAtStart;
 
@@ -62,7 +67,7 @@ namespace Service.GraphLogic.POIGraph.Events
                 isAtTarget = true;
             }
             // It hasn't been moved away => store the start and move to the target
-            else if (data.startPosition == Vector3.zero || (startPosition == data.startPosition && startRotation == data.startRotation))
+            else if (data.startPosition == Vector3.zero || (startPosition == storedStartPosition && startRotation == storedStartRotation))
             {
                 isAtStart = true;
                 isAtTarget = false;
@@ -86,10 +91,10 @@ namespace Service.GraphLogic.POIGraph.Events
             }
             else if (isAtStart)
             {
-                // The start is written into the event data, so it persists in the shared asset for
-                // later runs.
-                data.startPosition = movingObjectTransformComponent._position;
-                data.startRotation = movingObjectTransformComponent._rotation;
+                // The start is written into the event data relative to the POI, so it persists in
+                // the shared asset for later runs and other placements of the POI.
+                data.startPosition = Quaternion.Inverse(ingamePOITransformComponent._rotation) * (movingObjectTransformComponent._position - ingamePOITransformComponent._position);
+                data.startRotation = Quaternion.Inverse(ingamePOITransformComponent._rotation) * movingObjectTransformComponent._rotation;
 
                 targetPosition = endPosition;
                 targetRotation = endRotation;
@@ -97,8 +102,8 @@ namespace Service.GraphLogic.POIGraph.Events
             else
             {
                 // Only reached when at the target and retractable: moves back to the stored start.
-                targetPosition = data.startPosition;
-                targetRotation = data.startRotation;
+                targetPosition = storedStartPosition;
+                targetRotation = storedStartRotation;
             }
 
             // Save all entities that are moving with it
