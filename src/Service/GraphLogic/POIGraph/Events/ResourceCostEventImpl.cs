@@ -48,13 +48,14 @@ namespace Service.GraphLogic.POIGraph.Events
                 var resourcePackage = data.resourcePackages[i];
                 if (resourcePackage.resources.Count <= 0) continue;
 
-                // A preselected index wins and is charged without checking whether enough is held
-                // or taking the absolute value.
+                // A preselected index wins and is charged without checking whether enough is held;
+                // its amount is made positive as well.
                 int? resourceIndex = activeExpedition.GetResourceCostIndex(i);
                 ResourceAmount? testedResource = null;
                 if (resourceIndex != null)
                 {
-                    testedResource = resourcePackage.resources[resourceIndex.Value];
+                    var preselected = resourcePackage.resources[resourceIndex.Value];
+                    testedResource = new ResourceAmount(preselected.ResourceID, Mathf.Abs(preselected.Amount));
                 }
                 else
                 {
