@@ -343,7 +343,7 @@ namespace Service.Input
             }
 
             if (EventSystem.current != null)
-                currentState.isPointerOverUI = EventSystem.current.IsPointerOverGameObject(0);
+                currentState.isPointerOverUI = EventSystem.current.IsPointerOverGameObject();
 
             currentState.pointerPosition = Mouse.current.position.ReadValue();
 
