@@ -54,7 +54,7 @@ namespace Service.Input.Interactions
 
             // While held it moves back to Started after each perform, so performed can fire again
             // on the next Process call.
-            if (context.phase == InputActionPhase.Performed)
+            if (context.phase == InputActionPhase.Started)
             {
                 if (isActuated == false)
                     context.Canceled();
