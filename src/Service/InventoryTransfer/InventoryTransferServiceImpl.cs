@@ -527,7 +527,7 @@ namespace Service.InventoryTransfer {
                     // Empty slots are recorded during the same pass as a fallback. If the loop
                     // breaks early, slots after that point are never recorded, but by then the
                     // amount is already fully placed.
-                    if (slotData.Amount == 0)
+                    if (slotData.Amount == 0 && slotData.ResourceID != resource.resourceID)
                         slotsWithNoAmount.Add(i); // Mark as empty
 
                     if (slotData.ResourceID == resource.resourceID) {
@@ -544,8 +544,7 @@ namespace Service.InventoryTransfer {
                 // If not all the resource is allocated, use empty slots
                 if (amount > 0) {
                     // An empty slot whose ID already matched has been filled in the first pass. It
-                    // stays in this list, so clearing it here resets what was placed there before
-                    // reuse.
+                    // is not in this list, so clearing here only touches slots of other resources.
                     for (int i = 0, iMax = slotsWithNoAmount.Count; i < iMax; i++) {
                         var emptySlot = slotsWithNoAmount[i];
                         var amountToAdd = Mathf.Min(resource.maxAmountPerInventorySlot, amount);
