@@ -98,9 +98,9 @@ namespace Service.Localization
 		{
 			// Several files can share a code; only the first adds a culture, so the list holds no
 			// duplicates.
-			if (!availableLanguages.Contains(languageCode))
+			var cultureInfo = new CultureInfo(languageCode);
+			if (!availableLanguages.Contains(cultureInfo.Name))
 			{ 
-				var cultureInfo = new CultureInfo(languageCode);
 				availableCultures.Add(cultureInfo);
 				availableLanguages.Add(cultureInfo.Name);
 			}
@@ -332,7 +332,7 @@ namespace Service.Localization
 		private void LoadLocaFile(string languageCode, string filepath)
 		{
 			// Called for every file; only files for the current code are loaded.
-			if (languageCode != currentLanguageCode)
+			if (new CultureInfo(languageCode).Name != currentLanguageCode)
 			{
 				return;
 			}
