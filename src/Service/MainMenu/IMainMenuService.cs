@@ -178,11 +178,10 @@ namespace Service.MainMenu
         /// </summary>
         public static float GetNormalizedTimeFloat(MainMenuSettings settings)
         {
-            // Subtracting 0.01 before truncating moves an exact boundary down into the slot before
-            // it. With 4 slots, 0.5 gives (0.49*4) = 1.96, which truncates to index 1. A time of 0
-            // gives -0.04, which truncates toward zero to index 0. Because of the clamp above, the
-            // index never reaches timeSlots.Length.
-            var round = (int) ((GetNormalizedTimeOfDay(settings) - 0.01f) * settings.timeSlots.Length);
+            // Rounding to the nearest index recovers the slot that the snapped time names. With 4
+            // slots, 0.5 gives (0.5*4) = 2, which rounds to index 2. A time of 0 gives index 0.
+            // Because of the clamp above, the index never reaches timeSlots.Length.
+            var round = Mathf.RoundToInt(GetNormalizedTimeOfDay(settings) * settings.timeSlots.Length);
             return settings.timeSlots[round];
         }
     }
