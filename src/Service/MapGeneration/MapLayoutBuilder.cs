@@ -1707,7 +1707,7 @@ namespace Service.MapGeneration
                         placed.Add(candidate);
                         UnityEngine.Debug.LogWarning(
                             $"Failed to find a valid zone for {candidate} in sector {userData.sectorId} ({zoneIds}) - allowed: {allowedTypes}, mutually exclusive: {mutuallyExclusive}");
-                        break;
+                        distributionData.targetValue = 0f;
                     }
                     else
                     {
@@ -1820,7 +1820,7 @@ namespace Service.MapGeneration
                 st = st.FindNext(e =>
                 {
                     return e.sibling == null && e.next.sibling != null || e.next.vertex.edges.Count > 2;
-                }).next;
+                })?.next;
 
                 // sometimes polygons have no valid entry point
                 if (st != null)
