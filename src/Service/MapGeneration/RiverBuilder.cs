@@ -197,7 +197,7 @@ namespace Service.MapGeneration
                     sectorIds.Remove(lonelyTargetPoly.sectorId);
                     
                     // find a zone polygon, which is map aligned, so the source sector is not disconnected
-                    GetPolygonsOfSector(allSectorZonePolygons[sectorIds[0]], out polygonsAroundSector);
+                    polygonsAroundSector = new List<Polygon>(allSectorZonePolygons[sectorIds[0]]);
                     for (int i = 0, count = polygonsAroundSector.Count; i < count; i++)
                     {
                         var zonePoly = polygonsAroundSector[i];
@@ -1005,6 +1005,8 @@ namespace Service.MapGeneration
         internal static bool CheckAllZonesMapAligned(List<int> zoneIdsToCheck, Dictionary<int, List<int>> adjacentZones)
         {
             var idsToCheck = new List<int>(zoneIdsToCheck);
+            if (idsToCheck.Count == 0)
+                return false;
             // Starts from the last zone and flood-fills through adjacency. Every remaining zone
             // must be reached through zones in the set that have already been visited.
             var marchingIds = new HashSet<int>(adjacentZones[zoneIdsToCheck[idsToCheck.Count - 1]]);
