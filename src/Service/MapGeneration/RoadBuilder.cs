@@ -1768,6 +1768,7 @@ namespace Service.MapGeneration {
 						if ((nextVertex.position - previousVertex.position).sqrMagnitude < discardThresholdSqr) {
 							if (previousVertex.IsAdjacentTo(nextVertex)) {
 								roadSection.Discard(roadSections);
+								break;
 							} else {
 								currentVertex.Dissolve();
 							}
@@ -1963,12 +1964,12 @@ namespace Service.MapGeneration {
 				RoadVertexUserData ud1 = (RoadVertexUserData)roadSection.end1.vertex.userData;
 				RoadVertexUserData ud2 = (RoadVertexUserData)roadSection.end2.vertex.userData;
 
-				// Non-anchor dead ends are removed; each Discard shrinks the list, so the index
-				// steps back.
+				// Non-anchor dead ends are removed; a Discard can shrink the list by more than
+				// one entry, so the scan restarts.
 				if ((!ud1.IsAnchor && ud1.roadSections.Count < 2) || (!ud2.IsAnchor && ud2.roadSections.Count < 2)) {
 					roadSection.Discard(roadSections);
-					iEnd--;
-					i--;
+					iEnd = roadSections.Count;
+					i = -1;
 				}
 			}
 		}
@@ -2245,6 +2246,10 @@ namespace Service.MapGeneration {
 							edgeCount--;
 							break;
 						}
+					}
+
+					if (targetUserData == null) {
+						break;
 					}
 				}
 			}
