@@ -39,7 +39,7 @@ namespace Service.MapGeneration
             public bool WasLoaded { get; private set; }
 
             [OnDeserialized]
-            void OnDeserialized()
+            void OnDeserialized(StreamingContext context)
             {
                 WasLoaded = true;
             }
