@@ -136,8 +136,8 @@ namespace Service.News
 
         public NewsReceivedListener[] GetListeners()
         {
-            // GetInvocationList throws if no listener is registered, since the event is then null.
-            return onSuccessActions.GetInvocationList().OfType<NewsReceivedListener>().ToArray();
+            // An empty array is returned if no listener is registered, since the event is then null.
+            return onSuccessActions?.GetInvocationList().OfType<NewsReceivedListener>().ToArray() ?? new NewsReceivedListener[0];
         }
 
         /// <summary>
