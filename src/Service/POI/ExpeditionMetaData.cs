@@ -226,13 +226,16 @@ namespace Service.POI
                 interactableToEntityMap.Add(comp.interactableID, intrEntity);
             }
 
-            // Unlike the group lookup, this includes groups with blank ids, so two such groups
-            // would collide on Add.
+            // Unlike the group lookup, this includes groups with blank ids; a later blank id
+            // replaces an earlier one, and null ids are skipped.
             defaultInteractableDialogTexts = new Dictionary<string, int>();
             for (int i = 0, iC = eventContainer.interactionPointGroups.Count; i < iC; i++)
             {
                 var pointGroup = eventContainer.interactionPointGroups[i];
-                defaultInteractableDialogTexts.Add(pointGroup.interactableId, pointGroup.dialogText);
+                if (pointGroup.interactableId != null)
+                {
+                    defaultInteractableDialogTexts[pointGroup.interactableId] = pointGroup.dialogText;
+                }
             }
 
             // Clamps a saved stage index to the current stage count. With 3 stages and a saved
