@@ -1498,7 +1498,7 @@ namespace Service.POI
                     {
                         LootPoint lootPoint = lootPoints[j];
 
-                        if (lootPoint.childMeshIndices.Contains(i))
+                        if (lootPoint.childMeshIndices.Contains(i) && j < lootPointEntities.Count)
                         {
                             int lootPointIdx = j;
                             int lootPointParentEntity = lootPointEntities[lootPointIdx];
