@@ -431,8 +431,15 @@ namespace Service.Pathfinding
 						if (destinationLocationOnStreet.node == null)
 						{
 							UnityEngine.Debug.LogError("No street node found!");
+							graphsToConsider = GraphsToConsider.Zones;
+							pathRequestData._zonePathType = IPathfindingService.PathRequestData.ZonePathType.Default;
+							pathGC.constrainArea = false;
+							destination = pathRequestData._originalDestination;
 						}
-						destination = destinationLocationOnStreet.node.ClosestPointOnNode(pathRequestData._originalDestination);
+						else
+						{
+							destination = destinationLocationOnStreet.node.ClosestPointOnNode(pathRequestData._originalDestination);
+						}
 					}
 					else
 					{
@@ -540,8 +547,8 @@ namespace Service.Pathfinding
 			NNConstraint nnconstraint = NNConstraint.None;
 			nnconstraint.graphMask = _ToGraphMask(graph);
 			uint areaA = astar.GetNearest(posA, nnconstraint).node.Area;
-			// posB is looked up without the graph mask, so it may resolve to a node on any graph.
-			uint areaB = astar.GetNearest(posB).node.Area;
+			// posB is looked up with the same graph mask as posA.
+			uint areaB = astar.GetNearest(posB, nnconstraint).node.Area;
 			return areaA == areaB;
 		}
 		public uint GetArea(UnityEngine.Vector3 position, GraphsToConsider graph, bool fullSearch = false)
@@ -681,8 +688,8 @@ namespace Service.Pathfinding
 
 		public void UpdateNavGraph(Vector2 minArea, Vector2 maxArea)
 		{
-			// The box uses half of the requested extent in x and z and is 1000 units tall.
-			Vector3 dimensions = new Vector3((maxArea.x - minArea.x) * 0.5f, 1000.0f, (maxArea.y - minArea.y) * 0.5f);
+			// The box uses the requested extent in x and z and is 1000 units tall.
+			Vector3 dimensions = new Vector3(maxArea.x - minArea.x, 1000.0f, maxArea.y - minArea.y);
 			Vector3 center = new Vector3(minArea.x, 0, minArea.y) + new Vector3(dimensions.x * 0.5f, dimensions.y * 0.5f - 1, dimensions.z * 0.5f);
 			Bounds bounds = new Bounds(center, dimensions);
 			AstarPath.active.UpdateGraphs(bounds);
@@ -710,9 +717,8 @@ namespace Service.Pathfinding
 			nnconstraint.graphMask = _ToGraphMask(graph);
 			AstarPath.active.AddWorkItem(() =>
 			{
-				// The mask built above is unused here; the nearest node is always taken from the
-				// zone graph.
-				graphZones.GetNearest(position, nnconstraint).node.Penalty = (uint)penalty;
+				// The nearest node is taken from the graph selected by the mask built above.
+				AstarPath.active.GetNearest(position, nnconstraint).node.Penalty = (uint)penalty;
 			});
 		}
 		#endregion
@@ -814,9 +820,11 @@ namespace Service.Pathfinding
 			{
 				tasksLeft--;
 				// Completed paths are keyed by the path ID that RequestPath or
-				// RequestExpeditionPath stored, so every queued path has an entry here until it is
-				// handled below.
-				IPathfindingService.PathRequestData pathRequest = pathRequests[(int)p.pathID];
+				// RequestExpeditionPath stored; paths whose entry was already cleared are skipped.
+				if (!pathRequests.TryGetValue((int)p.pathID, out IPathfindingService.PathRequestData pathRequest))
+				{
+					continue;
+				}
 				int entity = pathRequest.entity;
 				if (entity == 0)
 				{
