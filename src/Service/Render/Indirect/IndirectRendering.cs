@@ -1152,11 +1152,11 @@ namespace Service.Render.Indirect
                     );
                 }
 
-                // meshIndex comes from currentMeshCount, which rises by one per new mesh, so
-                // growing by one element is enough to keep the index in range.
+                // meshIndex comes from currentMeshCount, which can run ahead of this array after
+                // a failed lookup, so the array grows to cover meshIndex.
                 if (meta.meshIndex >= shadersPerMeshBufferData.Length)
                 {
-                    Array.Resize(ref shadersPerMeshBufferData, shadersPerMeshBufferData.Length + 1);
+                    Array.Resize(ref shadersPerMeshBufferData, meta.meshIndex + 1);
                 }
                 shadersPerMeshBufferData[meta.meshIndex] = usedShaders;
 
