@@ -357,7 +357,6 @@ namespace Service.Render
                 currentVertexLocation += mesh.vertexCount;
                 currentIndexLocation += mesh.triangles.Length;
 
-                vertexData.Dispose();
                 meshData.Dispose();
             }
 
