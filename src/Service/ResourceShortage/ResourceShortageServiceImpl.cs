@@ -183,8 +183,8 @@ namespace Service.ResourceShortage
         while (consequenceAmount > 0)
         {
           retryAmount--;
-          // With one or no consequences, the loop exits before any consequence is tried.
-          if(retryAmount <= 0)
+          // With no consequences, the loop exits before any consequence is tried.
+          if(retryAmount < 0)
           {
             break;
           }
