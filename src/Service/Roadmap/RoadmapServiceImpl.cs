@@ -99,7 +99,7 @@ namespace Service.Roadmap
             Entry workaroundEntryReference = entry;
             // Images are awaited one after another, so total load time grows with the number of
             // entries.
-            Sprite sprite = await SetImage(entry.image.path);
+            Sprite sprite = string.IsNullOrWhiteSpace(entry.image?.path) ? null : await SetImage(entry.image.path);
             workaroundEntryReference.imageSprite = sprite;
           }
         }
