@@ -102,9 +102,16 @@ namespace Service.Session
 
 			foreach (var file in files)
 			{
-				var saveGameMeta = JsonConvert.DeserializeObject<SavegameMetaData>(fileSystemService.LoadFileAsString(file));
-				// A meta file that deserializes to null is logged and skipped rather than aborting
-				// the whole reload.
+				SavegameMetaData saveGameMeta = null;
+				try
+				{
+					saveGameMeta = JsonConvert.DeserializeObject<SavegameMetaData>(fileSystemService.LoadFileAsString(file));
+				}
+				catch (JsonException)
+				{
+				}
+				// A meta file that is malformed or deserializes to null is logged and skipped rather
+				// than aborting the whole reload.
 				if (saveGameMeta == null)
 				{
 					Logger.Warning("Could not load meta:"+file);
