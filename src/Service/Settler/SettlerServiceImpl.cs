@@ -111,7 +111,7 @@ namespace Service.Settler
                 var capacityLeft = maxCap - (inhabitantsComp.adultSettlerCount + inhabitantsComp.childSettlerCount);
 
                 // Adults and children are placed alternately, so one loop step can use two slots;
-                // with one slot left, capacity goes to -1 and the loop stops.
+                // a child is placed only while a slot is still left after the adult.
                 while (capacityLeft > 0)
                 {
                     bool dwid = false;
@@ -129,7 +129,7 @@ namespace Service.Settler
                         dwid = true;
                     }
 
-                    if (addChildAmount > 0)
+                    if (addChildAmount > 0 && capacityLeft > 0)
                     {
                         inhabitantsComp.childSettlerCount++;
                         zoneData.distributedChildren++;
