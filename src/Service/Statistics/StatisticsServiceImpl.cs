@@ -192,10 +192,14 @@ namespace Service.Statistics
                     foreach (var zoneStateData in zonesCurrentStatistics.activeZoneStates)
                     {
                         // States still open at day end are closed at 1, the end of the day; states
-                        // that already ended are dropped from this copy.
+                        // that already ended are kept with their end time.
                         if (zoneStateData.Value.y == 0)
                         {
                             newActiveZoneStates.Add(zoneStateData.Key, new(zoneStateData.Value.x, 1));
+                        }
+                        else
+                        {
+                            newActiveZoneStates.Add(zoneStateData.Key, zoneStateData.Value);
                         }
                     }
 
