@@ -346,7 +346,7 @@ public class GPUBuilder {
                 resourcesRT.enableRandomWrite = true;
             
                 // A stride of 3*4 bytes matches one Vector3 of three floats per road point.
-                GraphicsBuffer riverdataBuffer = new GraphicsBuffer (GraphicsBuffer.Target.Structured, roadPointsUV.Length, 3*4);
+                GraphicsBuffer riverdataBuffer = new GraphicsBuffer (GraphicsBuffer.Target.Structured, Mathf.Max(1, roadPointsUV.Length), 3*4);
                 riverdataBuffer.SetData(roadPointsUV);
                 
                 csTerrainBuilder.SetBuffer( alignTerrainToRoadsKernel, roadPointsID, riverdataBuffer );
