@@ -250,6 +250,9 @@ namespace Service.Terrain
             if (destination == null)
                 destination = new List<IngameRuinSet>();
 
+            if (source.Count == 0)
+                return;
+
             for (int i = start; i < end;)
             {
                 // In overwrite mode the list is never extended, so filling ends at its current
