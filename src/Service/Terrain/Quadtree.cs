@@ -100,7 +100,9 @@ namespace Service.Terrain
             // The direction is rebuilt from a scaled target point, so it follows the pixel-space
             // x/z scaling while y stays in world height units. It is normalized, so t measures
             // distance in this mixed space.
-            rayDir = (rayTarget - rayOrigin).normalized;
+            Vector3 pixelDelta = rayTarget - rayOrigin;
+            float worldPerUnit = rayDir.magnitude / pixelDelta.magnitude;
+            rayDir = pixelDelta.normalized;
 
             Int2 lowerLeft = new Int2(0, 0);
             Int2 upperRight = new Int2(heightmap.width, heightmap.height);
@@ -110,9 +112,9 @@ namespace Service.Terrain
             // A miss comes back either as -1 from the box test or as float.MaxValue when every
             // child of a hit parent missed. Both cases map to -1.
             if(t > 0 && t != float.MaxValue) {
-                // Converts pixel-space distance back to world units. With a 1024-pixel map on a
-                // 2048-unit terrain, t 10 becomes 20. Only the x ratio is used.
-                return t * (terrainSizeX / ((float)heightmap.width));
+                // Converts mixed-space distance back to world units using the ratio of the world
+                // direction length to the scaled direction length.
+                return t * worldPerUnit;
             }
 
             return -1;
@@ -209,7 +211,7 @@ namespace Service.Terrain
                 return -1;
             }
 
-            return tFar;
+            return tNear > 0 ? tNear : tFar;
         }
 
         /*
