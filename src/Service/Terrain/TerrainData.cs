@@ -100,14 +100,15 @@ namespace Service.Terrain
         /// </summary>
         public void Dispose()
         {
-            // Destroys the heightmap, datamap, mask, ground type and sector textures; the zone map
-            // is not destroyed here. Call this once, since the fields keep their references
+            // Destroys the heightmap, datamap, mask, ground type, sector and zone map textures.
+            // Call this once, since the fields keep their references
             // afterwards.
             GameObject.Destroy(heightmap);
             GameObject.Destroy(Datamap);
             GameObject.Destroy(maskmap);
             GameObject.Destroy(groundTypesMap);
             GameObject.Destroy(sectormap);
+            GameObject.Destroy(zonemap);
         }
         #region Datamap Values
         #region Datamap Helper Variables
