@@ -1111,6 +1111,8 @@ namespace Service.Terrain
         void SpawnInterAreaMediumFluff()
         {
             List<int> interAreaTrees = assetService.GetSettings().environmentFluff.intermediateArea.trees;
+            if (serviceData.fluffVisuals == null)
+                serviceData.fluffVisuals = new List<TerrainServiceData.FluffVisuals>();
             
             // A fixed seed makes the cellular noise field, and so which grid points get trees, the
             // same for every map. Only the mesh, rotation and scale are random.
