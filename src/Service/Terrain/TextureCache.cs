@@ -86,9 +86,8 @@ public class TextureCache {
 		// Check if the texture was modified (CPU side + ignores file system changes)
 		bool updated = false;
 		if (mapData.TryGetValue(texture, out cachedData)) {
-			// A texture that was destroyed is also re-read here, and reading its width then
-			// throws.
-			if (!cachedData.IsValid || cachedData.WasModified) {
+			// A texture that was destroyed is skipped here, as reading its width would throw.
+			if (cachedData.IsValid && cachedData.WasModified) {
 				UpdateCachedData(cachedData);
 				updated = true;
 			}
@@ -150,20 +149,19 @@ public class TextureCache {
 	
 	private void UpdateCachedData<T>(CachedTextureData<T> cachedData) {
 		var textureToProcess = cachedData.Texture;
-		// Pixels are re-read only when the texture size differs from the cached size; a same-size
-		// edit still counts as updated and refreshes the update count, but data keeps the old
-		// pixels.
+		// The data array is reallocated only when the texture size differs from the cached size;
+		// pixels are re-read on every update.
 		if (textureToProcess.width != cachedData.size.x || textureToProcess.height != cachedData.size.y) {
 			cachedData.size = new(textureToProcess.width, textureToProcess.height);
 			// uvScale is size minus one so uv 1.0 lands on the last pixel, e.g. a 256x128 texture
 			// gives (255, 127) and uv (1, 1) maps to index 127 * 256 + 255.
 			cachedData.uvScale = new(cachedData.size.x - 1, cachedData.size.y - 1);
 			cachedData.data = new T[cachedData.size.x * cachedData.size.y];
+		}
 
-			var textureRawData = textureToProcess.GetPixels();
-			for (int i = 0, l = textureRawData.Length; i < l; ++i) {
-				cachedData.ProcessEntry(i, ref textureRawData[i]);
-			}
+		var textureRawData = textureToProcess.GetPixels();
+		for (int i = 0, l = textureRawData.Length; i < l; ++i) {
+			cachedData.ProcessEntry(i, ref textureRawData[i]);
 		}
 		
 		cachedData.AfterUpdate();
@@ -285,6 +283,10 @@ public class TextureCache {
 							current = new();
 						}
 						++offset;
+					}
+					if (0 <= current.y) {
+						// this stretch reached the last column, record it
+						stretches.Add(current);
 					}
 					// Rows with no matching pixel are skipped, so consecutive entries in rows may
 					// be several y apart.
