@@ -166,8 +166,8 @@ namespace Service.UI
                 // other buildings with storage - radar tower/galactic teleporter for example
                 new EntityUIFilter {
                     // Requires UnitRelevantComponent without WorkersComponent. A forbidden
-                    // component whose pool does not exist in the world also fails the filter, not
-                    // just one the entity owns.
+                    // component whose pool does not exist in the world does not fail the filter;
+                    // only one the entity owns does.
                     entityType = 1ul,
                     tags = 1ul,
                     forbiddenTags = 6442450945ul,
@@ -685,7 +685,7 @@ namespace Service.UI
                     {
                         // if missing at least one component bail out.
                         IEcsPool testPool = ecsWorld.GetPoolByType(type);
-                        if (testPool == null || testPool.Has(entity))
+                        if (testPool != null && testPool.Has(entity))
                         {
                             allComponentsMet = false;
                             break;
@@ -700,8 +700,8 @@ namespace Service.UI
                     if(kv.Value != typeof(UIDef_ContextInspector_BuildingMode))
                         ingameUIService.TryStopAllModes(false);
 
-                    // Set only when a filter matches; if nothing matches, the previous value
-                    // stays, so reselecting that entity later is skipped until it is cleared.
+                    // Set only when a filter matches; if nothing matches, closing the inspector
+                    // clears it, so reselecting the previous entity opens it again.
                     currentInspectedEntity = entity;
                     
                     OpenView(CanvasType.Ingame, kv.Key.ingameView, new EntityViewData(entity, kv.Value));
