@@ -649,10 +649,10 @@ namespace Service.UIBuildingAreaQuery
 
                             for (int index = 0, resourcesLength = recipe.outputResources.Length; index < resourcesLength; index++)
                             {
-                                // Compares output indices with the category values collected
-                                // above. The per-recipe return on empty outputs stops the scan at
-                                // the first recipe that has none.
-                                if (relevantProductionBuilding.Contains(index))
+                                // Compares output resource categories with the category values
+                                // collected above. The per-recipe return on empty outputs stops the
+                                // scan at the first recipe that has none.
+                                if (relevantProductionBuilding.Contains(assetService.GetResourceByRandomID(recipe.outputResources[index].ResourceID).categoryID))
                                 {
                                     return true;
                                 }
