@@ -445,21 +445,26 @@ namespace Service.Unit
 				Vector3 position = transformComponent._position;
 				var sector = sectorService.GetSectorAtPosition(position);
 
-				// This throws when no POI was collected.
-				Vector3 nearestPOI = zonePOIs[0];
-				var shortestDistance = Vector3.Distance(position, nearestPOI);
-				for(int i = 1;i < zonePOIs.Count;i++)
+				// The unit is left in place when no POI in its sector was collected.
+				Vector3 nearestPOI = position;
+				var shortestDistance = float.MaxValue;
+				bool foundPOI = false;
+				for(int i = 0;i < zonePOIs.Count;i++)
 				{
 					Vector3 poi = zonePOIs[i];
 					var distance = Vector3.Distance(position, poi);
 					
-					// The same-sector test applies only to candidates after the first, so a unit
-					// may still be sent to POI 0 in another sector.
+					// Only candidates in the unit's own sector are considered.
 					if (distance < shortestDistance && sector == sectorService.GetSectorAtPosition(poi))
 					{
 						nearestPOI = poi;
 						shortestDistance = distance;
+						foundPOI = true;
 					}
+				}
+				if (!foundPOI)
+				{
+					continue;
 				}
 				transformComponent.SetPosition(entity, nearestPOI, interWorld);
 			}
