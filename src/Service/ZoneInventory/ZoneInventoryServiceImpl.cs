@@ -249,6 +249,7 @@ namespace Service.ZoneInventory
             {
                 var resourceAmount = zoneInventory[resource] - amount;
                 zoneInventory[resource] = resourceAmount;
+                var removedAmount = amount;
 
                 if (resource == resIDAdult)
                 {
@@ -314,13 +315,12 @@ namespace Service.ZoneInventory
                 // same inventory multiple times to fire the event discriptor.
                 zoneInventory.MarkDirty();
 
-                // Statistics are written after the professions loop, and for adults that loop may
-                // have lowered amount, so the recorded figure can be less than what was removed
-                // from stock.
+                // Statistics are written after the professions loop and record the full amount
+                // that was removed from stock.
                 if (writeToStatisticsType == IStatisticsService.StatisticsRemoveType.Removed)
-                    statisticsService.WriteToCurrentDailyStatisticsForZone(zone, resource, 0, amount, 0);
+                    statisticsService.WriteToCurrentDailyStatisticsForZone(zone, resource, 0, removedAmount, 0);
                 else if (writeToStatisticsType == IStatisticsService.StatisticsRemoveType.Consumed)
-                    statisticsService.WriteToCurrentDailyStatisticsForZone(zone, resource, 0, 0, amount);
+                    statisticsService.WriteToCurrentDailyStatisticsForZone(zone, resource, 0, 0, removedAmount);
 
 
                 return true;
