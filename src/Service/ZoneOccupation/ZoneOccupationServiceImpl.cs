@@ -131,6 +131,10 @@ namespace Service.ZoneOccupation
         /// </summary>
         private void OnCameraAnimationFinished(TerrainData.ZoneData zoneData)
         {
+            if (!isZoneOccupationModeActive)
+            {
+                return;
+            }
             // The camera is kept within 90% of half the zone size around the centre, e.g. half
             // size 200 gives a radius of 180.
             gameplayCameraService.SetCameraRadiusBounds(
@@ -206,8 +210,9 @@ namespace Service.ZoneOccupation
                 return;
             }
 
-            // Only the stage found after the camera animation is destroyed; cancelling before that
-            // point uses whatever entity id was stored last.
+            // The stage created for this session is looked up as the nearest landing stage to the
+            // zone centre and destroyed.
+            buildingService.GetNearestBuildingInWorld(world, global::Data.ModIndexAccess.building_landingStage, zoneData.center, out landingStageEntity);
             entityManager.MarkEntityForDestruction(world, landingStageEntity);
 
             OnEndZoneOccupationMode(successful: false);
