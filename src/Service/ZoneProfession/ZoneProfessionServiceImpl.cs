@@ -57,10 +57,12 @@ namespace Service.ZoneProfession{
 			int professionsAmount;
 
 			// Arrays grow only once, by doubling, so the zone index must stay below twice the
-			// current length. All seven arrays must keep the same length, because each is indexed
+			// current length. All eight arrays must keep the same length, because each is indexed
 			// by zone.
 			if (zone >= data.zoneProfessionCount.Length){
 				int newSize = data.zoneProfessionCount.Length * 2;
+				
+				Array.Resize(ref data.zonePriorityOrderedProfessionList, newSize);
 				
 				Array.Resize(ref data.zoneProfessionInUse, newSize); // professions in use currently  professionId ->amount
 				Array.Resize(ref data.zoneProfessionCount, newSize); // current counts of professions in this zone   professionId -> amount
@@ -71,6 +73,9 @@ namespace Service.ZoneProfession{
 				Array.Resize(ref data.zoneMissingRequestedPriorityAmount, newSize);
 			}
 
+			if (data.zonePriorityOrderedProfessionList[zone] == null){
+				data.zonePriorityOrderedProfessionList[zone] = new LinkedList<int>();
+			}
 			data.zoneProfessionCount[zone] = zoneProfsToCount;
 			data.zoneProfessionCountsWithSettlers[zone] = new ObservableList<int>();
 			data.zoneProfessionInUse[zone] = new ObservableDictionary<int, int>();
@@ -612,12 +617,15 @@ namespace Service.ZoneProfession{
 			// share idle adults one at a time instead of the first one taking them all.
 			var node = priorityOrderedProfessionList.First;
 			// The loop stops when the pool is empty, when no priority request is missing workers,
-			// or when the list is empty.
+			// when the list is empty, or when a full round of the list hands out no worker.
+			int nodesWithoutWorker = 0;
 			while (totalAvailableAdultAmount > 0 && missingReqs.Value.Count > 0){
-				if (node == null) break;
+				if (node == null || nodesWithoutWorker >= priorityOrderedProfessionList.Count) break;
 				int prof =  node.Value;
 				int missingCount = missingReqs[prof];
+				nodesWithoutWorker++;
 				if (missingCount > 0){
+					nodesWithoutWorker = 0;
 					int updatedMissingCount = missingCount - 1;
 					missingReqs[prof] = updatedMissingCount;
 					if (updatedMissingCount == 0){
