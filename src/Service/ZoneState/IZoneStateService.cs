@@ -73,6 +73,7 @@ public interface IZoneStateService : IService
         {
             Framework.Core.GetInstance().InjectServicesFor(this);
             settings = assetService.GetSettings();
+            radiationSegmentSize = 1f - settings.radiation.radiationFactors.high;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
