@@ -14,10 +14,9 @@ public class Spinner : MonoBehaviour
 
     void Update()
     {
-        // This reads and writes world rotation through Euler angles, so the chosen axis is a
-        // world-space Euler axis.
+        // This applies a per-frame rotation about the chosen axis of the object itself.
         Quaternion localRot = this.transform.rotation;
-        Vector3 currentRotation = localRot.eulerAngles;
+        Vector3 currentRotation = Vector3.zero;
         // speed is in full turns per second. At 0.25 and 60 fps this adds 1.5 degrees per frame.
         float deltaRotation = this.speed * Time.deltaTime * 360;
 
@@ -34,7 +33,7 @@ public class Spinner : MonoBehaviour
                 break;
         }
 
-        localRot.eulerAngles = currentRotation;
+        localRot = localRot * Quaternion.Euler(currentRotation);
         this.transform.rotation = localRot;
     }
 }
