@@ -158,9 +158,10 @@ namespace Systems
                     {
                         cellProduction.currentSeedTechnology = converter.currentRecipe.technologyID;
                         TechnologySeed seeds = assetService.GetSeedTechnology(cellProduction.currentSeedTechnology);
+                        changeOccured = true;
 
                         // remove all spawned meshes
-                        for (int i = 0; i < cellProduction.cellCount; i++)
+                        for (int i = 0; i < cellProduction.cellCount - cellProduction._addedCellCount; i++)
                         {
                             ref var cpos =ref cellProduction.cellPositions[i];
 
