@@ -276,6 +276,10 @@ namespace Systems
 
                     GridPos currentNewCell = coarseGridService.WorldToGrid_FAST(tc._position, entity);
 
+                    // A copy keeps the old global cell and outline rect for every grid in the loop,
+                    // since the adds into cc overwrite them.
+                    var cachedComp = cc;
+
                     // Only a change of anchor cell triggers remove and re-add.
                     if (currentNewCell.x != cc.cellX || currentNewCell.y != cc.cellY)
                     {
@@ -290,9 +294,6 @@ namespace Systems
 
                     GridPos prevGlobalCell = new GridPos();
                     bool prevGlobalCellValid = false;
-                    // A copy keeps the old global cell for every grid in the loop, since the add
-                    // into cc overwrites globalCellX/globalCellY.
-                    var cachedComp = cc;
                     for (int i = 0, len = this.globalGridDatas.Length; i < len; ++i)
                     {
                         ref var ggrid = ref globalGridDatas[i];
