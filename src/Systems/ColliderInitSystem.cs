@@ -47,6 +47,11 @@ namespace Systems
 				if (collider.TEMP_unityCollider != null)
 				{
 					// Destroying the component leaves the game object itself in place.
+					var boxCollider = collider.TEMP_unityCollider.GetComponent<BoxCollider>();
+					if (boxCollider != null)
+					{
+						GameObject.Destroy(boxCollider);
+					}
 					GameObject.Destroy(collider.TEMP_unityCollider);
 					collider.TEMP_unityCollider = null;
 				}
