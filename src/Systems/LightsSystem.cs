@@ -213,8 +213,8 @@ namespace Systems
 			ref TransformComponent transformComponent = ref gworld.GetTransformComponent( entity );
 
 			Matrix4x4 localToWorld = Matrix4x4.TRS(transformComponent._position, transformComponent._rotation.normalized, Vector3.one * transformComponent._uniformScale);
-			// Replaces the array without destroying earlier lights, so any lights already stored
-			// are no longer referenced here.
+			// Destroys earlier lights before replacing the array, so none are left unreferenced.
+			DestroyLightGOs(ref comp);
 			comp.lightGOs = new CustomLight[comp.lights.Length];
 			for (int i = 0; i < comp.lights.Length; i++)
 			{
