@@ -75,9 +75,9 @@ namespace Systems
                 if (path.nodes.Count < 2) // ghost nodes are not counted, real nodes start at index 1
                 {
                     OnTargetReached(index);
-                    // This return leaves the whole Run, so the other new paths, the move loop and
-                    // the stop loop are skipped for this frame too.
-                    return; // No nodes present -= path has ended.
+                    // This continue skips only this entity, so the other new paths, the move loop
+                    // and the stop loop still run this frame.
+                    continue; // No nodes present -= path has ended.
                 }
                 TransformComponent t = gworld.GetTransformComponent(index);
                 ref PathfinderComponent pathfinder = ref gworld.GetPathfinderComponent(index);
