@@ -99,6 +99,7 @@ namespace Systems
                 if (zoneInventoryService.TryToAdd(world.ZoneID, productionComponent.outputResources))
                 {
                     world.RemoveTag(entityId, EntityTags.InProduction);
+                    world.RemoveTag(entityId, EntityTags.ProductionLimitedDone);
                     world.AddTag(entityId, EntityTags.IdleProduction);
                     // After one batch is added, a second check decides whether another batch still
                     // fits; if not, the hold stays.
