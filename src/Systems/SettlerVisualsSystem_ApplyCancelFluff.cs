@@ -80,12 +80,12 @@ namespace Systems
         if (world.HasTagAll(ent, EntityTags.searchForEntityTarget))
         {
           world.RemoveTag(ent, EntityTags.searchForEntityTarget);
-          pathfindingService.RequestPath(processingFluffComp.entryPoint, processingFluffComp.entryPoint + Quaternion.Euler(0, 0, Random.Range(0, 360)) * new Vector3(0, 0, Random.Range(4, 8)), new IPathfindingService.PathRequestData(ent, IPathfindingService.PathRequestData.SeekerType.Settler), GraphsToConsider.Zones);
+          pathfindingService.RequestPath(processingFluffComp.entryPoint, processingFluffComp.entryPoint + Quaternion.Euler(0, Random.Range(0, 360), 0) * new Vector3(0, 0, Random.Range(4, 8)), new IPathfindingService.PathRequestData(ent, IPathfindingService.PathRequestData.SeekerType.Settler), GraphsToConsider.Zones);
         }
         else
         {
           ref var transform = ref world.GetTransformComponent(ent);
-          pathfindingService.RequestPath(transform._position, transform._position + Quaternion.Euler(0, 0, Random.Range(0, 360)) * new Vector3(0, 0, Random.Range(4, 8)), new IPathfindingService.PathRequestData(ent, IPathfindingService.PathRequestData.SeekerType.Settler), GraphsToConsider.Zones);
+          pathfindingService.RequestPath(transform._position, transform._position + Quaternion.Euler(0, Random.Range(0, 360), 0) * new Vector3(0, 0, Random.Range(4, 8)), new IPathfindingService.PathRequestData(ent, IPathfindingService.PathRequestData.SeekerType.Settler), GraphsToConsider.Zones);
         }
 
         fluffRequestService.FinishRequest(world.ZoneID, processingFluffComp.request.requestID, ent);
