@@ -37,9 +37,11 @@ namespace Systems
         public override void Run(EcsSystems systems, float dt = 0f)
         {
             int zoneID = world.ZoneID;
+            bool registeredAny = false;
 
             foreach (var entity in incomingStorages)
             {
+                registeredAny = true;
                 modifiedCategoryAmount.Clear();
 
                 // InitStep1 takes the entity out of the incoming filter, so its capacity is added
@@ -74,7 +76,7 @@ namespace Systems
 
             // The malus depends on storage capacity, so it is recalculated for every construction,
             // and only on ticks where some storage was registered.
-            if (incomingStorages.GetEntitiesCount() > 0)
+            if (registeredAny)
             {
                 foreach (var entity in buildingsInConstruction)
                 {
