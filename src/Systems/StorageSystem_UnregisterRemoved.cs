@@ -49,9 +49,14 @@ namespace Systems
                     for (int i = 0, l = storageComponent.overrideBaseValue.Length; i < l; i++)
                     {
                         Data.CategoryAmount categoryAmount = storageComponent.overrideBaseValue[i];
-                        // Unlike registration, this also subtracts overrides of 0 or less. A
-                        // negative amount here would raise the limit.
-                        zoneInventory.DecreaseCategoryLimit(zoneID, categoryAmount.categoryID, categoryAmount.amount);
+                        // Like registration, overrides of 0 or less subtract nothing, but the
+                        // category is still recorded, which keeps the base value from being
+                        // subtracted from it.
+                        if (categoryAmount.amount > 0)
+                        {
+                            zoneInventory.DecreaseCategoryLimit(zoneID, categoryAmount.categoryID, categoryAmount.amount);
+                        }
+
                         modifiedCategoryAmount.Add(categoryAmount.categoryID);
                     }
                 }
