@@ -88,7 +88,8 @@ namespace Systems
 			world.GetPathfinderComponent(entity);
 			// Runtime wheel data is kept if it already exists, so re-initialising does not reset
 			// its length.
-			if (physicsComponent.runtimeWheels == null || physicsComponent.runtimeWheels.Length == 0)
+			bool hadRuntimeWheels = physicsComponent.runtimeWheels != null && physicsComponent.runtimeWheels.Length > 0;
+			if (!hadRuntimeWheels)
 			{
 				physicsComponent.runtimeWheels =
 					new VehiclePhysicsComponent.RuntimeWheelData[physicsComponent.wheels.Length];
@@ -114,9 +115,16 @@ namespace Systems
 			{
 				ref VehiclePhysicsComponent.WheelData wheelData = ref physicsComponent.wheels[i];
 				ref VehiclePhysicsComponent.RuntimeWheelData runtimeWheelData = ref physicsComponent.runtimeWheels[i];
-				runtimeWheelData.wheelAxis = Vector3.Normalize(wheelData.initialRotation * Vector3.forward);
+				runtimeWheelData.wheelAxis = Vector3.Normalize(Quaternion.Euler(0, wheelData.initialRotation, 0) * Vector3.forward);
 				Quaternion rotation = Quaternion.Euler(0, wheelData.initialRotation, 0);
 				Vector3 wheelPos = transformComponent._position + wheelData.slotPosition;
+				// A vehicle loaded from a save (131072, set on load) holds the mesh instances of the
+				// session that saved it; only this session's own are removed.
+				if (hadRuntimeWheels && !world.HasTagAll(entity, 131072ul))
+				{
+					renderService.RemoveMeshInstance(runtimeWheelData.meshInstance);
+				}
+
 				runtimeWheelData.meshInstance = renderService.AddMeshInstance(wheelData.mesh,
 					wheelPos,
 					rotation,
