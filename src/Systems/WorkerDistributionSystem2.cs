@@ -369,6 +369,16 @@ namespace Systems
                     buildingsUsedSkipCount++;
                     buildingsUsed++;
                     currentBuildings.AddLast(distributionData);
+                    if (buildingsUsed >= currentBuildingAmount && buildingsUsedSkipCount < currentBuildingAmount)
+                    {
+                        buildingsUsedSkipCount = 0;
+                        buildingsUsed = 0;
+                        if (mode < 2)
+                        {
+                            ApplyWorkerChanges(currentBuildings);
+                            hasBuildings = NextMode();
+                        }
+                    }
                     continue;
                 }
 
@@ -376,7 +386,7 @@ namespace Systems
                 int maxWorkersPerBuilding = mode == 1 ? 1 : (int) Mathf.Ceil((float) professionAmount / (currentBuildingAmount - buildingsUsed));
                 // Capped by the building's open slots, so a building never gets more than its
                 // target.
-                var assignAmount = Mathf.Min(workersComponent.targetAmount - workersComponent.currentWorkerAmount, maxWorkersPerBuilding);
+                var assignAmount = Mathf.Min(workersComponent.targetAmount - freeSpace, maxWorkersPerBuilding);
                 distributionData.addAmount += assignAmount;
                 professionAmount -= assignAmount;
                 currentBuildings.AddLast(distributionData);
