@@ -18,7 +18,7 @@ public class UIOptionsInput : UIOptionsInteractableBase<GMInputField>
     {
         base.Setup(locaHash, width);
 
-        item.SetCharacterValidation(TMP_InputField.CharacterValidation.Integer);
+        item.SetCharacterValidation(validation);
 
         this.onSubmit = onSubmit;
         item.onSubmit.AddListener(onSubmit);
