@@ -58,8 +58,8 @@ namespace UserInterface.DebugUI {
 
             ObservableDictionary<string, int> globalVars = eventService.GetAllGlobalVariables();
             
-            // With no variables, only this message is shown; the subscription in PostCreateUI
-            // still calls GetAllGlobalVariables.
+            // With no variables, only this message is shown, and PostCreateUI subscribes to
+            // nothing.
             if(globalVars == null) {
                 AddText("Global Variables not available!", TextAlignmentOptions.Center);
                 return;
@@ -117,7 +117,7 @@ namespace UserInterface.DebugUI {
             
             // Subscribed after CreateUI so scrollView exists when change notifications arrive and
             // resize the list.
-            eventService.GetAllGlobalVariables().SubscribeTo(this, (a) => OnObservableChanged(a), true);
+            eventService.GetAllGlobalVariables()?.SubscribeTo(this, (a) => OnObservableChanged(a), true);
         }
     }
 }
