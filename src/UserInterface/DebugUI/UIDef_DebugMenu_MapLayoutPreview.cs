@@ -86,20 +86,20 @@ namespace UserInterface.DebugUI
             this.AddText("Activate Tutorial", uiLabelAlignment: TextAlignmentOptions.MidlineLeft);
 
 
-            // The toggles read defaultSessionOptions directly, so it must be non-null here even
-            // though the seed block above allows null.
-            this.AddToggle("toggle_checkmark", active: defaultSessionOptions.tutorialActive, onClickedAction: (active) =>
+            // The toggles read defaultSessionOptions and show off when it is null, as the seed
+            // block above allows.
+            this.AddToggle("toggle_checkmark", active: defaultSessionOptions?.tutorialActive ?? false, onClickedAction: (active) =>
             {
-                defaultSessionOptions.tutorialActive = active;
+                if (defaultSessionOptions != null) defaultSessionOptions.tutorialActive = active;
             });
             this.EndContent();
 
             this.AddContent("content_horizontal");
             this.AddText("No mutual exclusion (soil types)", uiLabelAlignment: TextAlignmentOptions.MidlineLeft);
 
-            this.AddToggle("toggle_checkmark", active: defaultSessionOptions.noMutualExclusionOfSoilTypes, onClickedAction: (active) =>
+            this.AddToggle("toggle_checkmark", active: defaultSessionOptions?.noMutualExclusionOfSoilTypes ?? false, onClickedAction: (active) =>
             {
-                defaultSessionOptions.noMutualExclusionOfSoilTypes = active;
+                if (defaultSessionOptions != null) defaultSessionOptions.noMutualExclusionOfSoilTypes = active;
             });
             this.EndContent();
 
