@@ -78,7 +78,7 @@ namespace UserInterface
             {
                 upgradeTooltipData = udata;
                 unpackedData = UnpackBuildingTooltipData(udata);
-                return true;
+                return unpackedData.entityDef != null;
             }
 
             return false;
@@ -191,7 +191,7 @@ namespace UserInterface
                     // Unlike the other sections, the existing path spawns a new storage
                     // sub-definition into the same container on every refresh instead of updating
                     // the old one.
-                    if (storageDefinition == null) // the main upgrade tooltip in the builder ui uses a definition pool which requires us to be able disable parts of this tooltip, thus this check.
+                    if (storageContent == null) // the main upgrade tooltip in the builder ui uses a definition pool which requires us to be able disable parts of this tooltip, thus this check.
                     {
                         storageContent = AddContent("verticalLayout");
                         storageDefinition = SpawnSubDefinition<UIDef_Storage>(storageContent.container, storageComponent);
