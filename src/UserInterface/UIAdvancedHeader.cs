@@ -18,7 +18,7 @@ namespace UserInterface
         /// </summary>
         public void SetLocalizedSubtitle(int subtitleHash)
         {
-            // -1 hides subtitle and divider; nothing here shows them again for other hashes.
+            // -1 hides subtitle and divider; any other hash shows them again.
             if (subtitleHash == -1)
             {
                 divider.gameObject.SetActive(false);
@@ -26,6 +26,8 @@ namespace UserInterface
             } 
             else
             {
+                divider.gameObject.SetActive(true);
+                subtitleOutput.gameObject.SetActive(true);
                 subtitleOutput.SetTextByLocaHash(subtitleHash);
             }
         }
