@@ -126,7 +126,7 @@ namespace UserInterface
         public override void ToggleSubinfo(bool show)
         {
             this.showProductionChainButton.gameObject.SetActive(show && !this.isLocked);
-            settlementBranchOutputVS.EnableVisualElement(show && !this.isLocked);
+            settlementBranchOutputVS.EnableVisualElement(show && !this.isLocked && this.showSettlementBranchInfo);
         }
 
         /// <summary>
