@@ -149,7 +149,7 @@ namespace UserInterface
             else
             {
                 // decrease
-				return localizationService.GetLocalization(114625225) + ": " + ingameUIService.FormatNormalizedBuffValueToPercentage(-value);
+				return localizationService.GetLocalization(114625225) + ": " + ingameUIService.FormatNormalizedBuffValueToPercentage(value - 1);
 			}
         }
 
