@@ -201,12 +201,11 @@ namespace UserInterface
 						if (buffsUsedInFieldOfInfluence.Contains(buffTrigger)) continue;
 
 						buffsUsedInFieldOfInfluence.Add(buffTrigger);
-						remainingBuffTriggersToAssign--;
+						if (buffTriggerOutputs.ContainsKey(buffTrigger)) remainingBuffTriggersToAssign--;
 					}
 
-					// Once as many distinct triggers have been seen as the building can use, the
-					// rest of the results are skipped. The count includes IDs the building does
-					// not use, so this may stop early.
+					// Once every distinct trigger the building can use has been seen, the
+					// rest of the results are skipped.
 					if (remainingBuffTriggersToAssign == 0) break;
 				}
 			}
