@@ -80,7 +80,7 @@ namespace UserInterface
         /// construction time, tooltip type, (is unlocked, runtime entity)). The eighth element is
         /// reached through Rest.
         /// </summary>
-        private (EntityDefinition, Sprite, string, int, ResourceAmount[], float, EntityTooltipType, bool, int) unpackedData;
+        private (EntityDefinition, Sprite, string, int, ResourceAmount[], float, EntityTooltipType, (bool, int)) unpackedData;
         private UIDef_EntityTooltipData entityTooltipData;
 
         public UIDef_EntityTooltip(UIDefinitionContainer container, object data = null) : base(container, data)
@@ -128,9 +128,9 @@ namespace UserInterface
                 // with EndContent so this stays the current container afterwards.
                 SetCurrentContainer(mainContent.container);
 
-                // Rest.Item1 is the unlock flag. The warning headline is shown only for locked
+                // Rest.Item1.Item1 is the unlock flag. The warning headline is shown only for locked
                 // entities, with a different text for buildings.
-                if (!unpackedData.Rest.Item1)
+                if (!unpackedData.Rest.Item1.Item1)
                 {
                     int hash = 0;
                     
@@ -271,8 +271,8 @@ namespace UserInterface
                     }
                 }
 
-                // Unit state needs a live entity (Rest.Item2 is not 0), not only a definition.
-                if (unpackedData.Rest.Item2 != 0 && unpackedData.Item1.HasComponent<UnitComponent>())
+                // Unit state needs a live entity (Rest.Item1.Item2 is not 0), not only a definition.
+                if (unpackedData.Rest.Item1.Item2 != 0 && unpackedData.Item1.HasComponent<UnitComponent>())
                 {
                     // Drop any subscription left from the previous entity before subscribing to
                     // this one.
@@ -295,8 +295,8 @@ namespace UserInterface
                     
                     // Re-evaluated whenever the watched tags change on the entity. UpdateUnitState
                     // is also called right away for the initial text.
-                    unitStateSubscription = dataService.SubscribeToTags(this, unpackedData.Rest.Item2, 2147487749ul, (taggedEntity, setTags, unsetTags) => UpdateUnitState(taggedEntity));
-                    UpdateUnitState(unpackedData.Rest.Item2);
+                    unitStateSubscription = dataService.SubscribeToTags(this, unpackedData.Rest.Item1.Item2, 2147487749ul, (taggedEntity, setTags, unsetTags) => UpdateUnitState(taggedEntity));
+                    UpdateUnitState(unpackedData.Rest.Item1.Item2);
                 }
                 else
                 {
@@ -694,7 +694,7 @@ namespace UserInterface
         /// Collects everything the tooltip needs from the definition and, if it is set, from the
         /// live entity.
         /// </summary>
-        private (EntityDefinition, Sprite, string, int, ResourceAmount[], float, EntityTooltipType, bool, int) UnpackEntityTooltipData(UIDef_EntityTooltipData data)
+        private (EntityDefinition, Sprite, string, int, ResourceAmount[], float, EntityTooltipType, (bool, int)) UnpackEntityTooltipData(UIDef_EntityTooltipData data)
         {
             Sprite icon;
             string name;
@@ -769,7 +769,7 @@ namespace UserInterface
                 isUnlocked = technologyService.IsTechnologyUnlocked(data.techID);
             }
             
-            return (entityDefinition, icon, name, description, constructionCosts, constructionTime, entityTooltipType, isUnlocked, entity);
+            return (entityDefinition, icon, name, description, constructionCosts, constructionTime, entityTooltipType, (isUnlocked, entity));
         }
 
         private void RemoveAmountSubscription()
