@@ -188,7 +188,7 @@ namespace UserInterface
         {
             base.OnDispose();
 
-            for(int i = 0, length = rewardOutputs.Count; i < length; i++)
+            for(int i = 0, length = rewardOutputs?.Count ?? 0; i < length; i++)
             {
                 UISpawner<T>.ReturnUI(rewardOutputs[i]);
             }
