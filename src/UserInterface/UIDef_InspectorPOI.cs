@@ -246,8 +246,8 @@ namespace UserInterface
         }
 
         /// <summary>
-        /// Builds the container lazily on the first inventory update, then reuses pooled views by
-        /// slot index.
+        /// Builds the container lazily on the first inventory update, then reuses pooled views in
+        /// draw order.
         /// </summary>
         private void UpdateInventory()
         {
@@ -272,12 +272,12 @@ namespace UserInterface
                 if (resourceAmount.Amount > 0)
                 {
                     UIResourceOutput resourceView;
-                    // Views are matched to inventory indices, so a view is spawned only for a new,
-                    // higher slot; views for slots that drop to zero are neither hidden nor
-                    // cleared.
-                    if (i < inventoryOutputs.Count)
+                    // Views are reused in draw order, so a view is spawned only when more slots are
+                    // drawn than views exist; views left over after the loop are hidden.
+                    if (overallDrawn < inventoryOutputs.Count)
                     {
-                        resourceView = inventoryOutputs[i];
+                        resourceView = inventoryOutputs[overallDrawn];
+                        resourceView.gameObject.SetActive(true);
                     }
                     else
                     {
@@ -293,6 +293,11 @@ namespace UserInterface
                     resourceView.Setup(resourceAmount, showAmount: true);
                     ++overallDrawn;
                 }
+            }
+
+            for (int i = overallDrawn; i < inventoryOutputs.Count; i++)
+            {
+                inventoryOutputs[i].gameObject.SetActive(false);
             }
 
             //if there is no inventory, remove the empty container
