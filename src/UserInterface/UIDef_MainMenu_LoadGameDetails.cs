@@ -115,8 +115,9 @@ namespace UserInterface
 
         private void SaveMetaChanged(bool obj)
         {
-            if (TryGetSavegamesForSessionID(sessionID, out sessionSavegames))
+            if (TryGetSavegamesForSessionID(sessionID, out List<SavegameMetaData> savegames))
             {
+                sessionSavegames = savegames;
                 savegamesCount = sessionSavegames.Count;
                 selectedIndex = 0;
                 scrollView.UpdateItemCount(savegamesCount);
