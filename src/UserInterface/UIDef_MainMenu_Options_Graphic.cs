@@ -58,6 +58,7 @@ namespace UserInterface
 
       private static bool _optionsGraphic = false;
       private static TextureQuality _textureQuality;
+      private static bool _textureQualityStored = false;
 
       #endregion
 
@@ -186,6 +187,11 @@ namespace UserInterface
         // The options are fetched here and not in the constructor, so they are loaded before they
         // are read on launch.
         graphicsOptions = options.GetGraphicsOptions(); // Has to be LateInit to load options first on launch
+        if (!_textureQualityStored)
+        {
+          _textureQuality = graphicsOptions.Texture.Value;
+          _textureQualityStored = true;
+        }
 
         onOffSwitch = new List<DropdownOptionData>()
         {
