@@ -66,7 +66,7 @@ namespace UserInterface
                     Components.POIComponent poiComp = interWorld.GetPOIComponent(entity);
                     
                     // Fogged-out POIs and POIs without metadata are not shown.
-                    if (poiComp.poiState == POIState.Unfogged || !poiComp.hasMetadata)
+                    if (poiComp.poiState == POIState.UNDISCOVERED || !poiComp.hasMetadata)
                         continue;
 
                     Sprite icon = uiDataService.GetPOIIcon(entity, true);
