@@ -56,6 +56,7 @@ namespace UserInterface
         private int? resourceIDToWatch;
         private bool resourceWatchIsTimeLeft;
         private Service.Data.IUnsubscribable zoneInventorySubscription;
+        private int subscribedZoneID;
 
         string iconLabelPath = Path.Join("UI", "Elements", "iconLabel");
 
@@ -218,6 +219,7 @@ namespace UserInterface
             if (resourceIDToWatch != null && zoneInventorySubscription == null)
             {
                 zoneInventorySubscription = zoneInventoryService._GetZoneInventory(tooltipData.zoneID).SubscribeTo(this, OnInventoryUpdate, true);
+                subscribedZoneID = tooltipData.zoneID;
             }
         }
 
@@ -227,10 +229,10 @@ namespace UserInterface
             {
                 // Output as time left (for food and water)
                 float rpm = Mathf.Abs(zoneInventoryService.GetRPM(tooltipData.zoneID, resourceIDToWatch.Value) / 60.0f);
-                // A zero rate shows 0 instead of dividing by zero. The indexer throws if the
-                // resource is missing from the inventory, which differs from the TryGetValue used
-                // in the count branch.
-                float timeLeft = rpm > 0.0f ? (inventory[resourceIDToWatch.Value] / rpm) : 0.0f;
+                // A zero rate shows 0 instead of dividing by zero. A resource missing from the
+                // inventory counts as 0, as in the count branch.
+                inventory.TryGetValue(resourceIDToWatch.Value, out int stock);
+                float timeLeft = rpm > 0.0f ? (stock / rpm) : 0.0f;
 
                 subLabel.SetText(
                     localizationService.GetLocalization(2002370283) +
@@ -295,11 +297,16 @@ namespace UserInterface
             resourceWatchIsTimeLeft = displayTimeLeft;
             subLabel.gameObject.SetActive(true);
 
-            // An existing subscription is kept because it is tied to this tooltip's zone. Only the
+            // An existing subscription is kept while it belongs to the current zone. Only the
             // output is refreshed, directly from the current inventory value.
+            if (zoneInventorySubscription != null && subscribedZoneID != tooltipData.zoneID)
+            {
+                dataService.UnsubscribeAndSetNull(ref zoneInventorySubscription);
+            }
             if (zoneInventorySubscription == null)
             {
                 zoneInventorySubscription = zoneInventoryService._GetZoneInventory(tooltipData.zoneID).SubscribeTo(this, OnInventoryUpdate, true);
+                subscribedZoneID = tooltipData.zoneID;
             }
             else
             {
