@@ -255,7 +255,7 @@ namespace UserInterface
                 UIResourceOutput resourceOutput;
                 
                 // Outputs are reused by index and new ones are spawned only when the pool is too
-                // small. Outputs left over from a larger earlier inventory are not hidden here.
+                // small. Outputs left over from a larger earlier inventory are hidden after the loop.
                 if (amount < inventoryOutputs.Count)
                 {
                     resourceOutput = inventoryOutputs[amount];
@@ -274,8 +274,12 @@ namespace UserInterface
                 }
 
                 resourceOutput.Setup(resourceAmount, true);
+                resourceOutput.gameObject.SetActive(true);
                 amount++;
             }
+
+            for (int i = amount; i < inventoryOutputs.Count; i++)
+                inventoryOutputs[i].gameObject.SetActive(false);
             
             // The section is hidden when every slot is empty or zero.
             inventoryContent.gameObject.SetActive(amount > 0);
