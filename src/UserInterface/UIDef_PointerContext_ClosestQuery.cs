@@ -63,7 +63,7 @@ namespace UserInterface
                 {
                     query = buildingAreaQueryService.GetCurrentQueryData().workAreaQuery;
                 }
-                // The listener is added to whichever query was picked and is not removed in
+                // The listener is added to whichever query was picked and is removed in
                 // OnDispose.
                 query.AddListener(OnWorkAreaQueryChanged);
             }
@@ -106,6 +106,7 @@ namespace UserInterface
             // check.
             if (iconOutput != null)
             {
+                query.RemoveListener(OnWorkAreaQueryChanged);
                 //pooled queue -> reset iconOutput color settings
                 iconOutput.color = Color.white;
                 UISpawner<GMImageComponent>.ReturnUI(iconOutput);
