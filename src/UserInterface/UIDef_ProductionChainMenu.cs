@@ -162,7 +162,10 @@ namespace UserInterface
 
                     // If resources.Count > 1 and every recipe is locked, initiallyActiveChain is
                     // still -1 at this point.
-                    ShowProductionChain(true, resources[initiallyActiveChain].ResourceID, productionChainMenuData.buildingID, initiallyActiveChain);
+                    if (initiallyActiveChain >= 0)
+                    {
+                        ShowProductionChain(true, resources[initiallyActiveChain].ResourceID, productionChainMenuData.buildingID, initiallyActiveChain);
+                    }
                 }
             }
         }
@@ -185,7 +188,10 @@ namespace UserInterface
 
         public override void OnDispose()
         {
-            ((LayoutGroup)chainContent.GetComponent<HorizontalOrVerticalLayoutGroup>()).childAlignment = TextAnchor.UpperLeft;
+            if (chainContent != null)
+            {
+                ((LayoutGroup)chainContent.GetComponent<HorizontalOrVerticalLayoutGroup>()).childAlignment = TextAnchor.UpperLeft;
+            }
             chainContent = null;
             base.OnDispose();
         }
