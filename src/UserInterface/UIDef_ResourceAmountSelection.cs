@@ -137,6 +137,7 @@ namespace UserInterface
                         if(! Data.ModIndexAccess.IsSettler(ingameResource.resourceID) && ! Data.ModIndexAccess.IsCorpse(ingameResource.resourceID) && ! ingameResource.isItem)
                         {
                             selectableResources.Add(ingameResource);
+                            currentAmounts[ingameResource.resourceID] = 0;
                         }
                     }
                 }
