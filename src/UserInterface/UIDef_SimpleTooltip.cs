@@ -46,9 +46,9 @@ namespace UserInterface
 
 		protected override void CreateTooltipContent(object data = null)
 		{
-			// Replacements are only applied on update; the text built here uses the description
-			// hash alone.
+			// Replacements are applied when the text is first built and again on update.
 			this.description = this.AddLocalizedText(this.tooltipData.description);
+			this.description.SetTextByLocaHash(this.tooltipData.description, this.tooltipData.replacements);
 		}
 		#endregion
 
