@@ -84,6 +84,10 @@ namespace UserInterface
             {
                 OnTradeRouteDeselected(currentSelectedTradeRouteIndex.Value);
             }
+            else if (currentSelectedTradeRouteIndex.Value >= 0)
+            {
+                OnTradeRouteSelected(_tradeRoutes.IndexOf(currentSelectedTradeRouteID));
+            }
         }
 
         /// <summary>
