@@ -76,7 +76,8 @@ namespace UserInterface
         }
 
         /// <summary>
-        /// One slot per positive amount, for example amounts {5, 0, 3} give 2 slots. slotCount must
+        /// One slot per positive amount, or as many as the per-slot maximum needs when slot limits
+        /// are on, for example amounts {5, 0, 3} give 2 slots without limits. slotCount must
         /// be set before Init.
         /// </summary>
         private void SetupInventory(ref SlotBasedInventoryComponent tempInventory)
@@ -87,7 +88,16 @@ namespace UserInterface
                 ResourceAmount resAmount = virtualInvData.resourceAmounts[i];
                 if (resAmount.Amount > 0)
                 {
-                    actualSlotCount++;
+                    int slotsNeeded = 1;
+                    if (virtualInvData.considerSlotLimits)
+                    {
+                        int maxPerSlot = assetService.GetResourceByRandomID(resAmount.ResourceID).maxAmountPerInventorySlot;
+                        if (maxPerSlot > 0)
+                        {
+                            slotsNeeded = Mathf.CeilToInt((float)resAmount.Amount / maxPerSlot);
+                        }
+                    }
+                    actualSlotCount += slotsNeeded;
                 }
             }
 
