@@ -128,8 +128,8 @@ namespace UserInterface
 			zoneIconIds = assetService.GetAllZoneIcons();
 			zoneColors = assetService.GetSettings().zoneCustomization.zoneColorPairs;
 
-			// IndexOf gives -1 when the zone's icon is not in the list; SaveChanges then indexes
-			// with that value.
+			// IndexOf gives -1 when the zone's icon is not in the list; SaveChanges then keeps
+			// the zone's current icon.
 			selectedZoneIconIndex = zoneIconIds.IndexOf(zoneMeta.IconID);
 
 			// A colour pair matches only when both primary and secondary equal the zone's colours;
@@ -205,8 +205,8 @@ namespace UserInterface
 		}
 
 		/// <summary>
-		/// A null, empty or whitespace-only name leaves the existing name as is; icon and colours
-		/// are always written.
+		/// A null, empty or whitespace-only name leaves the existing name as is; colours are always
+		/// written, and the icon whenever one is selected.
 		/// </summary>
 		private void SaveChanges()
 		{
@@ -215,7 +215,10 @@ namespace UserInterface
 				zoneMeta.ZoneName = newZoneName;
 			}
 
-			zoneMeta.IconID = zoneIconIds[selectedZoneIconIndex];
+			if (selectedZoneIconIndex >= 0)
+			{
+				zoneMeta.IconID = zoneIconIds[selectedZoneIconIndex];
+			}
 			zoneMeta.Color = zoneColors[selectedZoneColorIndex].primaryColor;
 			zoneMeta.SecondaryColor = zoneColors[selectedZoneColorIndex].secondaryColor;
 
