@@ -29,13 +29,13 @@ namespace UserInterface
         {
             // The world position is converted into the parent's local space before the tweens
             // start from it.
-            RectTransform.position = transform.parent.InverseTransformPoint(worldPosition);
+            RectTransform.localPosition = transform.parent.InverseTransformPoint(worldPosition);
             RectTransform.localScale = Vector3.one * initialScale;
             // The start state is set before the tweens, so the first frame shows the marker
             // invisible and at reduced scale.
             canvasGroup.alpha = 0;
             
-            tweens[0] = TweenXY.Add(gameObject, inDuration, RectTransform.position + Vector3.up * inDistance).
+            tweens[0] = TweenXY.Add(gameObject, inDuration, RectTransform.localPosition + Vector3.up * inDistance).
                               EaseCustomCurve(inCurve);
             tweens[1] = TweenSXY.Add(gameObject, inDuration, 1).
                               EaseCustomCurve(inCurve, onUpdate:false);

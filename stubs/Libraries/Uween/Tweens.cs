@@ -107,7 +107,7 @@ namespace Uween {
       }
    }
 
-   // x and y of the position
+   // x and y of the local position
    public class TweenXY : TweenVec2 {
       public static TweenXY Add( GameObject g, float duration, Vector2 to ){
          TweenXY tween = Get<TweenXY>( g, duration );
@@ -116,8 +116,8 @@ namespace Uween {
       }
 
       protected override Vector2 Value {
-         get => transform.position;
-         set => transform.position = new Vector3( value.x, value.y, transform.position.z );
+         get => transform.localPosition;
+         set => transform.localPosition = new Vector3( value.x, value.y, transform.localPosition.z );
       }
    }
 
