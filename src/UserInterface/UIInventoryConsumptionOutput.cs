@@ -103,8 +103,7 @@ namespace UserInterface
         /// </summary>
         private float CalculateNormalizedTimeLeftForSettlers(SlotBasedInventoryComponent inventory)
         {
-            // Zero means nothing has been recorded yet, so the first computed time always replaces
-            // it.
+            // Zero until the first resource's time is computed, which always replaces it.
             float shortestTime = 0;
 
             for (int i = 0, length = consumptionData.Length; i < length; i++)
@@ -148,7 +147,7 @@ namespace UserInterface
                 // gives NaN.
                 float normalizedTimeLeft = resourceAmount / ((data.amountPerSecondAdult * amountAdult) + (data.amountPerSecondChild * amountChild));
                 
-                if (normalizedTimeLeft < shortestTime || shortestTime == 0)
+                if (normalizedTimeLeft < shortestTime || i == 0)
                 {
                     shortestTime = normalizedTimeLeft;
                 }
