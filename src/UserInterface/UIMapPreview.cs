@@ -73,11 +73,17 @@ namespace UserInterface
             UnityEngine.Random.InitState(sessionOptions.mapSeed);
             mapGenData = await mapGenerationService.GenerateMapLayout(assetService, MapSize, sessionOptions, generationSteps);
 
-            // A newer request came in during generation: skip drawing this stale result and start
-            // over. isPreviewGenerating stays true through the restart, and the new call disposes
-            // the unused data.
+            // A newer request came in during generation: start over for it. The same preview skips
+            // drawing this stale result; a different requesting preview still gets it drawn.
+            // isPreviewGenerating stays true through the restart, and the new call disposes the
+            // data.
             if (queue.Regenerate)
             {
+                if (uiMapPreview != null && uiMapPreview != queue.UiMapPreview)
+                {
+                    DrawPreview(uiMapPreview, mapGenData);
+                    uiMapPreview.loading.SetActive(false);
+                }
                 RebuildMapLayout(queue.UiMapPreview, queue.SessionOptions, queue.GenerationSteps);
                 return;
             }
