@@ -333,7 +333,7 @@ namespace UserInterface
 
                     if (isUnreachablePos)
                     {
-                        currentSinglePing = UISpawner<UIMinimapItem>.SpawnUI(singlePingPath, definitionContainer);
+                        currentSinglePing = UISpawner<UIMinimapItem>.SpawnUI(singlePingFailPath, definitionContainer);
                     }
                     else
                     {
