@@ -287,7 +287,7 @@ namespace UserInterface
                         // source zone, so the zone-to-slot transfer lands in a cleared slot.
                         if (slot1.ResourceID != dataFromZone.resourceAmount.ResourceID && slot1.Amount > 0.0f)
                         {
-                            inventoryTransferService.SlotToZone(target, slotID, dataFromZone.zoneID, amountToUse);
+                            inventoryTransferService.SlotToZone(target, slotID, dataFromZone.zoneID, slot1.Amount);
                         }
                         
                         (int assignCount, int storeCount) res =
