@@ -139,9 +139,8 @@ namespace UserInterface
 
             if (showCapacity)
             {
-                // With maxCapacity 0 this divides to infinity or NaN; Setup routes that case to
-                // SetCapacity(0) instead of calling here with it.
-                SetCapacity((float)amount / (float)maxCapacity);
+                // A maxCapacity of 0 or less is passed on as SetCapacity(0), as Setup does.
+                SetCapacity(maxCapacity > 0 ? (float)amount / (float)maxCapacity : 0.0f);
             }
             else if (toggleWarningOnOutput)
             {
@@ -359,7 +358,7 @@ namespace UserInterface
             this.resourceDataType = ResourceDataType.ProductionRecipe;
             this.showAmount = true;
             // -1 keeps showCapacity unchanged from the previous Setup, so SetResourceAmount may
-            // still compute a ratio against -1.
+            // still set a capacity, which is 0 for this -1.
             this.maxCapacity = -1;
             this.highlightOnDecrease = false;
             
