@@ -33,9 +33,9 @@ namespace UserInterface
 
         public void Setup(IngameResource ingameResource, int amount, int maxAmount, int zoneID)
         {
-            // Same resource again: only numbers and the limit are refreshed; the zone ID and icon
-            // are kept.
-            if (ingameResource.resourceID == ResourceID)
+            // Same resource in the same zone again: only numbers and the limit are refreshed; the
+            // zone ID and icon are kept.
+            if (ingameResource.resourceID == ResourceID && zoneID == this.zoneID)
             {
                 UpdateStats(amount, maxAmount);
                 return;
