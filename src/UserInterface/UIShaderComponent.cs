@@ -27,7 +27,10 @@ namespace UserInterface
          if(image == null)
             image = GetComponent<GMImageComponent>();
          
-         image.material = material;
+         Material mat = new Material(material);
+         mat.enableInstancing = true;
+         image.material = mat;
+         UpdateMaterial();
          image.sprite = sprite;
          image.type = GMImageComponent.Type.Sliced;
       }
