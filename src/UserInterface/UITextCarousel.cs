@@ -40,11 +40,20 @@ namespace UserInterface
 
         public void SetIndex(int index, bool triggerCallback = true)
         {
+            bool forward = index > this.index;
+            if (index < 0)
+            {
+                index = hashes.Length - 1;
+            } else if (index >= hashes.Length)
+            {
+                index = 0;
+            }
+
             // Skips the ignored entry in the direction of travel. Example: length 4, ignore 2, at
             // 1, pressing right gives 2, then 3.
             if (ignoreIndex >= 0 && index == this.ignoreIndex)
             {
-                if (index > this.index)
+                if (forward)
                 {
                     index++;
                 } 
