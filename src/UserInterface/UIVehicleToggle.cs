@@ -73,7 +73,7 @@ namespace UserInterface
 
         private void OnTagsChanged()
         {
-            SetInitialValue(interWorld.HasTagAll(entity, EntityTags.tradeRouteEntity));
+            SetInitialValue(interWorld.HasTagAll(entity, EntityTags.onTradeRoute));
             UpdateState();
         }
 
