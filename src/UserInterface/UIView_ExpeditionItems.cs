@@ -130,9 +130,9 @@ public class UIView_ExpeditionItems : UIView {
 		
 		LayoutRebuilder.ForceRebuildLayoutImmediate(itemContainer);
 
-		// GetComponentsInChildren ignores inactive objects by default. If no item output is
-		// active, the view closes.
-		if (base.GetComponentsInChildren<UIExpeditionItem>().Length == 0) {
+		// GetComponentsInChildren ignores inactive objects by default. Once every item output
+		// exists, the view closes if none of them is active.
+		if (itemOutputs.Count == activeExpedition.items.Count && base.GetComponentsInChildren<UIExpeditionItem>().Length == 0) {
 			uiService.CloseView(CanvasType.Expedition, ViewType);
 		}
 	}
