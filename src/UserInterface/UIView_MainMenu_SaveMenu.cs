@@ -78,6 +78,7 @@ namespace UserInterface
             // Reset on each open so a list from an earlier session is never shown. It stays null
             // when the current session has no savegames.
             this.sessionSavegames = null;
+            this.selectedIndex = 0;
 
             for (var i = 0; i < savegames.Count; i++)
             {
@@ -193,10 +194,16 @@ namespace UserInterface
 
         /// <summary>
         /// Reuses the old save's title, then deletes that save before writing the new one. If
-        /// saving is then refused, the old save is already gone.
+        /// saving is not possible, the old save is kept and nothing is written.
         /// </summary>
         private void OverwriteSave()
         {
+            if (this.dataService.CanSaveGame() == false)
+            {
+                this.SaveGame();
+                return;
+            }
+
             var save = this.sessionSavegames[this.selectedIndex];
             this.title = save.title;
 
