@@ -37,6 +37,10 @@ namespace UserInterface
                 UIMapPreview.onPreviewFinished += this.OnPreviewFinished;
                 this.tutorialButton.SetInteractable(false);
             }
+            else
+            {
+                this.tutorialButton.SetInteractable(true);
+            }
             this.survivalModeButton.OnClick.RemoveAllListeners();
             this.survivalModeButton.OnClick.AddListener(this.StartSurvivalMode);
 
