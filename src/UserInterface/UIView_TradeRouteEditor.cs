@@ -304,7 +304,10 @@ namespace UserInterface
             // up.
             for (int i = 0, count = this.removedUnits.Count; i < count; i++)
             {
-                this.unitService.StopTradeRoute(this.removedUnits[i]);
+                var removedUnit = this.removedUnits[i];
+                if (interWorld.HasTradeRouteComponent(removedUnit, out var removedRouteComponent) && removedRouteComponent.tradeRouteID == savedTradeRoute._id) {
+                    this.unitService.StopTradeRoute(removedUnit);
+                }
             }
 
             this.CloseAndSelect(savedTradeRoute._id);
