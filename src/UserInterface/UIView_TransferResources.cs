@@ -182,7 +182,7 @@ namespace UserInterface
 
         /// <summary>
         /// Shows the warning if any slot holds a settler with an amount above 0. On the first hit
-        /// it returns early, so the POI inventory refresh happens only when no settler is loaded.
+        /// it returns early, after refreshing the POI inventory as well.
         /// </summary>
         private void OnVehicleInventoryChanged(int entity, SlotBasedInventoryComponent inventory, GameObject warning)
         {
@@ -192,6 +192,8 @@ namespace UserInterface
                 if (_resource.Amount > 0 && ModIndexAccess.IsSettler(_resource.ResourceID))
                 {
                     warning.SetActive(true);
+                    if (poiInventoryDefinition != null)
+                        poiInventoryDefinition.OnTargetInventoryChanged();
                     return;
                 }
             }
