@@ -202,6 +202,7 @@ namespace UserInterface
 					else
 					{
 						buildingService.GetBuildingModeData(ref bModeData);
+						buffingOthersInactive = false;
 						if (buildingService.IsHouse(entityDefinition))
 						{
 							producedResource = null;
