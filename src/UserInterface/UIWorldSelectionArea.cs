@@ -166,7 +166,7 @@ namespace UserInterface
 					{
 						// Among buildings in the box, the one whose screen point is nearest the
 						// drag start wins.
-						float distance = Vector3.Distance(vec, startScreenPosition);
+						float distance = Vector2.Distance(vec, startScreenPosition);
 						if (distance < closestDistance)
 						{
 							closestDistance = distance;
