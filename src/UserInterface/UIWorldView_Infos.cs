@@ -62,6 +62,7 @@ namespace UserInterface
 
         private string proximityUnitUIPath = Path.Join("UI", "Elements", "worldInfo_unit");
         private Dictionary<int, WorldUI_Unit> proximityUnits = new Dictionary<int, WorldUI_Unit>();
+        private HashSet<int> proximityUnitsHiding = new HashSet<int>();
 
         private EcsFilter<FilterTransformComponent> zoneResourceSlotsFilter;
         private EcsFilter<FilterTransformComponent> poisFilter;
@@ -214,6 +215,7 @@ namespace UserInterface
         /// </summary>
         private void AddProximityUnit(int entity)
         {
+            proximityUnitsHiding.Remove(entity);
             if (!proximityUnits.TryGetValue(entity, out WorldUI_Unit worldUI))
             {
                 worldUI = UISpawner<WorldUI_Unit>.SpawnUI(proximityUnitUIPath, worldInfoContainer);
@@ -240,8 +242,11 @@ namespace UserInterface
                     return;
                 }
                 
+                proximityUnitsHiding.Add(entity);
                 worldUI.HideAnimated(false, () => 
                 {
+                    if (!proximityUnitsHiding.Remove(entity)) return;
+                    if (!proximityUnits.TryGetValue(entity, out WorldUI_Unit current) || current != worldUI) return;
                     UISpawner<WorldUI_Unit>.ReturnUI(worldUI);
                     proximityUnits.Remove(entity);
                 });
