@@ -126,7 +126,7 @@ namespace UserInterface
             {
                 // A meta-only change in an occupied zone keeps the existing filters and markers.
                 // They are rebuilt only when the zone itself switches.
-                if (zoneChanged)
+                if (zoneChanged || pausedBuildingsFilter == null)
                 {
                     // Markers of the previous zone are returned before the new filters attach, so
                     // stale entity ids cannot collide with the new zone's ids.
@@ -250,10 +250,10 @@ namespace UserInterface
                 // OnReturn runs before hiding so the warning is detached from its entity while it
                 // animates out.
                 listItem.OnReturn();
+                zoneWarnings.Remove(entity);
                 listItem.HideAnimated(false, () => 
                 {
                     UISpawner<WorldUI_BuildingWarning>.ReturnUI(listItem);
-                    zoneWarnings.Remove(entity);
                 });
             }
         }
@@ -290,7 +290,7 @@ namespace UserInterface
             }
             else
             {
-                // The keys are copied because each removal callback deletes from zoneWarnings,
+                // The keys are copied because each removal deletes from zoneWarnings,
                 // which would break direct enumeration.
                 List<int> keys = zoneWarnings.Keys.ToList();
                 ReturnCollection(ref keys, RemoveBuildingWarning);
