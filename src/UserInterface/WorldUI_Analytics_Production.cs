@@ -119,6 +119,7 @@ namespace UserInterface
                 }
                 else
                 {
+                    progressOutput.color = GentlyUI.UIManager.UISettings.GetColor("primary-color");
                     stateInfo.transform.parent.gameObject.SetActive(false);
                 }
             }
