@@ -83,7 +83,7 @@ namespace Utils
             var line2End = edgeMid2 + edge1.GetLeftPerpendicular();
 
             //intersection:
-            if (MathHelpers.LineLineIntersection(ref edgeMid1, ref line1End, ref edgeMid2, ref line2End) is var denominator && denominator != 0.0f)
+            if ((line1End - edgeMid1).x * (line2End - edgeMid2).y != (line1End - edgeMid1).y * (line2End - edgeMid2).x && MathHelpers.LineLineIntersection(ref edgeMid1, ref line1End, ref edgeMid2, ref line2End) is var denominator)
             {
                 // The returned value serves as the interpolation factor along the first bisector.
                 // It is unclamped because the centre can lie beyond line1End.
