@@ -236,7 +236,7 @@ namespace UserInterface
                 if (generalEvent.eventState == EventState.Running && generalEvent.timeRunning == 0f)
                 {
                     subHeadline.SetTextByLocaHash(-1313716124, null);
-                    quickInfoOutput.LabelOutput.SetTextByLocaHash(generalEvent.currenLocalizationPack.title, null);
+                    quickInfoOutput.LabelOutput.SetTextByLocaHash(generalEvent.currenLocalizationPack?.title ?? 0, null);
                     quickInfoContainer.ShowContainer(false);
                     // This adds a new handler each time it runs and never removes any, so handlers
                     // build up over repeated event starts.
