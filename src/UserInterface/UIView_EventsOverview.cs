@@ -144,7 +144,7 @@ namespace UserInterface
         private void OnUpdateItem(UIBehaviour item, int dataIndex)
         {
             var toggle = item as UIToggle;
-            toggle.SetLabel(localizationService.GetLocalization(activeEvents[dataIndex].currenLocalizationPack.title));
+            toggle.SetLabel(localizationService.GetLocalization(activeEvents[dataIndex].currenLocalizationPack?.title ?? 0));
             toggle.SetIsOnWithoutNotify(currentSelectedItem == dataIndex);
             // dataIndex is captured by the lambda, and assigning a new callback replaces the one
             // left over from the item's earlier use.
@@ -185,8 +185,8 @@ namespace UserInterface
         private void OutputEvent(GeneralEvent generalEvent)
         {
             // Mission Info
-            titleOutput.SetTextByLocaHash(generalEvent.currenLocalizationPack.title);
-            messageOutput.SetTextByLocaHash(generalEvent.currenLocalizationPack.intro);
+            titleOutput.SetTextByLocaHash(generalEvent.currenLocalizationPack?.title ?? 0);
+            messageOutput.SetTextByLocaHash(generalEvent.currenLocalizationPack?.intro ?? 0);
             avatarOutput.SetCharacter(generalEvent.parentChain.eventChainData.character);
             
             // Goals
