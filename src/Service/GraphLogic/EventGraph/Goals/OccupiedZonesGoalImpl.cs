@@ -87,7 +87,7 @@ namespace Service.GraphLogic.EventGraph.Goals
                 // The cast result is used without a check, so the Tutorial canvas must provide a
                 // DIRECTIONS view of this type.
                 ToggleZoneHighlightForFirstSector(true);
-                (uiService.GetView(UserInterface.CanvasType.Tutorial, "DIRECTIONS") as UIView_Tutorial_Directions).SetDirectionsLabel(generalEvent.currenLocalizationPack.title);
+                (uiService.GetView(UserInterface.CanvasType.Tutorial, "DIRECTIONS") as UIView_Tutorial_Directions).SetDirectionsLabel(generalEvent.currenLocalizationPack?.title ?? 0);
             }
         }
 
