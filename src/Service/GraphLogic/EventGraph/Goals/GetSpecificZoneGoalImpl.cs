@@ -165,7 +165,7 @@ namespace Service.GraphLogic.EventGraph.Goals
             {
                 this.ToggleZoneHighlight(true);
 
-                (this.uiService.GetView(CanvasType.Tutorial, nameof(CanvasID_Tutorial.DIRECTIONS)) as UIView_Tutorial_Directions).SetDirectionsLabel(generalEvent.currenLocalizationPack.title);
+                (this.uiService.GetView(CanvasType.Tutorial, nameof(CanvasID_Tutorial.DIRECTIONS)) as UIView_Tutorial_Directions).SetDirectionsLabel(generalEvent.currenLocalizationPack?.title ?? 0);
             }
         }
 
