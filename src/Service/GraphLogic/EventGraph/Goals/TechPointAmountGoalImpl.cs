@@ -92,7 +92,7 @@ namespace Service.GraphLogic.EventGraph.Goals
                 // Besides the ping, the tutorial directions view is given the event title; this
                 // cast assumes the view is of that type.
                 TogglePOIHighlightForSector(true);
-                ((uiService.GetView(CanvasType.Tutorial, "DIRECTIONS")) as UIView_Tutorial_Directions).SetDirectionsLabel(generalEvent.currenLocalizationPack.title);
+                ((uiService.GetView(CanvasType.Tutorial, "DIRECTIONS")) as UIView_Tutorial_Directions).SetDirectionsLabel(generalEvent.currenLocalizationPack?.title ?? 0);
             }
         }
         
