@@ -25,6 +25,9 @@ namespace Game.Tests {
          Assert.True( game.Expeditions.IsInSandboxMode() );
          Assert.Equal( "poiset_camp01", expedition.expeditionMetaData.ingamePOISet.assetName );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Expedition, "EXPEDITIONINFO" ), "the expedition's info", 30 );
+         // the camera enters facing the way the first explorer faces
+         Components.EZInterWorld world = game.Entities.GetInterWorld();
+         game.Until( () => Quaternion.Angle( Quaternion.Euler( 0f, game.GameplayCamera.GetCurrentCameraDollyRotation(), 0f ), Quaternion.Euler( 0f, world.GetTransformComponent( expedition.explorerEntities[0] )._rotation.eulerAngles.y, 0f ) ) < 1f, "the camera turned as the explorer", 5 );
          SendExplorerToTheStory( expedition );
          Assert.Equal( 15, game.Entities.GetInterWorld().GetPOIInventoryComponent( expedition.expeditionMetaData.entity ).GetResourceAmount( Reward ) );
          game.Click( "EndExpedition" );
