@@ -59,6 +59,7 @@ namespace Game.Tests {
       [InjectService] public Service.Audio.IAudioService Audio;
       [InjectService] public Service.Terrain.ITerrainService Terrain;
       [InjectService] public Service.GameplayCamera.IGameplayCameraService GameplayCamera;
+      [InjectService] public Service.Cursor.ICursorService Cursor;
       [InjectService] public Service.Zone.IZoneService Zones;
       [InjectService] public Service.ZoneQuery.IZoneQueryService ZoneQueries;
       [InjectService] public Service.IngameUI.IIngameUIService IngameUI;

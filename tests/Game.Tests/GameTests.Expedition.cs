@@ -28,6 +28,14 @@ namespace Game.Tests {
          // the camera enters facing the way the first explorer faces
          Components.EZInterWorld world = game.Entities.GetInterWorld();
          game.Until( () => Quaternion.Angle( Quaternion.Euler( 0f, game.GameplayCamera.GetCurrentCameraDollyRotation(), 0f ), Quaternion.Euler( 0f, world.GetTransformComponent( expedition.explorerEntities[0] )._rotation.eulerAngles.y, 0f ) ) < 1f, "the camera turned as the explorer", 5 );
+         // with the explorer chosen, the pointer resting on the story's interactable keeps the interactable cursor
+         game.Click( "characterOutput" );
+         UntilStill( () => Camera.main.transform.position, "the camera on the explorer", 10 );
+         Vector3 story = StoryOnScreen( world );
+         Assert.True( Player.InputPointer.PointAt( (int)story.x + "," + (int)story.y, out string problem ), problem );
+         game.Frames( 10 );
+         System.Reflection.FieldInfo cursor = game.Cursor.GetType().GetField( "currentCursor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance );
+         for( int i = 0; i < 10; i++, game.Frames( 1 ) ) Assert.Equal( EZ2EnumPool.CursorEnum.INTERACTABLE_Generic, (EZ2EnumPool.CursorEnum)cursor.GetValue( game.Cursor ) );
          SendExplorerToTheStory( expedition );
          Assert.Equal( 15, game.Entities.GetInterWorld().GetPOIInventoryComponent( expedition.expeditionMetaData.entity ).GetResourceAmount( Reward ) );
          game.Click( "EndExpedition" );
@@ -61,11 +69,15 @@ namespace Game.Tests {
          game.Click( "characterOutput" );
          game.Frames( 10 );
          UntilStill( () => Camera.main.transform.position, "the camera on the explorer", 10 );
-         // the click aims at the middle of the interactable's blank box, where the ray meets its near side
+         ClickAtScreen( StoryOnScreen( world ), true );
+         game.Until( () => expedition.expeditionMetaData.currentProgress.Value == 1, "the story", 30 );
+      }
+
+      // the middle of the story interactable's blank box, where the ray meets its near side
+      static Vector3 StoryOnScreen( Components.EZInterWorld world ){
          MeshCollider box = Object.FindObjectsOfType<Components.UnityEntity>()
             .First( u => Leopotam.EcsLite.EcsWorld.GetPackedWorld( u.GetEntity(), false ) == world && world.HasPOIInteractableComponent( u.GetEntity(), out var i ) && i.isClickable ).GetComponent<MeshCollider>();
-         ClickAtScreen( Camera.main.WorldToScreenPoint( box.transform.TransformPoint( box.sharedMesh.bounds.center ) ), true );
-         game.Until( () => expedition.expeditionMetaData.currentProgress.Value == 1, "the story", 30 );
+         return Camera.main.WorldToScreenPoint( box.transform.TransformPoint( box.sharedMesh.bounds.center ) );
       }
    }
 }
