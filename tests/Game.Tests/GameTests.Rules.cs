@@ -71,6 +71,22 @@ namespace Game.Tests {
          Assert.NotEqual( layout, Layout( 12 ) );
       } );
 
+      // the base mod's sectors keep contaminated and standard soil out of one zone; on seed 2 the soil type most in
+      // need fits in no zone of a sector, and the other types still fill the rest of the sector's soil areas
+      [Fact, Job( 52 )]
+      public void NoZoneGetsSoilTypesThatExcludeEachOther() => game.Run( () => {
+         UnityEngine.Random.InitState( 2 );
+         Task<IMapGenerationService.MapGeneratorData> generation = game.MapGeneration.GenerateMapLayout( game.Assets, new Vector2( 4096, 4096 ), new Data.SessionOptions( 2 ), IMapGenerationService.GenerationSteps.Resources );
+         game.Until( () => generation.IsCompleted, "the map layout" );
+         IMapGenerationService.MapGeneratorData data = generation.Result;
+         foreach( Service.Terrain.Zone zone in data.zones ){
+            List<EZ2EnumPool.SoilType> types = zone.soilAreas.Select( a => a.type ).ToList();
+            Assert.False( types.Contains( EZ2EnumPool.SoilType.Contamination ) && types.Contains( EZ2EnumPool.SoilType.Standard ), "zone " + zone.id + ": " + string.Join( ", ", types ) );
+         }
+         data.roadDetectionColliders.Dispose();
+         data.Dispose();
+      } );
+
       // error path of the options file: one that cannot be read gives the defaults (and is logged), the file is kept
       [Fact, Job( 53 )]
       public void BrokenOptionsFileLoadsAsDefaults() => game.Run( () => {
