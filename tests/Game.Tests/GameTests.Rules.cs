@@ -132,5 +132,21 @@ namespace Game.Tests {
             game.Sessions.ReloadSavegameMetaData();
          }
       } );
+
+      // a meta file cut short (the game stopped while writing it) is skipped: the other saves are still listed
+      [Fact, Job( 54 )]
+      public void SaveListSkipsAMetaFileCutShort() => game.Run( () => {
+         try {
+            WriteSaveMeta( 7, 1, false );
+            game.Files.CreateDirectoryInDomain( FSDomain.SaveGames, "session-8" );
+            game.Files.WriteStringToFileAtDomain( FSDomain.SaveGames, "session-8/1.sav.meta", "{\"sessionId\":8,\"date\":", false );
+            game.Sessions.ReloadSavegameMetaData();
+            Assert.Equal( new[]{ "7:1" }, game.Sessions.GetSortedMetaDataList().Select( l => l[0].sessionId + ":" + string.Join( ",", l.Select( m => m.date.Day ) ) ) );
+         } finally {
+            game.Sessions.DeleteSession( 7 );
+            game.Sessions.DeleteSession( 8 );
+            game.Sessions.ReloadSavegameMetaData();
+         }
+      } );
    }
 }
