@@ -47,6 +47,29 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      // a child of job 82's house dies while no child is homeless, and a second house, one with adults and children among
+      // its settlers, is demolished: job 82's house, with one place left, takes only one of those who lost their home
+      [Fact, Job( 87 )]
+      public void DemolishedHousesSettlersMoveIntoTheOtherHouseUpToItsRoom() => game.Run( () => {
+         ReturnToFedSession();
+         int house = game.ZoneQueries.GetBuildingsPerTypes( 0 ).Value[EconomyHouse].First();
+         int Housed(){
+            Components.BuildingInhabitantsComponent inhabitants = Zone0.GetBuildingInhabitantsComponent( house );
+            return inhabitants.adultSettlerCount + inhabitants.childSettlerCount;
+         }
+         int second = Finished( EconomyHouse, -420f, 320f );
+         game.Frames( 2 );
+         Assert.True( game.Inventory.TryToRemove( 0, new[]{ new Data.ResourceAmount( Data.ModIndexAccess.res_child, 1 ) }, Service.Statistics.IStatisticsService.StatisticsRemoveType.Removed ) );
+         Assert.Equal( 5, Housed() );
+         int houses = Amount( EconomyHouse );
+         game.Buildings.DestructBuilding( second );
+         game.Until( () => Amount( EconomyHouse ) == houses - 1, "the demolition", 60 );
+         game.Frames( 2 );
+         Assert.Equal( 6, Housed() );
+         LeaveAtDefaultSpeed();
+         NoErrors( errorsBefore );
+      } );
+
       const int Gathering = 1113809751;
       // east of job 84's wood cutter, clear of the other jobs' buildings
       static readonly Vector3 HutSpot = new Vector3( -360f, 0f, 280f );
