@@ -122,6 +122,8 @@ namespace Systems
 				// Entity matrix; each effect's local offset and rotation are applied on top of it
 				// in UpdateTransform.
 				Matrix4x4 localToWorld = Matrix4x4.TRS(transformComponent._position, transformComponent._rotation.normalized, Vector3.one * transformComponent._uniformScale);
+				// Destroys earlier effect objects before replacing the array, so none are left unreferenced.
+				DestroyEffectGOs(ref comp);
 				comp.effectGOs = new MeshParticleEffect[comp.effects.Length];
 				for (int i = 0; i < comp.effects.Length; i++)
 				{
