@@ -221,6 +221,10 @@ namespace Game.Tests {
          game.GameTime.SetGameSpeed( Service.GameTime.GameSpeedEnum.VeryFast, true );
          game.UntilGamestate<GameOverGS>( 600 );
          Assert.Equal( 0, Stock( Data.ModIndexAccess.res_adult ) + Stock( Data.ModIndexAccess.res_child ) );
+         // the adults who starved count in the zone's statistics as consumed (today's and the days' before)
+         int ConsumedAdults( Service.Statistics.IStatisticsService.DailyStatisticsData day ) =>
+            day.resourceStats.TryGetValue( Data.ModIndexAccess.res_adult, out var adults ) ? adults.consumed : 0;
+         Assert.True( game.Statistics.GetDailyStatisticsHistoryForZone( 0 ).Append( game.Statistics.GetCurrentDailyStatisticsForZone( 0 ) ).Sum( ConsumedAdults ) > 0 );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Dialog, "GameOverDialog" ), "the game over dialog", 10 );
          game.Click( "Continue" );
          game.Until( () => !game.UI.IsViewOpen( CanvasType.Dialog, "GameOverDialog" ), "the dialog to close", 10 );
