@@ -70,6 +70,33 @@ namespace Game.Tests {
       } );
 
 
+      // a vehicle chosen for a new route in the editor and taken off it again in the selection window before Accept keeps
+      // the route it drives
+      [Fact, Job( 90 )]
+      public void VehicleTakenOffANewRouteInTheEditorKeepsItsOwnRoute() => game.Run( () => {
+         ReturnToHUD();
+         var world = game.Entities.GetInterWorld();
+         int bus = Bus();
+         TradeRouteWaypoint Stop( int zone ) => new TradeRouteWaypoint{ zoneID = zone, inputResources = new Data.ResourceAmount[8], outputResources = new Data.ResourceAmount[8] };
+         TradeRouteData own = game.TradeRoutes.SaveTradeRoute( new TradeRouteData{ name = "own", waypoints = new List<TradeRouteWaypoint>{ Stop( 0 ), Stop( 1 ) }, vehicles = new List<int>{ bus } } );
+         game.Units.StartTradeRoute( bus, own._id );
+         NewRouteInEditor( 0, 0 );
+         game.Click( "SelectVehicles" );
+         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the vehicle selection", 10 );
+         game.Click( "dropdown_icon" );
+         game.Click( "Option(Clone)#3" );
+         game.Click( "vehicleOutput_selectable(Clone)" );
+         game.Click( "button" );
+         game.Until( () => !game.UI.IsViewOpen( CanvasType.Ingame, "DynamicWindow" ), "the selection to close", 10 );
+         game.Click( "Accept" );
+         game.Until( () => InHub( "TradeRouteOverview" ), "the trade route overview", 10 );
+         Assert.Empty( game.TradeRoutes.GetTradeRouteData( game.TradeRoutes.GetTradeRoutes().Value.Last() ).vehicles );
+         Assert.True( world.HasTradeRouteComponent( bus, out var onRoute ) && onRoute.tradeRouteID == own._id, "the vehicle left its own route" );
+         LeaveHub();
+         game.Units.StopTradeRoute( bus );
+         NoErrors( errorsBefore );
+      } );
+
       // a new route in the editor: the stops' zones clicked on its map, the starting vehicle chosen in the selection window,
       // and the first stop loading a full slot of the first resource the zone offers
       void NewRouteInEditor( params int[] zones ){
