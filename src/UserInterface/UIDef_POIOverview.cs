@@ -72,9 +72,9 @@ namespace UserInterface
                 ref var pc = ref interWorld.GetPOIComponent(entity);
                 ref var inventory = ref interWorld.GetPOIInventoryComponent(entity);
 
-                // New sites are left out, and completed ones only stay while they still hold
-                // goods.
-                if (pc.poiState == POIState.New)
+                // Undiscovered sites are left out, and completed ones only stay while they still
+                // hold goods.
+                if (pc.poiState == POIState.UNDISCOVERED)
                 {
                     continue;
                 }

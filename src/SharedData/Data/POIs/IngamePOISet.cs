@@ -129,7 +129,6 @@ namespace SharedData.Data.POIs
         /// </summary>
         INACTIVE = 1,
         VISIBLE = INACTIVE,
-        New = INACTIVE,
 
         /// <summary>
         /// An expedition is not possible yet.
