@@ -20,13 +20,24 @@ namespace Game.Tests {
          ExpeditionMetaData camp = game.POIs.GetAllPOIs().Where( p => p.ingamePOISet.assetName == "poiset_camp01" )
             .OrderBy( p => ( world.GetTransformComponent( p.entity )._position - new Vector3( 1050f, 0f, 1280f ) ).sqrMagnitude ).First();
          Vector3 at = world.GetTransformComponent( camp.entity )._position;
-         // the POI overview's map brings the camera to the camp
+         // the POI overview's map and list show the discovered sites only: the camp, not discovered yet, is on neither
          game.Click( "POIOverviewButton" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "POIOverview" ), "the POI overview", 10 );
          game.Frames( 20 );
-         game.Click( "minimap_button#" + ( 1 + game.POIs.GetAllPOIs().IndexOf( camp ) ) );
-         game.Until( () => Vector2.Distance( Camera.main.WorldToScreenPoint( at ), new Vector2( 960f, 480f ) ) < 40f, "the camera on the camp", 10 );
-         game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Minimap" ), "the HUD", 10 );
+         Assert.Equal( SharedData.Data.POIs.POIState.UNDISCOVERED, world.GetPOIComponent( camp.entity ).poiState );
+         Vector2 size = game.Terrain.GetTerrainSize();
+         Vector2 anchor = new Vector2( at.x / size.x, at.z / size.y ) + 0.5f * Vector2.one;
+         Assert.DoesNotContain( Open<UIView_LargeMap>().GetComponentsInChildren<UIMinimapItem>(), item => Vector2.Distance( ( (RectTransform)item.transform ).anchorMin, anchor ) < 0.001f );
+         Assert.DoesNotContain( Open<UIView_POIOverview>().GetComponentsInChildren<UIPOIOverviewOutput>(), output => ( (UIDef_POITooltipData)output.GetTooltipData().Data ).expeditionMeta == camp );
+         // a click at the camp's place on the map brings the camera there (within two map pixels: the click is at a whole
+         // screen pixel)
+         Vector3[] corners = new Vector3[4];
+         Open<UIView_LargeMap>().GetComponentInChildren<UIMinimap>().MinimapViewport.GetWorldCorners( corners );
+         for( int i = 0; i < 4; i++ ) corners[i] = RectTransformUtility.WorldToScreenPoint( GentlyUI.UIManager.UICamera, corners[i] );
+         ClickAtScreen( corners[0] + Vector3.Scale( corners[2] - corners[0], new Vector3( anchor.x, anchor.y, 0f ) ), false );
+         float pixel = size.x / ( corners[2].x - corners[0].x );
+         game.Until( () => Vector2.Distance( XZ( game.GameplayCamera.GetCurrentCameraDollyPosition() ), XZ( at ) ) < 2f * pixel, "the camera on the camp", 10 );
+         LeaveHub();
          game.Frames( 30 );
          game.Click( "VehicleMenu" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "ActionMenu_Vehicles" ), "the vehicle menu", 10 );
