@@ -54,7 +54,7 @@ namespace UserInterface
         public void Setup(GeneralEvent generalEvent)
         {
             this.generalEvent = generalEvent;
-            header.SetLabel(localizationService.GetLocalization(generalEvent.currenLocalizationPack.title));
+            header.SetLabel(localizationService.GetLocalization(generalEvent.currenLocalizationPack?.title ?? 0));
             header.SetClickCallback(() =>
             {
                 uiService.OpenView(CanvasType.Ingame, "EventsOverview", generalEvent);
