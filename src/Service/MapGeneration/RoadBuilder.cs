@@ -3072,8 +3072,6 @@ namespace Service.MapGeneration {
 				mergedVertices.Add(data0[i]);
 				Transform<TVertexData>(ref mergedVertices, i + vertOffset, matrix);
 			}
-
-			data0.Dispose();
 		}
 
 		private static void Transform<TVertexData>(ref List<TVertexData> vertexData, int index, Matrix4x4 matrix4x4)
