@@ -7,7 +7,7 @@ using UserInterface;
 using Xunit;
 
 namespace Game.Tests {
-   // Blueprints, the analytics toolbar, the recipe choice and the zone's customization in zone 0 (issue 38). Each job
+   // Blueprints, the analytics toolbar, the recipe choice and the zone's customization in zone 0. Each job
    // takes back what it placed or switched on, so that the jobs after it find zone 0 as job 84 left it.
    public partial class GameTests {
       const int WaterCategory = -1020429938, WaterPoint = 391109244, Water = -980425654;

@@ -6,7 +6,7 @@ using UserInterface;
 using Xunit;
 
 namespace Game.Tests {
-   // Building jobs found wanting by use (issues 39, 48): the open inspector switched between buildings, a house's inhabitants,
+   // Building jobs found wanting by use: the open inspector switched between buildings, a house's inhabitants,
    // the inspectors of the gathering hut and the depots.
    public partial class GameTests {
       // the open inspector, clicked over from job 84's wood cutter to job 82's house and back, shows the wood cutter's

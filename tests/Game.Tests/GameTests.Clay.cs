@@ -8,7 +8,7 @@ using UserInterface;
 using Xunit;
 
 namespace Game.Tests {
-   // The clay pit on zone 0's clay slot and the brick kiln that takes its clay (issue 48, item 3).
+   // The clay pit on zone 0's clay slot and the brick kiln that takes its clay.
    public partial class GameTests {
       const int ClayPit = 639656587, BrickKiln = -694560992, Clay = -693934943, Tools = 952357052, Brick = 1605943085;
       const int Mining = 1288729804, Production = 1478446552, ClayDigger = -650139905, BrickMaker = 2100745698;

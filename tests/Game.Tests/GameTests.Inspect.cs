@@ -4,7 +4,7 @@ using UserInterface;
 using Xunit;
 
 namespace Game.Tests {
-   // The building inspector as the player opens it (issue 22, items 4 and 5).
+   // The building inspector as the player opens it.
    public partial class GameTests {
       // the inspector of job 88's wood cutter, opened with a click, shows its production: output, state and progress
       [Fact, Job( 89 )]
@@ -21,7 +21,7 @@ namespace Game.Tests {
 
       // two production inspectors opened one after the other, two water points' (converters, finished and taken back
       // here): each shows its recipe's output, four water, although the production output that the first inspector
-      // returned to the pool is handed out again (issue 48, item 2)
+      // returned to the pool is handed out again
       [Fact, Job( 89 )]
       public void ProductionInspectorsOpenedOneAfterTheOtherEachShowTheirOutput() => game.Run( () => {
          ReturnToFedSession();

@@ -8,7 +8,7 @@ using UserInterface;
 using Xunit;
 
 namespace Game.Tests {
-   // Production, upgrade, demolition and game over in the occupied zone 0 (issue 22, items 5, 6, 7 and 9).
+   // Production, upgrade, demolition and game over in the occupied zone 0.
    public partial class GameTests {
       const int WoodCutter = 548066242, EconomyHouse = 366616147, SocietyHouse = 492910941, Wood = -28786863, Scrap = 733919085;
 
