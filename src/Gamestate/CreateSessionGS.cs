@@ -385,7 +385,7 @@ namespace Gamestate
                     ref var poiComponent = ref interWorld.GetPOIComponent(entity);
                     // Only POIs that are still hidden are discovered, so POIs already revealed do
                     // not get the discovery callback again.
-                    if (poiComponent.poiState == SharedData.Data.POIs.POIState.Hidden)
+                    if (poiComponent.poiState == SharedData.Data.POIs.POIState.UNDISCOVERED)
                         poiService.OnPOIDiscovered(entity, ref poiComponent);
                 }
             }

@@ -111,7 +111,7 @@ namespace Systems
 						if (world.IsEntityValid(entity) && world.HasPOIComponent(entity))
 						{
 							ref POIComponent poi = ref world.GetPOIComponent(entity);
-							if (poi.poiState == POIState.Unknown)
+							if (poi.poiState == POIState.UNDISCOVERED)
 							{
 								poiService.OnPOIDiscovered(entity, ref poi);
 							}

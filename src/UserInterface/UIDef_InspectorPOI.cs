@@ -51,7 +51,7 @@ namespace UserInterface
 
                 // The info text checks Done while the rewards below check Completed, so a POI in
                 // other states gets the first text and no rewards.
-                if (poiComponent.poiState != POIState.Done)
+                if (poiComponent.poiState != POIState.COMPLETED)
                 {
                     //uncompleted expedition - info
                     AddLocalizedText(-1239859314,
@@ -65,7 +65,7 @@ namespace UserInterface
                 }
 
                 //completed expedition - rewards
-                if (poiComponent.poiState == POIState.Completed && expeditionMetaData != null)
+                if (poiComponent.poiState == POIState.COMPLETED && expeditionMetaData != null)
                 {
                     // Tech points still to collect, for example 5 available minus 2 collected
                     // gives 3.

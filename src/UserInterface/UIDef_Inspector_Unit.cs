@@ -245,7 +245,7 @@ namespace UserInterface
             else {
 
                 // A POI counts only while its state comes before Past.
-                if (nextPOI != null && world.HasPOIComponent(nextPOI.Value, out POIComponent poiComponent) && poiComponent.poiState < POIState.Past) {
+                if (nextPOI != null && world.HasPOIComponent(nextPOI.Value, out POIComponent poiComponent) && poiComponent.poiState < POIState.COMPLETED) {
                     // expedition
                     if (poiComponent.hasMetadata) {
                         if (nextPOIIsBridge) {

@@ -79,7 +79,7 @@ namespace UserInterface
                     continue;
                 }
 
-                if (pc.poiState == POIState.Completed && inventory.HasResources() == false)
+                if (pc.poiState == POIState.COMPLETED && inventory.HasResources() == false)
                 {
                     continue;
                 }

@@ -66,12 +66,12 @@ namespace UserInterface
             
             POIComponent poiComp = interWorld.GetPOIComponent(poiEntity);
             
-            if (poiComp.poiState != SharedData.Data.POIs.POIState.ready) 
+            if (poiComp.poiState != SharedData.Data.POIs.POIState.UNLOCKED) 
                 AddLocalizedText(-1239859314, TextAlignmentOptions.Center);
             else
                 AddLocalizedText(-1190120724, TextAlignmentOptions.Center);
 
-            if (poiComp.poiState == SharedData.Data.POIs.POIState.active)
+            if (poiComp.poiState == SharedData.Data.POIs.POIState.InteractionTargetActive)
             {
                 if (expeditionMeta != null)
                 {

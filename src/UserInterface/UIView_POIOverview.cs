@@ -112,7 +112,7 @@ namespace UserInterface
                 // The tuple is a value copy, so it is written back after being incremented.
                 var sectorProgress = progress[poiComponent.sectorID];
                 sectorProgress.totalNumber += 1;
-                if (poiComponent.poiState == POIState.Solved)
+                if (poiComponent.poiState == POIState.COMPLETED)
                 {
                     sectorProgress.numberSolved += 1;
                 }

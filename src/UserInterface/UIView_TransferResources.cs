@@ -279,7 +279,7 @@ namespace UserInterface
                     ref POIComponent _poiComponent = ref _interWorld.GetPOIComponent(poiTransferData.poiEntity);
                     if (!_poiComponent.hasMetadata && !_poiInventoryComponent.HasResources())
                     {
-                        _poiComponent.poiState = POIState.IsComplete;
+                        _poiComponent.poiState = POIState.COMPLETED;
                         _interWorld.MarkDirtyPOIComponent(poiTransferData.poiEntity);
                         _interWorld.DelUnitRelevantComponent(poiTransferData.poiEntity);
                     }

@@ -116,7 +116,7 @@ namespace UserInterface
                     AllowToShow(false, !initialChange);
                 }
             }
-            else if (poiComponent.poiState == POIState.VISIBLE)
+            else if (poiComponent.poiState == POIState.INACTIVE)
             {
                 AllowToShow(true, !initialChange);
             }

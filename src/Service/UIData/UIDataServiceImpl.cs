@@ -867,7 +867,7 @@ namespace Service.UIData
                 return UIIcons.GetIconSprite("missingRequirements");
             }
 
-            if (checkmarkIfComplete && poiComponent.poiState == POIState.Completed)
+            if (checkmarkIfComplete && poiComponent.poiState == POIState.COMPLETED)
             {
                 return UIIcons.GetIconSprite("checkmark");
             }

@@ -111,8 +111,7 @@ namespace SharedData.Data.POIs
     }
 
     /// <summary>
-    /// Progress of a point of interest, in order. The other names are the same states under the
-    /// names the various callers use.
+    /// Progress of a point of interest, in order.
     /// </summary>
     public enum POIState
     {
@@ -120,15 +119,11 @@ namespace SharedData.Data.POIs
         /// Still under the fog of war.
         /// </summary>
         UNDISCOVERED = 0,
-        Undiscovered = UNDISCOVERED,
-        Unknown = UNDISCOVERED,
-        Hidden = UNDISCOVERED,
 
         /// <summary>
         /// Discovered, no expedition yet.
         /// </summary>
         INACTIVE = 1,
-        VISIBLE = INACTIVE,
 
         /// <summary>
         /// An expedition is not possible yet.
@@ -139,24 +134,16 @@ namespace SharedData.Data.POIs
         /// Ready for an expedition.
         /// </summary>
         UNLOCKED = 3,
-        ready = UNLOCKED,
 
         /// <summary>
         /// An expedition is running and has an active interaction target.
         /// </summary>
         InteractionTargetActive = 4,
-        active = InteractionTargetActive,
 
         /// <summary>
         /// All progress done.
         /// </summary>
         COMPLETED = 5,
-        Completed = COMPLETED,
-        Done = COMPLETED,
-        Solved = COMPLETED,
-        Surveyed = COMPLETED,
-        IsComplete = COMPLETED,
-        Past = COMPLETED,
 
         /// <summary>
         /// Taken over by the settlement (produces resources).

@@ -131,7 +131,7 @@ namespace Service.GraphLogic.EventGraph.Goals
                     
                     var poiComp = inter.GetPOIComponent(entity);
                     // Points without metadata or already surveyed are skipped.
-                    if (!poiComp.hasMetadata || poiComp.poiState == POIState.Surveyed)
+                    if (!poiComp.hasMetadata || poiComp.poiState == POIState.COMPLETED)
                     {
                         continue;
                     }

@@ -62,7 +62,7 @@ namespace Service.GraphLogic.POIGraph.Events
 
                     // Only undiscovered POIs are discovered, so the discovery callback never fires
                     // twice.
-                    if (poiComponent.poiState != MappedPOIState.Undiscovered) continue;
+                    if (poiComponent.poiState != MappedPOIState.UNDISCOVERED) continue;
 
                     poiService.OnPOIDiscovered(entity, ref poiComponent);
                 }
