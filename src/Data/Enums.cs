@@ -21,18 +21,9 @@ namespace Data
     public enum RadiationStrength
     {
         None = 0,
-        NONE = None,
-        none = None,
-        Clean = None,
         Low = 1,
-        LOW = Low,
-        low = Low,
         Medium = 2,
-        MEDIUM = Medium,
-        medium = Medium,
         High = 3,
-        HIGH = High,
-        high = High,
     }
 
     /// <summary>
@@ -45,9 +36,6 @@ namespace Data
     public enum GroundType
     {
         None = 0,
-        NONE = None,
-        Unknown = None,
-        undefined = None,
         Standard = 1,
         Contamination = 2,
         Pollution = 3,
@@ -58,7 +46,6 @@ namespace Data
         Sand = 8,
         PackedSand = 9,
         Forest = 50,
-        forest = Forest,
         Cliffs = 11,
         PlayerStartingZoneDirt = 12,
         PlayerCamp_StoneBrick = 13,
@@ -149,11 +136,7 @@ namespace Data
     public enum AudioEffect
     {
         Off = 0,
-        None = Off,
-        MasterBus = Off,
-        clickSource = Off,
         AddDistort = 1,
-        Radio = AddDistort,
     }
 
     /// <summary>

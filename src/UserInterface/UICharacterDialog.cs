@@ -40,7 +40,7 @@ namespace UserInterface
             messageOutput.SetTextByLocaHash(locaHash);
 
             if (playVoiceOver)
-                this.audioService.PlayVoiceOverByIngameCharacter(locaHash, avatarOutput.GetCharacter(), Data.AudioEffect.Radio);
+                this.audioService.PlayVoiceOverByIngameCharacter(locaHash, avatarOutput.GetCharacter(), Data.AudioEffect.AddDistort);
         }
 
         public void SetCharacter(int characterRandomId)

@@ -42,7 +42,7 @@ namespace UserInterface
                     GroundRequirmentComponent.LocalGroundPoint point = reqComp.points[i];
 
                     // Doesn't matter if required or forbidden
-                    if (point.type != GroundType.NONE && !allowedGroundTypes.Contains(point.type))
+                    if (point.type != GroundType.None && !allowedGroundTypes.Contains(point.type))
                     {
                         allowedGroundTypes.Add(point.type);
                     }

@@ -19,7 +19,7 @@ namespace UserInterface
             // Must be read before the bark and the header avatar, both of which use the character
             // id.
             characterComponent = world.GetCharacterComponent(entity);
-            audioService.PlayBarkByIngameCharacter(GetClickBark(), assetService.GetCharacter(characterComponent.characterId), Data.AudioEffect.clickSource);
+            audioService.PlayBarkByIngameCharacter(GetClickBark(), assetService.GetCharacter(characterComponent.characterId), Data.AudioEffect.Off);
         }
 
         protected override UIHeaderInspectorZone SetupHeader()

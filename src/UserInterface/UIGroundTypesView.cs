@@ -93,12 +93,12 @@ namespace UserInterface
 			IngameUIServiceImpl.meshIDtoGroundTypeBuffer.SetData(groundTypeToColorArray);
 
 			// Indexed by ground type value, so every GroundType must be below 255. Entries left
-			// unset, including Unknown, stay transparent black.
+			// unset, including None, stay transparent black.
 			Vector4[] groundTypeColors = new Vector4[255];
 
 			foreach (GroundType groundType in Enum.GetValues(typeof(GroundType)))
 			{
-				if (groundType != GroundType.Unknown)
+				if (groundType != GroundType.None)
 				{
 					Color color = uiDataService.GetGroundTypeUIDataPack(groundType).color;
 					groundTypeColors[(int)groundType] = new Vector4(color.r, color.g, color.b, color.a);

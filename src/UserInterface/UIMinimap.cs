@@ -446,7 +446,7 @@ namespace UserInterface
                 groundTypeToColors[(int)GroundType.RockyGround] = new Vector4(0.34509805f, 0.5411765f, 0.22745098f, 0.75f);
                 groundTypeToColors[(int)GroundType.ShallowWater] = new Vector4(0.62352943f, 0.6117647f, 0.49411765f, 0.5f);
                 groundTypeToColors[(int)GroundType.River] = new Vector4(0.40784314f, 0.67058825f, 0.9137255f, 1);
-                groundTypeToColors[(int)GroundType.undefined] = new Vector4(0f, 0f, 0f, 0f);
+                groundTypeToColors[(int)GroundType.None] = new Vector4(0f, 0f, 0f, 0f);
                 groundTypeToColors[(int)GroundType.Sand] = new Vector4(0.72156864f, 0.69411767f, 0.41960785f, 0.25f);
                 groundTypeToColors[(int)GroundType.PackedSand] = new Vector4(0.41960785f, 0.40784314f, 0.27058825f, 0.25f);
 

@@ -1825,7 +1825,7 @@ namespace Service.Audio
         {
             if (currentZone == -1)
             {
-                currentRadiationStrength = RadiationStrength.Clean;
+                currentRadiationStrength = RadiationStrength.None;
                 TryToPlayAudioIfDifferent(audioSourceGeiger, 0, ref currentGeigerAudioIndex);
                 return;
             }

@@ -75,24 +75,24 @@ namespace Service.Audio
         /// The default options value is SO_LOOP alone, which means subtype 0 (ENV_SKY) plus
         /// looping.
         /// </summary>
-        void PlaySound3D(Vector3 position, int soundID, int options = SO_LOOP, int entity = -1, AudioEffect effect = AudioEffect.None, float minDistance = 0, float maxDistance = 0, AnimationCurve customCurve = null);
-        void PlaySound3D(Vector3 position, int soundID, float volume, int options = SO_LOOP, int entity = -1, AudioEffect effect = AudioEffect.None, float minDistance = 0, float maxDistance = 0, AnimationCurve animationCurve = null);
+        void PlaySound3D(Vector3 position, int soundID, int options = SO_LOOP, int entity = -1, AudioEffect effect = AudioEffect.Off, float minDistance = 0, float maxDistance = 0, AnimationCurve customCurve = null);
+        void PlaySound3D(Vector3 position, int soundID, float volume, int options = SO_LOOP, int entity = -1, AudioEffect effect = AudioEffect.Off, float minDistance = 0, float maxDistance = 0, AnimationCurve animationCurve = null);
         void StopSound3D(int soundID, bool fadeOut = false);
         void StopAllSound3D();
 
-        void PlaySound2D(int soundID, AudioEffect effect = AudioEffect.None);
+        void PlaySound2D(int soundID, AudioEffect effect = AudioEffect.Off);
         void StopSound2D();
 
         void PlaySoundUI(int soundID, bool clip = true);
         void PlaySoundUIOnClick(int soundID, bool clip = true);
 
-        void PlayVoiceOver(int soundID, AudioEffect effect = AudioEffect.None);
-        void PlayVoiceOverByEntity(int soundID, int entity, AudioEffect effect = AudioEffect.None);
-        void PlayVoiceOverByIngameCharacter(int soundID, IngameCharacter ingameCharacter, AudioEffect effect = AudioEffect.None);
+        void PlayVoiceOver(int soundID, AudioEffect effect = AudioEffect.Off);
+        void PlayVoiceOverByEntity(int soundID, int entity, AudioEffect effect = AudioEffect.Off);
+        void PlayVoiceOverByIngameCharacter(int soundID, IngameCharacter ingameCharacter, AudioEffect effect = AudioEffect.Off);
 
-        void PlayBark(int soundID, AudioEffect effect = AudioEffect.None);
-        void PlayBarkByEntity(int soundID, int entity, AudioEffect effect = AudioEffect.None);
-        void PlayBarkByIngameCharacter(int soundID, IngameCharacter ingameCharacter, AudioEffect effect = AudioEffect.None);
+        void PlayBark(int soundID, AudioEffect effect = AudioEffect.Off);
+        void PlayBarkByEntity(int soundID, int entity, AudioEffect effect = AudioEffect.Off);
+        void PlayBarkByIngameCharacter(int soundID, IngameCharacter ingameCharacter, AudioEffect effect = AudioEffect.Off);
 
         Task __PlaySound(AudioSource source, IngameSound sound, bool oneShot, float minDistance = 0, float maxDistance = 0, int options = 0);
         void StopVoice();

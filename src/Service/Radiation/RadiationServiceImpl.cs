@@ -92,7 +92,7 @@ namespace Service.Radiation
 				foreach (int resourceCategory in resourceCategories)
 				{
 					zoneRadiationData.resourceCategoryRadiation.Add(resourceCategory, new ObservableData<float>(0));
-					zoneRadiationData.resourceCategoryRadiationStrength.Add(resourceCategory, new ObservableData<RadiationStrength>(RadiationStrength.NONE));
+					zoneRadiationData.resourceCategoryRadiationStrength.Add(resourceCategory, new ObservableData<RadiationStrength>(RadiationStrength.None));
 					zoneRadiationData._currentResourceCategoryRadiationExposure.Add(resourceCategory, 0f);
 				}
 
@@ -150,19 +150,19 @@ namespace Service.Radiation
 				// medium <= high.
 				if (roundedRadiation >= radiationSettings.radiationFactors.high)
 				{
-					zoneRadiationData.radiationStrength.Value = RadiationStrength.HIGH;
+					zoneRadiationData.radiationStrength.Value = RadiationStrength.High;
 				}
 				else if (roundedRadiation >= radiationSettings.radiationFactors.medium)
 				{
-					zoneRadiationData.radiationStrength.Value = RadiationStrength.MEDIUM;
+					zoneRadiationData.radiationStrength.Value = RadiationStrength.Medium;
 				}
 				else if (roundedRadiation >= radiationSettings.radiationFactors.low)
 				{
-					zoneRadiationData.radiationStrength.Value = RadiationStrength.LOW;
+					zoneRadiationData.radiationStrength.Value = RadiationStrength.Low;
 				}
 				else
 				{
-					zoneRadiationData.radiationStrength.Value = RadiationStrength.NONE;
+					zoneRadiationData.radiationStrength.Value = RadiationStrength.None;
 				}
 
 				foreach (int resourceCategory in assetService.GetResourceCategories())
@@ -178,19 +178,19 @@ namespace Service.Radiation
 
 					if (categoryRadiation >= radiationSettings.radiationFactors.high)
 					{
-						zoneRadiationData.resourceCategoryRadiationStrength[resourceCategory].Value = RadiationStrength.HIGH;
+						zoneRadiationData.resourceCategoryRadiationStrength[resourceCategory].Value = RadiationStrength.High;
 					}
 					else if (categoryRadiation >= radiationSettings.radiationFactors.medium)
 					{
-						zoneRadiationData.resourceCategoryRadiationStrength[resourceCategory].Value = RadiationStrength.MEDIUM;
+						zoneRadiationData.resourceCategoryRadiationStrength[resourceCategory].Value = RadiationStrength.Medium;
 					}
 					else if (categoryRadiation >= radiationSettings.radiationFactors.low)
 					{ 
-						zoneRadiationData.resourceCategoryRadiationStrength[resourceCategory].Value = RadiationStrength.LOW;
+						zoneRadiationData.resourceCategoryRadiationStrength[resourceCategory].Value = RadiationStrength.Low;
 					}
 					else
 					{
-						zoneRadiationData.resourceCategoryRadiationStrength[resourceCategory].Value = RadiationStrength.NONE;
+						zoneRadiationData.resourceCategoryRadiationStrength[resourceCategory].Value = RadiationStrength.None;
 					}
 				}
 
@@ -239,19 +239,19 @@ namespace Service.Radiation
 					// radiation, so it can show NONE while accumulated exposure is high.
 					if (settlerValue >= radiationSettings.radiationFactors.high)
 					{
-						zoneRadiationData.settlerRadiationStrength.Value = RadiationStrength.HIGH;
+						zoneRadiationData.settlerRadiationStrength.Value = RadiationStrength.High;
 					}
 					else if (settlerValue >= radiationSettings.radiationFactors.medium)
 					{
-						zoneRadiationData.settlerRadiationStrength.Value = RadiationStrength.MEDIUM;
+						zoneRadiationData.settlerRadiationStrength.Value = RadiationStrength.Medium;
 					}
 					else if (settlerValue >= radiationSettings.radiationFactors.low)
 					{ 
-						zoneRadiationData.settlerRadiationStrength.Value = RadiationStrength.LOW;
+						zoneRadiationData.settlerRadiationStrength.Value = RadiationStrength.Low;
 					}
 					else
 					{
-						zoneRadiationData.settlerRadiationStrength.Value = RadiationStrength.NONE;
+						zoneRadiationData.settlerRadiationStrength.Value = RadiationStrength.None;
 					}
 				}
 			}
@@ -356,7 +356,7 @@ namespace Service.Radiation
 		{
 			ServiceData.ZoneRadiationData zoneRadiationData = serviceData.zoneRadiationData[zoneID];
 			zoneRadiationData.settlerRadiation.Value = 0;
-			zoneRadiationData.settlerRadiationStrength.Value = RadiationStrength.NONE;
+			zoneRadiationData.settlerRadiationStrength.Value = RadiationStrength.None;
 			zoneRadiationData.settlerRadiationTrend.Value = 0;
 		}
 

@@ -594,7 +594,7 @@ namespace Service.Terrain
                     // The inter-area tree ID is not listed in the mesh-to-ground table and is
                     // counted as forest. Any other ID indexes meshIDToGroundType directly, so the
                     // table must cover every ID found in the datamap, up to 255.
-                    byte groundType = meshID == INTERAREA_TREE_MESHID ? (byte)GroundType.forest : (byte)meshIDToGroundType[meshID];
+                    byte groundType = meshID == INTERAREA_TREE_MESHID ? (byte)GroundType.Forest : (byte)meshIDToGroundType[meshID];
                     if (alphaCounter.ContainsKey(groundType))
                         alphaCounter[groundType]++;
                     else

@@ -119,13 +119,13 @@ namespace Service.ZoneHappiness
             Modsettings.ZoneHappiness settings = assetService.GetSettings().zoneHappiness;
             switch(strength)
             {
-                case global::Data.RadiationStrength.none:
+                case global::Data.RadiationStrength.None:
                     return settings.radiationBuffs.none;
-                case global::Data.RadiationStrength.low:
+                case global::Data.RadiationStrength.Low:
                     return settings.radiationBuffs.low;
-                case global::Data.RadiationStrength.medium:
+                case global::Data.RadiationStrength.Medium:
                     return settings.radiationBuffs.medium;
-                case global::Data.RadiationStrength.high:
+                case global::Data.RadiationStrength.High:
                     return settings.radiationBuffs.high;
             }
 

@@ -43,7 +43,7 @@ namespace UserInterface.DebugUI
                     soundID: Assets.StringToID.ToID("building_raw_Scrapyard_ambientSound"),
                     maxDistance: 32,
                     options: IAudioService.SO_LOOP, //loop
-                    effect: Data.AudioEffect.MasterBus
+                    effect: Data.AudioEffect.Off
                 );
             }, "Play looped 3D-Sound at camera-position(effect)");
 
