@@ -125,7 +125,7 @@ namespace Systems
                         {
                             ref var changeAnimationComponent = ref world.AddChangeAnimationComponent(selectedEntity);
                             changeAnimationComponent.animationID = sprintAnimationID;
-                            changeAnimationComponent.action = ChangeAnimationComponent.AnimationAction.Play;
+                            changeAnimationComponent.action = ChangeAnimationComponent.AnimationAction.Change;
                             changeAnimationComponent.loop = true;
                             return;
                         }

@@ -127,7 +127,7 @@ namespace Systems
             corpseVisuals.meshAssetID = visual.meshAssetID;
 
             ref var corpseChangeAnimation = ref corpseWorld.AddChangeAnimationComponent(corpse);
-            corpseChangeAnimation.action = ChangeAnimationComponent.AnimationAction.PlayAnimation;
+            corpseChangeAnimation.action = ChangeAnimationComponent.AnimationAction.Change;
             corpseChangeAnimation.animationID = StringToID.ToID(AnimationNames.settler_dying);
             // The dying animation plays once, so the corpse stays in its final pose.
             corpseChangeAnimation.loop = false;

@@ -121,7 +121,7 @@ namespace UserInterface
             
             switch (state)
             {
-                case ItemState.Submitted:
+                case ItemState.Completed:
                     descriptionOutputHash = -1226618160;
                     break;
                 
@@ -131,7 +131,7 @@ namespace UserInterface
                 
                 // Inactive items hide their real name, icon and description behind a missing
                 // requirements placeholder, and the state text is hidden.
-                case ItemState.Inactive:
+                case ItemState.Initial:
                     nameHash = -2033064284;
                     itemSprite = UIIcons.GetIconSprite("missingRequirements");
                     descriptionHash = -1620921186;

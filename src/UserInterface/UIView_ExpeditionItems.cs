@@ -87,7 +87,7 @@ public class UIView_ExpeditionItems : UIView {
 		
 		// Unknown items and items without an icon id show a placeholder, so unknown items never
 		// reveal their real icon.
-		if (itemState == Graph.POIGraph.Data.ItemState.Unknown || expeditionItem.icon == 0) {
+		if (itemState == Graph.POIGraph.Data.ItemState.Initial || expeditionItem.icon == 0) {
 			//unknown, show placeholder icon
 			item.SetIcon(UIData.UIIcons.GetIconSprite("missingRequirements"));
 		} else {

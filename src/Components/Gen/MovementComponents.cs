@@ -154,10 +154,6 @@ namespace Components
         public enum AnimationAction
         {
             Change = 0,
-            Play = Change,
-            PlayAnimation = Change,
-            TRANSITION = Change,
-            Default = Change,
             Stop = 1,
         }
 

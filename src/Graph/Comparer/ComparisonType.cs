@@ -1,8 +1,7 @@
 namespace Graph.Comparer
 {
     /// <summary>
-    /// How a current value is compared with a target value: "current [type] target". The long
-    /// names are the same comparisons under the names some callers use.
+    /// How a current value is compared with a target value: "current [type] target".
     /// </summary>
     public enum ComparisonType
     {
@@ -12,11 +11,6 @@ namespace Graph.Comparer
         GreaterEqual = 3,
         Less = 4,
         LessEqual = 5,
-
-        GreaterThan = Greater,
-        GreaterThanOrEqualTo = GreaterEqual,
-        LessThan = Less,
-        LessThanOrEqualTo = LessEqual
     }
 
     internal static class ComparisonTypeExtensions

@@ -314,18 +314,18 @@ namespace Service.EventService
                     {
                         // Intermediate area cooldowns keep id 0, so one cooldown covers the whole
                         // area.
-                        case TriggerRegion.Intermediate_Area:
+                        case TriggerRegion.IntermediateAreas:
                             cooldownRegion = CooldownRegion.IntermediateArea;
                             break;
-                        case TriggerRegion.Sector:
+                        case TriggerRegion.Sectors:
                             cooldownRegion = CooldownRegion.Sector;
                             id = zoneOrSectorId;
                             break;
-                        case TriggerRegion.Zone:
+                        case TriggerRegion.Zones:
                         // Zone and zone-entity triggers share the zone cooldown slot, so an entity
                         // event and a zone event of the same chain in the same zone share one
                         // cooldown.
-                        case TriggerRegion.Zone_Entity:
+                        case TriggerRegion.ZoneEntities:
                             cooldownRegion = CooldownRegion.Zone;
                             id = zoneOrSectorId;
                             break;

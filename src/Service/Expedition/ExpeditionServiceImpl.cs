@@ -227,7 +227,7 @@ namespace Service.Expedition
                 ref ChangeAnimationComponent changeAnimationComponent = ref world.AddChangeAnimationComponent(explorerEntity);
                 changeAnimationComponent.animationID = world.GetAnimationPathfinderComponent(explorerEntity).defaultAnimations.idle;
                 changeAnimationComponent.loop = true;
-                changeAnimationComponent.action = ChangeAnimationComponent.AnimationAction.TRANSITION;
+                changeAnimationComponent.action = ChangeAnimationComponent.AnimationAction.Change;
 
                 explorerEntities.Add(explorerEntity);
             }

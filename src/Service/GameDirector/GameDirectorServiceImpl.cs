@@ -249,7 +249,7 @@ namespace Service.GameDirector
 
 		private List<EventChain> GetSafetyNetEventChains()
 		{
-			return eventService.GetEventChainsFiltered<HelpFlagData>(EventFlag.HelpSafetyNet, helpFlagData => true, TriggerTime.Random);
+			return eventService.GetEventChainsFiltered<HelpFlagData>(EventFlag.Help, helpFlagData => true, TriggerTime.Random);
 		}
 
 		private List<EventChain> GetSicknessEventChains()
@@ -369,7 +369,7 @@ namespace Service.GameDirector
 					// The last catastrophe location is recorded only for chains whose first event
 					// targets a sector-level region or above. Ids are stored as bytes, so values
 					// above 255 wrap around.
-					if(eventChain.eventChainData.firstEvent.triggerRegion >= TriggerRegion.Sector)
+					if(eventChain.eventChainData.firstEvent.triggerRegion >= TriggerRegion.Sectors)
                     {
 						serviceData.lastCatastropheZone = (byte)potentialEvent.zoneId;
 						serviceData.lastCatastropheSector = (byte)potentialEvent.sectorId;
@@ -428,7 +428,7 @@ namespace Service.GameDirector
 				// Zone-targeted safety-net chains are offered per living zone. Chains that target
 				// no zone, sector or world are offered once with no location. Sector-only and
 				// world chains are never offered here.
-				if (safetyNetEventChain.eventChainData.firstEvent.triggerRegion.HasFlag(TriggerRegion.Zone))
+				if (safetyNetEventChain.eventChainData.firstEvent.triggerRegion.HasFlag(TriggerRegion.Zones))
 				{
 					for (int j = 0, cnt2 = playerZones.Count; j < cnt2; j++)
 					{
@@ -450,7 +450,7 @@ namespace Service.GameDirector
 						});
 					}
 				}
-				else if(!safetyNetEventChain.eventChainData.firstEvent.triggerRegion.HasFlag(TriggerRegion.Sector)
+				else if(!safetyNetEventChain.eventChainData.firstEvent.triggerRegion.HasFlag(TriggerRegion.Sectors)
 					&& !safetyNetEventChain.eventChainData.firstEvent.triggerRegion.HasFlag(TriggerRegion.World))
 				{
 					if(SkipEventForCooldownAndFilters(safetyNetEventChain, -1))
@@ -592,7 +592,7 @@ namespace Service.GameDirector
 			for (int i = 0, cnt = events.Count; i < cnt; i++)
 			{
 				EventChain eventChain = events[i];
-				if (eventChain.eventChainData.firstEvent.triggerRegion.HasFlag(TriggerRegion.Zone))
+				if (eventChain.eventChainData.firstEvent.triggerRegion.HasFlag(TriggerRegion.Zones))
 				{
 					for (int j = 0, cnt2 = playerZones.Count; j < cnt2; j++)
 					{

@@ -138,7 +138,7 @@ namespace UserInterface.DebugUI {
                 
                 // Relies on TriggerRegion ordering: Zone and ZoneEntity need a player zone under
                 // the pointer, General and Sector skip the check.
-                if(eventMode >= TriggerRegion.Zone && !IsCurrentZoneValid(zoneId)) {
+                if(eventMode >= TriggerRegion.Zones && !IsCurrentZoneValid(zoneId)) {
                     return;
                 }
                 
@@ -149,16 +149,16 @@ namespace UserInterface.DebugUI {
                 int buildingId = buildingService.GetBuildingsInWorld(entityManager.GetZoneWorld(zoneId))[0];
                 
                 switch(eventMode) {
-                    case TriggerRegion.General:
+                    case TriggerRegion.IntermediateAreas:
                         eventService.StartEventChain<GeneralEvent>(availableEvent);
                         break;
-                    case TriggerRegion.Sector:
+                    case TriggerRegion.Sectors:
                         eventService.StartEventChain<SectorEvent>(availableEvent, sectorId);
                         break;
-                    case TriggerRegion.Zone:
+                    case TriggerRegion.Zones:
                         eventService.StartEventChain<ZoneEvent>(availableEvent, sectorId, zoneId);
                         break;
-                    case TriggerRegion.ZoneEntity:
+                    case TriggerRegion.ZoneEntities:
                         eventService.StartEventChain<ZoneEntityEvent>(availableEvent, sectorId, zoneId, buildingId);
                         break;
                 }
@@ -167,7 +167,7 @@ namespace UserInterface.DebugUI {
 
         /// <summary>
         /// Dropdown index n becomes flag 1 &lt;&lt; n; for example, index 2 (Zone Mode) gives 4,
-        /// which must be the value of TriggerRegion.Zone for HasFlag to match.
+        /// which must be the value of TriggerRegion.Zones for HasFlag to match.
         /// </summary>
         private TriggerRegion GetTriggerRegionFromEventMode() => (TriggerRegion)(1 << eventMode.Value);
         

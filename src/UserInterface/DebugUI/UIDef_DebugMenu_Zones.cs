@@ -67,8 +67,8 @@ namespace UserInterface.DebugUI
 
                 AddCheatButton(
                 () => {
-                    var chains = eventService.GetEventChainsFiltered<Graph.EventGraph.Data.PositiveEventFlagData>(Graph.EventGraph.Data.EventFlag.POSITIVE_EVENT , positiveEventFlagData=>{
-                        return eventService.PositiveEventChainFilter(positiveEventFlagData , Graph.EventGraph.Data.PositiveEventFlag.RAIN);
+                    var chains = eventService.GetEventChainsFiltered<Graph.EventGraph.Data.PositiveEventFlagData>(Graph.EventGraph.Data.EventFlag.PositiveEvent , positiveEventFlagData=>{
+                        return eventService.PositiveEventChainFilter(positiveEventFlagData , Graph.EventGraph.Data.PositiveEventFlag.Rain);
                     } , Graph.EventGraph.Data.TriggerTime.WORLD_INIT);
                     // Only the first matching rain chain is used; with no match the button does
                     // nothing.
@@ -107,8 +107,8 @@ namespace UserInterface.DebugUI
 
                 AddCheatButton(
                 () => {
-                    var chains = eventService.GetEventChainsFiltered<Graph.EventGraph.Data.CatastropheFlagData>(Graph.EventGraph.Data.EventFlag.CATASTROPHE_EVENT , catastropheFlagData=>{
-                        return eventService.CatastropheEventChainFilter(catastropheFlagData , Graph.EventGraph.Data.CatastropheFlag.RADIATION);
+                    var chains = eventService.GetEventChainsFiltered<Graph.EventGraph.Data.CatastropheFlagData>(Graph.EventGraph.Data.EventFlag.Catastrophe , catastropheFlagData=>{
+                        return eventService.CatastropheEventChainFilter(catastropheFlagData , Graph.EventGraph.Data.CatastropheFlag.RadiationStorm);
                     } , Graph.EventGraph.Data.TriggerTime.WORLD_INIT);
                     // Like the rain event, only the first radiation catastrophe chain found for
                     // world init is started.

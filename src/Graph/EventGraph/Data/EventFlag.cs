@@ -2,8 +2,7 @@ namespace Graph.EventGraph.Data
 {
     /// <summary>
     /// What kind of event chain this is, and how it behaves. Flags; a chain's eventFlagData
-    /// narrows the kind down (which catastrophe, which help, ...). The upper-case names are the
-    /// same flags under the names some callers use.
+    /// narrows the kind down (which catastrophe, which help, ...).
     /// </summary>
     [System.Flags]
     public enum EventFlag
@@ -30,10 +29,6 @@ namespace Graph.EventGraph.Data
         /// The completion dialog of the chain's events is not shown.
         /// </summary>
         SkipCompletion = 1 << 8,
-
-        HelpSafetyNet = Help,
-        CATASTROPHE_EVENT = Catastrophe,
-        POSITIVE_EVENT = PositiveEvent
     }
 
     /// <summary>
@@ -60,11 +55,10 @@ namespace Graph.EventGraph.Data
         IgnoreEarlyEventCancel = 1 << 9,
 
         Weather = Drought | Sanded | Sandstorm | RadiationStorm,
-        RADIATION = RadiationStorm
     }
 
     /// <summary>
-    /// Which good event a positive chain brings. RAIN is Rain under the name some callers use.
+    /// Which good event a positive chain brings.
     /// </summary>
     [System.Flags]
     public enum PositiveEventFlag
@@ -74,8 +68,6 @@ namespace Graph.EventGraph.Data
         Happy = 1 << 1,
         HappinessBuff = 1 << 2,
         ShootingStar = 1 << 3,
-
-        RAIN = Rain
     }
 
     /// <summary>

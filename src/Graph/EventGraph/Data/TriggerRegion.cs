@@ -5,8 +5,7 @@ namespace Graph.EventGraph.Data
     /// declared from wide to narrow (intermediate area, sector, zone, zone entity), and callers
     /// rely on that order when they compare values; bit n is the n-th region, so
     /// (TriggerRegion)(1 &lt;&lt; n) picks the n-th of them. World is the whole map and lies
-    /// outside that order. The other names are the same regions under the names some callers
-    /// use.
+    /// outside that order.
     /// </summary>
     [System.Flags]
     public enum TriggerRegion
@@ -17,12 +16,5 @@ namespace Graph.EventGraph.Data
         Zones = 1 << 2,
         ZoneEntities = 1 << 3,
         World = 1 << 4,
-
-        General = IntermediateAreas,
-        Intermediate_Area = IntermediateAreas,
-        Sector = Sectors,
-        Zone = Zones,
-        ZoneEntity = ZoneEntities,
-        Zone_Entity = ZoneEntities
     }
 }

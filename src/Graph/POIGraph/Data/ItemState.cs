@@ -2,13 +2,11 @@ namespace Graph.POIGraph.Data
 {
     /// <summary>
     /// Progress of a story item of an expedition. Items start in Initial: not found yet, shown
-    /// as unknown. The other names are the same states under the names the various callers use.
+    /// as unknown.
     /// </summary>
     public enum ItemState
     {
         Initial = 0,
-        Unknown = Initial,
-        Inactive = Initial,
 
         /// <summary>
         /// Not shown at all.
@@ -29,6 +27,5 @@ namespace Graph.POIGraph.Data
         /// Handed in.
         /// </summary>
         Completed = 4,
-        Submitted = Completed
     }
 }

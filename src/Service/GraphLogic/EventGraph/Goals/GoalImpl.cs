@@ -58,11 +58,11 @@ namespace Service.GraphLogic.EventGraph.Goals
         /// </summary>
         protected string GetComparisonType(ComparisonType comparisonType)
         {
-            if (comparisonType == ComparisonType.GreaterThan || comparisonType == ComparisonType.GreaterThanOrEqualTo)
+            if (comparisonType == ComparisonType.Greater || comparisonType == ComparisonType.GreaterEqual)
             {
                 return localizationService.GetLocalization(-394548907);
             }
-            else if (comparisonType == ComparisonType.LessThan || comparisonType == ComparisonType.LessThanOrEqualTo)
+            else if (comparisonType == ComparisonType.Less || comparisonType == ComparisonType.LessEqual)
             {
                 return localizationService.GetLocalization(-630849973);
             }

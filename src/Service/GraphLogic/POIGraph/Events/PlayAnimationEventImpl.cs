@@ -42,7 +42,7 @@ namespace Service.GraphLogic.POIGraph.Events
             ref var changeAnimationComponent = ref entityManager.GetInterWorld().
                 GetOrAddChangeAnimationComponent(animatedObjectEntity);
             // Only requests the change through a component; the animation system applies it later.
-            changeAnimationComponent.action = Components.ChangeAnimationComponent.AnimationAction.Default;
+            changeAnimationComponent.action = Components.ChangeAnimationComponent.AnimationAction.Change;
             changeAnimationComponent.animationID = data.animation;
             changeAnimationComponent.loop = data.loop;
             changeAnimationComponent.nextAnimationID = data.nextAnimation;
