@@ -106,9 +106,9 @@ namespace Gamestate
             systems.Add(new Systems.Expeditions.POITriggerAreaSystem(world));
             // Clears the tag bit for this mask at this point in the pipeline, so the tag is
             // visible only to the systems listed before it.
-            systems.Add(new Systems.ClearTagSystem(world, 8192ul));
+            systems.Add(new Systems.ClearTagSystem(world, Components.Tags.EZTags.tag_ClearOnIteration));
             systems.Add(new Systems.NavGraphCutSystem(world));
-            systems.Add(new Systems.Expeditions.ExpeditionPathfindingSystem.ExpeditionPathfindingSystem_Process(world, 268435461ul));
+            systems.Add(new Systems.Expeditions.ExpeditionPathfindingSystem.ExpeditionPathfindingSystem_Process(world, ComponentTags.Explorer));
             systems.Add(new Systems.ExpeditionPathPreviewSystem(world));
             systems.Add(new Systems.ExpeditionHighlightingSystem(world));
             systems.Add(new Systems.AnimationSystem(world));
@@ -129,7 +129,7 @@ namespace Gamestate
 
             // A second tag clear at the very end of the tick, for a different mask than the
             // earlier one.
-            systems.Add(new Systems.ClearTagSystem(world, 1024ul));
+            systems.Add(new Systems.ClearTagSystem(world, Components.Tags.EZTags.tag_ClearOnTick));
 
             return systems;
         }

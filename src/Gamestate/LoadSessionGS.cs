@@ -365,7 +365,7 @@ namespace Gamestate
 				if(world.HasTagAll(buildingEntity, 4294967297ul)){
 					var cEntity = world.GetBuildingConstructionEntity(buildingEntity);
 					ref var finished = ref world.GetTimerSetFlagAfterFinishComponent(cEntity);
-					finished.flagToSetAfterFinish = 262144ul;
+					finished.flagToSetAfterFinish = Components.EntityTagBits.FINISHED;
 				}
 			}	
 		}
@@ -431,7 +431,7 @@ namespace Gamestate
 		void FixUnit(Components.EZInterWorld interWorld, int unitEntity, int formatInFile)
 		{
 			// Runs for every unit whatever the file format.
-			interWorld.RemoveTag(unitEntity, 65536ul);
+			interWorld.RemoveTag(unitEntity, Components.EntityTagBits.INITIALIZED);
 
 			if(interWorld.HasSlotBasedInventoryComponent(unitEntity) && interWorld.HasEntityDefinitionComponent(unitEntity, out var e))
 			{

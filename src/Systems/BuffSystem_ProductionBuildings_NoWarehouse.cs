@@ -25,7 +25,7 @@ namespace Systems
 											 .Inc<DeBuffComponent>()
 											 .Inc<TransformComponent>()
 											 .TagsSet( 536870945ul )
-											 .TagsNotSet( 128ul )
+											 .TagsNotSet( EntityTagBits.MARKED_FOR_DESTRUCTION )
 											 .End<FilterTransformComponent>( 512 );
 
 			// In/out tracking records production buildings as they enter or leave the filter, so
@@ -36,7 +36,7 @@ namespace Systems
 										  .Inc<TransformComponent>()
 										  .Inc<FieldOfInfluenceComponent>()
 										  .TagsSet( 536870945ul )
-										  .TagsNotSet( 128ul )
+										  .TagsNotSet( EntityTagBits.MARKED_FOR_DESTRUCTION )
 										  .End<FilterTransformComponent>( 512 );
 
 			filterStorageBuildingsInOut = filterStorageBuildings.EnableInOut( false );

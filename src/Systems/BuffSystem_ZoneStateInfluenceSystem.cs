@@ -36,7 +36,7 @@ namespace Systems
 											 .Inc<DeBuffComponent>()
 											 .Inc<TransformComponent>()
 											 .TagsSet( 536870913ul )
-											 .TagsNotSet( 128ul )
+											 .TagsNotSet( EntityTagBits.MARKED_FOR_DESTRUCTION )
 											 .End<FilterDataZoneStateInfluence>( 512 );
 		}
 

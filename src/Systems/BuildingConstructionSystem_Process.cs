@@ -53,11 +53,11 @@ namespace Systems
 					destruction == true && timerComponent.Progress == 1f )
 				{
 					//Pause a construction.											
-					world.RemoveTag( constructionTimer, 512ul );
+					world.RemoveTag( constructionTimer, EntityTagBits.TIMER_PAUSED );
 				}
 				else
 				{
-					world.AddTag( constructionTimer, 512ul );
+					world.AddTag( constructionTimer, EntityTagBits.TIMER_PAUSED );
 				}
 
 				// Blueprints show a fixed progress. Destruction shows progress counting down, and

@@ -84,9 +84,9 @@ namespace Systems
 				zoneQueryService._RegisterBuilding ( constructionTimer, world );
 				zoneQueryService._RegisterBuilding ( entity, world );
 
-				if( world.HasTagAll( entity, 32ul ) == true )
+				if( world.HasTagAll( entity, EntityTagBits.ACTIVE ) == true )
 				{
-					world.AddTag( constructionTimer, 32ul );
+					world.AddTag( constructionTimer, EntityTagBits.ACTIVE );
 				}
 
 				workerService.SetWorkerTarget ( constructionTimer, buildingCostsComponent.maxBuilders, world, true, true );

@@ -119,7 +119,7 @@ namespace Systems
                     renderService.SetInstanceBuildBuilding( renderComponent.renderInstanceID, false );
                     // The finish tag set by the timer is cleared, so this building can be
                     // destroyed again later.
-                    world.RemoveTag( entity, 262144ul );
+                    world.RemoveTag( entity, EntityTagBits.FINISHED );
                 }
                 
                 if (constructionTimerEntity != 0)

@@ -24,7 +24,7 @@ namespace Systems
 			filterBuildingDestructionProcess = world.Filter<TransformComponent>()
 													.Inc<BuildingConstructionComponent>()
 													.TagsSet( 5100273697ul )
-													.TagsNotSet( 262144ul )
+													.TagsNotSet( EntityTagBits.FINISHED )
 													.End<FilterConstructionProcess>( 512 );
 
 			filterBuildingDestructionProcess?.DEBUG_SetName( nameof( filterBuildingDestructionProcess ) );

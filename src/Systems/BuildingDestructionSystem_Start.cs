@@ -61,7 +61,7 @@ namespace Systems
 
 				// When the timer finishes it sets the tag that both the destruction process and
 				// finish systems key on.
-				world.AddTimerSetFlagAfterFinishComponent( constructionTimer ).Init( entity, 262144ul );
+				world.AddTimerSetFlagAfterFinishComponent( constructionTimer ).Init( entity, EntityTagBits.FINISHED );
 				world.AddWorkersComponent( constructionTimer ).Init( _ProfessionID.builder, buildingCostsComponent.maxBuilders );
 
 				zoneProfessionService.IncreaseProfessionLimit(

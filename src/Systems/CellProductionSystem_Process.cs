@@ -145,9 +145,7 @@ namespace Systems
 
                 var c = world.GetChangedComponent(entity);
 
-                // The argument 1 is passed as it stands to IsChanged; the body runs only when that
-                // check is true.
-                if (c.IsChanged(1))
+                if (c.IsChanged(ChangedComponent.ChangedFlags.Visuals))
                 {
                     ref var debuff = ref world.GetDeBuffComponent(entity);
                     ref var cellProduction = ref world.GetCellProductionComponent(entity);

@@ -31,7 +31,7 @@ namespace Systems
         public override void PreInit(EcsSystems systems)
         {
             filter_nonInitializedConvertResourceBuildings =
-                world.Filter<ConvertResourcesComponent>().TagsSet(1024ul).End();
+                world.Filter<ConvertResourcesComponent>().TagsSet(EntityTagBits.DIRTY).End();
         }
 
         public override void Run(EcsSystems systems, float dt = 0)
@@ -41,7 +41,7 @@ namespace Systems
                 ref var convertActorComponent = ref world.GetConvertResourcesComponent(convertActorEntity);
                 world.AddTag(convertActorEntity, 17179869185ul);
                 world.AddTag(convertActorEntity, 274877906945ul);
-                world.AddTag(convertActorEntity, 512ul);
+                world.AddTag(convertActorEntity, EntityTagBits.TIMER_PAUSED);
 
                 // The timer pauses on finish so the cycle waits until inputs have been taken again
                 // instead of looping on its own.

@@ -23,7 +23,7 @@ namespace Systems
 
         public override void PreInit(EcsSystems systems)
         {
-            filter_destroyedRuins = world.Filter<RuinSetEntityComponent>().TagsSet(128ul)
+            filter_destroyedRuins = world.Filter<RuinSetEntityComponent>().TagsSet(EntityTagBits.MARKED_FOR_DESTRUCTION)
                 .End();
         }
 

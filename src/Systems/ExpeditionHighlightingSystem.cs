@@ -94,7 +94,7 @@ namespace Systems
                         highlightingComponent.alpha = opacity;
                         // Flags the changed highlighting data every frame so the new alpha is
                         // picked up.
-                        world.GetOrAddChangedComponent(interactableEntity).MarkAsChanged(2ul);
+                        world.GetOrAddChangedComponent(interactableEntity).MarkAsChanged(ChangedComponent.FLAG_HIGHLIGHT);
                     }
                 }
             }

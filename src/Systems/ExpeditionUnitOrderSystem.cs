@@ -118,7 +118,7 @@ namespace Systems
                 if (inputState.unitOrder.performed)
                 {
                     if (selectEntityService.GetCurrentSelectedEntity(out var selectedEntity) &&
-                        world.HasTagAll(selectedEntity, 4096ul))
+                        world.HasTagAll(selectedEntity, EntityTagBits.MOVING))
                     {
                         var pathfinderComponent = world.GetPathfinderComponent(selectedEntity);
                         if (pathfinderComponent.speed < 8f)

@@ -18,10 +18,10 @@ namespace Systems
 
         public override void PreInit(EcsSystems systems)
         {
-            // The 1024 tag also selects entities that are not yet set up in the convert init, so
+            // The DIRTY tag also selects entities that are not yet set up in the convert init, so
             // this runs on the same new-entity frame.
             filterNewFieldOfInfluenceEntities = world.Filter<FieldOfInfluenceComponent>().Inc<TransformComponent>()
-                .TagsSet(1024ul).End();
+                .TagsSet(EntityTagBits.DIRTY).End();
         }
 
         public override void Init(EcsSystems systems)

@@ -34,9 +34,9 @@ namespace Systems
 
 		public override void PreInit(EcsSystems systems)
 		{
-			unitFilter = world.Filter(37ul).TagsNotSet(268435461ul).End(512);
+			unitFilter = world.Filter(37ul).TagsNotSet(ComponentTags.Explorer).End(512);
 			entitiesToQueryQuery = new CoarseQueryBuilder(world).IncComponent<UnitRelevantComponent>()
-				.SetTags(32ul)
+				.SetTags(EntityTagBits.ACTIVE)
 				.SetTagsNotSet(2256202423599233ul)
 				.Finish();
 			unitQuery = new CoarseQueryBuilder(world).SetTags(5ul)

@@ -29,15 +29,15 @@ namespace Systems
 		public override void PreInit(EcsSystems systems)
 		{
 			filter_init = world.Filter<VehiclePhysicsComponent>()
-				.TagsSet(32ul)
+				.TagsSet(EntityTagBits.ACTIVE)
 				.TagsSomeSet(132096ul)
 				.End(512);
 			filter_produced = world.Filter<VehiclePhysicsComponent>().Inc<ChangedComponent>().End(512);
 			filter_activeUnits = world.Filter<VehiclePhysicsComponent>()
-				.TagsSet(32ul)
+				.TagsSet(EntityTagBits.ACTIVE)
 				.Inc<PathfinderComponent>()
 				.End(512);
-			filter_destroy = world.Filter<VehiclePhysicsComponent>().TagsSet(128ul).End(512);
+			filter_destroy = world.Filter<VehiclePhysicsComponent>().TagsSet(EntityTagBits.MARKED_FOR_DESTRUCTION).End(512);
 		}
 
 		public override void Run(EcsSystems systems, float deltaTime = 0)
@@ -56,7 +56,7 @@ namespace Systems
 				ChangedComponent changedComponent = world.GetChangedComponent(entity);
 				// Re-initialises on a changed flag so wheel meshes and max speed follow a replaced
 				// definition.
-				if (changedComponent.IsChanged(16ul))
+				if (changedComponent.IsChanged(ChangedComponent.ChangedFlags.Transform))
 				{
 					InitVehicle(entity, deltaTime);
 				}

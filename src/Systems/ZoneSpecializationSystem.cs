@@ -33,11 +33,11 @@ namespace Systems
             // touch them.
             filter_new = world.Filter<ZoneBuffComponent>()
                 .Inc<TransformComponent>()
-                .TagsSet(1024ul)
-                .TagsNotSet(128ul)
+                .TagsSet(EntityTagBits.DIRTY)
+                .TagsNotSet(EntityTagBits.MARKED_FOR_DESTRUCTION)
                 .End();
             filter_savegame = world.Filter<ZoneBuffComponent>()
-                .TagsSet(131072ul)
+                .TagsSet(EntityTagBits.NEEDS_INITIALIZING)
                 .TagsNotSet(1152ul)
                 .End();
             filter_building = world.Filter<ZoneBuffComponent>()
@@ -470,7 +470,7 @@ namespace Systems
         public override void PreInit(EcsSystems systems)
         {
             filter = world.Filter<ZoneSpecializationComponent>()
-                .TagsSet(128ul)
+                .TagsSet(EntityTagBits.MARKED_FOR_DESTRUCTION)
                 .End();
             filterInOutData = filter.EnableInOut();
         }

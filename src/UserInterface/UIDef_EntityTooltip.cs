@@ -658,7 +658,7 @@ namespace UserInterface
         private void UpdateUnitState(int entity)
         {
             var interWorld = entityManagerService.GetInterWorld();
-            bool isMoving = interWorld.HasTagAll(entity, 4096ul);
+            bool isMoving = interWorld.HasTagAll(entity, EntityTagBits.MOVING);
             bool hasRoute = interWorld.HasTradeRouteComponent(entity);
             bool isPaused = interWorld.HasTagAll(entity, 2147483653ul);
 

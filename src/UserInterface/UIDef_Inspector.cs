@@ -113,12 +113,12 @@ namespace UserInterface
         public override void PostCreateUI(object data = null)
         {
             base.PostCreateUI(data);
-            // Watches tag bit 128 on the entity. When that bit is set, or the entity is destroyed,
+            // Watches MARKED_FOR_DESTRUCTION on the entity. When that tag is set, or the entity is destroyed,
             // the UI for the entity is opened again, so the inspector rebuilds or closes to match.
-            dataService.SubscribeToTags(this, entity, 128ul,
+            dataService.SubscribeToTags(this, entity, EntityTagBits.MARKED_FOR_DESTRUCTION,
                 (_entity, setTags, unsetTags) =>
                 {
-                    if (setTags.HasBitsAll(128ul))
+                    if (setTags.HasBitsAll(EntityTagBits.MARKED_FOR_DESTRUCTION))
                     {
                         uiService.OpenUIForEntity(_entity, false, true);
                     }

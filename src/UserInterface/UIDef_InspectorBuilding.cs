@@ -115,7 +115,7 @@ namespace UserInterface
                 (_entity, _add, _rem) => this.OnConstructionTagsChanged());
             // Rerenders the header when zone metadata changes, e.g. the city name.
             this.zoneService.GetZoneMetaData(world.ZoneID).SubscribeTo(this, _ => this.SetupHeaderInfo());
-            this.dataService.SubscribeToTags(this, this.entity, 32ul,
+            this.dataService.SubscribeToTags(this, this.entity, EntityTagBits.ACTIVE,
                 (_entity, _add, _rem) => this.OnBuildingActivateStateChanged());
             // Called once by hand so subclasses start from the current state and not only on the
             // next tag change.

@@ -44,7 +44,7 @@ namespace UserInterface
             if (!this.invertTimer)
                 progress = 1f - progress;
             this.progressOutput = AddToggableProgress(478902591, ToggleConstruction,
-                this.world.HasTagAll(constructionEntity, 32ul), progress);
+                this.world.HasTagAll(constructionEntity, EntityTagBits.ACTIVE), progress);
             dataService.SubscribeToComponent<TimerComponent>(this, timerEntity,
                 OptionsComponentSubscription.fireCreationIfAlreadyPresent, OnTimerUpdate, OnTimerUpdate, null);
 
@@ -95,7 +95,7 @@ namespace UserInterface
             }
 
             // The slider can only be changed while the site is active.
-            bool isActive = this.world.HasTagAll(constructionEntity, 32ul);
+            bool isActive = this.world.HasTagAll(constructionEntity, EntityTagBits.ACTIVE);
             progressOutput.SetActivateProductionToggleValue(isActive);
             ((GMSelectable)workforceSlider).Interactable = isActive;
         }

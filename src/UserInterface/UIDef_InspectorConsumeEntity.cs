@@ -151,8 +151,8 @@ namespace UserInterface
         }
         protected override void OnBuildingActivateStateChanged()
         {
-            // Tag mask 32 is the same mask the destruction inspector reads for its active toggle.
-            this.consumeProgress.SetActivateProductionToggleValue(this.world.HasTagAll(this.entity, 32UL));
+            // ACTIVE is the same tag the destruction inspector reads for its active toggle.
+            this.consumeProgress.SetActivateProductionToggleValue(this.world.HasTagAll(this.entity, EntityTagBits.ACTIVE));
         }
         public override void OnDispose()
         {

@@ -53,7 +53,7 @@ namespace UserInterface
 				startProgress = 1f - startProgress;
 			}
 
-			this.progressOutput = this.AddToggableProgress(1259669844, this.ToggleDestruction, this.world.HasTagAll(this.entity, 32UL), startProgress);
+			this.progressOutput = this.AddToggableProgress(1259669844, this.ToggleDestruction, this.world.HasTagAll(this.entity, EntityTagBits.ACTIVE), startProgress);
 
 			this.dataService.SubscribeToComponent<TimerComponent>(this, this.constructionEntity, OptionsComponentSubscription.fireCreationIfAlreadyPresent,
 					OnTimerUpdate, OnTimerUpdate);
@@ -89,7 +89,7 @@ namespace UserInterface
 		private void OnTagsChanged()
 		{
 			// Workers can be adjusted only while demolition is active.
-			bool active = this.world.HasTagAll(this.constructionEntity, 32UL);
+			bool active = this.world.HasTagAll(this.constructionEntity, EntityTagBits.ACTIVE);
 
 			progressOutput.SetActivateProductionToggleValue(active);
 			workforceSlider.Interactable = active;

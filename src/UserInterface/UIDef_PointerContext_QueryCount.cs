@@ -183,7 +183,7 @@ namespace UserInterface
         public static int GetIterationsLeft(int entity, EZVegetationWorld world, ref HashSet<int> parentEntitiesCache)
         {
             // Entities no longer valid or lacking the tag bit contribute nothing.
-            if (!world.IsEntityValid(entity) || !world.HasTagAll(entity, 32ul))
+            if (!world.IsEntityValid(entity) || !world.HasTagAll(entity, EntityTagBits.ACTIVE))
                 return 0;
 
             if (world.HasTagAll(entity, 1073741827ul) && world.HasParentComponent(entity, out ParentComponent parent) && world.HasIterationsComponent(parent.parentEntity, out IterationsComponent iteration))

@@ -175,7 +175,7 @@ public partial class UIView_InteractionPoints : UIView, IUITickable {
 		int entity = activeExpedition.expeditionMetaData.GetEntityByInteractableID(group.interactableId);
 
 		// An entity with this tag never shows a label, whatever its points report.
-		if (interWorld.HasTagAll(entity, 32768ul)) {
+		if (interWorld.HasTagAll(entity, EntityTagBits.DESTROYED)) {
 			return false;
 		}
 		

@@ -498,7 +498,7 @@ namespace UserInterface
         .Inc<DeBuffComponent>()
         .Inc<TransformComponent>()
         .TagsSet(536870945ul)
-        .TagsNotSet(128ul)
+        .TagsNotSet(EntityTagBits.MARKED_FOR_DESTRUCTION)
         .End<FilterTransformComponent>(512);
 
       // Each entity is added at most once, on its first matching resource with a positive amount.

@@ -183,7 +183,7 @@ namespace UserInterface
 
 			} else if (newView == AnalyticsView.Production)
 			{
-				zoneProductionBuildings = currentZoneWorld.Filter<ProductionComponent>().Inc<TransformComponent>().TagsSet(536870913ul).TagsNotSet(128ul).End<FilterTransformComponent>(512);
+				zoneProductionBuildings = currentZoneWorld.Filter<ProductionComponent>().Inc<TransformComponent>().TagsSet(536870913ul).TagsNotSet(EntityTagBits.MARKED_FOR_DESTRUCTION).End<FilterTransformComponent>(512);
 				filterInOut_zoneProductionBuildings = zoneProductionBuildings.EnableInOut();
 
 			} else if (newView == AnalyticsView.Buffs)

@@ -164,12 +164,12 @@ namespace UserInterface
             
             poisFilter = ecsFilterService.GetPOIs();
             // Proximity units are entities with a proximity and a transform component, minus those
-            // with tag bit 128. In/out tracking lets each tick handle only the entities that
+            // with MARKED_FOR_DESTRUCTION. In/out tracking lets each tick handle only the entities that
             // entered or left the filter.
             unitProximityFilter = interWorld
                 .Filter<UnitProximityComponent>()
                 .Inc<TransformComponent>()
-                .TagsNotSet(128ul)
+                .TagsNotSet(EntityTagBits.MARKED_FOR_DESTRUCTION)
                 .End<FilterTransformComponent>(512);
             unitProximityFilter_InOut = unitProximityFilter.EnableInOut(true);
             SetupPOIs();

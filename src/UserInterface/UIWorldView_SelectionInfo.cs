@@ -125,9 +125,9 @@ namespace UserInterface
             
             IUnsubscribable transformSub = dataService.SubscribeToComponent<TransformComponent>(this, entity, OptionsComponentSubscription.fireCreationIfAlreadyPresent, OnUnitMoved,
                 OnUnitMoved);
-            // Tag bit 4096 is the same bit OnPathChanged checks. A change to it re-evaluates the
+            // MOVING is the same tag OnPathChanged checks. A change to it re-evaluates the
             // destination marker using the current path component.
-            IUnsubscribable movementSub = dataService.SubscribeToTags(this, entity, 4096ul, (_entity, _setTags, _unsetTags) =>
+            IUnsubscribable movementSub = dataService.SubscribeToTags(this, entity, EntityTagBits.MOVING, (_entity, _setTags, _unsetTags) =>
             {
                 OnPathChanged(_entity, interWorld.GetPathComponent(_entity));
             });
@@ -296,12 +296,12 @@ namespace UserInterface
 
 
         /// <summary>
-        /// Tag bit 4096 controls whether a destination marker exists. The marker goes to the last
+        /// The MOVING tag controls whether a destination marker exists. The marker goes to the last
         /// path node, so the path must have at least one node while the tag is set.
         /// </summary>
         private void OnPathChanged(int entity, PathComponent pathComponent)
         {
-            if (interWorld.HasTagAll(entity, 4096ul))
+            if (interWorld.HasTagAll(entity, EntityTagBits.MOVING))
             {
                 if (!destinationMarkers.TryGetValue(entity, out WorldUI worldUI))
                 {

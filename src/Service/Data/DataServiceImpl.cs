@@ -163,14 +163,14 @@ namespace Service.Data
 				// Runs after LOADED_FILEFORMAT is set, because conversion during setup depends on
 				// it; the tag passes below rely on the entities it rebuilds.
 				em.SetupFromDataService();
-				em.DeleteEntitiesWithTag(524288ul);
-				em.AddTagForEntitiesInAllZones(1ul, 131072ul);
-				em.AddTagForEntitiesInAllZones(2ul, 131072ul);
-				em.AddTagForEntitiesInAllZones(5ul, 131072ul);
-				em.AddTagForEntitiesInInterArea(5ul, 131072ul);
-				em.AddTagForEntitiesInAllZones(68719476739ul, 131072ul);
-				em.AddTagForEntitiesInInterArea(3ul, 131072ul);
-				em.AddTagForEntitiesInInterArea(9ul, 131072ul);
+				em.DeleteEntitiesWithTag(Components.EntityTagBits.TEMPORARY);
+				em.AddTagForEntitiesInAllZones(1ul, Components.EntityTagBits.NEEDS_INITIALIZING);
+				em.AddTagForEntitiesInAllZones(2ul, Components.EntityTagBits.NEEDS_INITIALIZING);
+				em.AddTagForEntitiesInAllZones(5ul, Components.EntityTagBits.NEEDS_INITIALIZING);
+				em.AddTagForEntitiesInInterArea(5ul, Components.EntityTagBits.NEEDS_INITIALIZING);
+				em.AddTagForEntitiesInAllZones(68719476739ul, Components.EntityTagBits.NEEDS_INITIALIZING);
+				em.AddTagForEntitiesInInterArea(3ul, Components.EntityTagBits.NEEDS_INITIALIZING);
+				em.AddTagForEntitiesInInterArea(9ul, Components.EntityTagBits.NEEDS_INITIALIZING);
 
 				Framework.Logger.Log("EcsWorlds:");
 				// Logs world slots 0 to 30; empty slots are skipped.

@@ -6,7 +6,7 @@ namespace Service.Data
 public class EntitySubscription : DataSubscriptionBase
 {
 	/// <summary>
-	/// Reports any change on the entity that carries tag bit 16.
+	/// Reports any change on the entity that carries the CHANGED tag.
 	/// </summary>
 	public EntitySubscription(object owner, int entity, Action<int> updateCallback, Action<int> destructionCallback = null, int options = 0)
 		: base(owner, entity, options) {
@@ -48,7 +48,7 @@ public class EntitySubscription : DataSubscriptionBase
 	}
 
 	public override string ToString() { return $"watched entity: {watchedEntity}"; }
-	public override void registerInterest(ref Leopotam.EcsLite.EcsWorld.EntityData.EntityDataBitmask interest) { interest.tagBitMask |= 16ul; }
+	public override void registerInterest(ref Leopotam.EcsLite.EcsWorld.EntityData.EntityDataBitmask interest) { interest.tagBitMask |= EntityTagBits.CHANGED; }
 
 	public override bool _CheckForChangesAndTrigger(ref DirtyComponent dirtyComponent)
 	{
@@ -56,7 +56,7 @@ public class EntitySubscription : DataSubscriptionBase
 		if(base._CheckForChangesAndTrigger(ref dirtyComponent)) return false;
 
 		var entityData = gworld.GetEntityData(watchedEntity);
-		if(entityData.HasTagMask(16ul))
+		if(entityData.HasTagMask(EntityTagBits.CHANGED))
 		{
 			_TriggerUpdateCallback();
 			return true;

@@ -221,8 +221,8 @@ namespace Service.Expedition
 
                 // This tag is removed again in ExpeditionEndCleanup before the entity is
                 // destroyed.
-                world.AddTag(explorerEntity, 268435461ul);
-                world.AddTag(explorerEntity, 32ul);
+                world.AddTag(explorerEntity, ComponentTags.Explorer);
+                world.AddTag(explorerEntity, EntityTagBits.ACTIVE);
                 world.GetCharacterComponent(explorerEntity).characterId = character.characterId;
                 ref ChangeAnimationComponent changeAnimationComponent = ref world.AddChangeAnimationComponent(explorerEntity);
                 changeAnimationComponent.animationID = world.GetAnimationPathfinderComponent(explorerEntity).defaultAnimations.idle;
@@ -839,9 +839,9 @@ namespace Service.Expedition
                 int createdEntity = createdEntities[i];
                 // Explorer tags are removed before destruction, so systems filtering by this tag
                 // drop the entity at once.
-                if (world.HasTagAll(createdEntity, 268435461ul))
+                if (world.HasTagAll(createdEntity, ComponentTags.Explorer))
                 {
-                    world.RemoveTag(createdEntity, 268435461ul);
+                    world.RemoveTag(createdEntity, ComponentTags.Explorer);
                 }
 
                 if (world.HasPOITriggerAreaComponent(createdEntity))

@@ -397,7 +397,7 @@ namespace Service.Highlighting
                 highlightingComponent.alpha = 1f;
                 // An existing component is changed in place, so it is marked changed to pass the
                 // new colour on; a newly added component needs no mark.
-                world.GetOrAddChangedComponent(entity).MarkAsChanged(2ul);
+                world.GetOrAddChangedComponent(entity).MarkAsChanged(ChangedComponent.FLAG_HIGHLIGHT);
             }
             else
             {

@@ -639,7 +639,7 @@ namespace Service.UI
             EcsWorld ecsWorld = EcsWorld.GetPackedWorld(entity);
             
             // don't show UI for lost entities!
-            if (ecsWorld.HasTagAll(entity, 128ul))
+            if (ecsWorld.HasTagAll(entity, EntityTagBits.MARKED_FOR_DESTRUCTION))
             {
                 CloseInspector();
                 return;

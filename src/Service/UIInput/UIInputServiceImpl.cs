@@ -236,13 +236,13 @@ namespace Service.UIInput
                 if (IsClickable(entity, world))
                 {
                     // With control held, a unit holding both tag bits of 5 toggles in the
-                    // selection, using tag bit 64 as selected.
+                    // selection, by its SELECTED tag.
                     if (currentInput.control.held)
                     {
                         EZInterWorld interWorld = world as EZInterWorld;
                         if (interWorld is not null && interWorld.HasTagAll(entity, 5ul))
                         {
-                            if (interWorld.HasTagAll(entity, 64ul))
+                            if (interWorld.HasTagAll(entity, EntityTagBits.SELECTED))
                             {
                                 selectEntityService.DeselectEntity(entity, true);
                             }

@@ -78,7 +78,7 @@ namespace Service.ZoneNotifications
                 // work area that is empty
                 var workAreaFilter = zoneWorld.Filter<ConsumeEntityComponent>()
                     .TagsSet(34896609313ul)
-                    .TagsNotSet(128ul)
+                    .TagsNotSet(EntityTagBits.MARKED_FOR_DESTRUCTION)
                     .End(512);
                 workAreaFilters[i] = workAreaFilter;
 
@@ -91,7 +91,7 @@ namespace Service.ZoneNotifications
 
                 var corpsesFilter = vegetationWorld.Filter<TransformComponent>()
                     .TagsSet(68719476739ul)
-                    .TagsNotSet(128ul)
+                    .TagsNotSet(EntityTagBits.MARKED_FOR_DESTRUCTION)
                     .End<global::Systems.FilterTransformComponent>(512);
 
                 corpsesFilters[i] = corpsesFilter;

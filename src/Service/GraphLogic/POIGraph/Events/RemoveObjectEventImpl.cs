@@ -34,7 +34,7 @@ namespace Service.GraphLogic.POIGraph.Events
                 // We retain our ability to turn objects on and off.  We'll just set "Destroyed" to ensure that the
                 // POI is still eligble for Mission POIs
                 var interWorld = entityManager.GetInterWorld();
-                interWorld.AddTag(interactableEntity, 32768ul);
+                interWorld.AddTag(interactableEntity, Components.EntityTagBits.DESTROYED);
                 // Marks the transform as changed so the new tag is picked up.
                 interWorld.GetOrAddTransformChangedComponent(interactableEntity);
 
