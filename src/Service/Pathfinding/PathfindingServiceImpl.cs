@@ -359,14 +359,14 @@ namespace Service.Pathfinding
 			gus.applyOnStart = true;
 			gus.applyOnScan = true;
 			gus.modifyWalkability = false;
-			gus.penaltyDelta = (int)-50;
+			gus.penaltyDelta = -50;
 			gus.modifyTag = false;
 
 			GameObject roadNSGOCopy = GameObject.Instantiate(roadNSGO);
 			roadNSGOCopy.name = "road W/E -250";
 			roadNSGOCopy.transform.position = roadNSStartPos + Vector3.forward * 5.0f;
 			gus = roadNSGOCopy.GetComponent<GraphUpdateScene>();
-			gus.penaltyDelta = (int)-250;
+			gus.penaltyDelta = -250;
 
 			GameObject roadEWGO = GameObject.Instantiate(roadNSGO);
 			roadEWGO.name = "road N/S -50";
@@ -377,7 +377,7 @@ namespace Service.Pathfinding
 			roadEWGOCopy.name = "road N/S -250";
 			roadEWGOCopy.transform.position = roadNSStartPos + Vector3.right * 5.0f;
 			gus = roadEWGOCopy.GetComponent<GraphUpdateScene>();
-			gus.penaltyDelta = (int)-250;
+			gus.penaltyDelta = -250;
 		}
 
 		/// <summary>
