@@ -85,10 +85,10 @@ namespace UserInterface
                     {
                         int tech = expeditionMeta.eventContainer.unlockableTechnologies[i];
 
-                        // Values below Vehicle_UnlockType are random technology categories and are
+                        // Values below End are random technology categories and are
                         // checked by whether one can still be unlocked. Values from there up are
                         // concrete technology ids and count only while still locked.
-                        if (tech < (int)RandomTechnologyRewardEvent.RandomTechnologyType.Vehicle_UnlockType)
+                        if (tech < (int)RandomTechnologyRewardEvent.RandomTechnologyType.End)
                         {
                             if (technologyService.CanUnlockRandomTechnology((RandomTechnologyRewardEvent.RandomTechnologyType)tech))
                                 unlockableTechAmount++;

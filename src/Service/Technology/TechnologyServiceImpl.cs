@@ -389,15 +389,15 @@ namespace Service.Technology
 		}
 
 		public bool CanUnlockRandomTechnology(RandomTechnologyRewardEvent.RandomTechnologyType randomTechnologyType) {
-			if (randomTechnologyType == RandomTechnologyRewardEvent.RandomTechnologyType.BUILDING) {
+			if (randomTechnologyType == RandomTechnologyRewardEvent.RandomTechnologyType.Building) {
 				List<TechnologyBuilding> technols = assetService.GetAllBuildingTechnologies();
 				return HasLockedTechnology(technols);
 			}
-			if (randomTechnologyType == RandomTechnologyRewardEvent.RandomTechnologyType.SEED) {
+			if (randomTechnologyType == RandomTechnologyRewardEvent.RandomTechnologyType.Seed) {
 				List<TechnologySeed> technols = assetService.GetAllSeedTechnologies();
 				return HasLockedTechnology(technols);
 			}
-			if (randomTechnologyType == RandomTechnologyRewardEvent.RandomTechnologyType.ENTITY) {
+			if (randomTechnologyType == RandomTechnologyRewardEvent.RandomTechnologyType.Entity) {
 				List<TechnologyEntity> technols = assetService.GetAllEntityTechnologies();
 				return HasLockedTechnology(technols);
 			}

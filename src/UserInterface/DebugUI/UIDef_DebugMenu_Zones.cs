@@ -69,7 +69,7 @@ namespace UserInterface.DebugUI
                 () => {
                     var chains = eventService.GetEventChainsFiltered<Graph.EventGraph.Data.PositiveEventFlagData>(Graph.EventGraph.Data.EventFlag.PositiveEvent , positiveEventFlagData=>{
                         return eventService.PositiveEventChainFilter(positiveEventFlagData , Graph.EventGraph.Data.PositiveEventFlag.Rain);
-                    } , Graph.EventGraph.Data.TriggerTime.WORLD_INIT);
+                    } , Graph.EventGraph.Data.TriggerTime.Game_Start);
                     // Only the first matching rain chain is used; with no match the button does
                     // nothing.
                     if(chains != null && chains.Count > 0)
@@ -109,7 +109,7 @@ namespace UserInterface.DebugUI
                 () => {
                     var chains = eventService.GetEventChainsFiltered<Graph.EventGraph.Data.CatastropheFlagData>(Graph.EventGraph.Data.EventFlag.Catastrophe , catastropheFlagData=>{
                         return eventService.CatastropheEventChainFilter(catastropheFlagData , Graph.EventGraph.Data.CatastropheFlag.RadiationStorm);
-                    } , Graph.EventGraph.Data.TriggerTime.WORLD_INIT);
+                    } , Graph.EventGraph.Data.TriggerTime.Game_Start);
                     // Like the rain event, only the first radiation catastrophe chain found for
                     // world init is started.
                     if(chains != null && chains.Count > 0)

@@ -1,8 +1,7 @@
 namespace Graph.EventGraph.Data
 {
     /// <summary>
-    /// When an event chain is offered: the event service keeps one pool of chains per value. The
-    /// upper-case name is the same moment under the name some callers use.
+    /// When an event chain is offered: the event service keeps one pool of chains per value.
     /// </summary>
     public enum TriggerTime
     {
@@ -14,7 +13,5 @@ namespace Graph.EventGraph.Data
         OnZoneOccupied = 5,
         OnBridgeDiscovered = 6,
         AfterINTZoneExplored = 7,
-
-        WORLD_INIT = Game_Start
     }
 }

@@ -8,8 +8,7 @@ namespace Graph.POIGraph.Events
     {
         /// <summary>
         /// The kind of technology picked. Values below End also stand for such a random pick in
-        /// lists that otherwise hold technology IDs. The upper-case names are the same types
-        /// under the names some callers use.
+        /// lists that otherwise hold technology IDs.
         /// </summary>
         public enum RandomTechnologyType
         {
@@ -18,11 +17,6 @@ namespace Graph.POIGraph.Events
             Entity = 2,
             ANY_TECHNOLOGY = 3,
             End = 4,
-
-            BUILDING = Building,
-            SEED = Seed,
-            ENTITY = Entity,
-            Vehicle_UnlockType = End
         }
 
         public RandomTechnologyType allowedTechnologyTypes;
