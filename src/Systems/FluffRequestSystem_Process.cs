@@ -85,7 +85,7 @@ namespace Systems
                         Vector3 position = transform._position;
 
                         // At construction sites the figure's target is the site itself.
-                        fluffRequestService.RequestBuildingFluff(zoneID, entity, position, entity, FluffRequestComponent.FluffRequestType.GodRegistration);
+                        fluffRequestService.RequestBuildingFluff(zoneID, entity, position, entity, FluffRequestComponent.FluffRequestType.Construction);
                         currentWorkerAmount++;
                     }
                 }

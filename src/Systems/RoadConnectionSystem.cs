@@ -92,16 +92,16 @@ namespace Systems
 
                 if (roadCmp.roadType == (byte)RoadType.NONE)
                 {
-                    if (timerService.HasBuildingBuff(entity, DeBuffComponent.BuffBuildings.DEBUFF_NO_ROAD))
+                    if (timerService.HasBuildingBuff(entity, DeBuffComponent.BuffBuildings.street))
                     {
-                        timerService.RemoveBuildingsBuff(entity, DeBuffComponent.BuffBuildings.DEBUFF_NO_ROAD);
+                        timerService.RemoveBuildingsBuff(entity, DeBuffComponent.BuffBuildings.street);
                     }
                 }
                 else
                 {
-                    if (!timerService.HasBuildingBuff(entity, DeBuffComponent.BuffBuildings.DEBUFF_NO_ROAD))
+                    if (!timerService.HasBuildingBuff(entity, DeBuffComponent.BuffBuildings.street))
                     {
-                        timerService.AddBuildingsBuff(entity, DeBuffComponent.BuffBuildings.DEBUFF_NO_ROAD);
+                        timerService.AddBuildingsBuff(entity, DeBuffComponent.BuffBuildings.street);
                     }
                 }
 

@@ -125,7 +125,7 @@ namespace UserInterface
             if (world.HasEntityInfoComponent(requestingEntity, out EntityInfoComponent entityInfoComponent))
             {
                 replacements["buildingName"] = localizationService.GetLocalization(entityInfoComponent.nameLocaHash);
-                if (fluffComp.request.fluffRequestType == FluffRequestComponent.FluffRequestType.repairing) //repairing
+                if (fluffComp.request.fluffRequestType == FluffRequestComponent.FluffRequestType.Construction) //repairing
                 {
                     if (hasHealth) //living
                     {
@@ -157,7 +157,7 @@ namespace UserInterface
                         IngameResource resource = assetService.GetResourceByRandomID(outputAmount.ResourceID);
                         replacements["resourceType"] = localizationService.GetLocalization(resource.ui.nameLocaHash);
 
-                        if (fluffComp.request.fluffRequestType == FluffRequestComponent.FluffRequestType.resourceProduction) //resourceProduction
+                        if (fluffComp.request.fluffRequestType == FluffRequestComponent.FluffRequestType.Production) //resourceProduction
                         {
                             if (hasHealth) //living
                             {

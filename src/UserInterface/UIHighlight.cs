@@ -87,7 +87,7 @@ namespace UserInterface
         {
             // The highlight shows only when it is active and not paused.
             if (highlightActive && !isHighlightPaused.Value)
-                visuals.SetState(GMVisualElement.VisualState.Highlight, false);
+                visuals.SetState(GMVisualElement.VisualState.Highlighted, false);
             else
                 visuals.SetState(GMVisualElement.VisualState.Default, true);
         }

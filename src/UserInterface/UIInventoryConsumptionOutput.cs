@@ -68,7 +68,7 @@ namespace UserInterface
             
             progressWarning.Initialize();
             // The warning starts hidden without animating.
-            progressWarning.SetState(GMVisualElement.VisualState.disabled, true);
+            progressWarning.SetState(GMVisualElement.VisualState.Disabled, true);
         }
 
         /// <summary>
@@ -89,11 +89,11 @@ namespace UserInterface
 
             if (normalizedTimeLeft < 1f)
             {
-                progressWarning.SetState(GMVisualElement.VisualState.normal, false);
+                progressWarning.SetState(GMVisualElement.VisualState.Normal, false);
             }
             else
             {
-                progressWarning.SetState(GMVisualElement.VisualState.disabled, false);
+                progressWarning.SetState(GMVisualElement.VisualState.Disabled, false);
             }
         }
 

@@ -55,7 +55,7 @@ namespace UserInterface
 			base.OnInitialize();
 			if (highlightVisuals != null)
 			{
-				highlightVisuals.SetState(GMVisualElement.VisualState.disabled, true);
+				highlightVisuals.SetState(GMVisualElement.VisualState.Disabled, true);
 			}
 		}
 		protected override void OnEnable()
@@ -65,7 +65,7 @@ namespace UserInterface
 			// marker.
 			if (highlightVisuals != null)
 			{
-				highlightVisuals.SetState(GMVisualElement.VisualState.normal, false);
+				highlightVisuals.SetState(GMVisualElement.VisualState.Normal, false);
 			}
 		}
 		protected override void OnDisable()
@@ -73,7 +73,7 @@ namespace UserInterface
 			base.OnDisable();
 			if (highlightVisuals != null)
 			{
-				highlightVisuals.SetState(GMVisualElement.VisualState.disabled, true);
+				highlightVisuals.SetState(GMVisualElement.VisualState.Disabled, true);
 			}
 		}
 		/// <summary>
@@ -85,8 +85,8 @@ namespace UserInterface
 			SetWorldPosition(worldPosition);
 			if (forcePing && highlightVisuals != null)
 			{
-				highlightVisuals.SetState(GMVisualElement.VisualState.disabled, true);
-				highlightVisuals.SetState(GMVisualElement.VisualState.normal, false);
+				highlightVisuals.SetState(GMVisualElement.VisualState.Disabled, true);
+				highlightVisuals.SetState(GMVisualElement.VisualState.Normal, false);
 			}
 		}
 		public void Setup(int entity)

@@ -324,7 +324,6 @@ namespace Components
         {
             NoAddOn = 0,
             Selected = 1,
-            SELECTED = Selected,
             HOVERED = 2,
             Debuff = 3,
             Blue = 4,

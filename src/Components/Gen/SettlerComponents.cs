@@ -14,10 +14,7 @@ namespace Components
         {
             Building = 0,
             Construction = 1,
-            GodRegistration = Construction,
-            repairing = Construction,
             Production = 2,
-            resourceProduction = Production,
             Use = 3,
             Spawn = 4,
             Install = 5,

@@ -224,11 +224,10 @@ namespace Components
     {
         public enum BuffBuildings
         {
-            street = 0,
             /// <summary>
             /// The road link buff; set while the building is connected to the town centre.
             /// </summary>
-            DEBUFF_NO_ROAD = street,
+            street = 0,
             warehouseInRadius = 1,
         }
 

@@ -26,9 +26,6 @@ namespace GentlyUI.UIElements
             Hidden,
             Visible,
             UIOutOfFocus,
-            Highlight = Highlighted,
-            normal = Normal,
-            disabled = Disabled
         }
 
         [Serializable]

@@ -383,7 +383,7 @@ namespace Service.SelectEntity
 					// The highlight component already exists, so it is marked changed explicitly
 					// for the shading to pick up the new color.
 					ref HighlightingComponent hc = ref world.GetHighlightingComponent(entity);
-					hc.color = HighlightingComponent.HighlightingColor.SELECTED;
+					hc.color = HighlightingComponent.HighlightingColor.Selected;
 					hc.alpha = 1;
 					// mark the highlight as having a value change (assuming the shading recalculates if it senses a value change and not just by existence)
 					world.GetOrAddChangedComponent(entity).MarkAsChanged(ChangedComponent.FLAG_HIGHLIGHT);
@@ -391,7 +391,7 @@ namespace Service.SelectEntity
 				else
 				{
 					ref HighlightingComponent hc = ref world.AddHighlightingComponent(entity);
-					hc.color = HighlightingComponent.HighlightingColor.SELECTED;
+					hc.color = HighlightingComponent.HighlightingColor.Selected;
 					hc.alpha = 1;
 					world.GetOrAddChangedComponent(entity).MarkAsChanged(ChangedComponent.FLAG_HIGHLIGHT);
 				}
