@@ -31,7 +31,7 @@ namespace GeneratorComponents {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static bool HasDummyComponent(int packedEntity) {
             EcsWorld worldRaw = EcsWorld.GetPackedWorld(packedEntity, true);
-            return UnsafeUtility.As<EcsWorld, IGlobalEcsWorld>(ref worldRaw).HasRenderable(packedEntity);
+            return UnsafeUtility.As<EcsWorld, IGlobalEcsWorld>(ref worldRaw).HasDummyComponent(packedEntity);
         }
 
         public static bool HasDummyComponent(int packedEntity, out DummyComponent result) {
@@ -140,12 +140,12 @@ namespace GeneratorComponents
         }
 
         public static bool HasDummyComponent(int packedEntity) {
-            return EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).HasRenderable(packedEntity);
+            return EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity).HasDummyComponent(packedEntity);
         }
 
         public static bool HasDummyComponent(int packedEntity, out DummyComponent result) {
             var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
-            if (world.HasRenderable(packedEntity)) {
+            if (world.HasDummyComponent(packedEntity)) {
                 result = world.GetDummyComponent(packedEntity);
                 return true;
             }

@@ -23,7 +23,7 @@ namespace GeneratorComponents
 
         private Data.WorldInfo worldInfo;
 
-        public EcsPool<DummyComponent> pRenderable;
+        public EcsPool<DummyComponent> pDummyComponent;
     }
 
     public partial class OdinFormatterEcsWorld

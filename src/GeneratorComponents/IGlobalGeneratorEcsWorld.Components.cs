@@ -17,11 +17,7 @@ public interface IGlobalEcsWorld {
 
     public ref DummyComponent GetOrAddDummyComponent(int entity);
 
-    /// <summary>
-    /// Unlike the other Has members, this one takes its name from Renderable rather than the
-    /// component type.
-    /// </summary>
-    public bool HasRenderable(int entity);
+    public bool HasDummyComponent(int entity);
 
     public ref DummyComponent AddDummyComponent(int entity);
 

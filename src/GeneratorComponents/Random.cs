@@ -60,8 +60,8 @@ namespace GeneratorComponents {
                 if (type == typeof(DummyComponent)) {
                     // Only the DummyComponent store is restored; any other type is recorded as
                     // missing, and its data is not consumed here.
-                    OdinFormatterEcsPool<DummyComponent>._Read((EcsPool<DummyComponent>) world.pRenderable,reader);
-                    maxsparseItems = Math.Max(maxsparseItems, world.pRenderable.SparseArraySize());
+                    OdinFormatterEcsPool<DummyComponent>._Read((EcsPool<DummyComponent>) world.pDummyComponent,reader);
+                    maxsparseItems = Math.Max(maxsparseItems, world.pDummyComponent.SparseArraySize());
                 }else {
                     // Unknown types are collected rather than thrown so one warning can list them
                     // all after the loop.
@@ -78,8 +78,8 @@ namespace GeneratorComponents {
             
             // Grows the sparse array to the largest size seen while reading so entity IDs up to
             // that size can be looked up; it is never shrunk.
-            if (world.pRenderable._sparseItems.Length < maxsparseItems) {
-                Array.Resize(ref world.pRenderable._sparseItems, maxsparseItems);
+            if (world.pDummyComponent._sparseItems.Length < maxsparseItems) {
+                Array.Resize(ref world.pDummyComponent._sparseItems, maxsparseItems);
             }
         
             //Read Separator and entites:
@@ -121,16 +121,16 @@ namespace GeneratorComponents {
 
             Type dummyCmp = typeof(DummyComponent);
             serTypeSerializer.WriteValue(dummyCmp,writer);
-            OdinFormatterEcsPool<DummyComponent>._Write(world.pRenderable,writer);
+            OdinFormatterEcsPool<DummyComponent>._Write(world.pDummyComponent,writer);
             // Writes the Separator type marker that ends Read's type loop; only one store is
             // written, so Read's cap is never reached for this writer's output.
             serTypeSerializer.WriteValue(typeof(Separator),writer);
 
-            int collectCount=world.pRenderable.__CollectEntities(entitiesWithDummyComponent);
+            int collectCount=world.pDummyComponent.__CollectEntities(entitiesWithDummyComponent);
                 for (int i = 0; i < collectCount; i++) {
                     // Clears the DummyComponent bit in the saved copy, so entities are written
                     // without that pool's membership bit set.
-                    entities[entitiesWithDummyComponent[i]].UnsetComponentBit(world.pRenderable._bitmaskFieldId,world.pRenderable._componentBitmask);
+                    entities[entitiesWithDummyComponent[i]].UnsetComponentBit(world.pDummyComponent._bitmaskFieldId,world.pDummyComponent._componentBitmask);
                 }
             
             //Write Separator and Entities:
@@ -153,8 +153,8 @@ namespace GeneratorComponents {
             Framework.Core.GetInstance().InjectServicesFor(this);
             Name = name;
             worldInfo = new Data.WorldInfo(zoneId);
-            pRenderable = GetPool<DummyComponent>();
-            pRenderable.OverrideInternalBitmask(0,1 << 0);
+            pDummyComponent = GetPool<DummyComponent>();
+            pDummyComponent.OverrideInternalBitmask(0,1 << 0);
         }
 
         public void __SetWorldInfo(Data.WorldInfo worldInfo) {
@@ -165,11 +165,11 @@ namespace GeneratorComponents {
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public ref DummyComponent GetDummyComponent(int entity) {
-            return ref pRenderable.Get(entity);
+            return ref pDummyComponent.Get(entity);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public ref DummyComponent GetOrAddDummyComponent(int entity) {
-            var pool = pRenderable;
+            var pool = pDummyComponent;
             // Returns the existing component when present, so repeated calls never add twice.
             return ref pool.Has(entity) ? ref pool.Get(entity) : ref pool.Add(entity);
         }
@@ -181,7 +181,7 @@ namespace GeneratorComponents {
         /// </summary>
         public bool HasDummyComponent(int packedEntity, out DummyComponent result) {
             var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
-            if (world.HasRenderable(packedEntity)) {
+            if (world.HasDummyComponent(packedEntity)) {
                 result =world.GetDummyComponent(packedEntity);
                 return true;
             }
@@ -190,23 +190,23 @@ namespace GeneratorComponents {
             return false;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-        public bool HasRenderable(int entity) {
-            return pRenderable.Has(entity);
+        public bool HasDummyComponent(int entity) {
+            return pDummyComponent.Has(entity);
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public ref DummyComponent AddDummyComponent(int entity) {
-            return ref pRenderable.Add(entity);
+            return ref pDummyComponent.Add(entity);
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public void DelDummyComponent(int entity) {
-            pRenderable.Del(entity);
+            pDummyComponent.Del(entity);
         }
         
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         public void DelDummyComponentIfPresent(int entity) {
-            var pool = pRenderable;
+            var pool = pDummyComponent;
             if (pool.Has(entity)) {
                 pool.Del(entity);
             }
