@@ -304,7 +304,7 @@ namespace Gamestate {
                 .Add(new Systems.EntityInitializationSystem(world))
                 .Add(new Systems.ResourceGrowSystem_SpawnChildren(world))
                 .Add(new Systems.TransformSystem_Init(world))
-                .Add(new Systems.SetupRendererSystem(world, (ulong)Components.Tags.EZTags.tag_Highlightreceiver, 0))
+                .Add(new Systems.SetupRendererSystem(world, Components.Tags.EZTags.tag_Highlightreceiver, 0))
                 .Add(new Systems.ColliderSystem_Init(world))
                 .Add(new Systems.CoarseGridSystem2_Init(world, world.WorldArrayIdx))
                 .Add(new Systems.CoarseGridSystem2(world, world.WorldArrayIdx))
@@ -345,7 +345,7 @@ namespace Gamestate {
                 //Init Systems
                 .Add(new Systems.EntityInitializationSystem(world))
                 .Add(new Systems.TransformSystem_Init(world))
-                .Add(new Systems.SetupRendererSystem(world, (ulong)Components.Tags.EZTags.tag_Highlightreceiver, 0))
+                .Add(new Systems.SetupRendererSystem(world, Components.Tags.EZTags.tag_Highlightreceiver, 0))
                 .Add(new Systems.ColliderSystem_Init(world))
                 .Add(new Systems.PathfindingSystem_Init(world))
                 .Add(new Systems.SlotBasedInventorySystem_Init(world))

@@ -304,7 +304,7 @@ namespace UserInterface
                 if (data.entity != 0)
                 {
                     Components.EZEcsWorld world = Leopotam.EcsLite.EcsWorld.GetPackedWorld(data.entity) as Components.EZEcsWorld;
-                    upgradeInProgress = world.HasTagAll(data.entity, (ulong)WorldObjectTag.UPGRADING);
+                    upgradeInProgress = world.HasTagAll(data.entity, WorldObjectTag.UPGRADING);
                 }
             }
             else UnityEngine.Debug.LogWarning("Upgrade tooltip was opened for a building that can't be upgraded.");

@@ -2273,9 +2273,9 @@ namespace Service.Audio
                     {
                         // A vehicle plays only while it has the IsRunning tag. When it is also
                         // moving it gets the driving loop, otherwise the idle loop.
-                        if (world.HasTagAll(entity, (ulong)TagsFlags.IsRunning))
+                        if (world.HasTagAll(entity, TagsFlags.IsRunning))
                         {
-                            if (world.HasTagAll(entity, (ulong)TagsFlags.IsMoving))
+                            if (world.HasTagAll(entity, TagsFlags.IsMoving))
                             {
                                 PlaySound3D(transform._position, (audioVehicleComponent.drivingAudio), 740, entity, AudioEffect.Off, audioSettings.vehicleMinDistance, audioSettings.vehicleMaxDistance);
                             }

@@ -730,17 +730,17 @@ namespace Service.EntityManager
 			// Only the lowest four bits select the world, so a type of 0x25 is treated as 5.
 			entityType = entityType & MASK_ECSENTITYTYPE;   // Only the lowest four bits count
 
-			switch((ulong)entityType)
+			switch(entityType)
 			{
 				// NO_TYPE and EFFECT have no single home world and always throw; any unlisted
 				// value throws below.
-				case (ulong)EcsEntityType.NO_TYPE:                   throw new Exception("Cannot determine EcsWorld for NO_TYPE");
-				case (ulong)EcsEntityType.STATIC:                    return GetZoneWorld(currentZoneId);
-				case (ulong)EcsEntityType.EFFECT:                    throw new Exception("Cannot determine EcsWorld for EFFECT. (It can be spawned in multiple world types");
-				case (ulong)EcsEntityType.VEGETATION:                return GetVegetationWorld(currentZoneId);
-				case (ulong)EcsEntityType.UNIT:                      return GetZoneWorld(currentZoneId);
-				case (ulong)EcsEntityType.ROUTE:                     return GetInterWorld();
-				case (ulong)EcsEntityType.INTERWORLDOBJECT:          return GetInterWorld();
+				case EcsEntityType.NO_TYPE:                          throw new Exception("Cannot determine EcsWorld for NO_TYPE");
+				case EcsEntityType.STATIC:                           return GetZoneWorld(currentZoneId);
+				case EcsEntityType.EFFECT:                           throw new Exception("Cannot determine EcsWorld for EFFECT. (It can be spawned in multiple world types");
+				case EcsEntityType.VEGETATION:                       return GetVegetationWorld(currentZoneId);
+				case EcsEntityType.UNIT:                             return GetZoneWorld(currentZoneId);
+				case EcsEntityType.ROUTE:                            return GetInterWorld();
+				case EcsEntityType.INTERWORLDOBJECT:                 return GetInterWorld();
 			}
 			throw new Exception($"Cannot determine EcsWorld for entityType:{entityType}");
 		}

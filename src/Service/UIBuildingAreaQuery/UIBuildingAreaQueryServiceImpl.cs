@@ -117,7 +117,7 @@ namespace Service.UIBuildingAreaQuery
                             .SetFunctionFilter((_world, _entity, a) => {
                                 return true;
                             })
-                            .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                            .SetTagsNotSet(EntityTags.UnClaimable)
                             .Finish(), fieldOfInfluenceComponent.radius, true, true);
                     // The query refreshes only on Tick or ForceUpdate, never every frame. The
                     // force below fills in results before the pointer view opens.
@@ -227,8 +227,8 @@ namespace Service.UIBuildingAreaQuery
                         zoneWorld.WorldArrayIdx,
                         new CoarseQueryBuilder(entity, zoneWorld)
                             .ExcComponent<ResourceSlotComponent>()
-                            .SetTags((ulong)(EntityTags.None | EntityTags.Vegetation | EntityTags.Hebbush))
-                            .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                            .SetTags(EntityTags.None | EntityTags.Vegetation | EntityTags.Hebbush)
+                            .SetTagsNotSet(EntityTags.UnClaimable)
                             .Finish(),
                         fieldOfInfluenceComponent.radius,
                         false);
@@ -240,8 +240,8 @@ namespace Service.UIBuildingAreaQuery
                         zoneWorld.WorldArrayIdx,
                         new CoarseQueryBuilder(entity, zoneWorld)
                             .ExcComponent<ResourceSlotComponent>()
-                            .SetTags((ulong)(EntityTags.None | EntityTags.Vegetation | EntityTags.NutBush))
-                            .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                            .SetTags(EntityTags.None | EntityTags.Vegetation | EntityTags.NutBush)
+                            .SetTagsNotSet(EntityTags.UnClaimable)
                             .Finish(),
                         fieldOfInfluenceComponent.radius,
                         false);
@@ -253,8 +253,8 @@ namespace Service.UIBuildingAreaQuery
                         zoneWorld.WorldArrayIdx,
                         new CoarseQueryBuilder(entity, zoneWorld)
                             .ExcComponent<ResourceSlotComponent>()
-                            .SetTags((ulong)(EntityTags.None | EntityTags.Vegetation | EntityTags.BerryBush))
-                            .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                            .SetTags(EntityTags.None | EntityTags.Vegetation | EntityTags.BerryBush)
+                            .SetTagsNotSet(EntityTags.UnClaimable)
                             .Finish(),
                         fieldOfInfluenceComponent.radius,
                         false);
@@ -266,8 +266,8 @@ namespace Service.UIBuildingAreaQuery
                         zoneWorld.WorldArrayIdx,
                         new CoarseQueryBuilder(entity, zoneWorld)
                             .ExcComponent<ResourceSlotComponent>()
-                            .SetTags((ulong)(EntityTags.None | EntityTags.Vegetation | EntityTags.Bush))
-                            .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                            .SetTags(EntityTags.None | EntityTags.Vegetation | EntityTags.Bush)
+                            .SetTagsNotSet(EntityTags.UnClaimable)
                             .Finish(),
                         fieldOfInfluenceComponent.radius,
                         false);
@@ -279,8 +279,8 @@ namespace Service.UIBuildingAreaQuery
                         zoneWorld.WorldArrayIdx,
                         new CoarseQueryBuilder(entity, zoneWorld)
                             .ExcComponent<ResourceSlotComponent>()
-                            .SetTags((ulong)(EntityTags.None | EntityTags.Vegetation | EntityTags.Tree))
-                            .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                            .SetTags(EntityTags.None | EntityTags.Vegetation | EntityTags.Tree)
+                            .SetTagsNotSet(EntityTags.UnClaimable)
                             .Finish(),
                         fieldOfInfluenceComponent.radius,
                         false);
@@ -302,8 +302,8 @@ namespace Service.UIBuildingAreaQuery
             EZEcsWorld zoneWorld = entityManagerService.GetZoneWorld(zoneID);
 
             CoarseQuery query = new CoarseQueryBuilder(entity, zoneWorld)
-                .SetEntityType((ulong)EntityType.Static)
-                .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                .SetEntityType(EntityType.Static)
+                .SetTagsNotSet(EntityTags.UnClaimable)
                 .IncComponent<ZoneBuffComponent>()
                 .SetFunctionFilter((_world, _entity, a) =>
                 {
@@ -352,8 +352,8 @@ namespace Service.UIBuildingAreaQuery
                 entity,
                 zoneWorld.WorldArrayIdx,
                 new CoarseQueryBuilder(entity, zoneWorld)
-                    .SetEntityType((ulong)EntityType.Static)
-                    .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                    .SetEntityType(EntityType.Static)
+                    .SetTagsNotSet(EntityTags.UnClaimable)
                     .IncComponent<ProductionComponent>()
                     .SetFunctionFilter((_world, _entity, a) =>
                     {
@@ -388,8 +388,8 @@ namespace Service.UIBuildingAreaQuery
             // The builder is given the owner entity, so whether the owner matches its own query is
             // decided inside the builder.
             CoarseQuery query = new CoarseQueryBuilder(entity, zoneWorld)
-                .SetEntityType((ulong)EntityType.Static)
-                .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                .SetEntityType(EntityType.Static)
+                .SetTagsNotSet(EntityTags.UnClaimable)
                 .IncComponent<EntityDefinitionComponent>()
                 .SetFunctionFilter((_world, _entity, a) =>
                 {
@@ -472,7 +472,7 @@ namespace Service.UIBuildingAreaQuery
                     CoarseQuery newQuery = new CoarseQueryBuilder(entity, zoneWorld)
                         .IncComponent<StorageComponent>()
                         .IncComponent<FieldOfInfluenceComponent>()
-                        .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                        .SetTagsNotSet(EntityTags.UnClaimable)
                         .SetFunctionFilter((_world, _entity, a) =>
                         {
                             StorageComponent storageComponent = zoneWorld.GetStorageComponent(_entity);
@@ -555,8 +555,8 @@ namespace Service.UIBuildingAreaQuery
                 CoarseQuery newQuery = new CoarseQueryBuilder(entity, zoneWorld)
                     .IncComponent<BuildingCategoryComponent>()
                     .IncComponent<TransformComponent>()
-                    .SetTags((ulong)(EntityTags.Consumer | EntityTags.Producer))
-                    .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                    .SetTags(EntityTags.Consumer | EntityTags.Producer)
+                    .SetTagsNotSet(EntityTags.UnClaimable)
                     .SetFunctionFilter((_world, _entity, a) =>
                     {
                         // Distances use only the XZ plane, so height differences do not change the
@@ -740,8 +740,8 @@ namespace Service.UIBuildingAreaQuery
             CoarseQuery newQuery = new CoarseQueryBuilder(entity, zoneWorld)
                 .IncComponent<BuildingProximityComponent>()
                 .IncComponent<TransformComponent>()
-                .SetTags((ulong)(EntityTags.Consumer | EntityTags.Producer))
-                .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                .SetTags(EntityTags.Consumer | EntityTags.Producer)
+                .SetTagsNotSet(EntityTags.UnClaimable)
                 .SetFunctionFilter((_world, _entity, a) =>
                 {
                     BuildingProximityComponent relevantProximityComponent = zoneWorld.GetBuildingProximityComponent(_entity);
@@ -826,8 +826,8 @@ namespace Service.UIBuildingAreaQuery
             {
                 EZEcsWorld zoneWorld = entityManagerService.GetZoneWorld(ingameUIService.GetCurrentZoneForHUD().Value);
                 CoarseQuery newQuery = new CoarseQueryBuilder(entity, zoneWorld)
-                    .SetEntityType((ulong)EntityType.Static)
-                    .SetTagsNotSet((ulong)EntityTags.UnClaimable)
+                    .SetEntityType(EntityType.Static)
+                    .SetTagsNotSet(EntityTags.UnClaimable)
                     .IncComponent<BuffTriggerComponent>()
                     .IncComponent<CoarseGridComponent>()
                     .SetFunctionFilter((_world, _entity, a) =>

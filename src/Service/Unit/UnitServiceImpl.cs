@@ -88,7 +88,7 @@ namespace Service.Unit
 		public void GetAllUnits(List<int> units)
 		{
 			// End(512) is passed as the filter's capacity argument.
-			var unitComponents = entityManagerService.GetInterWorld().Filter<UnitComponent>().TagsSet((ulong)UnitTags.VehicleTag).End(512);
+			var unitComponents = entityManagerService.GetInterWorld().Filter<UnitComponent>().TagsSet(UnitTags.VehicleTag).End(512);
 			foreach ( var tuple in unitComponents )
 			{
 				var unit = tuple.entity;
@@ -211,9 +211,9 @@ namespace Service.Unit
 			if (nextWaypoint)
 			{
 				tradeRouteComponent.currentWaypoint = nextWaypointIndex;
-				if (interWorld.HasTagAll(unit, (ulong)UnitTags.TradeRoutePausedTag))
+				if (interWorld.HasTagAll(unit, UnitTags.TradeRoutePausedTag))
 				{
-					interWorld.RemoveTag(unit, (ulong)UnitTags.TradeRoutePausedTag);
+					interWorld.RemoveTag(unit, UnitTags.TradeRoutePausedTag);
 				}
 				MoveUnit(unit, destination);
 			}
@@ -255,7 +255,7 @@ namespace Service.Unit
 				
 				// A zone waypoint counts only if it has a finished landing stage; otherwise the
 				// scan moves on to the next waypoint.
-				if ( buildingService.GetNearestBuildingInWorld(zoneEcsWorld, global::Data.ModIndexAccess.building_landingStage, transformComponent._position, out var nearestBuilding, (ulong)BuildingTags.FinishedTag) )
+				if ( buildingService.GetNearestBuildingInWorld(zoneEcsWorld, global::Data.ModIndexAccess.building_landingStage, transformComponent._position, out var nearestBuilding, BuildingTags.FinishedTag) )
 				{
 					destination = zoneEcsWorld.GetTransformComponent(nearestBuilding)._position;
 					var nearestPoint = pathfindingService.GetNearestPointInArea(destination, transformComponent._position, GraphsToConsider.InterArea, true);
@@ -280,9 +280,9 @@ namespace Service.Unit
 			{
 				return;
 			}
-			if (!ecsWorld.HasTagAll(entity, (ulong)UnitTags.TradeRoutePausedTag))
+			if (!ecsWorld.HasTagAll(entity, UnitTags.TradeRoutePausedTag))
 			{
-				ecsWorld.AddTag(entity, (ulong)UnitTags.TradeRoutePausedTag);
+				ecsWorld.AddTag(entity, UnitTags.TradeRoutePausedTag);
 			}
 		}
 		
@@ -305,9 +305,9 @@ namespace Service.Unit
 			StopPatrol(unit);
 			var interWorld = entityManagerService.GetInterWorld();
 			interWorld.DelTradeRouteComponentIfPresent(unit);
-			if (interWorld.HasTagAll(unit, (ulong)UnitTags.TradeRoutePausedTag))
+			if (interWorld.HasTagAll(unit, UnitTags.TradeRoutePausedTag))
 			{
-				interWorld.RemoveTag(unit, (ulong)UnitTags.TradeRoutePausedTag);
+				interWorld.RemoveTag(unit, UnitTags.TradeRoutePausedTag);
 			}
 		}
 		public void DismantleUnit(int unit, int zoneID)
