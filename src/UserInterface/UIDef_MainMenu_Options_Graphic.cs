@@ -62,7 +62,7 @@ namespace UserInterface
 
       #endregion
 
-      protected override int HeadlineLocaHash => (int)LocalizationKeys.KEY_29EBF2CF;
+      protected override int HeadlineLocaHash => LocalizationKeys.KEY_29EBF2CF;
 
       protected override int DefaultColumnCount => 2;
 
@@ -73,14 +73,14 @@ namespace UserInterface
       private void CreateDisplaySettingsUI()
       {
         AddLayoutedContent();
-        displayDropdown = AddOptionsDropdown(DisplayDropdownChanged, (int)LocalizationKeys.KEY_B020FCF8, 0, width: ITEM_WIDTH);
-        resolutionDropdown = AddOptionsDropdown(OnResolutionChanged, (int)LocalizationKeys.KEY_A80C1E46, 0, width: ITEM_WIDTH);
+        displayDropdown = AddOptionsDropdown(DisplayDropdownChanged, LocalizationKeys.KEY_B020FCF8, 0, width: ITEM_WIDTH);
+        resolutionDropdown = AddOptionsDropdown(OnResolutionChanged, LocalizationKeys.KEY_A80C1E46, 0, width: ITEM_WIDTH);
         EndContent();
         // The warning text takes its replacement values from the shared GraphicReplacements table,
         // so OPTION is set to this dropdown's label just before the warning is built. The same key
         // is overwritten again for the texture warning.
         IGraphicsQualityService.GraphicReplacements[OPTION] = resolutionDropdown.GetLabel();
-        resolutionToHighWarning = AddOptionsWarning((int)LocalizationKeys.KEY_BB662B3C, IGraphicsQualityService.GraphicReplacements, false, ITEM_WIDTH);
+        resolutionToHighWarning = AddOptionsWarning(LocalizationKeys.KEY_BB662B3C, IGraphicsQualityService.GraphicReplacements, false, ITEM_WIDTH);
 
         // screenMode had to be below resolution due to a CraabyDX12 bug, that ignores the resolution in ExclusiveFullscreen when switching modes
         // But at the same time the resolution has to load at the start, since the system has no idea what refresh rates are suitable for a resolution when it is loaded at the same time as the resolution (?!)
@@ -88,13 +88,13 @@ namespace UserInterface
 
         VSyncQuality vSyncSetting = graphicsOptions.VSync.Value;
         AddLayoutedContent();
-        screenModeDropdown = AddOptionsDropdown(OnScreenModeChanged, (int)LocalizationKeys.KEY_9DFD0FA2, 0, width: ITEM_WIDTH);
-        AddOptionsDropdown(OnVsyncChanged, (int)LocalizationKeys.KEY_EE91E062, (int)vSyncSetting, onOffSwitch, width: ITEM_WIDTH);
+        screenModeDropdown = AddOptionsDropdown(OnScreenModeChanged, LocalizationKeys.KEY_9DFD0FA2, 0, width: ITEM_WIDTH);
+        AddOptionsDropdown(OnVsyncChanged, LocalizationKeys.KEY_EE91E062, (int)vSyncSetting, onOffSwitch, width: ITEM_WIDTH);
         EndContent();
 
         #region FrameLimiter
         AddLayoutedContent();
-        framelimiterDropdown = AddOptionsDropdown(graphicsOptions.FrameLimiter, (int)LocalizationKeys.KEY_7369C11D, frameLimitLevels, width: ITEM_WIDTH);
+        framelimiterDropdown = AddOptionsDropdown(graphicsOptions.FrameLimiter, LocalizationKeys.KEY_7369C11D, frameLimitLevels, width: ITEM_WIDTH);
         // With vsync on, the frame limiter is shown but not interactable, since vsync already caps
         // the frame rate.
         SetFrameLimiterDropdownActive(vSyncSetting == VSyncQuality.On);
@@ -128,31 +128,31 @@ namespace UserInterface
 
       private void CreateGraphicSettingsUI()
       {
-        AddLocalizedText("MainMenu/mm_text_headline", (int)MainMenu_LocalizationKeys.KEY_298F1F4C, TextAlignmentOptions.Center);
+        AddLocalizedText("MainMenu/mm_text_headline", MainMenu_LocalizationKeys.KEY_298F1F4C, TextAlignmentOptions.Center);
 
         AddLayoutedContent();
-        textureQualityDropdown = AddOptionsDropdown(graphicsOptions.Texture, (int)LocalizationKeys.KEY_0088A783, commonQualityLevels, OnTextureQualityChanged, ITEM_WIDTH);
-        AddOptionsDropdown(graphicsOptions.Shadows, (int)LocalizationKeys.KEY_C00391F8, deactivatableCommonQualityLevels, width: ITEM_WIDTH);
+        textureQualityDropdown = AddOptionsDropdown(graphicsOptions.Texture, LocalizationKeys.KEY_0088A783, commonQualityLevels, OnTextureQualityChanged, ITEM_WIDTH);
+        AddOptionsDropdown(graphicsOptions.Shadows, LocalizationKeys.KEY_C00391F8, deactivatableCommonQualityLevels, width: ITEM_WIDTH);
         EndContent();
 
         IGraphicsQualityService.GraphicReplacements[OPTION] = textureQualityDropdown.GetLabel();
-        textureQualityToHighWarning = AddOptionsWarning((int)LocalizationKeys.KEY_BB662B3C, IGraphicsQualityService.GraphicReplacements, IsTextureQualityToHigh(), -1);
-        textureQualityNeedsRestartWarning = AddOptionsWarning((int)LocalizationKeys.KEY_E910CB44, IGraphicsQualityService.GraphicReplacements, false, -1);
+        textureQualityToHighWarning = AddOptionsWarning(LocalizationKeys.KEY_BB662B3C, IGraphicsQualityService.GraphicReplacements, IsTextureQualityToHigh(), -1);
+        textureQualityNeedsRestartWarning = AddOptionsWarning(LocalizationKeys.KEY_E910CB44, IGraphicsQualityService.GraphicReplacements, false, -1);
 
 
         AddLayoutedContent();
-        AddOptionsDropdown(graphicsOptions.Bloom, (int)LocalizationKeys.KEY_3DD0E7E2, onOffSwitch, width: ITEM_WIDTH);
-        AddOptionsDropdown(graphicsOptions.AntiAliasing, (int)LocalizationKeys.KEY_0E46C115, onOffSwitch, width: ITEM_WIDTH);
+        AddOptionsDropdown(graphicsOptions.Bloom, LocalizationKeys.KEY_3DD0E7E2, onOffSwitch, width: ITEM_WIDTH);
+        AddOptionsDropdown(graphicsOptions.AntiAliasing, LocalizationKeys.KEY_0E46C115, onOffSwitch, width: ITEM_WIDTH);
         EndContent();
 
         AddLayoutedContent();
-        AddOptionsDropdown(this.graphicsOptions.Sharpen, (int)LocalizationKeys.KEY_8282BC1A, onOffSwitch, width: ITEM_WIDTH);
-        AddOptionsDropdown(graphicsOptions.GroundFog, (int)LocalizationKeys.KEY_EED5B0C8, onOffSwitch, width: ITEM_WIDTH);
+        AddOptionsDropdown(this.graphicsOptions.Sharpen, LocalizationKeys.KEY_8282BC1A, onOffSwitch, width: ITEM_WIDTH);
+        AddOptionsDropdown(graphicsOptions.GroundFog, LocalizationKeys.KEY_EED5B0C8, onOffSwitch, width: ITEM_WIDTH);
         EndContent();
 
         AddContent("MainMenu/mm_verticalPusher");
         EndContent();
-        AddLocalizedButton("MainMenu/mm_button_label", ResetAll, (int)MainMenu_LocalizationKeys.KEY_CB38A787);
+        AddLocalizedButton("MainMenu/mm_button_label", ResetAll, MainMenu_LocalizationKeys.KEY_CB38A787);
       }
 
       private void ResetAll()
@@ -195,15 +195,15 @@ namespace UserInterface
 
         onOffSwitch = new List<DropdownOptionData>()
         {
-            new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_85916105)),
-            new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_283F0B2E))
+            new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_85916105)),
+            new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_283F0B2E))
         };
 
         commonQualityLevels = new List<DropdownOptionData>()
         {
-            new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_938BE701)),
-            new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_C061ADA4)),
-            new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_2C1DABBA))
+            new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_938BE701)),
+            new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_C061ADA4)),
+            new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_2C1DABBA))
         };
 
         // This makes a copy so that inserting the off entry does not change commonQualityLevels.
@@ -213,7 +213,7 @@ namespace UserInterface
 
         frameLimitLevels = new List<DropdownOptionData>()
         {
-            new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_4FB12199)),
+            new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_4FB12199)),
             new DropdownOptionData("60"),
             new DropdownOptionData("48"),
             new DropdownOptionData("30"),

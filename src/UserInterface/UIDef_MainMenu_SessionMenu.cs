@@ -11,11 +11,11 @@ namespace UserInterface
 
     protected override int DefaultActiveElementIndex => 0;
 
-    protected override int HeadlineLocaHash => (int)LocalizationKeys.KEY_E0227263;
+    protected override int HeadlineLocaHash => LocalizationKeys.KEY_E0227263;
 
     protected override string HeadlineIcon => "star";
 
-    protected override int SubHeadlineLocaHash => (int)LocalizationKeys.KEY_526AE7E4;
+    protected override int SubHeadlineLocaHash => LocalizationKeys.KEY_526AE7E4;
 
     /// <summary>
     /// The shared SessionOptions object is passed as data to each page, so all pages edit the same
@@ -48,9 +48,9 @@ namespace UserInterface
       {
         toggles ??= new ToggleInfo[]
         {
-          new() { locaHash = (int)LocalizationKeys.KEY_9230D5E8, type = typeof(UIDef_MainMenu_SessionMenu_PresetSelection)},
-          new() { locaHash = (int)LocalizationKeys.KEY_2CBC140F, type = typeof(UIDef_MainMenu_SessionMenu_Main)},
-          new() { locaHash = (int)LocalizationKeys.KEY_035BEB4A, type = typeof(UIDef_MainMenu_SessionMenu_GameSettings) }
+          new() { locaHash = LocalizationKeys.KEY_9230D5E8, type = typeof(UIDef_MainMenu_SessionMenu_PresetSelection)},
+          new() { locaHash = LocalizationKeys.KEY_2CBC140F, type = typeof(UIDef_MainMenu_SessionMenu_Main)},
+          new() { locaHash = LocalizationKeys.KEY_035BEB4A, type = typeof(UIDef_MainMenu_SessionMenu_GameSettings) }
         };
 
         return ref toggles;

@@ -47,16 +47,16 @@ namespace UserInterface
       // The option lists are built once per instance and reused on later rebuilds.
       amountOptions ??= new List<DropdownOptionData>()
         {
-          new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_6DD6601F)),
-          new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_B02E9E50)),
-          new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_A446E18B))
+          new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_6DD6601F)),
+          new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_B02E9E50)),
+          new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_A446E18B))
         };
 
       difficultyOptions ??= new List<DropdownOptionData>()
         {
-          new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_216C282C)),
-          new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_3C5FC763)),
-          new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_EE4B2B85)),
+          new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_216C282C)),
+          new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_3C5FC763)),
+          new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_EE4B2B85)),
         };
 
       if (difficultyOrOffOptions == null)
@@ -64,7 +64,7 @@ namespace UserInterface
         difficultyOrOffOptions = new List<DropdownOptionData>()
           {
             // None
-            new DropdownOptionData(localizationService.GetLocalization((int)LocalizationKeys.KEY_85916105))
+            new DropdownOptionData(localizationService.GetLocalization(LocalizationKeys.KEY_85916105))
           };
 
         // Add all difficultyOptions to difficultyOrOffOptions after the "off" entry
@@ -150,7 +150,7 @@ namespace UserInterface
 
     private void NotifyCustomPreset()
     {
-      UIDef_MainMenu_SessionMenu.TriggerChangeHeader((int)LocalizationKeys.KEY_32C18B59);
+      UIDef_MainMenu_SessionMenu.TriggerChangeHeader(LocalizationKeys.KEY_32C18B59);
       // The customized flag is never cleared here. Only a reset replaces the options with the
       // preset.
       options.isCustomized = true;

@@ -745,7 +745,7 @@ namespace Service.Expedition
                 || this.graphLogicService.POIInteractionPointFulfilledAllRequirements(interactionPoint, activeExpedition) is false)
             {
                 this.TriggerCharacterDialog(explorerEntity, interactionPoint.failMessage);
-                this.audioService.PlayBarkByEntity((int)CoreAudioIds.QuestStuck, explorerEntity);
+                this.audioService.PlayBarkByEntity(CoreAudioIds.QuestStuck, explorerEntity);
                 return;
             }
 

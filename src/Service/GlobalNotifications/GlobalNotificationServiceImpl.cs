@@ -43,13 +43,13 @@ namespace Service.GlobalNotifications
         /// </summary>
         private Dictionary<int, int> zoneNotificationToGlobalNotificationLUT = new()
         {
-            { (int)ZoneMetaData.ZoneNotificationsData.NotificationType.None, (int)GlobalNotificationType.None },
-            { (int)ZoneMetaData.ZoneNotificationsData.NotificationType.HighStorage, (int)GlobalNotificationType.Warehouse },
-            { (int)ZoneMetaData.ZoneNotificationsData.NotificationType.ExportingFromStorage, (int)GlobalNotificationType.Export },
-            { (int)ZoneMetaData.ZoneNotificationsData.NotificationType.PlayerRestriction, (int)GlobalNotificationType.Restriction },
-            { (int)ZoneMetaData.ZoneNotificationsData.NotificationType.SpecialContract, (int)GlobalNotificationType.SpecialContractFulfillmentProgress },
-            { (int)ZoneMetaData.ZoneNotificationsData.NotificationType.TutorialObjective, (int)GlobalNotificationType.TutorialObjective },
-            { (int)ZoneMetaData.ZoneNotificationsData.NotificationType.Expedition, (int)GlobalNotificationType.Expedition },
+            { ZoneMetaData.ZoneNotificationsData.NotificationType.None, (int)GlobalNotificationType.None },
+            { ZoneMetaData.ZoneNotificationsData.NotificationType.HighStorage, (int)GlobalNotificationType.Warehouse },
+            { ZoneMetaData.ZoneNotificationsData.NotificationType.ExportingFromStorage, (int)GlobalNotificationType.Export },
+            { ZoneMetaData.ZoneNotificationsData.NotificationType.PlayerRestriction, (int)GlobalNotificationType.Restriction },
+            { ZoneMetaData.ZoneNotificationsData.NotificationType.SpecialContract, (int)GlobalNotificationType.SpecialContractFulfillmentProgress },
+            { ZoneMetaData.ZoneNotificationsData.NotificationType.TutorialObjective, (int)GlobalNotificationType.TutorialObjective },
+            { ZoneMetaData.ZoneNotificationsData.NotificationType.Expedition, (int)GlobalNotificationType.Expedition },
         };
 
         /// <summary>
@@ -105,31 +105,31 @@ namespace Service.GlobalNotifications
                 switch (notifications.activeNotifications[i])
                 {
                     case ZoneMetaData.ZoneNotificationsData.NotificationType.None:
-                        AddZoneToNotification(zoneID, (int)ZoneMetaData.ZoneNotificationsData.NotificationType.None);
+                        AddZoneToNotification(zoneID, ZoneMetaData.ZoneNotificationsData.NotificationType.None);
                         break;
 
                     case ZoneMetaData.ZoneNotificationsData.NotificationType.HighStorage:
-                        AddZoneToNotification(zoneID, (int)ZoneMetaData.ZoneNotificationsData.NotificationType.HighStorage);
+                        AddZoneToNotification(zoneID, ZoneMetaData.ZoneNotificationsData.NotificationType.HighStorage);
                         break;
 
                     case ZoneMetaData.ZoneNotificationsData.NotificationType.ExportingFromStorage:
-                        AddZoneToNotification(zoneID, (int)ZoneMetaData.ZoneNotificationsData.NotificationType.ExportingFromStorage);
+                        AddZoneToNotification(zoneID, ZoneMetaData.ZoneNotificationsData.NotificationType.ExportingFromStorage);
                         break;
 
                     case ZoneMetaData.ZoneNotificationsData.NotificationType.PlayerRestriction:
-                        AddZoneToNotification(zoneID, (int)ZoneMetaData.ZoneNotificationsData.NotificationType.PlayerRestriction);
+                        AddZoneToNotification(zoneID, ZoneMetaData.ZoneNotificationsData.NotificationType.PlayerRestriction);
                         break;
 
                     case ZoneMetaData.ZoneNotificationsData.NotificationType.SpecialContract:
-                        AddZoneToNotification(zoneID, (int)ZoneMetaData.ZoneNotificationsData.NotificationType.SpecialContract);
+                        AddZoneToNotification(zoneID, ZoneMetaData.ZoneNotificationsData.NotificationType.SpecialContract);
                         break;
 
                     case ZoneMetaData.ZoneNotificationsData.NotificationType.TutorialObjective:
-                        AddZoneToNotification(zoneID, (int)ZoneMetaData.ZoneNotificationsData.NotificationType.TutorialObjective);
+                        AddZoneToNotification(zoneID, ZoneMetaData.ZoneNotificationsData.NotificationType.TutorialObjective);
                         break;
 
                     case ZoneMetaData.ZoneNotificationsData.NotificationType.Expedition:
-                        AddZoneToNotification(zoneID, (int)ZoneMetaData.ZoneNotificationsData.NotificationType.Expedition);
+                        AddZoneToNotification(zoneID, ZoneMetaData.ZoneNotificationsData.NotificationType.Expedition);
                         break;
                 }
             }
