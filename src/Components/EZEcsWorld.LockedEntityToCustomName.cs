@@ -29,7 +29,7 @@ public partial class EZEcsWorld : EcsWorld, IGlobalEcsWorld{
   /// world.
   /// </summary>
   public bool HasLockedEntityComponent(int packedEntity, out LockedEntityComponent result){
-    var world = (EZEcsWorld) EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
     if(world.HasLockedEntityComponent(packedEntity)){
       // Reads the component through a by-value out parameter, so result is a copy. Writing to it
       // does not change the stored component; use Get or GetOrAdd for a ref.
@@ -103,7 +103,7 @@ public partial class EZEcsWorld : EcsWorld, IGlobalEcsWorld{
   }
 
   public bool HasChangeAnimationComponent(int packedEntity, out ChangeAnimationComponent result){
-    var world = (EZEcsWorld) EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
     if(world.HasChangeAnimationComponent(packedEntity)){
       result = world.GetChangeAnimationComponent(packedEntity);
       return true;
@@ -162,7 +162,7 @@ public partial class EZEcsWorld : EcsWorld, IGlobalEcsWorld{
   }
 
   public bool HasAnimationPathfinderComponent(int packedEntity, out AnimationPathfinderComponent result){
-    var world = (EZEcsWorld) EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
     if(world.HasAnimationPathfinderComponent(packedEntity)){
       result = world.GetAnimationPathfinderComponent(packedEntity);
       return true;
@@ -220,7 +220,7 @@ public partial class EZEcsWorld : EcsWorld, IGlobalEcsWorld{
   }
 
   public bool HasUnitRelevantComponent(int packedEntity, out UnitRelevantComponent result){
-    var world = (EZEcsWorld) EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
     if(world.HasUnitRelevantComponent(packedEntity)){
       result = world.GetUnitRelevantComponent(packedEntity);
       return true;
@@ -278,7 +278,7 @@ public partial class EZEcsWorld : EcsWorld, IGlobalEcsWorld{
   }
 
   public bool HasParentComponent(int packedEntity, out ParentComponent result){
-    var world = (EZEcsWorld) EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
     if(world.HasParentComponent(packedEntity)){
       result = world.GetParentComponent(packedEntity);
       return true;
@@ -337,7 +337,7 @@ public partial class EZEcsWorld : EcsWorld, IGlobalEcsWorld{
   }
 
   public bool HasNavGraphCutComponent(int packedEntity, out NavGraphCutComponent result){
-    var world = (EZEcsWorld) EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
     if(world.HasNavGraphCutComponent(packedEntity)){
       result = world.GetNavGraphCutComponent(packedEntity);
       return true;
@@ -396,7 +396,7 @@ public partial class EZEcsWorld : EcsWorld, IGlobalEcsWorld{
   }
 
   public bool HasLightsComponent(int packedEntity, out LightsComponent result){
-    var world = (EZEcsWorld) EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
     if(world.HasLightsComponent(packedEntity)){
       result = world.GetLightsComponent(packedEntity);
       return true;
@@ -454,7 +454,7 @@ public partial class EZEcsWorld : EcsWorld, IGlobalEcsWorld{
   }
 
   public bool HasAudioVehicleComponent(int packedEntity, out AudioVehicleComponent result){
-    var world = (EZEcsWorld) EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
     if(world.HasAudioVehicleComponent(packedEntity)){
       result = world.GetAudioVehicleComponent(packedEntity);
       return true;
@@ -512,7 +512,7 @@ public partial class EZEcsWorld : EcsWorld, IGlobalEcsWorld{
   }
 
   public bool HasEffectComponent(int packedEntity, out EffectComponent result){
-    var world = (EZEcsWorld) EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
     if(world.HasEffectComponent(packedEntity)){
       result = world.GetEffectComponent(packedEntity);
       return true;
@@ -570,7 +570,7 @@ public partial class EZEcsWorld : EcsWorld, IGlobalEcsWorld{
   }
 
   public bool HasTimeoutComponent(int packedEntity, out TimeoutComponent result){
-    var world = (EZEcsWorld) EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
     if(world.HasTimeoutComponent(packedEntity)){
       result = world.GetTimeoutComponent(packedEntity);
       return true;
@@ -632,7 +632,7 @@ public partial class EZEcsWorld : EcsWorld, IGlobalEcsWorld{
   /// CustomNameComponent.
   /// </summary>
   public bool HasCustomNameComponent(int packedEntity, out CustomNameComponent result){
-    var world = (EZEcsWorld) EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
+    var world = EcsWorld.GetPackedWorld<EZEcsWorld>(packedEntity);
     if(world.HasCustomNameComponent(packedEntity)){
       result = world.GetCustomNameComponent(packedEntity);
       return true;

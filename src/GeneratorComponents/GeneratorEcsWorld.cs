@@ -60,7 +60,7 @@ namespace GeneratorComponents {
                 if (type == typeof(DummyComponent)) {
                     // Only the DummyComponent store is restored; any other type is recorded as
                     // missing, and its data is not consumed here.
-                    OdinFormatterEcsPool<DummyComponent>._Read((EcsPool<DummyComponent>) world.pDummyComponent,reader);
+                    OdinFormatterEcsPool<DummyComponent>._Read(world.pDummyComponent,reader);
                     maxsparseItems = Math.Max(maxsparseItems, world.pDummyComponent.SparseArraySize());
                 }else {
                     // Unknown types are collected rather than thrown so one warning can list them

@@ -96,7 +96,7 @@ namespace UserInterface
             }
             else
             {
-                sprite = (UnityEngine.Sprite)assetService.GetSprite(technology.technologyID);
+                sprite = assetService.GetSprite(technology.technologyID);
                 nameUIHash = technology.ui.nameLocaHash;
                 descriptionUIHash = technology.ui.descriptionLocaHash;
             }

@@ -19,7 +19,7 @@ namespace UserInterface
         {
             this.entityDefinitionID = entityDefinitionID;
 
-            UnityEngine.Sprite icon = (UnityEngine.Sprite)assetService.GetSprite(entityDefinitionID);
+            UnityEngine.Sprite icon = assetService.GetSprite(entityDefinitionID);
             SetIcon(icon);
             var definition = assetService.GetEntityDefinition(entityDefinitionID);
             if (definition != null)

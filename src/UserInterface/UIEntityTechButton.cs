@@ -24,7 +24,7 @@ namespace UserInterface
 
         public void Setup(int entityDefinitionID, int techID, bool interactable, UnityEngine.Events.UnityAction clickCallback)
         {
-            SetIcon((UnityEngine.Sprite)assetService.GetSprite(entityDefinitionID));
+            SetIcon(assetService.GetSprite(entityDefinitionID));
             if (clickCallback != null)
             {
                 SetClickCallback(clickCallback);

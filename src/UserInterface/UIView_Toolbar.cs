@@ -24,7 +24,7 @@ namespace UserInterface
 			base.OnOpenViewStarted(data);
 			if (data is UIView_ToolbarData viewToolbarData)
 			{
-				this.localizationService.Localize(viewToolbarData.titleLocaHash, (UITextComponent) this.titleOutput);
+				this.localizationService.Localize(viewToolbarData.titleLocaHash, this.titleOutput);
 				UIDefinitionSpawner.SpawnDefinition(this.definitionContainer, viewToolbarData.definitionType);
 				// Forces layout now so the spawned definition and new title are measured in the
 				// same frame rather than after the next layout pass.

@@ -506,7 +506,7 @@ namespace Service.Backend
                 success = SteamUserStats.GetStat(statName, out v);
                 if (success)
                 {
-                    onSuccess.Invoke((int)v);
+                    onSuccess.Invoke(v);
                 }
             }
             else

@@ -20,7 +20,7 @@ namespace Service.GameDirector.Triggers
             IZoneService.ZoneMetaData zoneMetaData = zoneService.GetZoneMetaData(zoneID);
             // Reads the drought of the zone's sector, so DroughtTrigger must have run for that
             // sector first; otherwise endTime may be in the past and duration negative.
-            ServiceData.DroughtData droughtData = serviceData.drought[(int)zoneMetaData.SectorId];
+            ServiceData.DroughtData droughtData = serviceData.drought[zoneMetaData.SectorId];
             ServiceData.SandstormData sandstormData = serviceData.sandstorm[zoneID];
 
             sandstormData.duration = droughtData.endTime - serviceData.currentYear;

@@ -460,7 +460,7 @@ namespace Service.Render.Indirect
                 MiscDataDirty = true;
             }
 
-            instanceToMesh[instanceID] = (int)meshMeta.meshIndex;
+            instanceToMesh[instanceID] = meshMeta.meshIndex;
 
             // Patches are only queued while no full upload is pending. A pending full upload
             // already includes this slot.
