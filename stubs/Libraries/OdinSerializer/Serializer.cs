@@ -125,9 +125,9 @@ namespace OdinSerializer {
          } else if( type == typeof( Guid ) ) {
             serializer = Make<Guid>( ( w, n, v ) => w.WriteGuid( n, v ), r => r.ReadGuid( out Guid v ) ? v : default );
          } else if( type == typeof( IntPtr ) ) {
-            serializer = Make<IntPtr>( ( w, n, v ) => w.WriteInt64( n, (long) v ), r => (IntPtr) Integer( r ) );
+            serializer = Make<IntPtr>( ( w, n, v ) => w.WriteInt64( n, v ), r => (IntPtr) Integer( r ) );
          } else if( type == typeof( UIntPtr ) ) {
-            serializer = Make<UIntPtr>( ( w, n, v ) => w.WriteUInt64( n, (ulong) v ), r => (UIntPtr) UInteger( r ) );
+            serializer = Make<UIntPtr>( ( w, n, v ) => w.WriteUInt64( n, v ), r => (UIntPtr) UInteger( r ) );
          } else if( type == typeof( Type ) ) {
             // A type is written as its name; one that cannot be found again reads as null.
             serializer = Make<Type>( ( w, n, v ) => {

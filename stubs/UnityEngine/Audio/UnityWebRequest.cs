@@ -121,7 +121,7 @@ namespace UnityEngine.Networking {
             string id = Encoding.ASCII.GetString( d, p, 4 );
             int size = BitConverter.ToInt32( d, p + 4 );
             if( id == "fmt " && p + 20 <= d.Length ) bytesPerSecond = BitConverter.ToInt32( d, p + 16 );
-            if( id == "data" ) return bytesPerSecond > 0 ? Math.Min( size, d.Length - p - 8 ) / (float)bytesPerSecond : (float?)null;
+            if( id == "data" ) return bytesPerSecond > 0 ? Math.Min( size, d.Length - p - 8 ) / (float)bytesPerSecond : null;
             if( size < 0 ) break;
             p += 8 + size + ( size & 1 );
          }

@@ -23,7 +23,7 @@ namespace UnityEngine {
                   s_Values[p.Name] = v.Name switch {
                      "int" => v.Value.GetInt32(),
                      "float" => v.Value.GetSingle(),
-                     _ => (object)v.Value.GetString()
+                     _ => v.Value.GetString()
                   };
                }
             }
