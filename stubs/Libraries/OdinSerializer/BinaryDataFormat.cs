@@ -476,8 +476,7 @@ namespace OdinSerializer {
       }
 
       public bool ReadInt64( out long value ) {
-         bool ok = TryReadNumber( out _, out value, out _ );
-         return ok;
+         return TryReadNumber( out _, out value, out _ );
       }
 
       public bool ReadUInt64( out ulong value ) {

@@ -47,8 +47,7 @@ namespace UnityEngine.Splines {
       public static float3 EvaluatePosition( BezierCurve curve, float t ){
          t = Mathf.Clamp01( t );
          float u = 1f - t;
-         Vector3 p = (Vector3)curve.P0 * ( u * u * u ) + (Vector3)curve.P1 * ( 3f * u * u * t ) + (Vector3)curve.P2 * ( 3f * u * t * t ) + (Vector3)curve.P3 * ( t * t * t );
-         return p;
+         return (Vector3)curve.P0 * ( u * u * u ) + (Vector3)curve.P1 * ( 3f * u * u * t ) + (Vector3)curve.P2 * ( 3f * u * t * t ) + (Vector3)curve.P3 * ( t * t * t );
       }
 
       // the derivative of the curve at t
@@ -56,8 +55,7 @@ namespace UnityEngine.Splines {
          t = Mathf.Clamp01( t );
          float u = 1f - t;
          Vector3 p0 = curve.P0, p1 = curve.P1, p2 = curve.P2, p3 = curve.P3;
-         Vector3 d = ( p1 - p0 ) * ( 3f * u * u ) + ( p2 - p1 ) * ( 6f * u * t ) + ( p3 - p2 ) * ( 3f * t * t );
-         return d;
+         return ( p1 - p0 ) * ( 3f * u * u ) + ( p2 - p1 ) * ( 6f * u * t ) + ( p3 - p2 ) * ( 3f * t * t );
       }
 
       // the length along the curve at each of k_Resolution + 1 evenly spaced values of t
