@@ -112,7 +112,7 @@ namespace Service.GameplayCamera
         {
             terrainSizeX_half = terrainService.GetTerrainSize().x * 0.5f;
             terrainSizeZ_half = terrainService.GetTerrainSize().y * 0.5f;
-            zoneService.UpdateCurrentZoneUnderPointer();
+            zoneService.UpdateCurrentZoneUnderDolly();
         }
 		
         public void Tick(float unscaledDeltaTime)
@@ -783,7 +783,7 @@ namespace Service.GameplayCamera
         {
 			if (!expeditionService.IsInSandboxMode())
 			{
-				zoneService.UpdateCurrentZoneUnderPointer();
+				zoneService.UpdateCurrentZoneUnderDolly();
 				audioService.UpdateAmbientSounds(audioService.AudioListener.transform);
 			}
         }

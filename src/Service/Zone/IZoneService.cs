@@ -375,7 +375,7 @@ namespace Service.Zone
         bool GetTowncenterPosition(int zoneID, ref Vector3 position);
 
         ObservableData<int> GetCurrentZoneUnderDollyObservable();
-        ObservableData<int> UpdateCurrentZoneUnderPointer();
+        ObservableData<int> UpdateCurrentZoneUnderDolly();
 
         int GetDiscoveredZoneCount();
     }

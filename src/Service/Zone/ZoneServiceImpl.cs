@@ -297,14 +297,14 @@ namespace Service.Zone {
         }
 
         /// <summary>
-        /// Despite the name, this tracks the zone under the camera dolly. The timestamp only resets
-        /// on an actual change, which drives TimeSinceZoneChange.
+        /// Tracks the zone under the camera dolly. The timestamp only resets on an actual change,
+        /// which drives TimeSinceZoneChange.
         /// </summary>
-        public ObservableData<int> UpdateCurrentZoneUnderPointer() {
-            var zoneUnderPointer = GetZoneAtCameraDollyPosition();
+        public ObservableData<int> UpdateCurrentZoneUnderDolly() {
+            var zoneUnderDolly = GetZoneAtCameraDollyPosition();
             
-            if (currentZoneUnderDollyObservable.Value != zoneUnderPointer) {
-                currentZoneUnderDollyObservable.Value = zoneUnderPointer;
+            if (currentZoneUnderDollyObservable.Value != zoneUnderDolly) {
+                currentZoneUnderDollyObservable.Value = zoneUnderDolly;
                 currentZoneChangedTimestamp = UnityEngine.Time.realtimeSinceStartup;
             }
             return currentZoneUnderDollyObservable;
