@@ -374,7 +374,7 @@ namespace Gamestate
                 float mapDiagonalSize = Mathf.Sqrt(Vector2.Dot(mapSize, mapSize));
                 fogOfWarService._RemoveFogOfWarForCircle(Vector3.zero, mapDiagonalSize, 0.01f);
 
-                // Clears each zone's fog-removed flag after the global reveal.
+                // Sets each zone's fog-removed flag after the global reveal, without firing discovery events.
                 for (int i = 0, zoneCount = this.zoneService.GetZoneCount(); i < zoneCount; i++)
                 {
                     zoneService.GetZoneMetaData(i).SetFogOfWarRemoved(false);
