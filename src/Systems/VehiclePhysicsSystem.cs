@@ -115,12 +115,12 @@ namespace Systems
 			{
 				ref VehiclePhysicsComponent.WheelData wheelData = ref physicsComponent.wheels[i];
 				ref VehiclePhysicsComponent.RuntimeWheelData runtimeWheelData = ref physicsComponent.runtimeWheels[i];
-				runtimeWheelData.wheelAxis = Vector3.Normalize(Quaternion.Euler(0, wheelData.initialRotation, 0) * Vector3.forward);
 				Quaternion rotation = Quaternion.Euler(0, wheelData.initialRotation, 0);
+				runtimeWheelData.wheelAxis = Vector3.Normalize(rotation * Vector3.forward);
 				Vector3 wheelPos = transformComponent._position + wheelData.slotPosition;
-				// A vehicle loaded from a save (131072, set on load) holds the mesh instances of the
-				// session that saved it; only this session's own are removed.
-				if (hadRuntimeWheels && !world.HasTagAll(entity, 131072ul))
+				// A vehicle loaded from a save (NEEDS_INITIALIZING, set on load) holds the mesh instances
+				// of the session that saved it; only this session's own are removed.
+				if (hadRuntimeWheels && !world.HasTagAll(entity, EntityTagBits.NEEDS_INITIALIZING))
 				{
 					renderService.RemoveMeshInstance(runtimeWheelData.meshInstance);
 				}

@@ -151,7 +151,7 @@ namespace Service.Data
 				// Read as binary first; a save that cannot be read that way is read as JSON.
 				DataServiceData loadedData = null;
 				try { loadedData = serializerService.DeserializeFromDisk<DataServiceData>(filename, true, OdinSerializer.DataFormat.Binary, useStream); }
-				catch (Exception) { loadedData = null; }
+				catch (Exception) { }
 				if (loadedData == null) loadedData = serializerService.DeserializeFromDisk<DataServiceData>(filename, false, OdinSerializer.DataFormat.JSON, useStream);
 				data = loadedData;
 				watch.Stop();
