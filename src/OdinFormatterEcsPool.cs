@@ -63,3 +63,24 @@ public class OdinFormatterEcsPool<T> : MinimalBaseFormatter<EcsPool<T>> where T 
 
    }
 }
+
+public static class OdinFormatterEcsPool
+{
+   static readonly Serializer<int> intSer = Serializer.Get<int>();
+
+   /// <summary>
+   /// Reads past a pool written by OdinFormatterEcsPool&lt;T&gt;._Write whose component type has no
+   /// pool to read into: id, capacity, count, that many components, sparse array, recycled count,
+   /// recycled array.
+   /// </summary>
+   public static void _Skip( IDataReader reader ){
+      intSer.ReadValue( reader );
+      intSer.ReadValue( reader );
+      for( int i = intSer.ReadValue( reader ); i > 0; i-- ){
+         reader.SkipEntry();
+      }
+      reader.SkipEntry();
+      intSer.ReadValue( reader );
+      reader.SkipEntry();
+   }
+}

@@ -442,8 +442,9 @@ namespace Components
 				else
 				{
 					// Unknown tags do not stop the load. They are gathered and reported once after
-					// the loop, and the pool named by that tag stays as it was.
+					// the loop, and the pool named by that tag stays as it was. Its data is skipped.
 					invalidTypes.Add(serializedType);
+					OdinFormatterEcsPool._Skip(reader);
 				}
 				
 				// The next tag is read only after the current pool's data, because each pool's

@@ -59,14 +59,14 @@ namespace GeneratorComponents {
                 
                 if (type == typeof(DummyComponent)) {
                     // Only the DummyComponent store is restored; any other type is recorded as
-                    // missing, and its data is not consumed here.
+                    // missing, and its data is skipped here.
                     OdinFormatterEcsPool<DummyComponent>._Read(world.pDummyComponent,reader);
                     maxsparseItems = Math.Max(maxsparseItems, world.pDummyComponent.SparseArraySize());
                 }else {
                     // Unknown types are collected rather than thrown so one warning can list them
-                    // all after the loop.
+                    // all after the loop. The store's data is skipped.
                     missingTypes.Add(type);
-
+                    OdinFormatterEcsPool._Skip(reader);
                 }
                 type = serTypeSerializer.ReadValue(reader);
                 iterationsCount--;

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading.Tasks;
 using Graph.EventGraph.Goals;
+using Leopotam.EcsLite;
 using Newtonsoft.Json;
 using OdinSerializer;
 using Service.Data;
@@ -13,6 +15,9 @@ using Service.Options;
 using Service.Session;
 using UnityEngine;
 using Xunit;
+
+// the generator's template world has no formatter registered in the game
+[assembly: RegisterFormatter( typeof( GeneratorComponents.OdinFormatterEcsWorld ) )]
 
 namespace Game.Tests {
    // rules of the services that events and save games rest on, in the booted game (its service data is live)
@@ -50,6 +55,34 @@ namespace Game.Tests {
             Assert.Equal( 7, ( (ISessionService.SessionServiceData)loaded.dataStore[typeof( ISessionService.SessionServiceData )] ).sessionId );
          }
       } );
+
+      // a saved world whose pool is tagged with a component type gone since (renamed or removed): that pool is left
+      // out, what follows it loads
+      [Fact, Job( 51 )]
+      public void SavedWorldLoadsPastAPoolOfAGoneComponentType() => game.Run( () => {
+         EcsWorld first = EcsWorld.worlds[0];
+         try {
+            Assert.True( LoadsPastAGonePool<Components.EZEcsWorld, Components.TimerComponent>() );
+            Assert.True( LoadsPastAGonePool<GeneratorComponents.EZEcsWorld, GeneratorComponents.DummyComponent>() );
+         } finally {
+            // a world read from a save takes slot 0 until the entity manager places it
+            EcsWorld.worlds[0] = first;
+         }
+      } );
+
+      // a world with 150 entities of component C, saved with C's pool tag renamed: whether its last entity is read back, without C
+      static bool LoadsPastAGonePool<T, C>() where T : EcsWorld where C : struct {
+         T world = (T)Activator.CreateInstance( typeof( T ), 0, 40, null, default( EcsWorld.Config ) );
+         try {
+            int last = 0;
+            for( int i = 0; i < 150; i++ ) world.GetPool<C>().Add( last = world.NewEntity() );
+            string saved = Encoding.UTF8.GetString( SerializationUtility.SerializeValue( world, DataFormat.JSON ) ).Replace( "\"" + typeof( C ).FullName + ",", "\"Components.GoneComponent," );
+            T loaded = SerializationUtility.DeserializeValue<T>( Encoding.UTF8.GetBytes( saved ), DataFormat.JSON );
+            return loaded.IsEntityValid( last ) && !loaded.GetPool<C>().Has( last );
+         } finally {
+            world.Destroy();
+         }
+      }
 
       // the sector corners of a map layout generated as the new-game preview does it (global Random seeded by the map seed)
       List<Vector2> Layout( int seed ){
