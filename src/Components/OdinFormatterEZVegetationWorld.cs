@@ -263,8 +263,9 @@ namespace Components
                 {
                     // A tag with no matching branch is collected rather than thrown on, so the
                     // load goes on. All unknown types are reported together in one warning after
-                    // the loop.
+                    // the loop. Its pool's data is skipped.
                     failures.Add(type);
+                    OdinFormatterEcsPool._Skip(reader);
                 }
 
                 // The next tag is read only after the current pool's data has been consumed, since

@@ -63,6 +63,7 @@ namespace Game.Tests {
          EcsWorld first = EcsWorld.worlds[0];
          try {
             Assert.True( LoadsPastAGonePool<Components.EZEcsWorld, Components.TimerComponent>() );
+            Assert.True( LoadsPastAGonePool<Components.EZVegetationWorld, Components.TimerComponent>() );
             Assert.True( LoadsPastAGonePool<GeneratorComponents.EZEcsWorld, GeneratorComponents.DummyComponent>() );
          } finally {
             // a world read from a save takes slot 0 until the entity manager places it
