@@ -89,8 +89,14 @@ namespace GeneratorComponents {
                 throw new Exception("Format-Exception! Expected separator!!");   
             }
 
-            // Entities are assigned last, after the pool has been read.
+            // Entities are assigned last, after the pool has been read. Write cleared the
+            // DummyComponent bit in the saved copy, so it is set again for each entity in the pool.
             world.Entities = serEntityArray.ReadValue(reader);
+            for (int i = 0; i < world.Entities.Length; i++) {
+                if (world.pDummyComponent.Has(i)) {
+                    world.Entities[i].bitmask.SetComponentBit(world.pDummyComponent._bitmaskFieldId, world.pDummyComponent._componentBitmask);
+                }
+            }
         }
 
        

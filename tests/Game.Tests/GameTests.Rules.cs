@@ -71,6 +71,21 @@ namespace Game.Tests {
          }
       } );
 
+      // the generator's template world read back as its formatter saved it: its filters find its entities' DummyComponent
+      [Fact, Job( 51 )]
+      public void SavedGeneratorWorldKeepsItsComponentsInItsFilters() => game.Run( () => {
+         EcsWorld first = EcsWorld.worlds[0];
+         GeneratorComponents.EZEcsWorld world = new GeneratorComponents.EZEcsWorld( 0, 40 );
+         try {
+            world.AddDummyComponent( world.NewEntity() );
+            GeneratorComponents.EZEcsWorld loaded = SerializationUtility.DeserializeValue<GeneratorComponents.EZEcsWorld>( SerializationUtility.SerializeValue( world, DataFormat.Binary ), DataFormat.Binary );
+            Assert.Equal( 1, loaded.Filter<GeneratorComponents.DummyComponent>().End().GetEntitiesCount() );
+         } finally {
+            world.Destroy();
+            EcsWorld.worlds[0] = first;
+         }
+      } );
+
       // a world with 150 entities of component C, saved with C's pool tag renamed: whether its last entity is read back, without C
       static bool LoadsPastAGonePool<T, C>() where T : EcsWorld where C : struct {
          T world = (T)Activator.CreateInstance( typeof( T ), 0, 40, null, default( EcsWorld.Config ) );
