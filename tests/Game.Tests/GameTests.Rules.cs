@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Graph.EventGraph.Goals;
 using Leopotam.EcsLite;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using OdinSerializer;
 using Service.Data;
 using Service.FileSystem;
@@ -148,6 +149,27 @@ namespace Game.Tests {
             Assert.Equal( 15, loaded.game.AutoSaveInMinutes.Value );
             Assert.NotNull( loaded.graphics.Texture );
             Assert.Contains( game.Errors.Skip( errors ), e => e.StartsWith( "Problems loading config-file" ) );
+         } finally {
+            File.WriteAllText( file, kept );
+         }
+      } );
+
+      // an options file of an older version, without the texture quality, or holding only null, loads with a texture
+      // quality, the older one keeping its values
+      [Fact, Job( 53 )]
+      public void OlderOrNullOptionsFileLoadsWithATextureQuality() => game.Run( () => {
+         string file = Path.Combine( game.PersistentPath, "Config", IOptionsService.FILENAME_OPTIONS );
+         string kept = File.ReadAllText( file );
+         try {
+            JObject older = JObject.Parse( kept );
+            ( (JObject)older["graphics"] ).Remove( "Texture" );
+            older["game"]["AutoSaveInMinutes"]["value"] = 20;
+            File.WriteAllText( file, older.ToString() );
+            IOptionsService.OptionsServiceData loaded = SavedOptions();
+            Assert.Equal( 20, loaded.game.AutoSaveInMinutes.Value );
+            Assert.NotNull( loaded.graphics.Texture );
+            File.WriteAllText( file, "null" );
+            Assert.NotNull( SavedOptions().graphics.Texture );
          } finally {
             File.WriteAllText( file, kept );
          }

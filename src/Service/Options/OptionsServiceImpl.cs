@@ -414,7 +414,9 @@ namespace Service.Options
 
             public void Initialize()
             {
-                InitializeTextureQuality();
+                // A Texture loaded from the file is kept; only a missing one is set up.
+                if (Texture == null)
+                    InitializeTextureQuality();
             }
         }
     }
@@ -510,9 +512,10 @@ namespace Service.Options
                 try
                 {
                     datatext = fileSystemService.LoadFileAsStringAtDomain(FSDomain.ConfigFolder, IOptionsService.FILENAME_OPTIONS);
-                    // A file containing only "null" deserializes to null without throwing, which
-                    // would leave ServiceData null. Initialize is not called on this path.
-                    ServiceData = JsonConvert.DeserializeObject<IOptionsService.OptionsServiceData>(datatext);
+                    // A file containing only "null" deserializes to null without throwing; it gets
+                    // fresh data. Initialize then sets up what an older file left unset.
+                    ServiceData = JsonConvert.DeserializeObject<IOptionsService.OptionsServiceData>(datatext) ?? new IOptionsService.OptionsServiceData();
+                    ServiceData.Initialize();
                 }
                 catch (Exception e)
                 {
