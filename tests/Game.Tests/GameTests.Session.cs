@@ -89,6 +89,30 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      // the load of a format 11 save, from before the recently unlocked list was stored, unlocks the technologies that
+      // start unlocked (format 12's baseline)
+      [Fact, Job( 64 )]
+      public void LoadOfAFormat11SaveUnlocksTheBaselineTechnologies() => game.Run( () => {
+         ReturnToSession();
+         Service.Technology.ServiceData data = game.Data.Get<Service.Technology.ServiceData>();
+         int format = Service.Serializer.FileFormat.LOADED_FILEFORMAT;
+         (var branches, var research, var recent) = (data.techBranchData, data.currentResearch, data.recentlyUnlockedTechnologies);
+         int baseline = game.Assets.GetAllTechnologies().Values.SelectMany( t => t ).First( t => t.startUnlocked ).technologyID;
+         try {
+            Service.Serializer.FileFormat.LOADED_FILEFORMAT = 11;
+            data.recentlyUnlockedTechnologies = null;
+            data.unlockedTechnologies.Remove( baseline );
+            System.Threading.Tasks.Task load = game.Technologies.OnSaveGameLoaded();
+            game.Until( () => load.IsCompleted, "the technologies' load" );
+            load.GetAwaiter().GetResult();
+            Assert.True( game.Technologies.IsTechnologyUnlocked( baseline ) );
+         } finally {
+            Service.Serializer.FileFormat.LOADED_FILEFORMAT = format;
+            (data.techBranchData, data.currentResearch, data.recentlyUnlockedTechnologies) = (branches, research, recent);
+            data.unlockedTechnologies.Add( baseline );
+         }
+      } );
+
       [Fact, Job( 65 )]
       public void VehicleChosenInTheVehicleMenuIsSelectedAndInspected() => game.Run( () => {
          ReturnToSession();

@@ -83,12 +83,13 @@ namespace Service.Technology
 			if (FileFormat.LOADED_FILEFORMAT < 11 && serviceData.techpoints == null) {
 				serviceData.techpoints = new ObservableData<int>();
 			}
+			// Patched before the baseline unlocking below, which adds to this list.
+			if (FileFormat.LOADED_FILEFORMAT < 16 && serviceData.recentlyUnlockedTechnologies == null) {
+				serviceData.recentlyUnlockedTechnologies = new ObservableList<int>();
+			}
 			//technologies baseline unlocking changed (for new and exisitng worlds)
 			if (FileFormat.LOADED_FILEFORMAT < 12) {
 				UnlockBaseLineTechnologies(false, false);
-			}
-			if (FileFormat.LOADED_FILEFORMAT < 16 && serviceData.recentlyUnlockedTechnologies == null) {
-				serviceData.recentlyUnlockedTechnologies = new ObservableList<int>();
 			}
 			if (FileFormat.LOADED_FILEFORMAT < 24) {
 				// Files before format 24 start with no branch data and no research;
