@@ -171,7 +171,7 @@ namespace Gamestate
 
 		protected override void OnTick(float unscaledDeltaTime)
 		{
-			// Base ticks render, so render ticks twice each frame here.
+			// Base ticks render, input and UI.
 			base.OnTick(unscaledDeltaTime);
 
 			//services
@@ -185,8 +185,6 @@ namespace Gamestate
 			
 			mainMenu.TickWorld(unscaledDeltaTime);
 			cameraAnimationService.Tick(unscaledDeltaTime);
-
-			renderService.Tick(unscaledDeltaTime);
 
 			// Moves shader time forward while game time is paused, as turned on in OnEnterAsync.
 			gameTimeService.AdvanceShaderTime(unscaledDeltaTime);

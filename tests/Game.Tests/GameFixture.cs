@@ -72,6 +72,7 @@ namespace Game.Tests {
       [InjectService] public Service.Roads.IRoadsService Roads;
       [InjectService] public Service.InventoryTransfer.IInventoryTransferService Transfer;
       [InjectService] public Service.CustomizableUI.ICustomizableUIService CustomUI;
+      [InjectService] public Service.Render.IRenderService Render;
 
       public GameFixture(){
          Environment.SetEnvironmentVariable( "PERSISTENT_DATA_PATH", PersistentPath );

@@ -134,6 +134,29 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      // the menu's frame ticks the renderer once: an animation playing there (12 samples a second) moves on by one frame's step
+      [Fact, Job( 8 )]
+      public void MainMenuFrameAdvancesAnimationsByOneFrame() => game.Run( () => {
+         BackToMain();
+         System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+         object rendering = game.Render.GetType().GetField( "indirectRendering", hidden ).GetValue( game.Render );
+         object animation = rendering.GetType().GetField( "animation", hidden ).GetValue( rendering );
+         System.Type type = animation.GetType();
+         System.Array states = (System.Array)type.GetField( "animationStateBufferData", hidden ).GetValue( animation );
+         // an instance past the last one the renderer has
+         uint instance = (uint)states.Length;
+         type.GetMethod( "AddInstance" ).Invoke( animation, new object[]{ instance } );
+         type.GetMethod( "PlayAnimation" ).Invoke( animation, new object[]{ instance, new Assets.MeshAsset.MeshDataBlob.CompressedAnimationData.AnimationMeta{ sampleCount = 10 }, true, null } );
+         try {
+            game.Frames( 1 );
+            object state = ( (System.Array)type.GetField( "animationStateBufferData", hidden ).GetValue( animation ) ).GetValue( instance );
+            Assert.Equal( 12f * Player.Program.FrameStep, (float)state.GetType().GetField( "lerpAB" ).GetValue( state ), 4 );
+         } finally {
+            type.GetMethod( "StopAnimation" ).Invoke( animation, new object[]{ instance } );
+         }
+         NoErrors( errorsBefore );
+      } );
+
       [Fact, Job( 104 )]
       public void QuitFromThePauseMenuAsksTheApplicationToQuit() => game.Run( () => {
          OpenPauseMenu();
