@@ -41,6 +41,14 @@ namespace Game.Tests {
          Assert.Contains( "not implemented", game.Errors.Last() );
       } );
 
+      // in the zone occupied in job 77, a hidden goal is checked as the goal it wraps, for that zone (not for a sector)
+      [Fact, Job( 78 )]
+      public void HiddenGoalIsCheckedForTheZone() => game.Run( () => {
+         int zone = Assert.Single( game.Zones.GetAllPlayerZones().Value );
+         HiddenGoal hidden = new HiddenGoal{ goal = new IsPlayerZoneGoal{ checkCurrentZone = true, targetZoneId = -1 } };
+         Assert.True( game.GraphLogic.IsZoneGoalFulfilled( hidden, null, game.Zones.GetZoneMetaData( zone ).SectorId, zone ) );
+      } );
+
       // the session's service data written and read back as DataService.SaveData and LoadData do (gzip stream),
       // and through the file system's compression (LoadData without a stream)
       [Fact, Job( 51 )]

@@ -9,17 +9,16 @@ namespace Service.GraphLogic.EventGraph.Goals
     public class HiddenGoalImpl : GoalImpl<Graph.EventGraph.Goals.HiddenGoal>
     {
         [InjectService] private IGraphLogicService graphLogicService;
+        [InjectService] private Zone.IZoneService zoneService;
 
         public override void InitializeCachedDataForSession()
         {
         }
 
-        /// <summary>
-        /// The zone id is passed where the sector call takes its id.
-        /// </summary>
         protected override bool ExecuteFulfillmentLogic(int zoneId)
         {
-            return graphLogicService.IsSectorGoalFulfilled(data.goal, generalEvent, zoneId);
+            int sectorId = zoneService.GetZoneMetaData(zoneId).SectorId;
+            return graphLogicService.IsZoneGoalFulfilled(data.goal, generalEvent, sectorId, zoneId);
         }
 
         protected override bool ExecuteSectorFulfillmentLogic(int sectorId)
