@@ -73,6 +73,7 @@ namespace Game.Tests {
       [InjectService] public Service.InventoryTransfer.IInventoryTransferService Transfer;
       [InjectService] public Service.CustomizableUI.ICustomizableUIService CustomUI;
       [InjectService] public Service.Render.IRenderService Render;
+      [InjectService] public Service.Radiation.IRadiationService Radiation;
 
       public GameFixture(){
          Environment.SetEnvironmentVariable( "PERSISTENT_DATA_PATH", PersistentPath );

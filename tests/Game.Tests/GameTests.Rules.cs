@@ -49,6 +49,21 @@ namespace Game.Tests {
          Assert.True( game.GraphLogic.IsZoneGoalFulfilled( hidden, null, game.Zones.GetZoneMetaData( zone ).SectorId, zone ) );
       } );
 
+      // a change of a zone's radiation reaches it with the next frame's tick
+      [Fact, Job( 78 )]
+      public void RadiationChangeIsAddedToTheZone() => game.Run( () => {
+         int zone = Assert.Single( game.Zones.GetAllPlayerZones().Value );
+         float before = game.Radiation.GetRadiation( zone );
+         try {
+            game.Radiation.SetRadiation( zone, 0.5f );
+            game.Radiation.ChangeRadiation( zone, 0.1f );
+            game.Frames( 1 );
+            Assert.Equal( 0.6f, game.Radiation.GetRadiation( zone ), 2 );
+         } finally {
+            game.Radiation.SetRadiation( zone, before );
+         }
+      } );
+
       // the session's service data written and read back as DataService.SaveData and LoadData do (gzip stream),
       // and through the file system's compression (LoadData without a stream)
       [Fact, Job( 51 )]

@@ -136,11 +136,10 @@ namespace Service.Radiation
 					}
 				}
 				
-				// Queued changes from ChangeRadiation are cleared before they are added, so they
-				// never reach the radiation value.
-				zoneRadiationData.radiationChange = 0;
 				// Zone radiation stays in [0, 1].
 				zoneRadiationData.radiation.Value = Mathf.Clamp01(radiationValue + zoneRadiationData.radiationChange + stormBonus);
+				// Queued changes from ChangeRadiation are cleared once they are added.
+				zoneRadiationData.radiationChange = 0;
 
 				// Truncates down to steps of 0.02, e.g. 0.537 becomes 26/50 = 0.52; banding and
 				// contamination use this value.
@@ -268,7 +267,7 @@ namespace Service.Radiation
 		}
 
 		/// <summary>
-		/// Accumulates into radiationChange, which Tick zeroes before applying.
+		/// Accumulates into radiationChange, which Tick applies and then zeroes.
 		/// </summary>
 		public void ChangeRadiation(int zoneID, float delta)
 		{
