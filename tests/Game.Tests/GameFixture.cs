@@ -74,6 +74,7 @@ namespace Game.Tests {
       [InjectService] public Service.CustomizableUI.ICustomizableUIService CustomUI;
       [InjectService] public Service.Render.IRenderService Render;
       [InjectService] public Service.Radiation.IRadiationService Radiation;
+      [InjectService] public Service.Worker.IWorkerService Workers;
 
       public GameFixture(){
          Environment.SetEnvironmentVariable( "PERSISTENT_DATA_PATH", PersistentPath );

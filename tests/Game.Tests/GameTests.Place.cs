@@ -189,6 +189,15 @@ namespace Game.Tests {
          // the wood cutters' slider, the only profession with open jobs
          game.Click( "Max" );
          game.Until( () => zone.GetWorkersComponent( site ).currentWorkerAmount > 0, "the workers", 60 );
+         // with each workplace of the profession paused, raising its target finds none to raise and gives up
+         int profession = zone.GetWorkersComponent( site ).allowedProfession;
+         List<int> workplaces = game.ZoneQueries.GetBuildingsForProfession( 0, profession ).Value;
+         foreach( int w in workplaces ) zone.AddTag( w, EntityTagBits.PRODUCTION_PAUSED );
+         try {
+            Assert.True( System.Threading.Tasks.Task.Run( () => game.Workers.IncreaseWorkerTargetForProfession( 0, profession, 1 ) ).Wait( 5000 ), "raising the target never ends" );
+         } finally {
+            foreach( int w in workplaces ) zone.RemoveTag( w, EntityTagBits.PRODUCTION_PAUSED );
+         }
          NoErrors( errorsBefore );
       } );
 

@@ -175,8 +175,7 @@ namespace Service.Worker {
             var world     = entityManagerService.GetZoneWorld(zone);
             int remaining = amount;
             // The cursor may wrap twice in a row without a successful increment before giving up.
-            // Disabled buildings are skipped but reset the count, and an increase only happens on
-            // enabled buildings.
+            // Disabled buildings are skipped, and an increase only happens on enabled buildings.
             int oneStrike = 2;
             while (remaining > 0) {
                 // The cursor survives between calls, so each new request continues with the
@@ -196,10 +195,6 @@ namespace Service.Worker {
                     remaining--;
                     context.lastIncrementedEntity = buildingEntity;
                     oneStrike = 2;
-                }
-                else if(!shouldGiveStrike) {
-                    oneStrike = 2;
-                    
                 }
 
                 context.nextBuildingIdx++;
