@@ -366,9 +366,9 @@ namespace Service.IngameUI
         /// </summary>
         private void SetupUICamera()
         {
+            if (Camera.main == null || UIManager.UICamera == null) return;
             UIManager.UICamera.fieldOfView = Camera.main.fieldOfView;
             UIManager.UICamera.farClipPlane = Camera.main.farClipPlane;
-            if (Camera.main == null || UIManager.UICamera == null) return;
             UIManager.UICamera.transform.SetParent(Camera.main.transform);
             UIManager.UICamera.transform.localPosition = Vector3.zero;
             UIManager.UICamera.transform.localRotation = Quaternion.identity;
