@@ -160,6 +160,30 @@ namespace Game.Tests {
          data.Dispose();
       } );
 
+      // the trees that a new map's zones get (TerrainBuilder's spawn points) for the session's densities, low, medium and
+      // high: a higher density gives more
+      [Fact, Job( 53 )]
+      public void HigherDensitiesGiveTheZonesMoreTrees() => game.Run( () => {
+         int[] trees = new int[3];
+         foreach( Data.Amount amount in new[]{ Data.Amount.Low, Data.Amount.Medium, Data.Amount.High } ){
+            UnityEngine.Random.InitState( 2 );
+            Data.SessionOptions options = new Data.SessionOptions( 2 ){ treesDensityOnZones = amount };
+            Task<IMapGenerationService.MapGeneratorData> generation = game.MapGeneration.GenerateMapLayout( game.Assets, new Vector2( 4096, 4096 ), options, IMapGenerationService.GenerationSteps.Resources );
+            game.Until( () => generation.IsCompleted, "the map layout" );
+            IMapGenerationService.MapGeneratorData data = generation.Result;
+            Task spawn = (Task)typeof( Service.Terrain.TerrainBuilder ).GetMethod( "GenerateTreeAndScrapLocations", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static )
+               .Invoke( null, new object[]{ data, game.MapGeneration.GetSettings(), options } );
+            game.Until( () => spawn.IsCompleted, "the spawn points" );
+            spawn.GetAwaiter().GetResult();
+            foreach( Service.Terrain.Zone zone in data.zones ){
+               trees[(int)amount] += ( (List<Vector2>)typeof( Service.Terrain.Zone ).GetField( "treeLocations", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( zone ) )?.Count ?? 0;
+            }
+            data.roadDetectionColliders.Dispose();
+            data.Dispose();
+         }
+         Assert.True( trees[0] < trees[1] && trees[1] < trees[2], "trees " + string.Join( ", ", trees ) );
+      } );
+
       // error path of the options file: one that cannot be read gives the defaults (and is logged), the file is kept
       [Fact, Job( 53 )]
       public void BrokenOptionsFileLoadsAsDefaults() => game.Run( () => {

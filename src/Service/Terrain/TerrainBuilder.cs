@@ -612,12 +612,12 @@ namespace Service.Terrain
                     switch (sessionOptions.treesDensityOnZones)
                     {
                         case Amount.High:
-                            // The tree spacing takes the scrap distances for high and low density;
-                            // only medium uses the tree setting.
-                            treeDistance = mapGenSettings.scrapDistanceHigh;
+                            // The Low distance is the short spacing of high density, and the
+                            // High distance the long one of low density.
+                            treeDistance = mapGenSettings.treeDistanceLow;
                             break;
                         case Amount.Low:
-                            treeDistance = mapGenSettings.scrapDistanceLow;
+                            treeDistance = mapGenSettings.treeDistanceHigh;
                             break;
                     }
                     
