@@ -160,14 +160,14 @@ namespace Game.Tests {
          data.Dispose();
       } );
 
-      // the trees that a new map's zones get (TerrainBuilder's spawn points) for the session's densities, low, medium and
-      // high: a higher density gives more
+      // the trees and scrap that a new map's zones get (TerrainBuilder's spawn points) for the session's densities, low,
+      // medium and high: a higher density gives more
       [Fact, Job( 53 )]
-      public void HigherDensitiesGiveTheZonesMoreTrees() => game.Run( () => {
-         int[] trees = new int[3];
+      public void HigherDensitiesGiveTheZonesMoreTreesAndScrap() => game.Run( () => {
+         int[] trees = new int[3], scrap = new int[3];
          foreach( Data.Amount amount in new[]{ Data.Amount.Low, Data.Amount.Medium, Data.Amount.High } ){
             UnityEngine.Random.InitState( 2 );
-            Data.SessionOptions options = new Data.SessionOptions( 2 ){ treesDensityOnZones = amount };
+            Data.SessionOptions options = new Data.SessionOptions( 2 ){ treesDensityOnZones = amount, scrapDensityOnZones = amount };
             Task<IMapGenerationService.MapGeneratorData> generation = game.MapGeneration.GenerateMapLayout( game.Assets, new Vector2( 4096, 4096 ), options, IMapGenerationService.GenerationSteps.Resources );
             game.Until( () => generation.IsCompleted, "the map layout" );
             IMapGenerationService.MapGeneratorData data = generation.Result;
@@ -177,11 +177,13 @@ namespace Game.Tests {
             spawn.GetAwaiter().GetResult();
             foreach( Service.Terrain.Zone zone in data.zones ){
                trees[(int)amount] += ( (List<Vector2>)typeof( Service.Terrain.Zone ).GetField( "treeLocations", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( zone ) )?.Count ?? 0;
+               scrap[(int)amount] += ( (List<Vector2>)typeof( Service.Terrain.Zone ).GetField( "scrapLocations", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( zone ) )?.Count ?? 0;
             }
             data.roadDetectionColliders.Dispose();
             data.Dispose();
          }
          Assert.True( trees[0] < trees[1] && trees[1] < trees[2], "trees " + string.Join( ", ", trees ) );
+         Assert.True( scrap[0] < scrap[1] && scrap[1] < scrap[2], "scrap " + string.Join( ", ", scrap ) );
       } );
 
       // error path of the options file: one that cannot be read gives the defaults (and is logged), the file is kept

@@ -596,10 +596,10 @@ namespace Service.Terrain
                     switch (sessionOptions.scrapDensityOnZones)
                     {
                         case Amount.High:
-                            scrapDistance = mapGenSettings.scrapDistanceHigh;
+                            scrapDistance = mapGenSettings.scrapDistanceLow;
                             break;
                         case Amount.Low:
-                            scrapDistance = mapGenSettings.scrapDistanceLow;
+                            scrapDistance = mapGenSettings.scrapDistanceHigh;
                             break;
                     }
 
