@@ -135,6 +135,39 @@ namespace Game.Tests {
          Assert.True( InFilter( start, "filterSpawnEntityComponents", spawner ) );
       } ) );
 
+      // two explorers go into a POI trigger area that fires for the first one in and the last one out; the first leaves
+      // while the second stays: the area still counts the second inside, until it leaves too
+      [Fact, Job( 64 )]
+      public void TriggerAreaCountsEachExplorerInsideUntilItLeaves() => game.Run( () => {
+         EZInterWorld world = game.Entities.CreateWorld<EZInterWorld>( -1, 40, true );
+         try {
+            Systems.Expeditions.POITriggerAreaSystem system = new Systems.Expeditions.POITriggerAreaSystem( world );
+            system.PreInit( null );
+            system.Init( null );
+            ref POITriggerAreaComponent area = ref world.AddPOITriggerAreaComponent( world.NewEntity( EcsEntityType.STATIC ) );
+            area.triggerArea = new Graph.POIGraph.Trigger.TriggerArea();
+            area.bounds = new Bounds( Vector3.zero, new Vector3( 10f, 10f, 10f ) );
+            area.poiRotation = Quaternion.identity;
+            area.entitiesWithin = new System.Collections.Generic.List<int>();
+            int[] explorers = new int[2];
+            for( int i = 0; i < 2; i++ ){
+               explorers[i] = world.NewEntity( EcsEntityType.UNIT );
+               world.AddTag( explorers[i], ComponentTags.Explorer | ComponentTags.FirstPersonHuman );
+               world.AddTransformComponent( explorers[i] );
+            }
+            system.Run( null );
+            Assert.Equal( explorers, area.entitiesWithin );
+            world.GetTransformComponent( explorers[0] )._position = new Vector3( 20f, 0f, 0f );
+            system.Run( null );
+            Assert.Equal( new[]{ explorers[1] }, area.entitiesWithin );
+            world.GetTransformComponent( explorers[1] )._position = new Vector3( 20f, 0f, 0f );
+            system.Run( null );
+            Assert.Empty( area.entitiesWithin );
+         } finally {
+            world.Destroy();
+         }
+      } );
+
       // a sound's clip is loaded on its first use, and the sound is kept for DESTROY_SOUNDS_AFTER_USED_FOR_SECONDS
       [Fact, Job( 59 )]
       public void PlayedSoundIsLoadedAndKeptForItsUnloadTime() => game.Run( () => {

@@ -61,11 +61,10 @@ namespace Systems.Expeditions {
                     if (actorWithin == isWithin) continue;
 
                     if (!actorWithin) {
-                        // Unless alwaysTrigger is set, entry is recorded only when the area was
-                        // empty, so the enter event runs for the first actor only.
+                        // Every entry is recorded; unless alwaysTrigger is set, the enter event
+                        // runs only when the area was empty, so for the first actor only.
+                        triggerComponent.entitiesWithin.Add(actor);
                         if (triggerComponent.triggerArea.alwaysTrigger || currentEntitiesWithin <= 0) {
-                            triggerComponent.entitiesWithin.Add(actor);
-
                             // Membership is updated before the event check, so an area without an
                             // event still tracks who is inside.
                             if (((Graph.POIGraph.Trigger.Trigger)triggerComponent.triggerArea).poiEvent is null) continue;
@@ -78,9 +77,8 @@ namespace Systems.Expeditions {
                     else {
                         // Likewise exit fires only for the last actor leaving, unless
                         // alwaysTrigger is set.
+                        triggerComponent.entitiesWithin.Remove(actor);
                         if (triggerComponent.triggerArea.alwaysTrigger || currentEntitiesWithin <= 1) {
-                            triggerComponent.entitiesWithin.Remove(actor);
-
                             if (triggerComponent.triggerArea.poiExitEvent is null) continue;
 
                             graphLogicService.ExecutePOIGraphLogicStart(triggerComponent.triggerArea.poiExitEvent,
