@@ -31,6 +31,8 @@ namespace Systems
         private int currentMainAxis;
         private UnityEngine.Vector2Int lastCellCount;
         private UnityEngine.Vector3 lastFillingStartPoint;
+        private UnityEngine.Vector3 lastFillingEndPoint;
+        private bool lastRemoveCells;
         private Service.Building.CellProductionModeData cellProductionModeData;
     }
 }

@@ -119,12 +119,13 @@ namespace Systems
                 EZEcsWorld buildingWorld = EcsWorld.GetPackedWorld<EZEcsWorld>(buildingEntity);
                 ref CellProductionComponent cellProductionComponent = ref buildingWorld.GetCellProductionComponent(buildingEntity);
 
-                // The cell list is rebuilt only when the cell count changes, or when a single cell
-                // moves, so an unchanged drag skips the ground scans.
-                if (currentCellCount != lastCellCount ||
+                // The cell list is rebuilt only when the cell count, the end cell or the place/remove
+                // mode changes, or when a single cell moves, so an unchanged drag skips the ground
+                // scans.
+                if (currentCellCount != lastCellCount || lastFillingEndPoint != snappedEndPoint || lastRemoveCells != cellProductionModeData.removeCells ||
                     (currentCellCount == Vector2Int.one && lastFillingStartPoint != snappedStartPoint))
                 {
-                    // -> cellCount has changed, clear list and fill new
+                    // -> cells or mode have changed, clear list and fill new
                     validCellPositions.Clear();
 
                     // This changes the stored start point's height only; the cell positions below
@@ -173,6 +174,8 @@ namespace Systems
 
                     lastCellCount = currentCellCount;
                     lastFillingStartPoint = snappedStartPoint;
+                    lastFillingEndPoint = snappedEndPoint;
+                    lastRemoveCells = cellProductionModeData.removeCells;
                 }
 
                 buildingService.UpdateCellProductionModeData(snappedStartPoint, snappedEndPoint, currentCellCount, validCellPositions);

@@ -75,6 +75,7 @@ namespace Game.Tests {
       [InjectService] public Service.Render.IRenderService Render;
       [InjectService] public Service.Radiation.IRadiationService Radiation;
       [InjectService] public Service.Worker.IWorkerService Workers;
+      [InjectService] public Service.Grid.IGridService Grid;
 
       public GameFixture(){
          Environment.SetEnvironmentVariable( "PERSISTENT_DATA_PATH", PersistentPath );

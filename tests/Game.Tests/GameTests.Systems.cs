@@ -168,6 +168,47 @@ namespace Game.Tests {
          }
       } );
 
+      // a building's cell production mode, the pointer resting on the building's one cell, the building without room for
+      // more: placing lists no cell, and the mode switched to removing lists that cell
+      [Fact, Job( 76 )]
+      public void CellProductionModeSwitchedToRemovingListsTheCellUnderThePointer() => game.Run( () => {
+         ReturnToSession();
+         Assert.True( Player.InputPointer.PointAt( "960,540", out string problem ), problem );
+         game.Frames( 5 );
+         OnZoneWorld( ( zone, tick ) => {
+            EZMiscWorld misc = game.Entities.CreateWorld<EZMiscWorld>( -1, 41, true );
+            Service.Building.BuildingServiceData.CellProductionMode mode = game.Data.Get<Service.Building.BuildingServiceData>().cellProductionMode;
+            Systems.CellProductionModeSystem system = new Systems.CellProductionModeSystem( misc );
+            try {
+               system.PreInit( null );
+               system.Init( null );
+               Service.Grid.CellPosition cell = game.Grid.WorldToCell( game.IngameUI.GetPointerPositionAtPlateauHeightOfCurrentZoneInHUD() );
+               int building = zone.NewEntity( EcsEntityType.STATIC );
+               ref CellProductionComponent cells = ref zone.AddCellProductionComponent( building );
+               cells.cellPositions = new[]{ new CellProductionComponent.CellPos{ x = (short)cell.x, y = (short)cell.y } };
+               cells.cellCount = cells.maxCells = 1;
+               int placement = misc.NewEntity( EcsEntityType.STATIC );
+               misc.AddCellProductionModeComponent( placement ).buildingEntity = building;
+               misc.AddTransformComponent( placement );
+               misc.AddGridSizeComponent( placement ).cellSize = Vector2Int.one;
+               mode.buildingEntity = building;
+               mode.isActive.Value = true;
+               system.Run( null );
+               Assert.Empty( mode.validCells );
+               game.Buildings.ToggleCellProductionPlacementMode( true );
+               system.Run( null );
+               Assert.Single( mode.validCells );
+            } finally {
+               mode.isActive.Value = false;
+               mode.removeCells = false;
+               // the mode's end takes its previews away
+               system.Run( null );
+               misc.Destroy();
+            }
+         } );
+         NoErrors( errorsBefore );
+      } );
+
       // a sound's clip is loaded on its first use, and the sound is kept for DESTROY_SOUNDS_AFTER_USED_FOR_SECONDS
       [Fact, Job( 59 )]
       public void PlayedSoundIsLoadedAndKeptForItsUnloadTime() => game.Run( () => {
