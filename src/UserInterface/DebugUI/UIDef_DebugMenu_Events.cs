@@ -328,20 +328,20 @@ namespace UserInterface.DebugUI {
             // Count.
             EventChain eventChain = listContainingAvailableEvents[UnityEngine.Random.Range(0, listContainingAvailableEvents.Count)];
             
-            // Indices here are the eventMode dropdown positions: 0 starts a SectorEvent, 1 a
-            // ZoneEvent and 2 a ZoneEntityEvent, and index 3 starts nothing.
+            // Indices here are the eventMode dropdown positions: 1 starts a SectorEvent, 2 a
+            // ZoneEvent and 3 a ZoneEntityEvent, and index 0 (Intermediate Mode) starts nothing.
             switch(eventMode.Value) {
-                case 0:
+                case 1:
                     
                     eventService.StartEventChain<SectorEvent>(eventChain, sectorId);
                     
                     break;
-                case 1:
+                case 2:
                     
                     eventService.StartEventChain<ZoneEvent>(eventChain, sectorId, zoneId);
                     
                     break;
-                case 2:
+                case 3:
                     
                     eventService.StartEventChain<ZoneEntityEvent>(eventChain, sectorId, zoneId, buildingId);
                     break;
