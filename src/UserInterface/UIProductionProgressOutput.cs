@@ -79,6 +79,7 @@ namespace UserInterface
 			Components.CellProductionComponent cellProductionComponent )
 		{
 			base.Setup( buildingEntity, false );
+			Leopotam.EcsLite.EcsWorld.GetPackedWorld<Components.EZEcsWorld>( buildingEntity ).HasBuildingWarningComponent( buildingEntity, out warningComponent );
 
 			// Setup order matters: base.Setup resets the UI and stores the entity before the
 			// output and inputs are filled in.
@@ -138,6 +139,7 @@ namespace UserInterface
 		public virtual void Setup( int buildingEntity, Components.ConvertResourceRecipe recipe, Components.DeBuffComponent deBuffComponent )
 		{
 			base.Setup( buildingEntity, false );
+			Leopotam.EcsLite.EcsWorld.GetPackedWorld<Components.EZEcsWorld>( buildingEntity ).HasBuildingWarningComponent( buildingEntity, out warningComponent );
 
 
 			var outputAmount = recipe.GetOutputAmountForUI();
@@ -164,6 +166,7 @@ namespace UserInterface
 		public virtual void Setup( int buildingEntity, int spawnEntityID, Components.DeBuffComponent deBuffComponent, Components.SpawnEntityComponent spawnEntityComponent )
 		{
 			base.Setup( buildingEntity, false );
+			Leopotam.EcsLite.EcsWorld.GetPackedWorld<Components.EZEcsWorld>( buildingEntity ).HasBuildingWarningComponent( buildingEntity, out warningComponent );
 
 			UpdateEfficiencyTooltip( buildingEntity );
 
@@ -181,6 +184,7 @@ namespace UserInterface
 			// new one.
 			var poiProduction = buildingEntity != entity;
 			base.Setup( buildingEntity, false );
+			Leopotam.EcsLite.EcsWorld.GetPackedWorld<Components.EZEcsWorld>( buildingEntity ).HasBuildingWarningComponent( buildingEntity, out warningComponent );
 
 
 			if( poiProduction )
