@@ -274,6 +274,12 @@ namespace UserInterface
                     outputs.Add(active, output);
                     LazyShow(output.gameObject, false);
                 }
+                else
+                {
+                    // Showing it again replaces a pending removal tween of an earlier change, so
+                    // its completion no longer returns the output.
+                    LazyShow(output.gameObject, false);
+                }
                 
                 OutputNotification(output, active);
             }

@@ -194,5 +194,22 @@ namespace Game.Tests {
          game.GameplayCamera.SetCameraDollyPosition( before );
          NoErrors( errorsBefore );
       } );
+
+      // the corpses' notification (shown from 10 corpses, gone at 5) that comes back while its removal still plays stays
+      [Fact, Job( 85 )]
+      public void ZoneNotificationBackWhileItLeavesStays() => game.Run( () => {
+         ReturnToHUD();
+         int Shown() => Open<UIView_ZoneNotifications>().GetComponentsInChildren<UIZoneNotificationOutput>().Length;
+         int before = Shown();
+         game.Inventory.AddResourceAmount( 0, Data.ModIndexAccess.res_corpse, 10 );
+         game.Until( () => Shown() == before + 1, "the corpses' notification", 10 );
+         game.Inventory.RemoveResourceAmount( 0, Data.ModIndexAccess.res_corpse, 10 );
+         game.Frames( 5 );
+         game.Inventory.AddResourceAmount( 0, Data.ModIndexAccess.res_corpse, 10 );
+         game.Frames( 60 );
+         Assert.Equal( before + 1, Shown() );
+         game.Inventory.RemoveResourceAmount( 0, Data.ModIndexAccess.res_corpse, 10 );
+         NoErrors( errorsBefore );
+      } );
    }
 }
