@@ -126,6 +126,14 @@ namespace UserInterface
             }
         }
 
+        public override void OnDispose()
+        {
+            base.OnDispose();
+
+            // The query outlives this definition, so its listener goes with it.
+            buildingAreaQueryService.GetCurrentQueryData().buffTriggerWorkAreaQuery?.RemoveListener(OnBuffTriggerQueryChanged);
+        }
+
         void IncrementChange(float changeValue, ref int changeOutput)
         {
             if (changeValue < 0) changeOutput -= 1;
