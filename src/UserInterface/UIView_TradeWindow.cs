@@ -279,8 +279,8 @@ namespace UserInterface
         }
 
         /// <summary>
-        /// Temp entities are deleted only while a session is still held. DoTrade clears the session
-        /// first, so after a finished trade this block is skipped.
+        /// Temp entities are deleted whenever an open made them, also after a finished trade,
+        /// whose session DoTrade has already cleared.
         /// </summary>
         protected override void OnCloseViewFinished()
         {
@@ -288,19 +288,21 @@ namespace UserInterface
 
             ResetOtherDefinition();
 
-            if (currentTradeSession != null)
+            if (tempTradeVehicle != 0)
             {
                 EZMiscWorld _miscWorld = entityManagerService.GetMiscWorld();
                 _miscWorld.DelEntity(tempTradeVehicle);
                 _miscWorld.DelEntity(tempIncomingInventoryEntity);
                 _miscWorld.DelEntity(tempOutgoingInventoryEntity);
                 currentTradeSession = null;
+                tempTradeVehicle = 0;
             }
         }
 
         private void DoTrade()
         {
-            // The session is cleared before escaping so the close path sees null.
+            // The session is cleared before escaping; the close path deletes the temp entities
+            // all the same.
             tradeService.FinishTradeSession(currentTradeSession);
             currentTradeSession = null;
 

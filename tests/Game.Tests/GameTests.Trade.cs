@@ -57,6 +57,8 @@ namespace Game.Tests {
          Components.SlotBasedInventoryComponent vehicle = game.Entities.GetInterWorld().GetSlotBasedInventoryComponent( Bus() );
          Assert.Equal( 10, vehicle.GetTotalResourceAmountInInventory( Food ) );
          float trust = game.Trade.GetTraderById( SusanMelfi ).Trust;
+         Components.EZMiscWorld misc = game.Entities.GetMiscWorld();
+         int miscEntities = misc._EntitiesCount - misc._RecycledEntitiesCount;
          OpenTradeWindow( post );
          // the trader's three offers show; one click takes 10 of an offer, one on the vehicle's food offers 10
          Assert.Equal( 3, Object.FindObjectOfType<UIView_TradeWindow>().GetComponentsInChildren<UIResourceOutput>().Count( o => o.name.StartsWith( "resourceOutput_drag" ) ) );
@@ -70,6 +72,8 @@ namespace Game.Tests {
          Assert.Equal( 10, vehicle.GetTotalResourceAmountInInventory( TraderGoods ) );
          // a normal trade raises the trader's trust by what the vehicle paid: 10 food at 1.5
          Assert.Equal( trust + 15, game.Trade.GetTraderById( SusanMelfi ).Trust );
+         // the window's copy of the vehicle's inventory and its two trade inventories go with it
+         game.Until( () => misc._EntitiesCount - misc._RecycledEntitiesCount == miscEntities, "the window's copies to go", 10 );
          NoErrors( errorsBefore );
       } );
 
