@@ -517,7 +517,6 @@ namespace Gamestate
             terrainService.Tick(unscaledDeltaTime);
             audioService.Tick(unscaledDeltaTime);
             fogOfWarService.Tick();
-            renderService.Tick(unscaledDeltaTime);
         }
     }
 }
