@@ -272,14 +272,10 @@ namespace UserInterface
                 {
                     output = SpawnElement<UIZoneNotificationOutput>(outputPath, zoneNotificationsContainer);
                     outputs.Add(active, output);
-                    LazyShow(output.gameObject, false);
                 }
-                else
-                {
-                    // Showing it again replaces a pending removal tween of an earlier change, so
-                    // its completion no longer returns the output.
-                    LazyShow(output.gameObject, false);
-                }
+                // Showing a reused output again replaces a pending removal tween of an earlier
+                // change, so its completion no longer returns the output.
+                LazyShow(output.gameObject, false);
                 
                 OutputNotification(output, active);
             }
