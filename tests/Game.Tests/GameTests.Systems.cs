@@ -227,5 +227,39 @@ namespace Game.Tests {
             UnityEngine.Object.Destroy( holder );
          }
       } );
+
+      // sounds of the assets at the ids 570001 on, each with one clip from the menu music's folder ("missing.ogg" fails
+      // to load); the test removes them again
+      System.Collections.Generic.Dictionary<int, IngameSound> AddSounds( params string[] files ){
+         var sounds = (System.Collections.Generic.Dictionary<int, IngameSound>)typeof( Service.Asset.AssetServiceImpl ).GetField( "sfxDataLUT", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( game.Assets );
+         for( int i = 0; i < files.Length; i++ ){
+            sounds[570001 + i] = new IngameSound{ soundID = 570001 + i };
+            sounds[570001 + i].variants.Add( new IngameSound.SoundVariant{ filename = Path.Combine( Application.streamingAssetsPath, "Mods/Base/Audio/Music/Menu", files[i] ), audioType = AudioType.OGGVORBIS } );
+         }
+         return sounds;
+      }
+
+      // an entity's sound whose clip failed to load ends at once, and its source goes back to the pool; the entity then
+      // leaving the listener's range does not put that source into the pool a second time
+      [Fact, Job( 64 )]
+      public void EntityLeavingRangeAfterItsSoundEndedReturnsItsSourceOnce() => game.Run( () => {
+         ReturnToSession();
+         Service.Audio.AudioServiceImpl audio = (Service.Audio.AudioServiceImpl)game.Audio;
+         var pool = (System.Collections.Generic.Queue<Service.Audio.AudioServiceImpl.SoundSource3D>)typeof( Service.Audio.AudioServiceImpl ).GetField( "available3DSources", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( audio );
+         var sounds = AddSounds( "missing.ogg" );
+         try {
+            OnZoneWorld( ( zone, tick ) => {
+               int entity = zone.NewEntity( EcsEntityType.STATIC );
+               audio.PlaySound3D( Vector3.zero, 570001, 102, entity );
+               game.Until( () => audio.GetAudioSourceForEntity( entity ) != null, "the entity's sound", 5 );
+               audio.UpdateAmbientSounds( null );
+               game.Until( () => audio.GetAudioSourceForEntity( entity ) == null, "the entity's sound to stop", 5 );
+               Assert.Equal( pool.Count, pool.Distinct().Count() );
+            } );
+         } finally {
+            sounds.Remove( 570001 );
+         }
+         NoErrors( errorsBefore );
+      } );
    }
 }

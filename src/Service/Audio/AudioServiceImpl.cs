@@ -2210,7 +2210,11 @@ namespace Service.Audio
 
             var soundSource = playingEntities[stopPlayingEntity];
 
-            ReturnSoundSource(soundSource);
+            // A sound that ended was returned already, and its source may now play for someone else.
+            if (soundSource.entity == stopPlayingEntity)
+            {
+                ReturnSoundSource(soundSource);
+            }
 
             // remove from world:
             if (EcsWorld.IsPackedEntityAlive(stopPlayingEntity))
