@@ -239,6 +239,28 @@ namespace Game.Tests {
          return sounds;
       }
 
+      // an environment sound whose clip failed to load leaves its source silent: the environment sounds after it still
+      // fade in and change, one after the other, the last one on the first source again
+      [Fact, Job( 59 )]
+      public void EnvironmentSoundsAfterASilentOneStillChange() => game.Run( () => {
+         Service.Audio.AudioServiceImpl audio = (Service.Audio.AudioServiceImpl)game.Audio;
+         FieldInfo fading = typeof( Service.Audio.AudioServiceImpl ).GetField( "environmentFadeOngoing", BindingFlags.NonPublic | BindingFlags.Instance );
+         var sounds = AddSounds( "missing.ogg", "mainTheme_l.ogg", "mainTheme_o.ogg" );
+         try {
+            for( int id = 570001; id <= 570003; id++ ){
+               audio.PlaySoundEnvironment( id, 0 );
+               game.Until( () => (bool)fading.GetValue( audio ), "the environment sound's fade to start", 5 );
+               game.Until( () => !(bool)fading.GetValue( audio ), "the environment sound's fade", 5 );
+            }
+            Assert.Contains( new[]{ audio.audioSourceEnvironment, audio.audioSourceEnvironment2 }, s => s.clip?.name == "mainTheme_o" );
+         } finally {
+            for( int id = 570001; id <= 570003; id++ ) sounds.Remove( id );
+            audio.audioSourceEnvironment.Stop();
+            audio.audioSourceEnvironment2.Stop();
+         }
+         NoErrors( errorsBefore );
+      } );
+
       // an entity's sound whose clip failed to load ends at once, and its source goes back to the pool; the entity then
       // leaving the listener's range does not put that source into the pool a second time
       [Fact, Job( 64 )]

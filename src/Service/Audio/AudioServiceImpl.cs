@@ -2019,8 +2019,10 @@ namespace Service.Audio
             environmentFadeOngoing = true;
             currentEnvironmentSound = soundID;
 
+            // FadeOut calls no callback on a source that is not playing, so only a playing
+            // source counts as fading out.
             bool fadingOut = false;
-            if (currentAudioSource != null)
+            if (currentAudioSource != null && currentAudioSource.isPlaying)
             {
                 // The outgoing fade runs 10% longer than the fade-in, so its callback, the only
                 // one used when something is fading out, fires after the new source has reached
