@@ -1728,7 +1728,7 @@ namespace Service.Audio
             }
             else if (currentMusicMode == IAudioService.MusicMode.IngameDrought)
             {
-                if (!audioSourceIngameOptionalMusic.isPlaying)
+                if (ingameOptionalMusicLoaded && !audioSourceIngameOptionalMusic.isPlaying)
                 {
                     IngameMusicFilenames droughtMusic = GetNextIngameDroughtMusicFile();
                     PlayAudioClipIngameOptional(droughtMusic, 0.01f, false);
@@ -1736,7 +1736,7 @@ namespace Service.Audio
             }
             else if (currentMusicMode == IAudioService.MusicMode.IngameExpedition)
             {
-                if (!audioSourceIngameOptionalMusic.isPlaying)
+                if (ingameOptionalMusicLoaded && !audioSourceIngameOptionalMusic.isPlaying)
                 {
                     IngameMusicFilenames expeditionMusic = GetNextIngameExpeditionMusicFile();
                     PlayAudioClipIngameOptional(expeditionMusic, 0.01f, false);
