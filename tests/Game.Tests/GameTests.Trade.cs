@@ -59,10 +59,17 @@ namespace Game.Tests {
          float trust = game.Trade.GetTraderById( SusanMelfi ).Trust;
          Components.EZMiscWorld misc = game.Entities.GetMiscWorld();
          int miscEntities = misc._EntitiesCount - misc._RecycledEntitiesCount;
-         OpenTradeWindow( post );
+         Service.Trade.TradeSession session = OpenTradeWindow( post );
          // the trader's three offers show; one click takes 10 of an offer, one on the vehicle's food offers 10
-         Assert.Equal( 3, Object.FindObjectOfType<UIView_TradeWindow>().GetComponentsInChildren<UIResourceOutput>().Count( o => o.name.StartsWith( "resourceOutput_drag" ) ) );
+         UIView_TradeWindow window = Object.FindObjectOfType<UIView_TradeWindow>();
+         Assert.Equal( 3, window.GetComponentsInChildren<UIResourceOutput>().Count( o => o.name.StartsWith( "resourceOutput_drag" ) ) );
          game.Click( Offer( TraderGoods ) );
+         // the dear offer dropped on the incoming slot that holds the goods leaves them there
+         UIResourceDrag dear = window.GetComponentsInChildren<UIResourceDrag>().First( d => d.GetData() is UIResourceDrag.ResourceDragData_FromTrader && d.GetData().resourceAmount.ResourceID == DearGoods );
+         window.GetComponentsInChildren<UIResourceDropZone>().First( z => z.inventoryType == UIResourceDropZone.UITargetInventoryType.Trade_ToVehicle && z.SlotID == 0 ).ProcessDragData( dear.GetData() );
+         game.Frames( 5 );
+         Assert.Equal( 10, session._incomingResourceAmount.Value[TraderGoods] );
+         Assert.False( session._incomingResourceAmount.Value.ContainsKey( DearGoods ) );
          // the vehicle's only goods: the first output in the window
          game.Click( "Output#1" );
          game.Click( "Trade" );

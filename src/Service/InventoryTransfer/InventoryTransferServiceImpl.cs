@@ -379,13 +379,15 @@ namespace Service.InventoryTransfer {
             int targetSlot,
             int resourceID,
             int resourceAmount) {
-            // Items coming from a trader always replace whatever the slot held: a slot with
-            // another resource is cleared to the requested one even if it has an amount. The slot
+            // As in the other transfers, only an empty slot of another resource is cleared to the
+            // requested one; a slot holding an amount of another resource takes nothing. The slot
             // index is not range-checked here.
             var targetResource = assetService.GetResourceByRandomID(resourceID);
             var targetSlotData = targetInventory.GetSlotData(targetSlot);
-            if (targetSlotData.ResourceID != resourceID)
+            if (targetSlotData.ResourceID != resourceID && targetSlotData.Amount == 0)
                 targetSlotData = targetInventory.ClearSlot(targetSlot, resourceID);
+            if (targetSlotData.ResourceID != resourceID)
+                return 0;
 
             var maxStackAmount = targetResource.maxAmountPerInventorySlot;
             var slotAmount = targetSlotData.Amount;
