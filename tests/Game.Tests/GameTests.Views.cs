@@ -98,6 +98,21 @@ namespace Game.Tests {
          Assert.All( items, i => Assert.NotEmpty( i.mainBindingButton.LabelOutput.GetParsedText() ) );
          UIButton close = Object.FindObjectsOfType<UIButton>().Single( b => b.name == "Close" && b.gameObject.activeInHierarchy );
          Assert.NotEmpty( close.LabelOutput.GetParsedText() );
+         // the graphics tab's reset gives a subscriber of the texture quality the default (High, with the memory
+         // detected), as it does for the other options
+         Service.Options.IOptionsService.GraphicsOptions.TextureQuality seen = default;
+         Service.Data.IUnsubscribable texture = game.Options.GetGraphicsOptions().Texture.SubscribeTo( this, q => seen = q, false );
+         game.Click( "mm_toggle_label#2" );
+         game.Frames( 2 );
+         game.Click( "Dropdown#6" );
+         game.Frames( 2 );
+         game.Click( "Option(Clone)#2" );
+         game.Frames( 2 );
+         Assert.Equal( Service.Options.IOptionsService.GraphicsOptions.TextureQuality.Medium, seen );
+         game.Click( "mm_button_label" );
+         game.Frames( 5 );
+         Assert.Equal( Service.Options.IOptionsService.GraphicsOptions.TextureQuality.High, seen );
+         texture.Unsubscribe();
          game.Click( "Close" );
          BackToMain();
          NoErrors( errorsBefore );

@@ -376,26 +376,28 @@ namespace Service.Options
             public ObservableData<TextureQuality> Texture { get; set; }
 
             /// <summary>
-            /// Picks Low when graphics memory is below the recommended amount, otherwise High. This
-            /// assigns a new ObservableData, so anything subscribed to the previous Texture
-            /// instance no longer receives changes.
+            /// Picks Low when graphics memory is below the recommended amount, otherwise High. A
+            /// missing Texture gets a new ObservableData; an existing one only gets the value, so
+            /// anything subscribed to it receives the change.
             /// </summary>
             private void InitializeTextureQuality()
             {
+                TextureQuality textureQuality = TextureQuality.High;
                 if (IGraphicsQualityService.IsGraphicsMemoryLowerAsRecommended())
                 {
-                    Texture = new ObservableData<TextureQuality>(TextureQuality.Low);
+                    textureQuality = TextureQuality.Low;
                 }
+
+                if (Texture == null)
+                    Texture = new ObservableData<TextureQuality>(textureQuality);
                 else
-                {
-                    Texture = new ObservableData<TextureQuality>(TextureQuality.High);
-                }
+                    Texture.Value = textureQuality;
             }
 
             public void ResetAll()
             {
-                // Texture is rebuilt rather than copied from the fresh instance, because a fresh
-                // instance leaves Texture null.
+                // Texture is set up here rather than copied from the fresh instance, because a
+                // fresh instance leaves Texture null.
                 InitializeTextureQuality();
                 // Constructing a fresh instance does not call Initialize, so only the properties
                 // with initializers are copied from it.
