@@ -32,7 +32,7 @@ namespace Systems
             // actually paused for lack of builders.
             constructionSitesWithoutBuilders = world.Filter<WorkersComponent>().TagsSet(EntityStateTags.buildingPausedFlag |  EntityStateTags.built | EntityStateTags.completed)
                                                     .TagsNotSet(EntityStateTags.destroyed).End(512);
-            buildingsWithoutWorkers = world.Filter<BuildingCategoryComponent>().TagsSet(EntityStateTags.completed |  EntityStateTags.built ).TagsNotSet(EntityStateTags.destroyed).End(512);
+            buildingsWithoutWorkers = world.Filter<BuildingCategoryComponent>().TagsSet(EntityStateTags.completed |  EntityStateTags.built | _Tags.ModifiedWorkers).TagsNotSet(EntityStateTags.destroyed).End(512);
             buildingsWithMissingRequirements = world.Filter<BuildingCategoryComponent>().TagsSet(EntityStateTags.constructionRequirementsMissing |  EntityStateTags.requirementsDelivered | EntityStateTags.built).TagsNotSet(EntityStateTags.destroyed).End(512);
             buildingsWithLimitReached = world.Filter<BuildingCategoryComponent>().TagsSet(EntityStateTags.limitReached |  EntityStateTags.completed |  EntityStateTags.built).TagsNotSet(EntityStateTags.destroyed).End(512);
 

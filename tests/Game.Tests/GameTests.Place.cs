@@ -183,12 +183,16 @@ namespace Game.Tests {
          // it stands at the road of job 81: the road connection system gives it the road bonus
          game.Until( () => zone.GetDeBuffComponent( site ).IsBuffActiveStreet(), "the road bonus", 10 );
          Assert.Equal( 0, zone.GetWorkersComponent( site ).currentWorkerAmount );
+         Assert.True( zone.GetBuildingWarningComponent( site ).HasNoWorkers() );
          game.Click( "ProfessionsMenu" );
          game.Until( () => game.UI.IsViewOpen( CanvasType.Ingame, "Professions" ), "the professions menu", 10 );
          game.Frames( 10 );
          // the wood cutters' slider, the only profession with open jobs
          game.Click( "Max" );
          game.Until( () => zone.GetWorkersComponent( site ).currentWorkerAmount > 0, "the workers", 60 );
+         // with its workers it shows no warning of missing workers
+         game.Frames( 2 );
+         Assert.False( zone.HasBuildingWarningComponent( site, out BuildingWarningComponent warning ) && warning.HasNoWorkers() );
          // with each workplace of the profession paused, raising its target finds none to raise and gives up
          int profession = zone.GetWorkersComponent( site ).allowedProfession;
          List<int> workplaces = game.ZoneQueries.GetBuildingsForProfession( 0, profession ).Value;
