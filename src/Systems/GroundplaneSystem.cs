@@ -114,9 +114,9 @@ namespace Systems
             {
                 for (var x = 0; x < width; x++)
                 {
-                    // x and y count texels but are offset by half the length in world units, so
-                    // the grid only lines up with the footprint when a texel is one unit.
-                    var point = transformMatrix.MultiplyPoint(new Vector3(x - halfLength0, 0f, y - halfLength1));
+                    // x and y count texels, so they step a texel's size across the footprint
+                    // from its corner at half the length.
+                    var point = transformMatrix.MultiplyPoint(new Vector3(x * terrainTexelSize - halfLength0, 0f, y * terrainTexelSize - halfLength1));
                     var squarePosition = new Vector2(point.x, point.z);
 
                     var id = this.terrainService.GetDetailMeshIDAtPosition(squarePosition);

@@ -749,9 +749,9 @@ namespace Service.Terrain
             {
                 for (int x = 0; x < pointsInXDirection; x++)
                 {
-                    // The loop offset moves by one world unit per sample and is centred with a
-                    // world-unit half size, so this only spans the footprint when texelSize is 1.
-                    Vector3 pos = tranformMatrix.MultiplyPoint(new Vector3(x - halfSizeX, 0, y - halfSizeY));
+                    // The loop offset moves by one texel per sample from the footprint's corner at
+                    // the half size, as GroundplaneSystem wrote the backup.
+                    Vector3 pos = tranformMatrix.MultiplyPoint(new Vector3(x * texelSize - halfSizeX, 0, y * texelSize - halfSizeY));
                     SetDetailMeshIDAtPosition(new Vector2(pos.x, pos.z), changeGrountTypeComponent.backupData[index]);
                     CellPosition cellPos = gridService.WorldToCell(pos);
                     // Clears the flag that marked this cell's IDs as backed up, so a later
