@@ -120,15 +120,16 @@ namespace Systems
                             var newEntity = entityManagerService.CreateEntityFromAsset(targetWorld, entityDef, rndPos, rndRotation);
 
                             children.AddChild(newEntity);
-                            ref var parentCmp = ref world.AddParentComponent(newEntity);
+                            // The child lives in the world of its type, so its parent and tags go there.
+                            ref var parentCmp = ref ((IGlobalEcsWorld)targetWorld).AddParentComponent(newEntity);
                             parentCmp.parentEntity = idx;
                             
-                            world.AddTag(newEntity, Tags.CHILD);
+                            targetWorld.AddTag(newEntity, Tags.CHILD);
                             // Instant mode is passed on so children also grow and spawn at once,
                             // letting a pre-calculated forest build in one pass.
                             if (world.HasTagAll(idx, Tags.PRECALC_AS_INSTANT))
                             {
-                                world.AddTag(newEntity, Tags.PRECALC_AS_INSTANT);
+                                targetWorld.AddTag(newEntity, Tags.PRECALC_AS_INSTANT);
                             }
                         }
                     }

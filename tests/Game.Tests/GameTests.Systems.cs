@@ -209,6 +209,36 @@ namespace Game.Tests {
          NoErrors( errorsBefore );
       } );
 
+      // a grown plant in a vegetation world of its own, its child's definition one of zone 0's vegetation: the child is
+      // made in zone 0's vegetation world, and gets its parent and its child tag there
+      [Fact, Job( 76 )]
+      public void ChildOfAGrownPlantGetsItsParentInTheWorldItIsMadeIn() => game.Run( () => {
+         ReturnToSession();
+         EZVegetationWorld world = game.Entities.CreateWorld<EZVegetationWorld>( 0, 40, true );
+         EZVegetationWorld vegetation = game.Entities.GetVegetationWorld( 0 );
+         int child = -1;
+         try {
+            Systems.ResourceGrowSystem_SpawnChildren system = new Systems.ResourceGrowSystem_SpawnChildren( world );
+            system.PreInit( null );
+            int plant = world.NewEntity( EcsEntityType.VEGETATION );
+            world.AddTransformComponent( plant );
+            ref SpawnChildEntityComponent spawn = ref world.AddSpawnChildEntityComponent( plant );
+            spawn.entityDefinitions = new[]{ game.Assets.GetAllEntityDefinitions().Values.First( d => ( d.ecsEntityType & EntityTagBits.TYPE_MASK ) == EcsEntityType.VEGETATION ).ID };
+            spawn.childCount = 1;
+            world.AddTag( plant, Tags.HAS_CHILD_REQUEST | Tags.SPAWN_CHILD_ENTITY );
+            system.Run( null );
+            child = world.GetChildrenComponent( plant ).childEntities.Single();
+            Assert.Equal( plant, vegetation.GetParentComponent( child ).parentEntity );
+            Assert.True( vegetation.HasTagAll( child, Tags.CHILD ) );
+         } finally {
+            // the child goes while its parent's world is there
+            if( child != -1 ) game.Entities.MarkEntityForDestruction( vegetation, child );
+            game.Frames( 2 );
+            world.Destroy();
+         }
+         NoErrors( errorsBefore );
+      } );
+
       // a sound's clip is loaded on its first use, and the sound is kept for DESTROY_SOUNDS_AFTER_USED_FOR_SECONDS
       [Fact, Job( 59 )]
       public void PlayedSoundIsLoadedAndKeptForItsUnloadTime() => game.Run( () => {
