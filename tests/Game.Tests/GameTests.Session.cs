@@ -148,6 +148,13 @@ namespace Game.Tests {
          // the load list, newest first: the game just saved
          LoadNewestSave( "mm_floatingButton_main#4" );
          Assert.Equal( saved, game.GameTime.GetTotalSeconds(), 3 );
+         // the loaded entities, which have the ids of those before the load, are outlined as the highlighting service
+         // outlines every renderable entity of the HUD's zone
+         game.Frames( 2 );
+         Components.EZEcsWorld zone = game.Entities.GetZoneWorld( game.IngameUI.GetCurrentZoneForHUD().Value );
+         foreach( (int e, _) in zone.Filter<Components.TransformComponent>().TagsSet( Components.EcsComponentTags.Renderable ).TagsNotSet( Components.EcsComponentTags.Removed ).End<Leopotam.EcsLite.NoFilterData>( 64 ) ){
+            Assert.True( zone.HasHighlightingComponent( e ), "entity " + e + " without its outline" );
+         }
          NoErrors( errorsBefore );
       } );
 

@@ -255,6 +255,10 @@ namespace Service.Highlighting
             entityBelowPointer = 0;
 
             DisableBuildingAreaQueryHighlight();
+
+            // The ids of the ended session are reused by the next one's entities.
+            lastFrameSelectedEntities.Clear();
+            lastFrameSelectedLookup.Clear();
         }
 
         /// <summary>
