@@ -194,11 +194,26 @@ namespace Service.Highlighting
             }
 
             // An entity still wanted by the other category keeps its component; selection and area
-            // highlights share one HighlightingComponent.
+            // highlights share one HighlightingComponent. One that only the selection still wants
+            // gets its colour back, as the selection pass colours newly seen entities only.
             if (!thisFrameSelectedEntities.Contains(entity) &&
                 !thisFrameFoiEntities.Contains(entity))
             {
                 world.DelHighlightingComponent(entity);
+            }
+            else if (!thisFrameFoiEntities.Contains(entity))
+            {
+                RestoreSelectedHighlight(world, entity);
+            }
+        }
+
+        private void RestoreSelectedHighlight(IGlobalEcsWorld world, int entity)
+        {
+            if (world.HasHighlightingComponent(entity))
+            {
+                ref HighlightingComponent highlightingComponent = ref world.GetHighlightingComponent(entity);
+                highlightingComponent.color = HighlightingComponent.HighlightingColor.Selected;
+                world.GetOrAddChangedComponent(entity).MarkAsChanged(ChangedComponent.FLAG_HIGHLIGHT);
             }
         }
 
@@ -220,8 +235,8 @@ namespace Service.Highlighting
         }
 
         /// <summary>
-        /// Renderable entities keep their component here, because the selection pass may own the
-        /// same highlight.
+        /// Entities the selection pass holds keep their component here, with the selection's
+        /// colour back, because that pass owns the same highlight.
         /// </summary>
         private void DisableBuildingAreaQueryHighlight()
         {
@@ -232,9 +247,13 @@ namespace Service.Highlighting
                 foreach (var item in lastFrameFoiEntities)
                 {
                     if (world.IsEntityValid(item) &&
-                        !world.HasTagAll(item, EcsComponentTags.Renderable))
+                        !lastFrameSelectedLookup.Contains(item))
                     {
                         world.DelHighlightingComponent(item);
+                    }
+                    else if (world.IsEntityValid(item))
+                    {
+                        RestoreSelectedHighlight(world, item);
                     }
                 }
             }
