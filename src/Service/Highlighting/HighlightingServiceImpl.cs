@@ -246,14 +246,16 @@ namespace Service.Highlighting
 
                 foreach (var item in lastFrameFoiEntities)
                 {
-                    if (world.IsEntityValid(item) &&
-                        !lastFrameSelectedLookup.Contains(item))
+                    if (world.IsEntityValid(item))
                     {
-                        world.DelHighlightingComponent(item);
-                    }
-                    else if (world.IsEntityValid(item))
-                    {
-                        RestoreSelectedHighlight(world, item);
+                        if (!lastFrameSelectedLookup.Contains(item))
+                        {
+                            world.DelHighlightingComponent(item);
+                        }
+                        else
+                        {
+                            RestoreSelectedHighlight(world, item);
+                        }
                     }
                 }
             }
